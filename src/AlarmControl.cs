@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class AlarmControl : MonoBehaviour
+{
+    /// <summary>
+    /// Static entry points taking a delay in seconds, title, content and alarm id.
+    /// </summary>
+    public static void LocalNotification( int iSecond, string strTitle, string strContent, int iAlarmId )
+    {
+    }
+
+    public static void CancelLocalNotification()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Panel for invite presents, driven through Play.
+/// </summary>
+public class InvitePresentInfo : MonoBehaviourObject 
+{
+	public void Play() 
+	{
+	}
+}
