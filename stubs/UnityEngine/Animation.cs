@@ -1,0 +1,206 @@
+// Stand-in for UnityEngine's legacy Animation, AnimationCurve and ParticleSystem (Unity engine stand-in):
+// states keep their time, speed and weight and advance with game time; nothing is posed or drawn.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+
+    public partial class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; } = true;
+    }
+
+    public partial class AnimationState
+    {
+        internal float m_startTime;
+        public string name { get; set; }
+        public AnimationClip clip { get; set; }
+        public bool enabled { get; set; }
+        public float weight { get; set; }
+        public float speed { get; set; } = 1f;
+        public int layer { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public AnimationBlendMode blendMode { get; set; }
+        public float length { get { return clip != null ? clip.length : 0f; } }
+        public float time { get { return enabled ? (Time.time - m_startTime) * speed : 0f; } set { m_startTime = Time.time - (speed != 0f ? value / speed : 0f); } }
+        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+        public void AddMixingTransform(Transform mix) { }
+        public void AddMixingTransform(Transform mix, bool recursive) { }
+        internal bool Finished { get { return enabled && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && Mathf.Abs(time) >= length; } }
+    }
+
+    public partial class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> m_states = new List<AnimationState>();
+        readonly Queue<string> m_queue = new Queue<string>();
+        protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode, layer = s.layer }).ToList()); return a; }
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public WrapMode wrapMode { get; set; }
+        public bool animatePhysics { get; set; }
+        public AnimationCullingType cullingType { get; set; }
+        public int GetClipCount() { return m_states.Count; }
+        public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
+        public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name) ?? (clip != null && clip.name == name ? Add(clip, name) : null); } }
+        public AnimationClip GetClip(string name) { return this[name]?.clip; }
+
+        AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : wrapMode }; m_states.Add(s); return s; }
+        public void AddClip(AnimationClip c, string newName) { m_states.RemoveAll(s => s.name == newName); Add(c, newName); }
+        public void AddClip(AnimationClip c, string newName, int firstFrame, int lastFrame) { AddClip(c, newName); }
+        public void RemoveClip(string name) { m_states.RemoveAll(s => s.name == name); }
+        public void RemoveClip(AnimationClip c) { m_states.RemoveAll(s => s.clip == c); }
+
+        AnimationState Start(string name, PlayMode mode)
+        {
+            var st = this[name];
+            if (st == null) return null;
+            foreach (var s in m_states) if (s != st && (mode == PlayMode.StopAll || s.layer == st.layer)) s.enabled = false;
+            st.enabled = true; st.weight = 1f; st.m_startTime = Time.time;
+            return st;
+        }
+        public bool Play() { return Play(clip != null ? clip.name : m_states.Count > 0 ? m_states[0].name : null, PlayMode.StopSameLayer); }
+        public bool Play(PlayMode mode) { return Play(clip != null ? clip.name : null, mode); }
+        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+        public bool Play(string animation, PlayMode mode) { m_queue.Clear(); return animation != null && Start(animation, mode) != null; }
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f) { var s = this[animation]; if (s != null) { if (!s.enabled) s.m_startTime = Time.time; s.enabled = true; s.weight = targetWeight; } }
+        public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+        {
+            if (queue == QueueMode.PlayNow || !isPlaying) return Start(animation, mode);
+            m_queue.Enqueue(animation);
+            return this[animation];
+        }
+        public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { return PlayQueued(animation, queue, mode); }
+        public void Stop() { foreach (var s in m_states) s.enabled = false; m_queue.Clear(); }
+        public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
+        public void Rewind() { foreach (var s in m_states) s.m_startTime = Time.time; }
+        public void Rewind(string name) { var s = this[name]; if (s != null) s.m_startTime = Time.time; }
+        public void Sample() { }
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (var s in m_states) if (s.Finished) s.enabled = false;
+                if (!m_states.Any(s => s.enabled) && m_queue.Count > 0) Start(m_queue.Dequeue(), PlayMode.StopSameLayer);
+                return m_states.Any(s => s.enabled);
+            }
+        }
+        public bool IsPlaying(string name) { bool any = isPlaying; var s = m_states.FirstOrDefault(x => x.name == name); return any && s != null && s.enabled; }
+    }
+
+    [Serializable]
+    public partial struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    [Serializable]
+    public partial class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public WrapMode preWrapMode { get; set; }
+        public WrapMode postWrapMode { get; set; }
+        public AnimationCurve() { keys = new Keyframe[0]; }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+        public int length { get { return keys.Length; } }
+        public Keyframe this[int index] { get { return keys[index]; } }
+        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+        public int AddKey(Keyframe key) { var l = keys.ToList(); l.Add(key); keys = l.OrderBy(k => k.time).ToArray(); return Array.IndexOf(keys, key); }
+        public float Evaluate(float t)
+        {
+            if (keys.Length == 0) return 0f;
+            if (t <= keys[0].time) return keys[0].value;
+            if (t >= keys[keys.Length - 1].time) return keys[keys.Length - 1].value;
+            for (int i = 0; i < keys.Length - 1; i++)
+            {
+                Keyframe a = keys[i], b = keys[i + 1];
+                if (t > b.time) continue;
+                float dt = b.time - a.time, s = dt > 0f ? (t - a.time) / dt : 0f;
+                float s2 = s * s, s3 = s2 * s;
+                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+            }
+            return keys[keys.Length - 1].value;
+        }
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
+        }
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) { return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd)); }
+    }
+
+    public partial class ParticleSystem : Component
+    {
+        float m_playedAt = -1f;
+        public struct MainModule
+        {
+            internal ParticleSystem m_ps;
+            public float duration { get { return m_ps.duration; } set { m_ps.duration = value; } }
+            public bool loop { get { return m_ps.loop; } set { m_ps.loop = value; } }
+            public float startSizeMultiplier { get { return m_ps.startSize; } set { m_ps.startSize = value; } }
+            public float startSpeedMultiplier { get { return m_ps.startSpeed; } set { m_ps.startSpeed = value; } }
+            public float startLifetimeMultiplier { get { return m_ps.startLifetime; } set { m_ps.startLifetime = value; } }
+            public Color startColorValue { get { return m_ps.startColor; } set { m_ps.startColor = value; } }
+            public float simulationSpeed { get { return m_ps.playbackSpeed; } set { m_ps.playbackSpeed = value; } }
+        }
+        public MainModule main { get { return new MainModule { m_ps = this }; } }
+        public float duration { get; set; } = 5f;
+        public bool loop { get; set; } = true;
+        public float startSize { get; set; } = 1f;
+        public float startSpeed { get; set; } = 5f;
+        public float startLifetime { get; set; } = 5f;
+        public Color startColor { get; set; } = Color.white;
+        public float emissionRate { get; set; } = 10f;
+        public float playbackSpeed { get; set; } = 1f;
+        public bool playOnAwake { get; set; } = true;
+        public bool enableEmission { get; set; } = true;
+        public int particleCount { get { return isPlaying ? 1 : 0; } }
+        public float time { get { return m_playedAt < 0f ? 0f : Time.time - m_playedAt; } }
+        public bool isPlaying { get { return m_playedAt >= 0f && (loop || Time.time - m_playedAt < duration + startLifetime); } }
+        public bool isStopped { get { return !isPlaying; } }
+        public bool IsAlive() { return isPlaying; }
+        public bool IsAlive(bool withChildren) { return isPlaying; }
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { m_playedAt = Time.time; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.m_playedAt = Time.time; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { m_playedAt = -1f; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.m_playedAt = -1f; }
+        public void Pause() { }
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+        public void Emit(int count) { if (m_playedAt < 0f) m_playedAt = Time.time; }
+        public void Simulate(float t) { }
+    }
+
+    public partial struct ClothSphereColliderPair
+    {
+        public SphereCollider first { get; set; }
+        public SphereCollider second { get; set; }
+        public ClothSphereColliderPair(SphereCollider a) { first = a; second = null; }
+        public ClothSphereColliderPair(SphereCollider a, SphereCollider b) { first = a; second = b; }
+    }
+    public partial class Cloth : Component
+    {
+        public bool enabled { get; set; } = true;
+        public ClothSphereColliderPair[] sphereColliders { get; set; } = new ClothSphereColliderPair[0];
+        public CapsuleCollider[] capsuleColliders { get; set; } = new CapsuleCollider[0];
+        public Vector3 externalAcceleration { get; set; }
+        public Vector3 randomAcceleration { get; set; }
+        public float damping { get; set; }
+        public void ClearTransformMotion() { }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for UnityEngine's audio (Unity engine stand-in): sources keep clip, volume and play state;
+// no sound is made. A playing clip stops after its length in game time.
+namespace UnityEngine
+{
+    public partial class AudioClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public int samples { get; set; }
+        public int channels { get; set; } = 1;
+        public int frequency { get; set; } = 44100;
+    }
+
+    public partial class AudioSource : Behaviour
+    {
+        float m_startedAt = -1f;
+        bool m_paused;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float time { get { return m_startedAt < 0f ? 0f : Time.time - m_startedAt; } set { m_startedAt = Time.time - value; } }
+        public int priority { get; set; } = 128;
+        public float spatialBlend { get; set; }
+        public bool ignoreListenerPause { get; set; }
+        public bool ignoreListenerVolume { get; set; }
+        /// <summary>Stand-in only: the last clip handed to PlayOneShot.</summary>
+        public AudioClip LastOneShot { get; private set; }
+        public bool isPlaying
+        {
+            get
+            {
+                if (m_startedAt < 0f || m_paused || clip == null) return false;
+                if (!loop && Time.time - m_startedAt >= clip.length / Mathf.Max(0.01f, Mathf.Abs(pitch))) { m_startedAt = -1f; return false; }
+                return true;
+            }
+        }
+        public void Play() { m_startedAt = Time.time; m_paused = false; }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { m_startedAt = Time.time + delay; m_paused = false; }
+        public void PlayOneShot(AudioClip c) { LastOneShot = c; }
+        public void PlayOneShot(AudioClip c, float volumeScale) { LastOneShot = c; }
+        public void Stop() { m_startedAt = -1f; m_paused = false; }
+        public void Pause() { m_paused = true; }
+        public void UnPause() { m_paused = false; }
+        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
+        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
+    }
+
+    public partial class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for UnityEngine.Random (Unity engine stand-in): real math, written for this project.
+using System;
+
+namespace UnityEngine
+{
+    public static partial class Random
+    {
+        private static int s_Seed = Environment.TickCount;
+        private static System.Random s_Rng = new System.Random(s_Seed);
+
+        public static int seed { get => s_Seed; set => InitState(value); }
+        public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
+
+        private static float Next01() => s_Rng.Next(0, 16777217) / 16777216f;
+
+        public static float value => Next01();
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * Next01();
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            if (minInclusive < maxExclusive) return (int)s_Rng.NextInt64(minInclusive, maxExclusive);
+            if (minInclusive > maxExclusive) return (int)s_Rng.NextInt64((long)maxExclusive + 1, (long)minInclusive + 1);
+            return minInclusive;
+        }
+
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                float z = Range(-1f, 1f);
+                float t = (float)(s_Rng.NextDouble() * Math.PI * 2.0);
+                float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
+                return new Vector3(r * (float)Math.Cos(t), r * (float)Math.Sin(t), z);
+            }
+        }
+
+        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Cbrt(Next01());
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float t = (float)(s_Rng.NextDouble() * Math.PI * 2.0);
+                float r = (float)Math.Sqrt(Next01());
+                return new Vector2(r * (float)Math.Cos(t), r * (float)Math.Sin(t));
+            }
+        }
+
+        public static Quaternion rotation
+        {
+            get
+            {
+                double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble() * Math.PI * 2.0, u3 = s_Rng.NextDouble() * Math.PI * 2.0;
+                double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
+                return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
+            }
+        }
+        public static Quaternion rotationUniform => rotation;
+
+        public static Color ColorHSV() => ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f);
+        public static Color ColorHSV(float hueMin, float hueMax) => ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f);
+        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax) => ColorHSV(hueMin, hueMax, saturationMin, saturationMax, 0f, 1f, 1f, 1f);
+        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax)
+            => ColorHSV(hueMin, hueMax, saturationMin, saturationMax, valueMin, valueMax, 1f, 1f);
+        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
+        {
+            float h = Mathf.Lerp(hueMin, hueMax, value);
+            float s = Mathf.Lerp(saturationMin, saturationMax, value);
+            float v = Mathf.Lerp(valueMin, valueMax, value);
+            Color c = Color.HSVToRGB(h, s, v, true);
+            c.a = Mathf.Lerp(alphaMin, alphaMax, value);
+            return c;
+        }
+    }
+}

@@ -1,0 +1,201 @@
+// Stand-in for UnityEngine's rendering types (Unity engine stand-in): they keep the values the code sets
+// and draw nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public partial class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    public partial class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+        public int anisoLevel { get; set; }
+    }
+
+    public partial class Texture2D : Texture
+    {
+        Color[] m_pixels;
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+        public Texture2D() : this(2, 2) { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; m_pixels = new Color[Math.Max(0, width * height)]; }
+        public Color GetPixel(int x, int y) { return m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
+        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
+        public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
+        public Color32[] GetPixels32() { return Array.ConvertAll(m_pixels, c => (Color32)c); }
+        public void SetPixels32(Color32[] colors) { m_pixels = Array.ConvertAll(colors, c => (Color)c); }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; return true; }
+        /// <summary>Reads the size from a PNG header; the picture itself is not decoded.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+            int w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+            int h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+            Resize(w, h);
+            return true;
+        }
+        public byte[] EncodeToPNG() { return new byte[0]; }
+        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
+        public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
+    }
+
+    public partial class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
+
+    public partial class Material : Object
+    {
+        readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; m_props = new Dictionary<string, object>(source.m_props); name = source.name; }
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return m_props.TryGetValue("_MainTex_ST", out var v) ? (Vector2)v : Vector2.one; } set { m_props["_MainTex_ST"] = value; } }
+        T Get<T>(string n, T d) { return m_props.TryGetValue(n, out var v) && v is T t ? t : d; }
+        public bool HasProperty(string n) { return m_props.ContainsKey(n); }
+        public Color GetColor(string n) { return Get(n, Color.white); }
+        public void SetColor(string n, Color c) { m_props[n] = c; }
+        public float GetFloat(string n) { return Get(n, 0f); }
+        public void SetFloat(string n, float v) { m_props[n] = v; }
+        public int GetInt(string n) { return Get(n, 0); }
+        public void SetInt(string n, int v) { m_props[n] = v; }
+        public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
+        public void SetVector(string n, Vector4 v) { m_props[n] = v; }
+        public Texture GetTexture(string n) { return Get<Texture>(n, null); }
+        public void SetTexture(string n, Texture t) { m_props[n] = t; }
+        public Vector2 GetTextureOffset(string n) { return Get(n + "_Offset", Vector2.zero); }
+        public void SetTextureOffset(string n, Vector2 o) { m_props[n + "_Offset"] = o; }
+        public void SetTextureScale(string n, Vector2 s) { m_props[n + "_Scale"] = s; }
+    }
+
+    public partial class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public Bounds bounds { get; set; }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+    public partial class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
+
+    public partial class Renderer : Component
+    {
+        Material[] m_materials = { new Material((Shader)null) };
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
+        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool castShadows { get; set; }
+        public bool receiveShadows { get; set; }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+    public partial class MeshRenderer : Renderer { }
+    public partial class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } public Transform[] bones { get; set; } = new Transform[0]; public Transform rootBone { get; set; } }
+    public partial class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public bool autodestruct { get; set; }
+        public void Clear() { }
+    }
+    public partial class LineRenderer : Renderer
+    {
+        Vector3[] m_positions = new Vector3[2];
+        public bool useWorldSpace { get; set; } = true;
+        public int positionCount { get { return m_positions.Length; } set { Array.Resize(ref m_positions, value); } }
+        public int numPositions { get { return positionCount; } set { positionCount = value; } }
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
+        public Vector3 GetPosition(int index) { return m_positions[index]; }
+        public void SetPositions(Vector3[] positions) { m_positions = (Vector3[])positions.Clone(); }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+    }
+
+    public partial class Camera : Behaviour
+    {
+        static readonly List<Camera> s_all = new List<Camera>();
+        public Camera() { s_all.Add(this); }
+        public static Camera main { get { foreach (var c in s_all) if (c && c.isActiveAndEnabled && c.tag == "MainCamera") return c; return null; } }
+        public static Camera current { get { return main; } }
+        public static Camera[] allCameras { get { return s_all.FindAll(c => c && c.isActiveAndEnabled).ToArray(); } }
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; }
+        public CameraClearFlags clearFlags { get; set; }
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public RenderTexture targetTexture { get; set; }
+        public int pixelWidth { get { return Screen.width; } }
+        public int pixelHeight { get { return Screen.height; } }
+        public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
+
+        Matrix4x4 Projection { get { return orthographic ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane) : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane); } }
+        Matrix4x4 View { get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix; } }
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector4 clip = Projection * (View * new Vector4(p.x, p.y, p.z, 1f));
+            float w = clip.w == 0f ? 1f : clip.w;
+            Vector3 local = transform.InverseTransformPoint(p);
+            return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, local.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            Matrix4x4 inv = (Projection * View).inverse;
+            float ndcZ = orthographic ? 0f : (Projection.MultiplyPoint(new Vector3(0f, 0f, -v.z))).z;
+            Vector3 world = inv.MultiplyPoint(new Vector3(v.x * 2f - 1f, v.y * 2f - 1f, ndcZ));
+            if (orthographic) world += transform.forward * v.z;
+            return world;
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
+        public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
+        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+        public Ray ViewportPointToRay(Vector3 v)
+        {
+            Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
+            Vector3 far = ViewportToWorldPoint(new Vector3(v.x, v.y, farClipPlane));
+            return new Ray(near, far - near);
+        }
+        public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
+        public void Render() { }
+    }
+
+    public partial class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; public float range { get; set; } = 10f; }
+
+    public partial class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
+}

@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine.Time (Unity engine stand-in): advanced by Engine.Tick, not by the wall clock.
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float smoothDeltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - s_levelLoadTime; } }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime { get { return time; } }
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        public static int captureFramerate { get; set; }
+        static float s_levelLoadTime;
+
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            deltaTime = Mathf.Min(dt, maximumDeltaTime) * timeScale;
+            smoothDeltaTime = frameCount == 0 ? deltaTime : smoothDeltaTime * 0.8f + deltaTime * 0.2f;
+            time += deltaTime;
+            frameCount++;
+        }
+        internal static void LevelLoaded() { s_levelLoadTime = time; }
+        internal static void ResetClock() { deltaTime = unscaledDeltaTime = smoothDeltaTime = time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; s_levelLoadTime = 0f; }
+    }
+}
