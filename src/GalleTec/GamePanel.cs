@@ -1,0 +1,125 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// One screen part (top, left, right, chest, bottom, background) or pop-up placed in the scene.
+/// GamePanelManager brings it in and out; subclasses fill themselves in OnIn and clear in OnOut.
+/// </summary>
+public class GamePanel : MonoBehaviourObject
+{
+	public PanelType type;
+	public Material[] materials = new Material[0];
+
+	private bool m_IsIn;
+	private UIPanel m_Panel;
+
+	#region Properties
+	public bool IsIn
+	{
+		get { return m_IsIn; }
+	}
+
+	/// <summary>
+	/// Draw depth of the panel's own UIPanel; pop-ups are raised above the panels beneath them.
+	/// </summary>
+	public int Depth
+	{
+		get
+		{
+			UIPanel panel = Panel;
+			return panel != null ? panel.depth : 0;
+		}
+		set
+		{
+			UIPanel panel = Panel;
+			if (panel != null)
+				panel.depth = value;
+		}
+	}
+
+	private UIPanel Panel
+	{
+		get
+		{
+			if (m_Panel == null)
+				m_Panel = GetComponent<UIPanel>();
+			return m_Panel;
+		}
+	}
+	#endregion
+
+	#region In / Out
+	/// <summary>
+	/// Shows the panel, lets it fill itself in, then runs action.
+	/// </summary>
+	public virtual void In(UnityAction action = null)
+	{
+		_gameObject.SetActive(true);
+		m_IsIn = true;
+		OnIn();
+		if (action != null)
+			action();
+	}
+
+	/// <summary>
+	/// Lets the panel clear itself, hides it, releases the textures no visible panel still uses, then runs action.
+	/// </summary>
+	public virtual void Out(UnityAction action = null)
+	{
+		m_IsIn = false;
+		OnOut();
+		_gameObject.SetActive(false);
+		ReleaseMaterials();
+		if (action != null)
+			action();
+	}
+
+	public void ClosePopup()
+	{
+		GamePanelManager.Instance.ClosePopup(this);
+	}
+
+	void ReleaseMaterials()
+	{
+		if (materials == null || materials.Length == 0)
+			return;
+
+		for (int i = 0; i < materials.Length; i++)
+		{
+			if (materials[i] != null)
+				TextureManager.Instance().ReleaseInActive(materials[i]);
+		}
+	}
+	#endregion
+
+	#region Events
+	protected virtual void OnIn()
+	{
+	}
+
+	protected virtual void OnOut()
+	{
+	}
+
+	/// <summary>
+	/// Called when the panel gets the focus back after the pop-ups above it closed.
+	/// </summary>
+	public virtual void OnFocused()
+	{
+	}
+
+	/// <summary>
+	/// Called on a panel that stays on screen while the panel group around it changes.
+	/// </summary>
+	public virtual void OnChanged()
+	{
+	}
+
+	/// <summary>
+	/// Called when the data the panel shows has changed (PanelManager.UpdateInfo).
+	/// </summary>
+	public virtual void OnUpdated()
+	{
+	}
+	#endregion
+}
