@@ -42,7 +42,7 @@ public class CountryList : MonoBehaviourObject
 	
 	private void MakeCountrySlots()
 	{
-		Hashtable nameTable = NicePlay.Localization.GetTabTable("Country");
+		Hashtable nameTable = GalleTec.Localization.GetTabTable("Country");
 		
 		List<string> keyList = new List<string>();
 		foreach (string key in nameTable.Keys)
@@ -56,7 +56,7 @@ public class CountryList : MonoBehaviourObject
 		                       
 		for (int i=0; i<keyList.Count; i++)
 		{
-			string code = NicePlay.Localization.GetStringWithLanguage("Country", keyList[i], "code");
+			string code = GalleTec.Localization.GetStringWithLanguage("Country", keyList[i], "code");
 			MakeCountrySlot(keyList[i], code);
 		}
 		

@@ -62,7 +62,7 @@ public class CountryListOneSlot : MonoBehaviourObject
     
     private void OnClickFunction(GameObject go)
     {
-        MessageBoxManager.Instance.PlayOkCancelPopup( NicePlay.Localization.GetString("Message", "country_change_free", m_name),
+        MessageBoxManager.Instance.PlayOkCancelPopup( GalleTec.Localization.GetString("Message", "country_change_free", m_name),
                                                      ChangeCountry,
                                                      null);
     }
@@ -81,15 +81,15 @@ public class CountryListOneSlot : MonoBehaviourObject
             AccountManager.Instance.SetCountry( m_code );
             
             // ok message 
-            MessageBoxManager.Instance.PlayOkPopup(NicePlay.Localization.GetString("Message", "country_ok"));
+            MessageBoxManager.Instance.PlayOkPopup(GalleTec.Localization.GetString("Message", "country_ok"));
         } 
         else if (errorCode == 15)
         {
-            MessageBoxManager.Instance.PlayOkPopup(NicePlay.Localization.GetString("Message", "country_change"));
+            MessageBoxManager.Instance.PlayOkPopup(GalleTec.Localization.GetString("Message", "country_change"));
         } 
         else 
         {
-            MessageBoxManager.Instance.PlayOkPopup(NicePlay.Localization.GetString("Message", "common_error"));
+            MessageBoxManager.Instance.PlayOkPopup(GalleTec.Localization.GetString("Message", "common_error"));
         }
     }
 }

@@ -247,8 +247,8 @@ public class FacebookManager : MonoBehaviour
                     continue;
                 }
 				
-				int level_info 			= NicePlay.Utilities.LoadInt(data["GradeLevel"], 0);
-				int score_info 			= NicePlay.Utilities.LoadInt(data["Score"], 0);
+				int level_info 			= GalleTec.Utilities.LoadInt(data["GradeLevel"], 0);
+				int score_info 			= GalleTec.Utilities.LoadInt(data["Score"], 0);
                 
                 GameFriendInfo friendInfo = new GameFriendInfo(uid, 
                                                                kakao_uid, 
@@ -285,8 +285,8 @@ public class FacebookManager : MonoBehaviour
                     int                     lose_times      = Convert.ToInt32(sport["a49"]);
                     int                     score           = Convert.ToInt32(sport["b03"]);
 					
-					int						level_sport		= NicePlay.Utilities.LoadInt(sport["ModuleID"], 0);
-					int						equip_quality_sport		= NicePlay.Utilities.LoadInt(sport["EquipQuality"], 0);
+					int						level_sport		= GalleTec.Utilities.LoadInt(sport["ModuleID"], 0);
+					int						equip_quality_sport		= GalleTec.Utilities.LoadInt(sport["EquipQuality"], 0);
                     
                     friendInfo.SetSportInfo(game, pos_x_sport, pos_y_sport, attend_times, win_times, lose_times, score, level_sport, equip_quality_sport);
                 }

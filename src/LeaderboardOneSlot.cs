@@ -135,8 +135,8 @@ public class LeaderboardOneSlot : MonoBehaviour
 		this.name_Label.text = info.name;
 		this.rankPoint_Label.text = info.score.ToString("N0");
 		this.hofRankPoint_Label.text = info.score.ToString("N0");
-		this.hofHighistScoreTitle_Label.text = NicePlay.Localization.GetString("Rank", "rank_tip_2");
-		this.combination_Label.text = NicePlay.Localization.GetString("Rank", "combination");
+		this.hofHighistScoreTitle_Label.text = GalleTec.Localization.GetString("Rank", "rank_tip_2");
+		this.combination_Label.text = GalleTec.Localization.GetString("Rank", "combination");
 		this.m_profileUrl = info.profileURL;
 		// An empty URL marks the profile as already loaded, so UpdateProfile never requests it,
 		// and shows the placeholder sprite instead.

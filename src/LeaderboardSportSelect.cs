@@ -32,7 +32,7 @@ public class LeaderboardSportSelect : MonoBehaviour
 		CSApi.AllRankInfo allRankInfo = CSApi.Instance.GetAllRankInfo();
 		string str = CommonDefine.s_sportname[int.Parse(id)];
 		base.StartCoroutine(AssetBundleManager.Instance.LoadSportIcon(this.mSportKindTexture, id, null));
-		this.mSportKindLabel.text = NicePlay.Localization.GetString("Common", str);
+		this.mSportKindLabel.text = GalleTec.Localization.GetString("Common", str);
 		if (allRankInfo.hofRankInfo.ContainsKey(RankingType.GlobalHof))
 		{
 			array = allRankInfo.hofRankInfo[RankingType.GlobalHof][int.Parse(id)].rankInfo[RankingType.Top];

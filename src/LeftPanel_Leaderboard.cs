@@ -98,7 +98,7 @@ public class LeftPanel_Leaderboard : GamePanel
 	{
 		this.currentType = RankingType.GlobalTop;
 		this.currentHofType = RankingType.Top;
-		this.display_Label.text = NicePlay.Localization.GetString("Rank", "btn_me");
+		this.display_Label.text = GalleTec.Localization.GetString("Rank", "btn_me");
 		this.currentSportType = CommonDefine.Game.BasketBall;
 		this.SetTabState(this.rankButton_Obj, true);
 		this.SetTabState(this.hofButton_Obj, false);
@@ -108,11 +108,11 @@ public class LeftPanel_Leaderboard : GamePanel
 		this.isBack = false;
 		this.rankGrade_Sprite.gameObject.SetActive(true);
 		this.sportKind_Sprite.gameObject.SetActive(false);
-		this.RankBtn_Label.text = NicePlay.Localization.GetString("Rank", "rank_integral");
-		this.HofBtn_Label.text = NicePlay.Localization.GetString("Rank", "rank_record");
-		this.GlobalBtn_Label.text = NicePlay.Localization.GetString("Rank", "rank_page_title_1");
-		this.FriendBtn_Label.text = NicePlay.Localization.GetString("Rank", "rank_page_title_2");
-		this.rankCountTitle_Label.text = NicePlay.Localization.GetString("Rank", "population_title");
+		this.RankBtn_Label.text = GalleTec.Localization.GetString("Rank", "rank_integral");
+		this.HofBtn_Label.text = GalleTec.Localization.GetString("Rank", "rank_record");
+		this.GlobalBtn_Label.text = GalleTec.Localization.GetString("Rank", "rank_page_title_1");
+		this.FriendBtn_Label.text = GalleTec.Localization.GetString("Rank", "rank_page_title_2");
+		this.rankCountTitle_Label.text = GalleTec.Localization.GetString("Rank", "population_title");
 		this.rankCount_Label.text = "0";
 		this.rankGrade_Sprite.spriteName = string.Empty;
 		this.sportKind_Sprite.spriteName = string.Empty;
@@ -168,11 +168,11 @@ public class LeftPanel_Leaderboard : GamePanel
 		this.currentHofType = rankingType;
 		if (rankingType == RankingType.Top)
 		{
-			this.display_Label.text = NicePlay.Localization.GetString("Rank", "btn_me");
+			this.display_Label.text = GalleTec.Localization.GetString("Rank", "btn_me");
 		}
 		else
 		{
-			this.display_Label.text = NicePlay.Localization.GetString("Rank", "btn_top");
+			this.display_Label.text = GalleTec.Localization.GetString("Rank", "btn_top");
 		}
 	}
 
@@ -464,7 +464,7 @@ public class LeftPanel_Leaderboard : GamePanel
 	private void CreateSportSelect()
 	{
 		this.MakeSportSlots();
-		this.hofTip_Label.text = NicePlay.Localization.GetString("Rank", "rank_tip_1");
+		this.hofTip_Label.text = GalleTec.Localization.GetString("Rank", "rank_tip_1");
 	}
 
 	private void MakeSportSlots()

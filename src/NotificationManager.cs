@@ -61,7 +61,7 @@ public class NotificationManager : MonoBehaviour
     {
         if(!isFocus)
         {            
-            string title = NicePlay.Localization.GetString("Common", "gamename");
+            string title = GalleTec.Localization.GetString("Common", "gamename");
             
             //스테미나 completetime - last_register_time
             int left_time = System.Convert.ToInt32(AccountManager.Instance.StaminaRemainTime);

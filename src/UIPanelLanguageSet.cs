@@ -36,7 +36,7 @@ public class UIPanelLanguageSet : UIPopupPanel
         // The map is cleared before it is refilled, because Add throws on a duplicate key when the
         // panel is opened again.
         m_dictLanguage.Clear();
-        m_Language = NicePlay.Localization.GetLanguage();
+        m_Language = GalleTec.Localization.GetLanguage();
         new_Language = m_Language;
         // Using assignment instead of += keeps the handlers from piling up each time the panel
         // opens.
@@ -74,13 +74,13 @@ public class UIPanelLanguageSet : UIPopupPanel
 
     private void LanguageCheck()
     {
-        title_Label.text = NicePlay.Localization.GetString("Setting", "language");
-        des_Label.text = NicePlay.Localization.GetString("Setting", "language_desc");
-        zhTW_Label.text = NicePlay.Localization.GetString("Setting", "language_zh-TW");
-        zhCN_Label.text = NicePlay.Localization.GetString("Setting", "language_zh-CN");
-        koKR_Label.text = NicePlay.Localization.GetString("Setting", "language_ko-KR");
-        jaJP_Label.text = NicePlay.Localization.GetString("Setting", "language_ja-JP");
-        enUS_Label.text = NicePlay.Localization.GetString("Setting", "language_en-US");
+        title_Label.text = GalleTec.Localization.GetString("Setting", "language");
+        des_Label.text = GalleTec.Localization.GetString("Setting", "language_desc");
+        zhTW_Label.text = GalleTec.Localization.GetString("Setting", "language_zh-TW");
+        zhCN_Label.text = GalleTec.Localization.GetString("Setting", "language_zh-CN");
+        koKR_Label.text = GalleTec.Localization.GetString("Setting", "language_ko-KR");
+        jaJP_Label.text = GalleTec.Localization.GetString("Setting", "language_ja-JP");
+        enUS_Label.text = GalleTec.Localization.GetString("Setting", "language_en-US");
     }
 
     /// <summary>
@@ -131,7 +131,7 @@ public class UIPanelLanguageSet : UIPopupPanel
             SetToggle();
         }else if(obj == btn_Ok && new_Language != m_Language)
         {
-            MessageBoxManager.Instance.PlayOkPopup(NicePlay.Localization.GetString("Message", "restart"), delegate(){
+            MessageBoxManager.Instance.PlayOkPopup(GalleTec.Localization.GetString("Message", "restart"), delegate(){
                 // The restart runs after the tutorial state is left.
                 TutorialManagerCles.Instance().ClesOut(Restart);  
             });
@@ -143,7 +143,7 @@ public class UIPanelLanguageSet : UIPopupPanel
     /// </summary>
     void Restart()
     {
-        NicePlay.Localization.SetLanguage(new_Language);
+        GalleTec.Localization.SetLanguage(new_Language);
         NicePlay.API.RefreshToken();
         FriendManager.Instance.ClearAll();
         PoolManager.Instance.ClearAll();

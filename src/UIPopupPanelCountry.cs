@@ -21,8 +21,8 @@ public class UIPopupPanelCountry : UIPopupPanel
     
     private void LanguageCheck()
     {
-        title_Label.text = NicePlay.Localization.GetString("Setting", "country_title");
-        des_1_Label.text = NicePlay.Localization.GetString("Setting", "country_des_1");
-        des_2_Label.text = NicePlay.Localization.GetString("Setting", "country_des_2");
+        title_Label.text = GalleTec.Localization.GetString("Setting", "country_title");
+        des_1_Label.text = GalleTec.Localization.GetString("Setting", "country_des_1");
+        des_2_Label.text = GalleTec.Localization.GetString("Setting", "country_des_2");
     }
 }
