@@ -94,6 +94,14 @@ public class SceneManager : MonoBehaviour
 			RegisterScene(Scene.Baseball,	"Baseball");
 			RegisterScene(Scene.AFootball,	"AFootball");
 			RegisterScene(Scene.Archery,	"Archery");
+			RegisterScene(Scene.TableTennis,	"TableTennis");
+			RegisterScene(Scene.Soccer,		"Soccer");
+			RegisterScene(Scene.Hurdle,		"Hurdle");
+			RegisterScene(Scene.Figure,		"Figure");
+			RegisterScene(Scene.Golf,		"Golf");
+			RegisterScene(Scene.Tennis,		"Tennis");
+			RegisterScene(Scene.SkiJump,	"SkiJump");
+			RegisterScene(Scene.Curling,	"Curling");
 			RegisterScene(Scene.EndGame,	"EndGame");
 			RegisterScene(Scene.Loading,	"Loading");
 			RegisterScene(Scene.GalleTecLogo,		"GalleTecLogo");
