@@ -20,7 +20,7 @@ public class ArcheryCamera : MonoBehaviourObject
 	void Awake()
 	{
 		m_camera = GetComponent<Camera>();
-		m_defaultFov = m_camera != null ? m_camera.fov : 60.0f;
+		m_defaultFov = m_camera != null ? m_camera.fieldOfView : 60.0f;
 		m_targetFov = m_defaultFov;
 	}
 
@@ -28,7 +28,7 @@ public class ArcheryCamera : MonoBehaviourObject
 	{
 		if (m_camera != null)
 		{
-			m_camera.fov += (m_targetFov - m_camera.fov) * Mathf.Clamp01(ArcheryTimer.Instance.DeltaTime * zoomSpeed);
+			m_camera.fieldOfView += (m_targetFov - m_camera.fieldOfView) * Mathf.Clamp01(ArcheryTimer.Instance.DeltaTime * zoomSpeed);
 		}
 	}
 
@@ -50,7 +50,7 @@ public class ArcheryCamera : MonoBehaviourObject
 	public void Move(Vector3 offset, float speed)
 	{
 		// 확대 중에는 같은 드래그로 덜 움직인다
-		float zoomRate = (m_camera != null) ? m_camera.fov / m_defaultFov : 1.0f;
+		float zoomRate = (m_camera != null) ? m_camera.fieldOfView / m_defaultFov : 1.0f;
 
 		m_yaw = Mathf.Clamp(m_yaw + offset.x * speed * zoomRate * m_defaultFov, -maxAngle, maxAngle);
 		m_pitch = Mathf.Clamp(m_pitch - offset.y * speed * zoomRate * m_defaultFov, -maxAngle, maxAngle);

@@ -232,7 +232,7 @@ public class ArcheryGameSystem : GameSystemBase
 	{
 		// Box hits score a fixed ArcheryDefine.BalloonScore, passed through the same critical
 		// check as target hits.
-		AddScore(CheckCri(ArcheryDefine.BalloonScore, CommonDefine.Game.Archery));
+		AddScore(CheckCri(ArcheryDefine.BalloonScore, CommonDefine.Game.Archery), false, false, LuckySystem.LuckyType.None);
 	}
 
 	// 피버 스코어

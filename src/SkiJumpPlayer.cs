@@ -304,7 +304,7 @@ public class SkiJumpPlayer : MonoBehaviourObject {
 							m_Bezier.Set(m_FlyPoint[2, 0], m_FlyPoint[2, 1], m_FlyPoint[2, 2], m_FlyPoint[2, 3]);
 						} else { //miss
 							SkiJumpGameSystem.Instance.Accuracy = SkiJumpDefine.EAccuracy.MISS;
-							if(SkiJumpGameSystem.Instance.JumpGaugeLevel > SkiJumpDefine.EJumpGaugeLevel.NORMAL) {
+							if(SkiJumpGameSystem.Instance.JumpGaugeLevel > SkiJumpDefine.EJumpGaugeLevel.LEVEL_1) {
 								SkiJumpGameSystem.Instance.JumpGaugeLevel--;
 							}
 							m_Bezier.Set(m_FlyPoint[0, 0], m_FlyPoint[0, 1], m_FlyPoint[0, 2], m_FlyPoint[0, 3]);
