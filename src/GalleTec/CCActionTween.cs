@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Tweens a number from one value to another, sending each value to a method of the receiver as
+/// object[] { value, target }.
+/// </summary>
+public class CCActionTween : CCActionInterval
+{
+	private GameObject m_Receiver;
+	private string m_Method;
+	private object m_TweenTarget;
+	private float m_From;
+	private float m_To;
+
+	public static CCActionTween Create(float duration, GameObject receiver, string method, object target, float from, float to)
+	{
+		CCActionTween action = new CCActionTween();
+		action.m_Duration = duration;
+		action.m_Receiver = receiver;
+		action.m_Method = method;
+		action.m_TweenTarget = target;
+		action.m_From = from;
+		action.m_To = to;
+		return action;
+	}
+
+	public override void Update(float t)
+	{
+		float value = m_From + (m_To - m_From) * t;
+		m_Receiver.SendMessage(m_Method, new object[] { value, m_TweenTarget });
+	}
+}
