@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AFootballHelper;
+using static AFootballHelper;
 
 /// <summary>
 /// Turns press-and-drag input into swipe vectors and durations; a swipe splits into a new segment

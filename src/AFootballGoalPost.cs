@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Net.Json;
-using AFootballHelper;
+using static AFootballHelper;
 
 public class AFootballGoalPost : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CommonDefine;
+using static CommonDefine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class AccountManager

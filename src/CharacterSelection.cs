@@ -1,6 +1,6 @@
 using UnityEngine;
 using GalleTec;
-using CSApi;
+using static CSApi;
 
 public class CharacterSelection : MonoBehaviour
 {

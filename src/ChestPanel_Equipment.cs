@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using CommonDefine;
+using static CommonDefine;
 using UnityEngine;
 
 /// <summary>

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 using GalleTec;
 using GalleTec.Mainmenu;
-using CommonDefine;
-using CommonDefine.Resource;
+using static CommonDefine;
 
 /// <summary>
 /// Guide robot: runs the tutorial steps in tutorial_Dict under a spotlight, and plays mood motions
@@ -471,18 +470,4 @@ public class ClesScript : MonoBehaviour
 		}
 	}
 
-}
-
-/// <summary>
-/// One tutorial step: spotlight target and offset, message, spot size and what to do when it ends.
-/// </summary>
-public class Tutorial
-{
-	public Transform obj_Transform;
-	public string message;
-	public UnityAction action;
-	public Vector2 offset;
-	public Vector2 scale;
-	public bool clesAtCenter;
-	public bool shouldReturn;
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LuckySystem;
+using static LuckySystem;
 
 /// <summary>
 /// One thrown dart; it sweeps a ray each physics step from its last position to its current one and

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LuckySystem;
+using static LuckySystem;
 
 /// <summary>
 /// 다트 핀 럭키.

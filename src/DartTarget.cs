@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using LuckySystem;
+using static LuckySystem;
 
 public class DartTarget : MonoBehaviourObject
 {

@@ -1,4 +1,4 @@
-using LuckySystem;
+using static LuckySystem;
 using UnityEngine;
 
 public class DartUI : MonoBehaviour

@@ -1,5 +1,5 @@
 using System.Net.Json;
-using CommonDefine;
+using static CommonDefine;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.Collections.Generic;
 using Facebook.Unity;
-using Title;
+using static Title;
 using GalleTec;
 
 /// <summary>

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GalleTec;
-using CommonDefine;
+using static CommonDefine;
 using MergeStockJsonDef;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// Admin tab: open missions, then challenges, in one grid of slots drawn from the

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// Friend tab: the player and game friends from the total ranking, ordered by challenge wins.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// Screen holding the friend and admin challenge tabs, the pending-count badge, and challenge

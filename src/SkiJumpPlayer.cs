@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Misc;
-using GameData;
+using static GameData;
 
 public class SkiJumpPlayer : MonoBehaviourObject {
 	//perfectcheck

@@ -13,7 +13,7 @@ public class Tutorial {
 	public bool clesAtCenter;
 	public bool shouldReturn;
 	public UnityEngine.Events.UnityAction action;
-	public Tutorial(Transform _obj_Transform, string _message, Vector2 _scale, Vector2 _offset, bool _clesAtCenter, bool _shouldReturn, UnityEngine.Events.UnityAction _action) {
+	public Tutorial(Transform _obj_Transform, string _message, Vector2 _scale, Vector2 _offset, bool _clesAtCenter = false, bool _shouldReturn = false, UnityEngine.Events.UnityAction _action = null) {
 		obj_Transform = _obj_Transform;
 		message = _message;
 		scale = _scale;

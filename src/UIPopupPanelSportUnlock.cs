@@ -1,5 +1,5 @@
 using UnityEngine;
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// Popup naming the sport unlocked at a level; InitPopup must be called before it opens, since OnIn
