@@ -66,7 +66,7 @@ public partial class CSApi
         dic.Add("SportsType", sporttype);
         // SportsRand 1 asks the server to pick the sport for a random-type room; any other sport
         // type sends 0.
-        if (sporttype == (int)CommonDefine.Game.Random)
+        if (sporttype == (int)CommonDefine.Game.None)
         {
             // 랜덤으로 고른 종목을 서버에서 계산하는 부분의 값
             dic.Add("SportsRand", 1);

@@ -631,7 +631,7 @@ public partial class CSApi
                     // A category with c49 equal to 1 is the global hall of fame; anything else
                     // counts as friends. The same 1-or-other rule applies one level down for self
                     // versus history.
-                    var type = GalleTec.Utilities.LoadInt(infoDict["c49"], 0) == 1 ? RankingType.GlobalHof : RankingType.FriendsHof;
+                    var type = GalleTec.Utilities.LoadInt(infoDict["c49"], 0) == 1 ? RankingType.GlobalHof : RankingType.FriendHof;
                     if (infoDict.ContainsKey("x42"))
                     {
                         var hofInfo = (List<object>)infoDict["x42"];

@@ -58,6 +58,7 @@ public enum RankingType
 	FriendHof,
 	Top,
 	Self,
+	SelfHistoryHof,
 }
 
 public enum SceneType

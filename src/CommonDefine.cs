@@ -57,7 +57,9 @@ public class CommonDefine
         SkiJump,
         Curling,
         All,
-        Game_Count
+        Game_Count,
+        IceHockey,
+        Cricket,
     }
 
     /// <summary>
@@ -75,6 +77,9 @@ public class CommonDefine
         EventItem,
         AddSuperScoreBonus,
         type_count = EventItem,
+        Coin = AddCoin,
+        COIN = AddCoin,
+        ADDCOIN = AddCoin,
     }
 
     public enum DailyAttendanceRewardType
@@ -122,7 +127,8 @@ public class CommonDefine
         ChallengeIng = 0,
         ChallengeEnd,
         Count,
-        ChallengeIdle = 0xFF
+        ChallengeIdle = 0xFF,
+        ChallengeProgress = ChallengeIng,
     }
 
     public enum ChallengeType
@@ -149,7 +155,8 @@ public class CommonDefine
         Ing = 0,
         Completed = 1,
         End = 2,
-        Count
+        Count,
+        NotCompleted = Ing,
     }
 
     /// <summary>
@@ -291,6 +298,7 @@ public class CommonDefine
         Special,
         Count,
         Invalid = 255,
+        OtherUser = Recommend,
     }
 
     public enum SendGiftCheckType
@@ -364,6 +372,8 @@ public class CommonDefine
         SportRankUp,
         LoseChallenge,
         Count,
+        Upper10,
+        Lower10,
     }
     public enum SalesType
     {

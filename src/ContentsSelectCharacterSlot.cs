@@ -298,7 +298,7 @@ public class ContentsSelectCharacterSlot : MonoBehaviourObject
 
 				// A cost type that is neither Point nor Cash leaves the button in its previous
 				// state.
-				if( costType == CommonDefine.CostType.Point )
+				if( costType == CommonDefine.CostType.GameMoney )
 				{
 					SetButtonState( ButtonType.Coin, cost );
 				}

@@ -18,6 +18,10 @@ public class GameData
     Guest,    // Guest 로그인 playing
     Challenge,// Challenge playing
     Friend,   // Friend Challenge playing
+    Tournament,
+    Normal = Default,
+    Infinity = Default,
+    None = Default,
   }
 
   private GameMode m_gameMode = GameMode.Default;

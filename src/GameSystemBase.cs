@@ -398,7 +398,7 @@ public abstract class GameSystemBase : MonoBehaviour
                     //야구스킬
                     case 9:
                         {
-                            if (GameData.Instance.CurrentGame == CommonDefine.Game.Batting)
+                            if (GameData.Instance.CurrentGame == CommonDefine.Game.Baseball)
                                 AddSkillScoreBonus((int)currentChar.skills[currentChar.rank][i].effect / 100.0f);
                         }
                         break;
@@ -470,7 +470,7 @@ public abstract class GameSystemBase : MonoBehaviour
                 //야구스킬
                 case 9:
                     {
-                        if (GameData.Instance.CurrentGame == CommonDefine.Game.Batting)
+                        if (GameData.Instance.CurrentGame == CommonDefine.Game.Baseball)
                             AddSkillScoreBonus((int)currentEquip.skills[j].effect / 100.0f);
                     }
                     break;

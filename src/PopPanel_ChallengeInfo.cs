@@ -11,6 +11,8 @@ public class PopPanel_ChallengeInfo : GamePanel
 		challenge,
 		competition,
 		result,
+		ChallengeNormal,
+		ChallengeFrined,
 	}
 
 	public UILabel ChallengeTitle_Label;

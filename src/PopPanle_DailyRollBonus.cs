@@ -52,7 +52,8 @@ public class PopPanle_DailyRollBonus:GamePanel {
 	public enum RouletteStatus {
 		Free = 0,
 		ADFree,
-		BuyShop
+		BuyShop,
+		GetReward,
 	}
 	public UILabel BigTitle_Label;
 	public GameObject AD_Icon_obj;

@@ -38,6 +38,7 @@ public class SceneManager : MonoBehaviour
 		EndGame,			//	EndGame
 		Loading,			//	Loading
 		GalleTecLogo,		//	GalleTecLogo
+		None = -1,
 	}
 
 	//SceneManager 인스턴스

@@ -336,11 +336,11 @@ public class UIPopupPanelCashShop : UIPopupPanel
         {
             // Shortage errors send the player to the matching shop tab; any other error is ignored
             // without a message.
-            if (errorCode == ((int)CommonDefine.Result.eErrorCode_Result_Failed_NotEnoughGameMoney))
+            if (errorCode == ((int)CheerySportsCommon.eErrorCode.eErrorCode_Failed_LackGameMoney))
             {
                 CashShopManager.Instance.PlayShopGameMoney(true);
             }
-            else if (errorCode == ((int)CommonDefine.Result.eErrorCode_Result_Failed_NotEnoughUserCash))
+            else if (errorCode == ((int)CheerySportsCommon.eErrorCode.eErrorCode_Failed_LackCash))
             {
                 CashShopManager.Instance.PlayShopCash(true);
             }
@@ -420,11 +420,11 @@ public class UIPopupPanelCashShop : UIPopupPanel
     {
         if (isSuccess == false)
         {
-            if (errorCode == ((int)CommonDefine.Result.eErrorCode_Result_Failed_NotEnoughGameMoney))
+            if (errorCode == ((int)CheerySportsCommon.eErrorCode.eErrorCode_Failed_LackGameMoney))
             {
                 CashShopManager.Instance.PlayShopGameMoney(true);
             }
-            else if (errorCode == ((int)CommonDefine.Result.eErrorCode_Result_Failed_NotEnoughUserCash))
+            else if (errorCode == ((int)CheerySportsCommon.eErrorCode.eErrorCode_Failed_LackCash))
             {
                 CashShopManager.Instance.PlayShopCash(true);
             }
@@ -462,11 +462,11 @@ public class UIPopupPanelCashShop : UIPopupPanel
     {
         if (isSuccess == false)
         {
-            if (errorCode == ((int)CommonDefine.Result.eErrorCode_Result_Failed_NotEnoughGameMoney))
+            if (errorCode == ((int)CheerySportsCommon.eErrorCode.eErrorCode_Failed_LackGameMoney))
             {
                 CashShopManager.Instance.PlayShopGameMoney(true);
             }
-            else if (errorCode == ((int)CommonDefine.Result.eErrorCode_Result_Failed_NotEnoughUserCash))
+            else if (errorCode == ((int)CheerySportsCommon.eErrorCode.eErrorCode_Failed_LackCash))
             {
                 CashShopManager.Instance.PlayShopCash(true);
             }

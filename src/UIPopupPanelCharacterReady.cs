@@ -350,11 +350,11 @@ public class UIPopupPanelCharacterReady : UIPopupPanel
         float ret = 0;
         if (gameCharacter != null)
         {
-            if (gameCharacter.CharacterInfo.Skill == CommonDefine.GameCharacterSkill.InCreaseCoin) 
+            if (gameCharacter.CharacterInfo.Skill == GameCharacterInfo.SkillType.GameMoneyUp) 
             {
 				ret += gameCharacter.CharacterInfo.GetSkillEffectValue01(gameCharacter.Level);
             }
-			if (gameCharacter.CharacterInfo.MaxLevelSkill == CommonDefine.GameCharacterSkill.InCreaseCoin) 
+			if (gameCharacter.CharacterInfo.MaxLevelSkill == GameCharacterInfo.SkillType.GameMoneyUp) 
 			{
 				ret += gameCharacter.CharacterInfo.GetMaxLevelSkillEffectValue01();
 			}

@@ -32,7 +32,7 @@ public class UIPopupPanelGiftCashShop : UIPopupPanel
         {
             // Only Cash items with no hot deal are listed, and each slot is named by its shop
             // index, so slot names can skip numbers.
-            if (CashShopInfoManager.Instance.GetHotDealType(CommonDefine.CashShopType.Cash, i) == CommonDefine.CashShopHotDealType.None)
+            if (CashShopInfoManager.Instance.GetHotDealType(CommonDefine.CashShopType.Cash, i) == CommonDefine.HotDealType.None)
             {
                 MakeInfo(i);
             }

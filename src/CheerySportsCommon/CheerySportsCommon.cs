@@ -101,6 +101,8 @@ namespace CheerySportsCommon
 		eConditionCheckType_Check = 0,
 		eConditionCheckType_Ignore,
 		eConditionCheckType_Count,
+		SUCCESS = eConditionCheckType_Check,
+		LIMITED_LEVEL = eConditionCheckType_Ignore,
 	}
 
 	public enum eConditionLogic
@@ -229,6 +231,39 @@ namespace CheerySportsCommon
 		/// </summary>
 		eErrorCode_Common_Pending,
 		eErrorCode_Failed_InvalidType,
+		ProfileIsOnClosed,
+		DownTick,
+		GamePause,
+		GroupParticipated,
+		GroupMangementFailure,
+		GroupOutOfLimit,
+		NoExistSearchFriend,
+		NotLogin,
+		GiftWallpaperAlreadyReceived,
+		GroupCreateFailure,
+		GroupMangementComplete,
+		GroupParticipationFailure,
+		IncreaseStaminaPayCash,
+		IncreaseMaxStaminaPayCash,
+		RankingNotEnough,
+		Error,
+		Fail,
+		AutoCharacterCreation,
+		TournamentChampion,
+		ServerMaintenance,
+		NoUserProfile,
+		OverlapLogin,
+		IsExistenceReward,
+		NeedUpdate,
+		NoEnoughGameMoney,
+		NoEnoughCash,
+		NoEnoughGold,
+		LackFriendCondition,
+		TournamentAlreadyParticipating,
+		Failed_Not_Enough_Money,
+		Failed_Not_Enough_Cash,
+		eErrorCode_Failed_Not_Enough_Point,
+		eErrorCode_Failed_Not_Enough_Cash,
 	}
 
 	public enum eGachaItemID
@@ -292,6 +327,7 @@ namespace CheerySportsCommon
 		eGiftItemID_GameMoneyBonus,
 		eGiftItemID_GiftRoulette_BuffBundle,
 		eGiftItemID_Count,
+		eGiftItemID_CashBonus,
 	}
 
 	public enum eKakaoSecurityLogType
