@@ -833,7 +833,7 @@ public partial class CSApi
     /// The reply is routed to OnTournamentFinish, which must resolve the listen pack registered
     /// just below.
     /// </summary>
-    public void TournamentFinish(OnCallback callback, object userData = null)
+    public void TournamentFinish(OnCallback callback = null, object userData = null)
     {
         Instance.createListenPack(callback, ApiType.TournamentFinish, userData);
 

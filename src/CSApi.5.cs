@@ -143,7 +143,7 @@ public partial class CSApi
         // mDailyTask and refreshes the balances.
         Request(ApiType.MissionGiveBonus, data, OnDailyTasksInfo);
     }
-    public void DailyTasksInfo(OnCallback callback, object userData = null)
+    public void DailyTasksInfo(OnCallback callback = null, object userData = null)
     {
         CSApi.Instance.createListenPack(callback, ApiType.DailyTasksInfo, userData);
         Dictionary<string, object> data = new Dictionary<string, object>();

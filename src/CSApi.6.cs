@@ -858,6 +858,27 @@ public partial class CSApi {
             isRandom = false;
             isHost = false;
         }
+
+        // Room status as the server sends it in GameStatus: 1 matching, 3 ready to enter, 6 result ready.
+        public enum STATUS {
+            WAITING = 1,
+            STARTING = 3,
+            STARTED,
+            FINISHING,
+            END,
+        }
+
+        public static class FriendlyGameStatus {
+            public const int Waiting = (int)STATUS.WAITING;
+            public const int Starting = (int)STATUS.STARTING;
+            public const int Started = (int)STATUS.STARTED;
+            public const int End = (int)STATUS.END;
+        }
+
+        public enum GIFT_TYPE {
+            COIN = 1,
+            GEM = 2,
+        }
     }
 
     public class FriendlyCashInfo {
@@ -957,6 +978,13 @@ public partial class CSApi {
     }
 
     public class ChestOpen {
+        public enum TYPE {
+            COIN = 1,
+            GEM = 2,
+            CERTIFICATE = 3,
+            EQUIPMENT = 4,
+        }
+
         public int type;            //어떤 종류의 결과물을 얻었는지 알기위해
         public int amount;          //수량
         public int itemID;         //종류

@@ -26,7 +26,7 @@ public class CameraResolution : MonoBehaviour
 
 	void Start()
 	{
-        if (SceneManager.GetActiveScene().name != "Mainmenu")
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Mainmenu")
         {
             DEFAULT_SCREEN_HEIGHT = 1920;
             DEFAULT_SCREEN_WIDTH = 1080;

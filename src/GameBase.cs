@@ -194,7 +194,7 @@ public abstract class GameBase : MonoBehaviour
     ///<summary>
     ///Called when exit game.
     ///</summary>
-    public void ExitGame(bool isRestart)
+    public void ExitGame(bool isRestart = false)
     {
      	m_limitGameTimer.Stop();
 
