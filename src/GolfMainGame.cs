@@ -7,6 +7,29 @@ using System.Collections;
 /// </summary>
 public class GolfMainGame : GameBase
 {
+	// Index into m_audioclips; 5 to 8 are the target boards' clips (see the board check below).
+	public enum ESOUNDEFFECT
+	{
+		SE_FEVERCHARGE = 0,
+		SE_HOLEINONE,
+		SE_GOAL,
+		SE_PERFECT,
+		SE_GETPERFECTFEVER,
+		SE_NICEHIT1 = 9,
+		SE_NICEHIT2,
+		SE_NICEHIT3,
+		SE_CLICK,
+		SE_HIT,
+		SE_COLLISION,
+	}
+
+	// The board index get_holepoint gives out: 0 is the highest-scoring board, 4 misses them all.
+	public enum HOLETYPE
+	{
+		HOLELOC_CENTERIN = 0,
+		HOLELOC_CENTER,
+	}
+
 	#region Object
 	public GolfUI golfUI;
 	public GolfItemBox golfItemBox;
