@@ -122,8 +122,8 @@ public class EquipmentInfoManager
 	
 	private void LoadEquipmentInfo()
 	{
-	    byte[]	info				= File.ReadAllBytes( EquipmentInfoFilePath );
-	    MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
+	    byte[]	infoBytes				= File.ReadAllBytes( EquipmentInfoFilePath );
+	    MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(infoBytes));
 	    XmlDocument xmldoc			= new XmlDocument();
 	    xmldoc.Load( xml );
 
