@@ -27,6 +27,9 @@ public class GameCharacterInfo
         FeverGaugeUp,
         TimeUp,
         MaxFeverTimeUp,
+        HitPointUp,
+        Score,
+        ScoreX,
     }
 
     private string m_name;
