@@ -10,17 +10,16 @@ public class ActiveAnimation : MonoBehaviour
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	Animation mAnim;
-	string mClip;
 	Direction mLastDirection = Direction.Toggle;
 	readonly Dictionary<AnimationState, float> mTimes = new Dictionary<AnimationState, float>();
+	readonly List<AnimationState> mPlaying = new List<AnimationState>();
 	bool mNotify;
 
 	public bool isPlaying
 	{
 		get
 		{
-			if (mAnim == null) return false;
-			foreach (AnimationState state in Playing())
+			foreach (AnimationState state in mPlaying)
 			{
 				float t = mTimes[state];
 				if (state.speed < 0f ? t > 0f : t < state.length) return true;
@@ -40,41 +39,40 @@ public class ActiveAnimation : MonoBehaviour
 		if (anim == null || !anim.gameObject.activeInHierarchy) return null;
 		ActiveAnimation aa = anim.GetComponent<ActiveAnimation>();
 		if (aa == null) aa = anim.gameObject.AddComponent<ActiveAnimation>();
+		if (aa.mAnim != anim) aa.mTimes.Clear();
 		aa.mAnim = anim;
 		aa.onFinished.Clear();
 		aa.Play(clipName, playDirection);
 		return aa;
 	}
 
+	/// Plays the named clip, or with no name what the Animation plays by default, from where it
+	/// was left; a clip already at the end it runs toward starts over from the other end.
 	void Play(string clipName, Direction playDirection)
 	{
 		if (playDirection == Direction.Toggle)
 			playDirection = mLastDirection != Direction.Forward ? Direction.Forward : Direction.Reverse;
-		if (!string.IsNullOrEmpty(clipName)) mAnim.Play(clipName);
-		else mAnim.Play();
-		mClip = clipName;
-		mTimes.Clear();
+		bool named = !string.IsNullOrEmpty(clipName);
+		if (named) mAnim.Play(clipName);
+		else if (!mAnim.isPlaying) mAnim.Play();
 
+		mPlaying.Clear();
 		foreach (AnimationState state in mAnim)
 		{
-			if (!string.IsNullOrEmpty(clipName) && state.name != clipName) continue;
-			float t = mLastDirection == Direction.Toggle ? 0f : Mathf.Clamp(state.time, 0f, state.length);
+			if (named ? state.name != clipName : !state.enabled) continue;
+			float t;
+			if (!mTimes.TryGetValue(state, out t)) t = 0f;
 			state.speed = Mathf.Abs(state.speed) * (int)playDirection;
 			if (playDirection == Direction.Reverse && t <= 0f) t = state.length;
 			else if (playDirection == Direction.Forward && t >= state.length) t = 0f;
 			state.enabled = true;
 			state.time = t;
 			mTimes[state] = t;
+			mPlaying.Add(state);
 		}
 		mLastDirection = playDirection;
 		mNotify = true;
 		enabled = true;
-	}
-
-	IEnumerable<AnimationState> Playing()
-	{
-		foreach (AnimationState state in mAnim)
-			if (mTimes.ContainsKey(state)) yield return state;
 	}
 
 	void Update()
@@ -82,7 +80,7 @@ public class ActiveAnimation : MonoBehaviour
 		float delta = Time.unscaledDeltaTime;
 		if (mAnim == null || delta == 0f) return;
 
-		foreach (AnimationState state in new List<AnimationState>(Playing()))
+		foreach (AnimationState state in mPlaying)
 		{
 			float t = Mathf.Clamp(mTimes[state] + state.speed * delta, 0f, state.length);
 			mTimes[state] = t;
