@@ -19,7 +19,6 @@ public class UIGrid : MonoBehaviour
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive = true;
 	public OnReposition onReposition;
 
 	void Start()
@@ -55,7 +54,7 @@ public class UIGrid : MonoBehaviour
 	{
 		var list = new List<Transform>();
 		foreach (Transform t in transform)
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+			if (t.gameObject.activeSelf) list.Add(t);
 		return list;
 	}
 

@@ -6,7 +6,6 @@ public class UIPlaySound : MonoBehaviour
 {
 	public AudioClip audioClip;
 	[Range(0f, 1f)] public float volume = 1f;
-	[Range(0f, 2f)] public float pitch = 1f;
 
 	public void Play()
 	{
@@ -19,7 +18,6 @@ public class UIPlaySound : MonoBehaviour
 
 		AudioSource source = host.GetComponent<AudioSource>();
 		if (source == null) source = host.AddComponent<AudioSource>();
-		source.pitch = pitch;
 		source.PlayOneShot(audioClip, volume);
 	}
 }
