@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonDefine;
+using static CommonDefine;
 
 /// <summary>
 /// Persistent singleton that maps Scene values to Unity scene names and tears down pending work
@@ -38,6 +38,7 @@ public class SceneManager : MonoBehaviour
 		EndGame,			//	EndGame
 		Loading,			//	Loading
 		GalleTecLogo,		//	GalleTecLogo
+		None = -1,
 	}
 
 	//SceneManager 인스턴스
