@@ -87,5 +87,10 @@ public class MonoBehaviourObject : MonoBehaviour
 		get { return _gameObject.activeSelf; }
 		set { _gameObject.SetActive(value); }
 	}
+
+	public void SetActive(bool value)
+	{
+		_gameObject.SetActive(value);
+	}
 	#endregion
 }
