@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -77,6 +78,31 @@ public class GamePanel : MonoBehaviourObject
 	public void ClosePopup()
 	{
 		GamePanelManager.Instance.ClosePopup(this);
+	}
+
+	/// <summary>
+	/// Plays a clip of the panel's Animation and runs action when it has played through (at once if there is no such clip).
+	/// </summary>
+	public void PlayAnimation(string animationName, UnityAction action)
+	{
+		Animation anim = _animation;
+		AnimationState state = anim != null ? anim[animationName] : null;
+		if (state == null)
+		{
+			if (action != null)
+				action();
+			return;
+		}
+
+		anim.Play(animationName);
+		StartCoroutine(WaitAnimation(state.speed != 0f ? state.length / Mathf.Abs(state.speed) : state.length, action));
+	}
+
+	IEnumerator WaitAnimation(float duration, UnityAction action)
+	{
+		yield return new WaitForSeconds(duration);
+		if (action != null)
+			action();
 	}
 
 	void ReleaseMaterials()
