@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using UnityEngine;
+
+/// <summary>
+/// The random buff offered after a game: MakeRandomBuff draws a buff of the buff table (read on
+/// first use) for a random sport; the player may buy it, and the next game of that sport uses it.
+/// </summary>
+public class RandomBuffManager
+{
+	public const string randombuffinfo_filename = "_RefRandBuff.xts";
+	private string RandomBuffInfoFilePath
+	{
+		get { return Path.Combine(Application.persistentDataPath, randombuffinfo_filename); }
+	}
+
+	public enum BuffType
+	{
+		None = -1,
+		Score = 0,
+		GameMoney,
+		Exp,
+	}
+
+	public class RandomBuff
+	{
+		public BuffType					buffType1;
+		public int						buffValue1;
+		public CommonDefine.CostType	costType;
+		public int						cost;
+	}
+
+	#region 멤버 변수
+
+	private static RandomBuffManager		m_instance;
+	private Dictionary<int, RandomBuff>		m_dictRandomBuff;
+
+	private CommonDefine.Game	m_buffGame				= CommonDefine.Game.None;
+	private int					m_curMakeRandomBuffId	= -1;
+	private CommonDefine.Game	m_boughtBuffGame		= CommonDefine.Game.None;
+	private int					m_boughtBuffId			= -1;
+	private CommonDefine.Game	m_playBuffGame			= CommonDefine.Game.None;
+	private int					m_playBuffId			= -1;
+	#endregion
+
+	public static RandomBuffManager Instance
+	{
+		get
+		{
+			if( m_instance == null )
+			{
+				m_instance = new RandomBuffManager();
+			}
+
+			return m_instance;
+		}
+	}
+
+	private void LoadRandomBuffInfo()
+	{
+		byte[]	info				= File.ReadAllBytes( RandomBuffInfoFilePath );
+		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
+		XmlDocument xmldoc			= new XmlDocument();
+		xmldoc.Load( xml );
+
+		Dictionary<int, RandomBuff> dict = new Dictionary<int, RandomBuff>();
+		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefRandBuff/Node" );
+
+		foreach( XmlNode node in nodeList )
+		{
+			int			id			= Convert.ToInt32( node.SelectSingleNode( "ID" ).InnerText );
+			RandomBuff	buff		= new RandomBuff();
+			buff.buffType1			= (BuffType)Convert.ToInt32( node.SelectSingleNode( "BuffType1" ).InnerText );
+			buff.buffValue1			= Convert.ToInt32( node.SelectSingleNode( "BuffValue1" ).InnerText );
+			buff.costType			= (CommonDefine.CostType)Convert.ToInt32( node.SelectSingleNode( "CostType" ).InnerText );
+			buff.cost				= Convert.ToInt32( node.SelectSingleNode( "Cost" ).InnerText );
+			dict[id]				= buff;
+		}
+
+		m_dictRandomBuff = dict;
+	}
+
+	private Dictionary<int, RandomBuff> RandomBuffInfo
+	{
+		get
+		{
+			if( m_dictRandomBuff == null )
+			{
+				LoadRandomBuffInfo();
+			}
+
+			return m_dictRandomBuff;
+		}
+	}
+
+	/// <summary>
+	/// The sport of the buff last drawn.
+	/// </summary>
+	public CommonDefine.Game BuffGame
+	{
+		get { return m_buffGame; }
+	}
+
+	public int CurMakeRandomBuffId
+	{
+		get { return m_curMakeRandomBuffId; }
+	}
+
+	/// <summary>
+	/// The buff last drawn; null before the first draw.
+	/// </summary>
+	public RandomBuff CurMakeRandomBuff
+	{
+		get
+		{
+			RandomBuff buff;
+			return RandomBuffInfo.TryGetValue( m_curMakeRandomBuffId, out buff ) ? buff : null;
+		}
+	}
+
+	/// <summary>
+	/// Draws one buff of the table and one sport at random.
+	/// </summary>
+	public void MakeRandomBuff()
+	{
+		List<int> ids = new List<int>( RandomBuffInfo.Keys );
+		if( ids.Count == 0 )
+			return;
+
+		m_curMakeRandomBuffId	= ids[UnityEngine.Random.Range( 0, ids.Count )];
+		m_buffGame				= (CommonDefine.Game)UnityEngine.Random.Range( (int)CommonDefine.Game.BasketBall, (int)CommonDefine.Game.All );
+	}
+
+	/// <summary>
+	/// The buff the server holds for the player's next game of that sport.
+	/// </summary>
+	public void BuyRandomBuff(CommonDefine.Game game, int buffId)
+	{
+		m_boughtBuffGame	= game;
+		m_boughtBuffId		= buffId;
+	}
+
+	/// <summary>
+	/// The game started with the server's buff for it; a bought buff of that sport is used up.
+	/// </summary>
+	public void PlayGame(CommonDefine.Game game, int buffId)
+	{
+		m_playBuffGame	= game;
+		m_playBuffId	= buffId;
+
+		if( m_boughtBuffGame == game )
+		{
+			m_boughtBuffGame	= CommonDefine.Game.None;
+			m_boughtBuffId		= -1;
+		}
+	}
+}
