@@ -1,0 +1,15 @@
+using GalleTec;
+using UnityEngine.Events;
+
+/// <summary>
+/// Shown while the title logs in and loads the account; Title closes it when loading is done.
+/// </summary>
+public class PopPanel_Login : GamePanel
+{
+	public UILabel login_Label;
+
+	public override void In(UnityAction action = null)
+	{
+		login_Label.text = Localization.GetString("Login", "Title_Login");
+	}
+}
