@@ -5,8 +5,8 @@ using System.Xml;
 using UnityEngine;
 
 /// <summary>
-/// The random buff offered after a game: MakeRandomBuff draws a buff of the buff table (read on
-/// first use) for a random sport; the player may buy it, and the next game of that sport uses it.
+/// The random buff: MakeRandomBuff draws a buff of the buff table (read on first use) for a random
+/// sport to offer after a game; the server's answers (login, purchase, game start) set the one held.
 /// </summary>
 public class RandomBuffManager
 {
@@ -39,10 +39,6 @@ public class RandomBuffManager
 
 	private CommonDefine.Game	m_buffGame				= CommonDefine.Game.None;
 	private int					m_curMakeRandomBuffId	= -1;
-	private CommonDefine.Game	m_boughtBuffGame		= CommonDefine.Game.None;
-	private int					m_boughtBuffId			= -1;
-	private CommonDefine.Game	m_playBuffGame			= CommonDefine.Game.None;
-	private int					m_playBuffId			= -1;
 	#endregion
 
 	public static RandomBuffManager Instance
@@ -96,7 +92,7 @@ public class RandomBuffManager
 	}
 
 	/// <summary>
-	/// The sport of the buff last drawn.
+	/// The sport of the current buff.
 	/// </summary>
 	public CommonDefine.Game BuffGame
 	{
@@ -109,7 +105,7 @@ public class RandomBuffManager
 	}
 
 	/// <summary>
-	/// The buff last drawn; null before the first draw.
+	/// The current buff; null when there is none.
 	/// </summary>
 	public RandomBuff CurMakeRandomBuff
 	{
@@ -134,26 +130,24 @@ public class RandomBuffManager
 	}
 
 	/// <summary>
-	/// The buff the server holds for the player's next game of that sport.
+	/// The buff the server says the player holds (at login, or after buying the one drawn).
 	/// </summary>
 	public void BuyRandomBuff(CommonDefine.Game game, int buffId)
 	{
-		m_boughtBuffGame	= game;
-		m_boughtBuffId		= buffId;
+		SetBuff(game, buffId);
 	}
 
 	/// <summary>
-	/// The game started with the server's buff for it; a bought buff of that sport is used up.
+	/// The game started; the server's buff state after the start replaces the one kept here.
 	/// </summary>
 	public void PlayGame(CommonDefine.Game game, int buffId)
 	{
-		m_playBuffGame	= game;
-		m_playBuffId	= buffId;
+		SetBuff(game, buffId);
+	}
 
-		if( m_boughtBuffGame == game )
-		{
-			m_boughtBuffGame	= CommonDefine.Game.None;
-			m_boughtBuffId		= -1;
-		}
+	private void SetBuff(CommonDefine.Game game, int buffId)
+	{
+		m_buffGame				= game;
+		m_curMakeRandomBuffId	= buffId;
 	}
 }
