@@ -341,9 +341,8 @@ public partial class CSApi {
                 }
 
                 if (ret_parsed.ContainsKey("ERR")) {
-                    // MiniJSON returns whole numbers as long, so this cast to int needs a value
-                    // that unboxes as int.
-                    errorCode = (int)ret_parsed["ERR"];
+                    // MiniJSON returns whole numbers as long, so the value is converted, not unboxed.
+                    errorCode = System.Convert.ToInt32(ret_parsed["ERR"]);
                 }
             }
 

@@ -146,7 +146,7 @@ public class FacebookManager : MonoBehaviour
             else
             {
                 // 닉네임 변경 시,, 친구 이름이 제대로 나오지 않는 현상 수정.
-                NicePlay.FBAPI.GetFriends(40, 40, OnLoadFBFriend);
+                GalleTec.FBAPI.GetFriends(40, 40, OnLoadFBFriend);
             }
         }
         else

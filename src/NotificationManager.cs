@@ -30,7 +30,7 @@ public class NotificationManager : MonoBehaviour
     public static void Init()
     {
         _instance = NotificationManager.Instance();
-        NicePlay.API.ClearLocalNotification();
+        GalleTec.API.ClearLocalNotification();
     }
     
     public static NotificationManager Instance()
@@ -97,13 +97,13 @@ public class NotificationManager : MonoBehaviour
             {
                 foreach(NotificationInfo info in m_listNotification)
                 {
-                    NicePlay.API.RegisterLocalNotification(title, info.message, info.delaySecond);
+                    GalleTec.API.RegisterLocalNotification(title, info.message, info.delaySecond);
                 }
             }
         }
         else
         {
-            NicePlay.API.ClearLocalNotification();
+            GalleTec.API.ClearLocalNotification();
             m_listNotification.Clear();
         }
 

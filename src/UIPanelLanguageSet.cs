@@ -127,7 +127,7 @@ public class UIPanelLanguageSet : UIPopupPanel
                     break;
                 }
             }
-            NicePlay.API.SetSDKLanguage(code);
+            GalleTec.API.SetSDKLanguage(code);
             SetToggle();
         }else if(obj == btn_Ok && new_Language != m_Language)
         {
@@ -144,7 +144,7 @@ public class UIPanelLanguageSet : UIPopupPanel
     void Restart()
     {
         NicePlay.Localization.SetLanguage(new_Language);
-        NicePlay.API.RefreshToken();
+        GalleTec.API.RefreshToken();
         FriendManager.Instance.ClearAll();
         PoolManager.Instance.ClearAll();
         RankManager.Instance.Reset();

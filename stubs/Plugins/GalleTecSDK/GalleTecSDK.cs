@@ -1,0 +1,73 @@
+// Stand-in for the maker's native platform SDK (account sign-in, store billing, rewarded video ads, Facebook, Firebase push):
+// guest sign-in works; billing answers unpaid unless a test sets BillingPaid; ads, Facebook and push are not available here.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GalleTec.SDK
+{
+	public static class GalleTecSDK
+	{
+		/// <summary>Billing answers unpaid; only a test's own call may set this to true.</summary>
+		public static bool BillingPaid = false;
+
+		/// <summary>The guest account of this device, made once and kept in PlayerPrefs.</summary>
+		public static string GuestUID()
+		{
+			string uid = PlayerPrefs.GetString("GalleTecSDK_GuestUID", string.Empty);
+			if (string.IsNullOrEmpty(uid))
+			{
+				uid = "G" + Guid.NewGuid().ToString("N").Substring(0, 12);
+				PlayerPrefs.SetString("GalleTecSDK_GuestUID", uid);
+				PlayerPrefs.Save();
+			}
+			return uid;
+		}
+
+		public static string SessionToken(string uid) { return uid + "_" + DateTime.UtcNow.Ticks.ToString("x"); }
+
+		/// <summary>A store purchase: a receipt when paid, else null.</summary>
+		public static string Purchase(string productID)
+		{
+			return BillingPaid ? "receipt_" + productID + "_" + Guid.NewGuid().ToString("N") : null;
+		}
+
+		public static bool ShowVideoAd(string adUnitID) { return false; }
+		public static bool FacebookLogin() { return false; }
+		public static bool FacebookShare() { return false; }
+		public static bool FacebookAppRequest() { return false; }
+		public static string PushToken() { return string.Empty; }
+		public static bool SendPaymentInfo(string receipt) { return true; }
+
+		/// <summary>No outside web service is reachable here: every call answers a failure.</summary>
+		public static string GetAPI(string url) { return "{\"code\":0}"; }
+
+		/// <summary>Runs the SDK's answers on a later frame, as the native side does.</summary>
+		public static void Post(Action action) { Runner.Instance.Enqueue(action); }
+
+		class Runner : MonoBehaviour
+		{
+			static Runner s_instance;
+			readonly Queue<Action> m_queue = new Queue<Action>();
+			public static Runner Instance
+			{
+				get
+				{
+					if (s_instance == null)
+					{
+						GameObject go = new GameObject("_GalleTecSDK");
+						s_instance = go.AddComponent<Runner>();
+						DontDestroyOnLoad(go);
+					}
+					return s_instance;
+				}
+			}
+			public void Enqueue(Action action) { m_queue.Enqueue(action); }
+			void Update()
+			{
+				int count = m_queue.Count;
+				for (int i = 0; i < count; i++) m_queue.Dequeue()();
+			}
+		}
+	}
+}
