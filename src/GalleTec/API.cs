@@ -37,9 +37,6 @@ namespace GalleTec
 		public class PurchaseInfo
 		{
 			public int error;
-			public int giftType;
-			public int itemID;
-			public string openid = string.Empty;
 		}
 
 		public class StarRatingInfo { public int status; }
@@ -166,7 +163,6 @@ namespace GalleTec
 			{
 				m_purchaseInfo = new PurchaseInfo();
 				string receipt = GalleTecSDK.Purchase(productID);
-				m_purchaseInfo.openid = receipt ?? string.Empty;
 				m_purchaseInfo.error = receipt != null ? 0 : -1;
 				if (callback != null) callback(receipt != null, userData);
 			});

@@ -10,8 +10,6 @@ namespace GalleTec
 		public class FBLoginInfo
 		{
 			public bool isLoggedIn;
-			public bool isCancelled;
-			public string uid = string.Empty;
 			public string userID = string.Empty;
 			public string name = string.Empty;
 			public string avatarURL = string.Empty;
@@ -38,7 +36,6 @@ namespace GalleTec
 
 		public class FBAppRequestInfo
 		{
-			public bool isCancelled;
 			public string[] toIDs = new string[0];
 		}
 
@@ -74,7 +71,6 @@ namespace GalleTec
 			GalleTecSDK.Post(delegate()
 			{
 				m_loginInfo.isLoggedIn = GalleTecSDK.FacebookLogin();
-				m_loginInfo.isCancelled = !m_loginInfo.isLoggedIn;
 				if (callback != null) callback(m_loginInfo.isLoggedIn, userData);
 			});
 		}
@@ -114,7 +110,6 @@ namespace GalleTec
 			{
 				bool sent = m_loginInfo.isLoggedIn && GalleTecSDK.FacebookAppRequest();
 				m_appRequestInfo = new FBAppRequestInfo();
-				m_appRequestInfo.isCancelled = !sent;
 				if (sent && content.to != null) m_appRequestInfo.toIDs = content.to;
 				if (callback != null) callback(sent, userData);
 			});
