@@ -51,7 +51,9 @@ namespace GameServer
         }
 
         /// <summary>Answers one request: the endpoint's file name and the raw post body.</summary>
-        public string Handle(string path, string body) { return null; }
+        public string Handle(string path, string body) { return m_game.Handle(path, body, Address); }
+
+        readonly Game m_game = new Game();
 
         public void Dispose() { try { m_listener.Stop(); m_listener.Close(); } catch { } }
     }
