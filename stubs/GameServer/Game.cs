@@ -10,7 +10,7 @@ namespace GameServer
     public sealed class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
 
         sealed class User
         {
@@ -28,7 +28,24 @@ namespace GameServer
 
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
-        const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, CashPack = 100;
+        const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, CashPack = 100, GiftPointSendStamina = 10;
+
+        // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
+        static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "BannerInfo", new Dictionary<string, object> { { "Banner", new List<object>() } } },
+            { "DailyTasksInfo", new Dictionary<string, object> { { "CompleteCount", 0 }, { "TotalCount", 0 }, { "DailyTasksArray", new List<object>() } } },
+            { "MissionGiveBonus", new Dictionary<string, object> { { "CompleteCount", 0 }, { "TotalCount", 0 }, { "DailyTasksArray", new List<object>() } } },
+            { "CallAdvertisement", new Dictionary<string, object> { { "ADType", 0 }, { "BonusType", 0 }, { "Item", 0 }, { "BonusIcon", "" }, { "GiveAmount", 0 }, { "ADBonusName", "" }, { "ADBonusDesc", "" }, { "GetBonusCount", 0 }, { "TodayBonusCount", 0 } } },
+            { "CallAdvertisementBonus", new Dictionary<string, object> { { "GetBonusCount", 0 }, { "TodayBonusCount", 0 } } },
+            { "MonthCardInfo", new Dictionary<string, object> { { "BonusBox", 0 }, { "TodayUsingBox", false }, { "BonusType_1", 0 }, { "Item_1", 0 }, { "GiveAmount_1", 0 }, { "BonusType_2", 0 }, { "Item_2", 0 }, { "GiveAmount_2", 0 }, { "Timeleft", 0 }, { "Using", false } } },
+            { "GetRoulette", new Dictionary<string, object> { { "ShowRoulette", false }, { "RouletteInfo", new List<object>() } } },
+            { "GetChallengeBonus", new Dictionary<string, object> { { "Item", 0 } } },
+            { "TournamentGrade", new Dictionary<string, object> { { "GradeLevel", 0 } } },
+            { "GetLoginBonus", new Dictionary<string, object> { { "BonusType", 0 }, { "ItemID", 0 }, { "GiveAmount", 0 } } },
+            { "BuyShopMerge", new Dictionary<string, object> { { "Type", 0 } } },
+            { "RankingInfo", new Dictionary<string, object> { { "c49", 0 }, { "c50", 0 } } },
+        };
 
         readonly Dictionary<string, User> m_users = new Dictionary<string, User>();
         readonly Dictionary<string, Handler> m_handlers;
@@ -59,6 +76,13 @@ namespace GameServer
                 { "LeaveGame", (u, q, r) => { u.GameToken = 0; return Successed; } },
                 { "BuyCash_Step1", Order }, { "BuyCashShopOrder", Order }, { "RouletteOrder", Order },
                 { "BuyCash_Final", BuyCashFinal }, { "BuyCashShopFinal", BuyCashFinal },
+                { "AvatarConsumeInfo", (u, q, r) => { r["AvatarConsume"] = u.Items.Select(i => (object)new Dictionary<string, object> { { "ItemID", i.Key }, { "Amount", i.Value } }).ToList(); return Successed; } },
+                { "SendStamina", SendStamina },
+                { "Equiplock", Equiplock },
+                { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
+                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); return Successed; } },
+                { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
+                { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
         }
 
@@ -80,6 +104,7 @@ namespace GameServer
                 else
                 {
                     if (name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase)) rep["a64"] = "http://" + address + "/";
+                    if (Shapes.TryGetValue(name, out var shape)) foreach (var f in shape) rep[f.Key] = f.Value;
                     err = m_handlers.TryGetValue(name, out var h) ? h(user, req, rep) : Successed;
                 }
                 if (user == null && err == Successed) m_users.TryGetValue(uid, out user);
@@ -192,6 +217,27 @@ namespace GameServer
         {
             int id = Int(q, "a79");
             return Spend(u, ItemPriceGameMoney, 0, r, () => { u.Items.TryGetValue(id, out int n); u.Items[id] = n + 1; r["a79"] = id; r["a57"] = n + 1; });
+        }
+
+        // Stamina goes to a friend who takes it; the sender earns gift points.
+        int SendStamina(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
+            if (!to.ReceiveStamina) return DeniedReceiveStamina;
+            to.Stamina += 1; u.GiftPoint += GiftPointSendStamina;
+            r["a70"] = to.UID;
+            return Successed;
+        }
+
+        int Equiplock(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            int uid = Int(q, "EquipUID");
+            var equip = u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == uid);
+            if (equip == null) return NotExistsEquip;
+            bool locked = !(equip.TryGetValue("EquipLock", out var l) && (bool)l);
+            equip["EquipLock"] = locked;
+            r["SportsType"] = 0; r["EquipUID"] = uid; r["EquipID"] = equip["EquipID"]; r["EquipLock"] = locked ? 1 : 0;
+            return Successed;
         }
 
         // A store order: the token the payment step must bring back.
