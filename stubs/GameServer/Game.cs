@@ -45,6 +45,7 @@ namespace GameServer
             { "GetLoginBonus", new Dictionary<string, object> { { "BonusType", 0 }, { "ItemID", 0 }, { "GiveAmount", 0 } } },
             { "BuyShopMerge", new Dictionary<string, object> { { "Type", 0 } } },
             { "RankingInfo", new Dictionary<string, object> { { "c49", 0 }, { "c50", 0 } } },
+            { "BoastReward", new Dictionary<string, object> { { "b34", 0 } } },
         };
 
         readonly Dictionary<string, User> m_users = new Dictionary<string, User>();
@@ -77,7 +78,9 @@ namespace GameServer
                 { "BuyCash_Step1", Order }, { "BuyCashShopOrder", Order }, { "RouletteOrder", Order },
                 { "BuyCash_Final", BuyCashFinal }, { "BuyCashShopFinal", BuyCashFinal },
                 { "AvatarConsumeInfo", (u, q, r) => { r["AvatarConsume"] = u.Items.Select(i => (object)new Dictionary<string, object> { { "ItemID", i.Key }, { "Amount", i.Value } }).ToList(); return Successed; } },
-                { "SendStamina", SendStamina },
+                { "EquipInfo", (u, q, r) => { r["EquipInfo"] = u.Equips.Cast<object>().ToList(); return Successed; } },
+                { "EquipSell", EquipSell },
+                { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
                 { "Equiplock", Equiplock },
                 { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
                 { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); return Successed; } },
@@ -159,6 +162,7 @@ namespace GameServer
             foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
             r["b81"] = u.Cash;
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
+            r["EquipInfo"] = u.Equips.Cast<object>().ToList();
             return Successed;
         }
 
@@ -210,7 +214,9 @@ namespace GameServer
         {
             int id = Int(q, "a49");
             r["a39"] = 0; r["a49"] = id; r["a05"] = 100; r["a50"] = 0;
-            return Spend(u, EquipPriceGameMoney, 0, r, () => u.Equips.Add(new Dictionary<string, object> { { "EquipUID", m_nextEquipUID++ }, { "EquipID", id } }));
+            return Spend(u, EquipPriceGameMoney, 0, r, () => u.Equips.Add(new Dictionary<string, object> {
+                { "EquipUID", m_nextEquipUID++ }, { "EquipID", id }, { "EquipSportsType", -1 }, { "EquipQuality", 1 }, { "EquipBaseScore", 0 }, { "EquipMaxAttack", 0 }, { "EquipMinAttack", 0 },
+                { "module_id", id }, { "sell_price", EquipPriceGameMoney / 2 }, { "equip_get_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "Using", 0 }, { "equip_lock", 0 } }));
         }
 
         int BuyConsumeItem(User u, Dictionary<string, object> q, Dictionary<string, object> r)
@@ -229,13 +235,43 @@ namespace GameServer
             return Successed;
         }
 
+        // The friends the client names who play here, with their public state.
+        int LoadFriendInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var list = new List<object>();
+            foreach (var id in List(q, "x01"))
+            {
+                if (!m_users.TryGetValue(Convert.ToString(id), out var f)) continue;
+                var d = new Dictionary<string, object> { { "UID", f.UID }, { "a05", f.Level }, { "a12", 0.0 }, { "a13", 0.0 }, { "v04", f.ReceiveStamina }, { "v11", false }, { "v14", true },
+                    { "a02", f.Country }, { "a54", "" }, { "GradeLevel", 0 }, { "Score", f.Score }, { "x03", new List<object>() } };
+                foreach (var k in new[] { "a18", "a19", "a20", "a40", "a95", "b50", "b51", "b52" }) d[k] = 0;
+                list.Add(d);
+            }
+            r["x02"] = list;
+            return Successed;
+        }
+
+        // Unlocked equipment the client names is sold for its price.
+        int EquipSell(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            foreach (var id in List(q, "EquipUIDs"))
+            {
+                var equip = u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == Convert.ToInt32(id));
+                if (equip == null || (int)equip["equip_lock"] == 1) continue;
+                u.Equips.Remove(equip);
+                u.GameMoney += (int)equip["sell_price"];
+            }
+            r["NewCoin"] = u.GameMoney;
+            return Successed;
+        }
+
         int Equiplock(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int uid = Int(q, "EquipUID");
             var equip = u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == uid);
             if (equip == null) return NotExistsEquip;
-            bool locked = !(equip.TryGetValue("EquipLock", out var l) && (bool)l);
-            equip["EquipLock"] = locked;
+            bool locked = (int)equip["equip_lock"] == 0;
+            equip["equip_lock"] = locked ? 1 : 0;
             r["SportsType"] = 0; r["EquipUID"] = uid; r["EquipID"] = equip["EquipID"]; r["EquipLock"] = locked ? 1 : 0;
             return Successed;
         }
