@@ -33,7 +33,7 @@ public class WWWManager : MonoBehaviour
 		public string url;
 		public WWW www;
 		public bool isTimeout;
-		public float startTime;
+		public double startTime;
 
 		private Texture2D m_texture = null;
 		public Texture2D Texture
@@ -75,8 +75,8 @@ public class WWWManager : MonoBehaviour
 	#endregion
 
 	#region Fields
-	/// <summary>Seconds a load may run before it ends as failed.</summary>
-	public const float TIMEOUT = 30.0f;
+	/// <summary>Seconds a load may run before it ends as failed, counted on the wall clock as the network runs.</summary>
+	public const double TIMEOUT = 30.0;
 
 	private RequestData m_request = new RequestData();
 	private List<LoadInfo> m_loadList = new List<LoadInfo>();
@@ -95,7 +95,7 @@ public class WWWManager : MonoBehaviour
 	{
 		WWWObject wwwObject = new WWWObject();
 		wwwObject.url = url;
-		wwwObject.startTime = Time.realtimeSinceStartup;
+		wwwObject.startTime = Now;
 		wwwObject.www = isPost ? new WWW(url, m_request.TakeForm()) : new WWW(url);
 
 		LoadInfo info = new LoadInfo();
@@ -109,7 +109,7 @@ public class WWWManager : MonoBehaviour
 		WWWObject wwwObject = info.wwwObject;
 		while (!wwwObject.www.isDone)
 		{
-			if (Time.realtimeSinceStartup - wwwObject.startTime > TIMEOUT)
+			if (Now - wwwObject.startTime > TIMEOUT)
 			{
 				wwwObject.isTimeout = true;
 				break;
@@ -150,11 +150,13 @@ public class WWWManager : MonoBehaviour
 	/// <summary>Restarts the time-out count of the running loads.</summary>
 	public void ForceResetTimer()
 	{
-		float now = Time.realtimeSinceStartup;
+		double now = Now;
 		foreach (LoadInfo info in m_loadList)
 			info.wwwObject.startTime = now;
 	}
 	#endregion
+
+	private static double Now { get { return System.Diagnostics.Stopwatch.GetTimestamp() / (double)System.Diagnostics.Stopwatch.Frequency; } }
 
 	#region Static
 	/// <summary>True when the path names its own protocol (http://, file:// ...) and so is a whole URL.</summary>
