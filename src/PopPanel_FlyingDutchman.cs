@@ -48,7 +48,7 @@ public class PopPanel_FlyingDutchman : GamePanel
 		m_action			= action;
 	}
 
-	public override void In(UnityAction action = null)
+	protected override void OnIn()
 	{
 		if (touchDefence_Obj != null)
 		{

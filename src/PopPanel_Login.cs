@@ -1,5 +1,4 @@
 using GalleTec;
-using UnityEngine.Events;
 
 /// <summary>
 /// Shown while the title logs in and loads the account; Title closes it when loading is done.
@@ -8,7 +7,7 @@ public class PopPanel_Login : GamePanel
 {
 	public UILabel login_Label;
 
-	public override void In(UnityAction action = null)
+	protected override void OnIn()
 	{
 		login_Label.text = Localization.GetString("Login", "Title_Login");
 	}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GalleTec;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Lobby tutorial overlay. Each tutorial index has its steps (SetTutorialObj); SetTutorial picks
@@ -34,7 +33,7 @@ public class PopPanel_Tutorial : GamePanel
 		m_index = index;
 	}
 
-	public override void In(UnityAction action = null)
+	protected override void OnIn()
 	{
 		m_step = -1;
 		NextAction();
@@ -61,7 +60,8 @@ public class PopPanel_Tutorial : GamePanel
 		}
 
 		if (objs[m_step].panel != null) { objs[m_step].panel.Show(true); }
-		tip_Label.text = Localization.GetString("Tutorial", string.Format("tutorial_{0}_{1}", m_index, m_step + 1));
+		// Step texts are numbered after their tutorial, as the first-play ones (101, 102...) are.
+		tip_Label.text = Localization.GetString("Tutorial", (m_index + m_step + 1).ToString());
 	}
 
 	public void Close()
