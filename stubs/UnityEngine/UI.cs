@@ -1,0 +1,4 @@
+// Stand-in for the UnityEngine.UI namespace (Unity engine stand-in): the files that import it use none of its types.
+namespace UnityEngine.UI
+{
+}
