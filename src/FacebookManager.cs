@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using MiniJSON;
 using UnityEngine;
-using NicePlay;
+using GalleTec;
 
 /// <summary>
 /// A persistent singleton. It logs in to Facebook, links the account on the game server, and then

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NicePlay;
+using GalleTec;
 
 /// <summary>
 /// A persistent singleton. It schedules local notifications when the app loses focus and clears
