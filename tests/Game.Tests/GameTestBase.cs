@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+/// <summary>Each test starts from an empty engine; the game server stand-in runs once for the whole test run.</summary>
+public abstract class GameTestBase
+{
+    static GameServer.Server s_server;
+    protected static GameServer.Server Server { get { return s_server; } }
+
+    protected GameTestBase()
+    {
+        Engine.Reset();
+        if (s_server == null) s_server = new GameServer.Server().Start();
+    }
+
+    /// <summary>Ticks frames (1/60 s of game time, 1 ms of real time each) until the condition holds.</summary>
+    protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return Engine.RunUntil(condition, maxFrames, 1f / 60f, 1); }
+
+    protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
+}
