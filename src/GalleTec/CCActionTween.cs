@@ -9,10 +9,10 @@ public class CCActionTween : CCActionInterval
 	private GameObject m_Receiver;
 	private string m_Method;
 	private object m_TweenTarget;
-	private float m_From;
-	private float m_To;
+	private double m_From;
+	private double m_To;
 
-	public static CCActionTween Create(float duration, GameObject receiver, string method, object target, float from, float to)
+	public static CCActionTween Create(float duration, GameObject receiver, string method, object target, double from, double to)
 	{
 		CCActionTween action = new CCActionTween();
 		action.m_Duration = duration;
@@ -26,7 +26,7 @@ public class CCActionTween : CCActionInterval
 
 	public override void Update(float t)
 	{
-		float value = m_From + (m_To - m_From) * t;
+		double value = m_From + (m_To - m_From) * t;
 		m_Receiver.SendMessage(m_Method, new object[] { value, m_TweenTarget });
 	}
 }
