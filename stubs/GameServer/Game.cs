@@ -10,7 +10,7 @@ namespace GameServer
     public sealed class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
 
         sealed class User
         {
@@ -22,13 +22,37 @@ namespace GameServer
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
+            public readonly Dictionary<int, Avatar> Avatars = new Dictionary<int, Avatar>();
+            public readonly List<Chest> Chests = new List<Chest>();
+            public int CurrentAvatar = Roster[0], GachaCount, ShopCoin, NextChestID = 1;
+            public readonly Dictionary<int, int> OfferBought = new Dictionary<int, int>();
+            public User()
+            {
+                for (int i = 0; i < Roster.Length; i++) Avatars[Roster[i]] = new Avatar { Id = Roster[i], Unlock = RosterUnlock[i] };
+                // A new player starts with a copper chest ready to open and a locked silver one.
+                Chests.Add(new Chest { Id = NextChestID++, Quality = 1, OpenSeconds = 0, OpensAt = DateTime.UtcNow });
+                Chests.Add(new Chest { Id = NextChestID++, Quality = 2, OpenSeconds = 3600 });
+            }
         }
+
+        sealed class Avatar { public int Id, Unlock, Rank = 1, Exp; public readonly Dictionary<int, int> Points = new Dictionary<int, int>(); }
+        sealed class Chest { public int Id, Quality, OpenSeconds; public DateTime? OpensAt; }
+
+        // Characters: a fixed roster, each unlocked from a user level; certificates are the items keyed by the avatar id.
+        static readonly int[] Roster = { 1001, 1002, 1003 }, RosterUnlock = { 1, 5, 99 };
+        const int MaxRank = 4, RankExp = 3, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
+        // The cash shop (Type 1 coins, 2 gems, 5 a chest; PayType 1 coins, 2 gems, 3 store money), its hot deals and the rank shop.
+        static readonly object[][] ShopCatalog = {
+            new object[] { 1, 3, 1, "coin_1000", 1, 1000, 2, 10, "" }, new object[] { 2, 3, 2, "gem_100", 2, 100, 3, 0, "0.99" },
+            new object[] { 3, 3, 3, "chest_gold", 5, 3, 2, 50, "" } };
+        static readonly object[][] OfferCatalog = { new object[] { 1, 1, 5000, 2, 40, 10 } };
+        static readonly int[][] RankShopCatalog = { new[] { 1, 0, 30, 0 }, new[] { 2, 14, 50, 1 } };
 
         delegate int Handler(User u, Dictionary<string, object> req, Dictionary<string, object> rep);
 
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
-        const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, CashPack = 100, GiftPointSendStamina = 10;
+        const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
@@ -61,13 +85,18 @@ namespace GameServer
                 { "VersionCheck", VersionCheck }, { "ResourceVersionCheck", ResourceVersionCheck }, { "Login", Login },
                 { "LoginFacebook", (u, q, r) => { r["x07"] = new List<object>(); return Successed; } },
                 { "StartGame", StartGame }, { "FinishGame", FinishGame },
-                { "BuyStamina", (u, q, r) => Spend(u, 0, StaminaPriceCash, r, () => u.Stamina += StaminaPack) },
-                { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => u.MaxStamina += 1) },
+                { "BuyStamina", (u, q, r) => Spend(u, 0, StaminaPriceCash, r, () => r["b09"] = u.Stamina += StaminaPack) },
+                { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => { r["a06"] = u.MaxStamina += 1; r["b09"] = u.Stamina; }) },
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
                 { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; r["a39"] = 0; r["a40"] = id; r["a05"] = 0; return Spend(u, LevUpGameMoney, 0, r, null); } },
                 { "RepairEquip", (u, q, r) => { r["a49"] = Int(q, "a49"); return Spend(u, RepairGameMoney, 0, r, null); } },
-                { "BuyGacha", (u, q, r) => Spend(u, 0, GachaCash, r, null) },
+                { "BuyGacha", BuyGacha },
+                { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
+                { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a)) return NotExistsChar; u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
+                { "GiftBoxInfo", (u, q, r) => ChestReply(u, r) }, { "GiftBoxStart", GiftBoxStart }, { "GiftBoxTime", GiftBoxTime }, { "GiftBoxOpen", GiftBoxOpen },
+                { "ChooseEquip", ChooseEquip },
+                { "MergeShopInfo", MergeShopInfo }, { "BuyShopMerge", BuyShopMerge }, { "ShopInfo", RankShopInfo }, { "BuyShopItem", BuyShopItem },
                 { "ChooseCountry", (u, q, r) => { u.Country = Str(q, "a02"); r["a02"] = u.Country; return Successed; } },
                 { "Firebase", (u, q, r) => { u.FirebaseToken = Str(q, "c11"); return Successed; } },
                 { "ReceiveStaminaOnOff", (u, q, r) => { u.ReceiveStamina = Bool(q, "v04"); r["v04"] = u.ReceiveStamina ? 1 : 0; return Successed; } },
@@ -158,7 +187,7 @@ namespace GameServer
             r["w32"] = u.MaxStamina;
             foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w46", "w48", "w49", "a09", "a10", "a18", "a19", "a20", "a22", "a26", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b50", "b51", "b52", "b71", "b84", "b38", "b39", "b40" })
                 r[k] = 0;
-            r["w45"] = GachaCash; r["w47"] = GachaCash;
+            r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
             r["b81"] = u.Cash;
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
@@ -214,9 +243,190 @@ namespace GameServer
         {
             int id = Int(q, "a49");
             r["a39"] = 0; r["a49"] = id; r["a05"] = 100; r["a50"] = 0;
-            return Spend(u, EquipPriceGameMoney, 0, r, () => u.Equips.Add(new Dictionary<string, object> {
-                { "EquipUID", m_nextEquipUID++ }, { "EquipID", id }, { "EquipSportsType", -1 }, { "EquipQuality", 1 }, { "EquipBaseScore", 0 }, { "EquipMaxAttack", 0 }, { "EquipMinAttack", 0 },
-                { "module_id", id }, { "sell_price", EquipPriceGameMoney / 2 }, { "equip_get_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "Using", 0 }, { "equip_lock", 0 } }));
+            return Spend(u, EquipPriceGameMoney, 0, r, () => NewEquip(u, id, -1, 1));
+        }
+
+        Dictionary<string, object> NewEquip(User u, int id, int sport, int quality)
+        {
+            var e = new Dictionary<string, object> {
+                { "EquipUID", m_nextEquipUID++ }, { "EquipID", id }, { "EquipSportsType", sport }, { "EquipQuality", quality }, { "EquipBaseScore", 5 * quality }, { "EquipMaxAttack", 20 * quality }, { "EquipMinAttack", 10 * quality },
+                { "module_id", id }, { "sell_price", EquipPriceGameMoney / 2 * quality }, { "equip_get_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "Using", 0 }, { "equip_lock", 0 } };
+            u.Equips.Add(e);
+            return e;
+        }
+
+        // The equipment the client names becomes the one used for its sport.
+        int ChooseEquip(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var equip = u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == Int(q, "EquipUID"));
+            if (equip == null) return NotExistsEquip;
+            foreach (var e in u.Equips.Where(e => Equals(e["EquipSportsType"], equip["EquipSportsType"]))) e["Using"] = 0;
+            equip["Using"] = 1;
+            return Successed;
+        }
+
+        #region Characters
+        static bool Unlocked(User u, Avatar a) { return u.Level >= a.Unlock || u.Chars.Contains(a.Id); }
+
+        // One entry an avatar and grade: the grade's skills (slot j opens at grade j + 1), the avatar's rank and, on its first entry, its sport skills.
+        int AvatarReply(User u, Dictionary<string, object> r)
+        {
+            var list = new List<object>();
+            foreach (var a in u.Avatars.Values)
+                for (int g = 1; g <= MaxRank; g++)
+                {
+                    var d = new Dictionary<string, object> { { "c22", a.Id }, { "c23", "char_" + a.Id }, { "c24", "charstory_" + a.Id }, { "v31", Unlocked(u, a) }, { "Unlock", a.Unlock }, { "GradeID", g },
+                        { "c39", a.Rank }, { "c40", a.Exp }, { "c41", Math.Min(a.Rank + 1, MaxRank) }, { "c42", a.Rank * RankExp }, { "v32", a.Rank == MaxRank } };
+                    for (int j = 0; j < 3 && j < g; j++)
+                        d["c2" + (5 + j)] = new Dictionary<string, object> { { "c29", j + 1 }, { "c30", "skill_" + (j + 1) }, { "c31", "" }, { "c32", 5 * g }, { "AvatarSkillOpen", j + 1 } };
+                    if (g == 1)
+                        d["x37"] = Enumerable.Range(0, SportCount).Select(s => { a.Points.TryGetValue(s, out int p); return (object)new Dictionary<string, object> {
+                            { "c33", s }, { "SkillType", s % 3 + 1 }, { "c34", p }, { "c35", 2 * p }, { "c36", 2 * (p + 1) }, { "c37", SkillCoin * (p + 1) }, { "c38", SkillTicket * (p + 1) },
+                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id == u.CurrentAvatar ? 1 : 0 } }; }).ToList();
+                    list.Add(d);
+                }
+            r["x36"] = list;
+            return Successed;
+        }
+
+        // A sport skill point costs coins and the avatar's certificates; every point is rank experience.
+        int AvatarSkill(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            int id = Int(q, "c22"), sport = Int(q, "c33");
+            if (!u.Avatars.TryGetValue(id, out var a) || !Unlocked(u, a)) return NotExistsChar;
+            a.Points.TryGetValue(sport, out int p);
+            u.Items.TryGetValue(id, out int tickets);
+            if (p >= MaxSkillPoint) return AlreadyMaxLev;
+            if (tickets < SkillTicket * (p + 1)) return NoPermission;
+            int err = Spend(u, SkillCoin * (p + 1), 0, r, () => { u.Items[id] = tickets - SkillTicket * (p + 1); a.Points[sport] = p + 1; });
+            if (err != Successed) return err;
+            if (a.Rank < MaxRank && ++a.Exp >= a.Rank * RankExp) { a.Exp = 0; a.Rank++; }
+            r["RemainTicket"] = u.Items[id]; r["AvatarID"] = id; r["RemainGameMoney"] = u.GameMoney;
+            return AvatarReply(u, r);
+        }
+        #endregion
+
+        #region Chests
+        static int ChestRemain(Chest c) { return c.OpensAt == null ? c.OpenSeconds : Math.Max(0, (int)Math.Ceiling((c.OpensAt.Value - DateTime.UtcNow).TotalSeconds)); }
+
+        int ChestReply(User u, Dictionary<string, object> r)
+        {
+            string[] sprites = { "supply_copper", "supply_silver", "supply_gold" };
+            r["x35"] = u.Chests.Select((c, i) => { int q = c.Quality, left = ChestRemain(c); return (object)new Dictionary<string, object> {
+                { "c15", i }, { "c14", c.Id }, { "c16", sprites[Math.Min(q, 3) - 1] }, { "c17", "box_name_" + q }, { "c18", q }, { "v27", c.OpensAt != null && left > 0 }, { "c19", left }, { "v28", c.OpensAt != null && left == 0 },
+                { "CoinMinimumAmount", 100 * q }, { "CharItemMinimumAmount", 5 * q }, { "EquipMinimumAmount", q >= 2 ? 1 : 0 }, { "ItemIcon_1", "ICON_coin" }, { "ItemIcon_2", "ICON_card" }, { "ItemIcon_3", "ICON_equip" },
+                { "ItemAmount_1", 100 * q }, { "ItemAmount_2", 5 * q }, { "ItemAmount_3", q >= 2 ? 1 : 0 }, { "AdvertisementBonus", AdSeconds }, { "GiftboxUnLockTime", c.OpenSeconds },
+                { "PurchaseCash", (left + ChestSecondsPerGem - 1) / ChestSecondsPerGem }, { "OpenID", q }, { "GetGiftBoxType", 1 } }; }).ToList();
+            r["ToDayAdvertisementMax"] = 0;
+            return Successed;
+        }
+
+        // One chest opens at a time.
+        int GiftBoxStart(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var c = u.Chests.FirstOrDefault(x => x.Id == Int(q, "c14"));
+            if (c == null) return NotExistsGift;
+            if (c.OpensAt == null && !u.Chests.Any(x => x.OpensAt != null && ChestRemain(x) > 0)) c.OpensAt = DateTime.UtcNow.AddSeconds(c.OpenSeconds);
+            return ChestReply(u, r);
+        }
+
+        // c20 0: an ad takes AdvertisementBonus seconds off; 2: gems finish it now.
+        int GiftBoxTime(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var c = u.Chests.FirstOrDefault(x => x.Id == Int(q, "c14"));
+            if (c == null) return NotExistsGift;
+            int left = ChestRemain(c);
+            if (Int(q, "c20") == 2)
+            {
+                int err = Spend(u, 0, (left + ChestSecondsPerGem - 1) / ChestSecondsPerGem, r, () => c.OpensAt = DateTime.UtcNow);
+                if (err != Successed) return err;
+                r["RemainCash"] = u.Cash;
+            }
+            else c.OpensAt = DateTime.UtcNow.AddSeconds(Math.Max(0, left - AdSeconds));
+            return ChestReply(u, r);
+        }
+
+        // A ready chest gives its coins, certificates of the avatar in use and, from silver up, a piece of equipment.
+        int GiftBoxOpen(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var c = u.Chests.FirstOrDefault(x => x.Id == Int(q, "c14"));
+            if (c == null) return NotExistsGift;
+            if (c.OpensAt == null || ChestRemain(c) > 0) return NoPermission;
+            int k = c.Quality;
+            u.Chests.Remove(c);
+            u.GameMoney += 100 * k;
+            u.Items.TryGetValue(u.CurrentAvatar, out int n); u.Items[u.CurrentAvatar] = n + 5 * k;
+            var items = new List<object> { new Dictionary<string, object> { { "Type", 1 }, { "Amount", 100 * k } }, new Dictionary<string, object> { { "Type", 3 }, { "Item", u.CurrentAvatar }, { "Amount", 5 * k } } };
+            if (k >= 2) { var e = new Dictionary<string, object>(NewEquip(u, 100 + k, c.Id % SportCount, k)) { ["Type"] = 4 }; items.Add(e); }
+            r["ArrItem"] = items; r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
+            return ChestReply(u, r);
+        }
+        #endregion
+
+        #region Shop
+        int MergeShopInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            r["CashShopInfo"] = ShopCatalog.Select(s => (object)new Dictionary<string, object> { { "ShopID", s[0] }, { "ShopType", s[1] }, { "ShopIndex", s[0] }, { "ProductID", s[3] }, { "Icon", s[3] },
+                { "Type", s[4] }, { "Item", 0 }, { "GiveAmount", s[5] }, { "Rank", 0 }, { "Userlevel", 1 }, { "OverSellTime", 0 }, { "PayType", s[6] }, { "PayAmount_Game", s[7] },
+                { "PayAmount_Type", "USD" }, { "PayAmount_Cash", s[8] }, { "ShopName", s[3] }, { "ShopDesc", "" } }).ToList();
+            r["OfferShopInfo"] = OfferCatalog.Select(o => { u.OfferBought.TryGetValue((int)o[0], out int b); return (object)new Dictionary<string, object> { { "OfferID", o[0] }, { "Type", o[1] }, { "GradeRate", 0 },
+                { "Item", 0 }, { "Icon", "offer_" + o[0] }, { "GiveAmount", o[2] }, { "OverSellTime", 86400 }, { "PayType", o[3] }, { "PayAmount_Game", o[4] }, { "PayAmount_GameTotal", o[4] }, { "SellAmount", o[5] }, { "BuyAmount", b } }; }).ToList();
+            return Successed;
+        }
+
+        // ShopInfoType 1: a cash shop row, 2: a hot deal; store-money rows go through BuyCashShopOrder instead.
+        int BuyShopMerge(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            object[] row = Int(q, "ShopInfoType") == 2 ? OfferCatalog.FirstOrDefault(o => (int)o[0] == Int(q, "OfferID")) : ShopCatalog.FirstOrDefault(s => (int)s[0] == Int(q, "ShopID"));
+            if (row == null) return NotExistsGift;
+            bool offer = Int(q, "ShopInfoType") == 2;
+            int type = (int)row[offer ? 1 : 4], give = (int)row[offer ? 2 : 5], payType = (int)row[offer ? 3 : 6], price = (int)row[offer ? 4 : 7];
+            u.OfferBought.TryGetValue((int)row[0], out int bought);
+            if (payType == 3) return VerifyPurchase;
+            if (offer && bought >= (int)row[5]) return PassedDateLimitSales;
+            int err = Spend(u, payType == 1 ? price : 0, payType == 2 ? price : 0, r, () =>
+            {
+                if (type == 1) u.GameMoney += give; else if (type == 2) u.Cash += give;
+                else if (type == 5) { var c = new Chest { Id = u.NextChestID++, Quality = give, OpenSeconds = 3600 * give }; u.Chests.Add(c); r["GiftBoxUid"] = c.Id; }
+                if (offer) u.OfferBought[(int)row[0]] = bought + 1;
+            });
+            r["Type"] = type; r["ItemID"] = 0; r["RemainCash"] = u.Cash; r["RemainGameMoney"] = u.GameMoney;
+            return err;
+        }
+
+        int RankShopInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            r["ShopInfo"] = RankShopCatalog.Select((s, i) => (object)new Dictionary<string, object> { { "ChipsItemUID", s[0] }, { "ChipsItem", s[1].ToString() }, { "ChipsItemType", 0 },
+                { "ChipsPrice", s[2] }, { "ChipsPicture", "" }, { "ChipsLimitOne", s[3] }, { "ChipsIndex", i } }).ToList();
+            return Successed;
+        }
+
+        // Rank shop items cost the chips (ShopCoin) the player won.
+        int BuyShopItem(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var s = RankShopCatalog.FirstOrDefault(x => x[0] == Int(q, "ChipsItemUID"));
+            if (s == null) return NotExistsGift;
+            if (u.ShopCoin < s[2]) return LackGameMoney;
+            u.ShopCoin -= s[2];
+            u.Items.TryGetValue(s[1], out int n); u.Items[s[1]] = n + 1;
+            r["ShopCoin"] = u.ShopCoin; r["x08"] = new List<object> { new Dictionary<string, object> { { "a56", s[1] }, { "a57", n + 1 } } };
+            return Successed;
+        }
+        #endregion
+
+        // Gacha: b66 even is the normal pull (coins), odd the special (gems). The prize follows a fixed spread over each user's pulls.
+        int BuyGacha(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            bool special = Int(q, "b66") % 2 == 1;
+            int err = Spend(u, special ? 0 : GachaCoin, special ? GachaCash : 0, r, null);
+            if (err != Successed) return err;
+            int roll = (u.GachaCount++ * 37 + Int(q, "b66") * 11) % 100;
+            int prize = roll < 30 ? 1 : roll < 50 ? 0 : roll < 80 ? 2 : roll < 92 ? 3 : roll < 98 ? 4 : roll < 99 ? 5 : 6;
+            r["b67"] = prize;
+            if (prize == 0) { r["b68"] = 5 * GachaCash / 3; u.Cash += 5 * GachaCash / 3; }
+            else if (prize == 1) { r["b69"] = 2 * GachaCoin; u.GameMoney += 2 * GachaCoin; }
+            else { var a = u.Avatars.Values.ElementAt(roll % u.Avatars.Count); u.Chars.Add(a.Id); r["a39"] = roll % SportCount; r["a40"] = a.Id; r["a05"] = prize - 1; }
+            return Successed;
         }
 
         int BuyConsumeItem(User u, Dictionary<string, object> q, Dictionary<string, object> r)
@@ -272,7 +482,7 @@ namespace GameServer
             if (equip == null) return NotExistsEquip;
             bool locked = (int)equip["equip_lock"] == 0;
             equip["equip_lock"] = locked ? 1 : 0;
-            r["SportsType"] = 0; r["EquipUID"] = uid; r["EquipID"] = equip["EquipID"]; r["EquipLock"] = locked ? 1 : 0;
+            r["SportsType"] = equip["EquipSportsType"]; r["EquipUID"] = uid; r["EquipID"] = equip["EquipID"]; r["EquipLock"] = locked ? 1 : 0;
             return Successed;
         }
 
@@ -312,7 +522,8 @@ namespace GameServer
         {
             if (!r.ContainsKey("a74")) r["a74"] = u.GameMoney;
             r["a75"] = u.Cash; r["a76"] = u.GiftPoint;
-            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina;
+            if (!r.ContainsKey("a06")) r["a06"] = u.Stamina;
+            r["a07"] = u.MaxStamina;
             if (!r.ContainsKey("a08")) r["a08"] = 0.0;
         }
 
