@@ -565,7 +565,7 @@ public class RankChallengeListOneSlot : MonoBehaviourObject
 		m_country = m_isMe ? AccountManager.Instance.Country : info.Country;
 		m_isReceiveChallenge = m_isMe ? AccountManager.Instance.IsReceiveChallenge : info.IsReceiveChallenge;
 		m_Name = m_isMe ? AccountManager.Instance.Name : info.Name;
-		m_iScore = m_isMe ? AccountManager.Instance.WeeklyBestScore : info.WeeklyBestScore;
+		m_iScore = (int)(m_isMe ? AccountManager.Instance.WeeklyBestScore : info.WeeklyBestScore);
 		m_iCharId = m_isMe ? GameCharacterManager.Instance.LastPlayedCharID : info.LastPlayCharID;
 		m_iChallengeWin = m_isMe ? AccountManager.Instance.ChallengeWin : info.ChallengeWin;
 		m_iChallengeLose = m_isMe ? AccountManager.Instance.ChallengeLose : info.ChallengeLose;
