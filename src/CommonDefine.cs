@@ -288,6 +288,18 @@ public class CommonDefine
     }
 
     /// <summary>
+    /// The mail box's names for gift item ids, numbered as GiftItemID. PROFILE_URL_UPDATE is the id
+    /// whose entry in MailBoxSlot.spriteIconName is empty; STAMINA_3 follows the server's ids.
+    /// </summary>
+    public enum GiftItemType
+    {
+        PROFILE_URL_UPDATE = 7,
+        CHARACTER = GiftItemID.Char,
+        EQUIPMENT = GiftItemID.Equip,
+        STAMINA_3 = 20,
+    }
+
+    /// <summary>
     /// Invalid is 255 rather than -1, in the style of an unsigned byte sentinel. A check against -1
     /// will never match it.
     /// </summary>

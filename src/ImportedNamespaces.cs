@@ -2,7 +2,6 @@
 namespace CSProtocol.Constant { }
 namespace CheerySportsProtocol { }
 namespace SPORTSGAME.DAO { }
-namespace MergeStockJsonDef { }
 namespace GalnevexUtil { }
 namespace DesignDefine { }
 namespace UIDefine { }

@@ -228,23 +228,23 @@ public class MainLobby : MonoBehaviour {
 				if (issuccess)
 				{
 						int	totalcount = 0;
-						int complement_totalcount = (CSApi.Instance.GetAllShopInfo ().shopInfos.ContainsKey (SceneType.Sale)) ? CSApi.Instance.GetAllShopInfo ().shopInfos [SceneType.Sale].Length : 0;
+						int complement_totalcount = (CSApi.Instance.GetAllShopInfo ().shopInfos.ContainsKey (MergeStockJsonDef.SceneType.Sale)) ? CSApi.Instance.GetAllShopInfo ().shopInfos [MergeStockJsonDef.SceneType.Sale].Length : 0;
 						// The Shop key is read without a ContainsKey check, so it must be present
 						// when this runs.
-						string [] query_ids = new string[CSApi.Instance.GetAllShopInfo().shopInfos [SceneType.Shop].Length +
+						string [] query_ids = new string[CSApi.Instance.GetAllShopInfo().shopInfos [MergeStockJsonDef.SceneType.Shop].Length +
 						                                  complement_totalcount + 1];
 						// 將type是Shop(一般Buy物品)的道具，加入合併後的商品列表 (3)
-						for (int shopcount = 0; shopcount < CSApi.Instance.GetAllShopInfo().shopInfos [SceneType.Shop].Length; shopcount++)
+						for (int shopcount = 0; shopcount < CSApi.Instance.GetAllShopInfo().shopInfos [MergeStockJsonDef.SceneType.Shop].Length; shopcount++)
 						{
-								query_ids[shopcount]	= CSApi.Instance.GetAllShopInfo().shopInfos [SceneType.Shop][shopcount].productID;
+								query_ids[shopcount]	= CSApi.Instance.GetAllShopInfo().shopInfos [MergeStockJsonDef.SceneType.Shop][shopcount].productID;
 								totalcount++;
 						}
 						// 將type是Sale(特價，會有原價及特價兩個價錢)的道具，加入合併後的商品列表 (4)
-						if (CSApi.Instance.GetAllShopInfo ().shopInfos.ContainsKey (SceneType.Sale))
+						if (CSApi.Instance.GetAllShopInfo ().shopInfos.ContainsKey (MergeStockJsonDef.SceneType.Sale))
 						{
-								for (int shopsalecount = 0; shopsalecount < CSApi.Instance.GetAllShopInfo().shopInfos [SceneType.Sale].Length; shopsalecount++)
+								for (int shopsalecount = 0; shopsalecount < CSApi.Instance.GetAllShopInfo().shopInfos [MergeStockJsonDef.SceneType.Sale].Length; shopsalecount++)
 								{
-										query_ids[totalcount]	= CSApi.Instance.GetAllShopInfo().shopInfos [SceneType.Sale][shopsalecount].productID;
+										query_ids[totalcount]	= CSApi.Instance.GetAllShopInfo().shopInfos [MergeStockJsonDef.SceneType.Sale][shopsalecount].productID;
 										totalcount++;
 								}
 						}
