@@ -300,6 +300,31 @@ public class CommonDefine
     }
 
     /// <summary>
+    /// Ids of the one-time hints kept in the account's tutorial list; TutorialManager.TutorialID
+    /// names the same ids.
+    /// </summary>
+    public class TutorialID
+    {
+        public const int ChatInput = 110;
+        public const int FirstReward = 120;
+        public const int FirstBuySuperItem = 130;
+        public const int FacebookLogin = 140;
+        public const int SocialPetAppear = 150;
+        public const int SpinWheel = 1200;
+        public const int SpinWheelResult = 1300;
+    }
+
+    /// <summary>
+    /// "Tutorial" string ids of the hints' text: the tutorial id plus one, as the invite hint 500
+    /// shows "501".
+    /// </summary>
+    public enum TutorialContentID
+    {
+        SpinWheel = TutorialID.SpinWheel + 1,
+        SpinWheelResult = TutorialID.SpinWheelResult + 1,
+    }
+
+    /// <summary>
     /// Invalid is 255 rather than -1, in the style of an unsigned byte sentinel. A check against -1
     /// will never match it.
     /// </summary>

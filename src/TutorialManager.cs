@@ -4,13 +4,8 @@
 /// </summary>
 public class TutorialManager
 {
-	public static class TutorialID
+	public class TutorialID : CommonDefine.TutorialID
 	{
-		public const int ChatInput			= 110;
-		public const int FirstReward		= 120;
-		public const int FirstBuySuperItem	= 130;
-		public const int FacebookLogin		= 140;
-		public const int SocialPetAppear	= 150;
 	}
 
 	static bool IsPending(int id)
