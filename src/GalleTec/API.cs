@@ -46,6 +46,7 @@ namespace GalleTec
 		{
 			public string account = string.Empty;
 			public string password = string.Empty;
+			public string error = string.Empty;
 		}
 		#endregion
 
@@ -115,9 +116,14 @@ namespace GalleTec
 		{
 		}
 
-		public static void WebLogin(OnCallback callback, object userData)
+		/// <summary>Web sign-in needs a bound account; accounts here stay guests (binding fails), so it fails with "guest_account".</summary>
+		public static void WebLogin(OnCallback callback, object userData = null)
 		{
-			GalleTecSDK.Post(delegate() { if (callback != null) callback(false, userData); });
+			GalleTecSDK.Post(delegate()
+			{
+				m_webLoginInfo.error = "guest_account";
+				if (callback != null) callback(false, userData);
+			});
 		}
 
 		public static WebLoginInfo GetWebLoginInfo()

@@ -96,7 +96,7 @@ public class AudioManager : MonoBehaviour
 	#endregion
 
 	#region Background music
-	public void PlayBGAClip(AudioClip clip, bool isLoop)
+	public void PlayBGAClip(AudioClip clip, bool isLoop = false)
 	{
 		if (clip == null)
 			return;

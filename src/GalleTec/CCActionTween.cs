@@ -12,15 +12,15 @@ public class CCActionTween : CCActionInterval
 	private float m_From;
 	private float m_To;
 
-	public static CCActionTween Create(float duration, GameObject receiver, string method, object target, float from, float to)
+	public static CCActionTween Create(float duration, GameObject receiver, string method, object target, double from, double to)
 	{
 		CCActionTween action = new CCActionTween();
 		action.m_Duration = duration;
 		action.m_Receiver = receiver;
 		action.m_Method = method;
 		action.m_TweenTarget = target;
-		action.m_From = from;
-		action.m_To = to;
+		action.m_From = (float)from;
+		action.m_To = (float)to;
 		return action;
 	}
 

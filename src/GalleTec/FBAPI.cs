@@ -41,10 +41,10 @@ namespace GalleTec
 
 		public class FeedContent
 		{
-			public string link = string.Empty;
+			public System.Uri link;
 			public string linkName = string.Empty;
 			public string linkDescription = string.Empty;
-			public string picture = string.Empty;
+			public System.Uri picture;
 		}
 
 		public class FeedInfo
