@@ -19,8 +19,8 @@ public class CCActionTween : CCActionInterval
 		action.m_Receiver = receiver;
 		action.m_Method = method;
 		action.m_TweenTarget = target;
-		action.m_From = (float)from;
-		action.m_To = (float)to;
+		action.m_From = from;
+		action.m_To = to;
 		return action;
 	}
 
