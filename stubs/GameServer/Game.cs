@@ -106,7 +106,7 @@ namespace GameServer
                 { "LeaveGame", (u, q, r) => { u.GameToken = 0; return Successed; } },
                 { "BuyCash_Step1", Order }, { "BuyCashShopOrder", Order }, { "RouletteOrder", Order },
                 { "BuyCash_Final", BuyCashFinal }, { "BuyCashShopFinal", BuyCashFinal },
-                { "AvatarConsumeInfo", (u, q, r) => { r["AvatarConsume"] = u.Items.Select(i => (object)new Dictionary<string, object> { { "ItemID", i.Key }, { "Amount", i.Value } }).ToList(); return Successed; } },
+                { "AvatarConsumeInfo", (u, q, r) => { r["AvatarConsume"] = Roster.Where(a => !u.Items.ContainsKey(a)).Select(a => new KeyValuePair<int, int>(a, 0)).Concat(u.Items).Select(i => (object)new Dictionary<string, object> { { "ItemID", i.Key }, { "Amount", i.Value } }).ToList(); return Successed; } },
                 { "EquipInfo", (u, q, r) => { r["EquipInfo"] = u.Equips.Cast<object>().ToList(); return Successed; } },
                 { "EquipSell", EquipSell },
                 { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
@@ -314,8 +314,8 @@ namespace GameServer
             string[] sprites = { "supply_copper", "supply_silver", "supply_gold" };
             r["x35"] = u.Chests.Select((c, i) => { int q = c.Quality, left = ChestRemain(c); return (object)new Dictionary<string, object> {
                 { "c15", i }, { "c14", c.Id }, { "c16", sprites[Math.Min(q, 3) - 1] }, { "c17", "box_name_" + q }, { "c18", q }, { "v27", c.OpensAt != null && left > 0 }, { "c19", left }, { "v28", c.OpensAt != null && left == 0 },
-                { "CoinMinimumAmount", 100 * q }, { "CharItemMinimumAmount", 5 * q }, { "EquipMinimumAmount", q >= 2 ? 1 : 0 }, { "ItemIcon_1", "ICON_coin" }, { "ItemIcon_2", "ICON_card" }, { "ItemIcon_3", "ICON_equip" },
-                { "ItemAmount_1", 100 * q }, { "ItemAmount_2", 5 * q }, { "ItemAmount_3", q >= 2 ? 1 : 0 }, { "AdvertisementBonus", AdSeconds }, { "GiftboxUnLockTime", c.OpenSeconds },
+                { "CoinMinimumAmount", 100 * q }, { "CharItemMinimumAmount", 10 * q }, { "EquipMinimumAmount", q >= 2 ? 1 : 0 }, { "ItemIcon_1", "ICON_coin" }, { "ItemIcon_2", "ICON_card" }, { "ItemIcon_3", "ICON_equip" },
+                { "ItemAmount_1", 100 * q }, { "ItemAmount_2", 10 * q }, { "ItemAmount_3", q >= 2 ? 1 : 0 }, { "AdvertisementBonus", AdSeconds }, { "GiftboxUnLockTime", c.OpenSeconds },
                 { "PurchaseCash", (left + ChestSecondsPerGem - 1) / ChestSecondsPerGem }, { "OpenID", q }, { "GetGiftBoxType", 1 } }; }).ToList();
             r["ToDayAdvertisementMax"] = 0;
             return Successed;
@@ -355,8 +355,8 @@ namespace GameServer
             int k = c.Quality;
             u.Chests.Remove(c);
             u.GameMoney += 100 * k;
-            u.Items.TryGetValue(u.CurrentAvatar, out int n); u.Items[u.CurrentAvatar] = n + 5 * k;
-            var items = new List<object> { new Dictionary<string, object> { { "Type", 1 }, { "Amount", 100 * k } }, new Dictionary<string, object> { { "Type", 3 }, { "Item", u.CurrentAvatar }, { "Amount", 5 * k } } };
+            u.Items.TryGetValue(u.CurrentAvatar, out int n); u.Items[u.CurrentAvatar] = n + 10 * k;
+            var items = new List<object> { new Dictionary<string, object> { { "Type", 1 }, { "Amount", 100 * k } }, new Dictionary<string, object> { { "Type", 3 }, { "Item", u.CurrentAvatar }, { "Amount", 10 * k } } };
             if (k >= 2) { var e = new Dictionary<string, object>(NewEquip(u, 100 + k, c.Id % SportCount, k)) { ["Type"] = 4 }; items.Add(e); }
             r["ArrItem"] = items; r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
             return ChestReply(u, r);

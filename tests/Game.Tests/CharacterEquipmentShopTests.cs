@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class CharacterEquipmentShopTests : GameTestBase
+{
+    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+    public CharacterEquipmentShopTests()
+    {
+        typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
+        AccountManager.Instance.ClearAll();
+        CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
+    }
+
+    #region Scene objects
+    // The component on an object whose empty public object fields get new objects, as a scene would give them.
+    static T Build<T>(int depth = 2) where T : Component { return (T)Build(typeof(T), depth, false); }
+
+    static Component Build(Type type, int depth, bool isChild)
+    {
+        var go = new GameObject(type.Name);
+        go.SetActive(false);
+        var c = go.AddComponent(type);
+        foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.FieldType.IsArray && f.GetValue(c) is Array a && Part(f.FieldType.GetElementType()))
+            {
+                for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Make(f.FieldType.GetElementType(), f.Name, depth), i);
+            }
+            else if (Part(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null && (depth > 0 || f.FieldType == typeof(GameObject)))
+                f.SetValue(c, Make(f.FieldType, f.Name, depth));
+        }
+        if (!isChild || !(c is GamePanel || c is UIPopupPanel)) go.SetActive(true);
+        return c;
+    }
+
+    static bool Part(Type t) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
+
+    static object Make(Type t, string name, int depth)
+    {
+        if (t == typeof(GameObject)) { var g = new GameObject(name); g.AddComponent<BoxCollider>(); return g; }
+        if (t == typeof(Transform)) return new GameObject(name).transform;
+        return Build(t, depth - 1, true);
+    }
+
+    static T Child<T>(Transform parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
+    static void Children(Transform parent, params string[] names) { foreach (var n in names) Child<UILabel>(parent, n); }
+
+    static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
+
+    static bool Wait(Func<bool> done) { return RunUntil(done, 2000); }
+    #endregion
+
+    #region Account
+    // Signs a new player in through CSApi.Login and keeps the reply's token and balances, as the title does.
+    static string LogIn()
+    {
+        string uid = "j2-" + Guid.NewGuid().ToString("N");
+        Dictionary<string, object> reply = null;
+        CSApi.Instance.Login(uid, "Player", "", "", "en", (ok, err, data) => reply = (Dictionary<string, object>)MiniJSON.Json.Deserialize(data));
+        Assert.True(Wait(() => reply != null));
+        typeof(AccountManager).GetField("m_uid", Any).SetValue(AccountManager.Instance, uid);
+        typeof(AccountManager).GetField("m_token", Any).SetValue(AccountManager.Instance, Convert.ToInt32(reply["TOK"]));
+        AccountManager.Instance.SetGameMoney(Convert.ToInt32(reply["b45"]), false);
+        AccountManager.Instance.SetCash(Convert.ToInt32(reply["b46"]));
+        AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
+        return uid;
+    }
+
+    static void Call(Action<CSApi.OnCallback> request)
+    {
+        bool? result = null;
+        request((ok, data) => result = ok);
+        Assert.True(Wait(() => result != null));
+        Assert.True(result);
+    }
+
+    static CSApi.Character Avatar(int id) { return CSApi.Instance.GetCharacterInfo().characters.First(c => c.id == id); }
+    #endregion
+
+    // The lobby's pop-ups that the jobs open and refresh.
+    static MainLobby Lobby()
+    {
+        var lobby = Build<MainLobby>(1);
+        lobby.enabled = false;
+        lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[0];
+        typeof(MainLobby).GetField("m_Instance", Any).SetValue(null, lobby);
+        return lobby;
+    }
+
+    [Fact]
+    public void Job6_Characters_TrainingASportSkillSpendsCoinsAndCertificatesAndRaisesItsPoint()
+    {
+        LogIn();
+        Lobby();
+        Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
+        Call(cb => CSApi.Instance.GiftBoxInfo(cb));
+        Call(cb => CSApi.Instance.GiftBoxOpen(CSApi.Instance.GetChestInfo().chests.First(c => c.isReady).id, cb));
+        Call(cb => CSApi.Instance.AvatarInfo(cb));
+        int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
+
+        var popup = Build<PopPanel_SportSkill>();
+        Children(popup.sport.exp_Transform, "Background_Slice", "Exp_Sprite", "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
+        var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
+        popup.SetInfo(skill, 1001);
+        GamePanelManager.Instance.PlayPopup(popup);
+        Click(popup.train_Obj);
+
+        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        Assert.Equal(skill.point + 1, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
+        Assert.Equal(coins - (int)skill.nextCoin, AccountManager.Instance.GameMoney);
+        Assert.Equal(certificates - (int)skill.nextTicket, CSApi.Instance.GetCertificateInfo()[1001]);
+        Assert.False(popup.IsIn);
+    }
+}
