@@ -55,7 +55,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         return go.AddComponent<T>();
     }
 
-    static void Children(Transform parent, params string[] names) { foreach (var n in names) Child<UILabel>(parent, n); }
+    static void Children<T>(Transform parent, params string[] names) where T : Component { foreach (var n in names) Child<T>(parent, n); }
 
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
@@ -111,10 +111,12 @@ public class CharacterEquipmentShopTests : GameTestBase
         int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
 
         var popup = Build<PopPanel_SportSkill>();
-        Children(popup.sport.exp_Transform, "Background_Slice", "Exp_Sprite", "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
+        Children<UISprite>(popup.sport.exp_Transform, "Background_Slice", "Exp_Sprite");
+        Children<UILabel>(popup.sport.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
         var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
         popup.SetInfo(skill, 1001);
         GamePanelManager.Instance.PlayPopup(popup);
+        Engine.Tick();
         Click(popup.train_Obj);
 
         Assert.True(Wait(() => popup.mSportUpShow.IsIn));
