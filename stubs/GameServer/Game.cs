@@ -174,7 +174,7 @@ namespace GameServer
             u.Token = ++m_nextToken;
             r["TOK"] = u.Token;
             r["a03"] = u.LoginCount++;
-            if (first) { r["b45"] = u.GameMoney; r["b46"] = u.Cash; r["b47"] = 0; }
+            if (first) { r["b45"] = u.GameMoney; r["b46"] = u.Cash; r["b47"] = 0; for (int s = 0; s < SportCount; s++) NewEquip(u, 1, s, 1); }
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
@@ -250,7 +250,8 @@ namespace GameServer
         {
             var e = new Dictionary<string, object> {
                 { "EquipUID", m_nextEquipUID++ }, { "EquipID", id }, { "EquipSportsType", sport }, { "EquipQuality", quality }, { "EquipBaseScore", 5 * quality }, { "EquipMaxAttack", 20 * quality }, { "EquipMinAttack", 10 * quality },
-                { "module_id", id }, { "sell_price", EquipPriceGameMoney / 2 * quality }, { "equip_get_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "Using", 0 }, { "equip_lock", 0 } };
+                { "module_id", id }, { "sell_price", EquipPriceGameMoney / 2 * quality }, { "equip_get_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                { "Using", u.Equips.Any(x => (int)x["EquipSportsType"] == sport) ? 0 : 1 }, { "equip_lock", 0 } };
             u.Equips.Add(e);
             return e;
         }
@@ -461,7 +462,7 @@ namespace GameServer
             return Successed;
         }
 
-        // Unlocked equipment the client names is sold for its price.
+        // Unlocked equipment the client names is sold for its price (a new player's gear, one piece a sport, is in use).
         int EquipSell(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             foreach (var id in List(q, "EquipUIDs"))

@@ -63,7 +63,7 @@ public class CharacterEquipmentShopTests : GameTestBase
     #endregion
 
     #region Account
-    // Signs a new player in through CSApi.Login and keeps the reply's token and balances, as the title does.
+    // Signs a new player in through CSApi.Login, keeps the reply's token and balances and loads the certificates and daily tasks, as the title does.
     static string LogIn()
     {
         string uid = "j2-" + Guid.NewGuid().ToString("N");
@@ -75,6 +75,8 @@ public class CharacterEquipmentShopTests : GameTestBase
         AccountManager.Instance.SetGameMoney(Convert.ToInt32(reply["b45"]), false);
         AccountManager.Instance.SetCash(Convert.ToInt32(reply["b46"]));
         AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
+        Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
+        Call(cb => CSApi.Instance.DailyTasksInfo(cb));
         return uid;
     }
 
@@ -82,8 +84,38 @@ public class CharacterEquipmentShopTests : GameTestBase
     {
         bool? result = null;
         request((ok, data) => result = ok);
-        Assert.True(Wait(() => result != null));
+        Assert.True(Wait(() => result != null), string.Join("\n", Engine.Exceptions));
         Assert.True(result);
+    }
+
+    static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
+
+    // Opens the player's locked silver chest at once with gems; it holds a piece of equipment.
+    static CSApi.Equipment OpenSilverChest()
+    {
+        Call(cb => CSApi.Instance.EquipInfo(-1, cb));
+        Call(cb => CSApi.Instance.GiftBoxInfo(cb));
+        int id = CSApi.Instance.GetChestInfo().chests.First(c => !c.isReady).id;
+        Call(cb => CSApi.Instance.GiftBoxStart(id, cb));
+        Call(cb => CSApi.Instance.GiftBoxTime(id, 2, cb));
+        Call(cb => CSApi.Instance.GiftBoxOpen(id, cb));
+        return CSApi.Instance.GetChestOpenInfo().chestInfos.Single(c => c.type == (int)CSApi.ChestOpen.TYPE.EQUIPMENT).equipment;
+    }
+
+    static LeftPanel_Equipment EquipmentPanel()
+    {
+        var panel = Build<LeftPanel_Equipment>();
+        var slot = Build<EquipmentControl>();
+        slot.gameObject.AddComponent<BoxCollider>();
+        slot.mPanelEquipment = panel;
+        slot.mpop.mEquipmentPanel = panel;
+        panel.Equip_Slot_obj = slot.gameObject;
+        return panel;
+    }
+
+    static GameObject Slot(LeftPanel_Equipment panel, int uid)
+    {
+        return Get<Dictionary<int, GameObject>>(panel, "EquipList").Values.First(g => Get<CSApi.Equipment>(g.GetComponent<EquipmentControl>(), "mEquipInfo")?.uid == uid);
     }
 
     static CSApi.Character Avatar(int id) { return CSApi.Instance.GetCharacterInfo().characters.First(c => c.id == id); }
@@ -95,6 +127,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         var lobby = Build<MainLobby>(1);
         lobby.enabled = false;
         lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[0];
+        lobby.LobbyPanelManager.gamePanels = new GamePanel[0];
         typeof(MainLobby).GetField("m_Instance", Any).SetValue(null, lobby);
         return lobby;
     }
@@ -104,7 +137,6 @@ public class CharacterEquipmentShopTests : GameTestBase
     {
         LogIn();
         Lobby();
-        Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
         Call(cb => CSApi.Instance.GiftBoxInfo(cb));
         Call(cb => CSApi.Instance.GiftBoxOpen(CSApi.Instance.GetChestInfo().chests.First(c => c.isReady).id, cb));
         Call(cb => CSApi.Instance.AvatarInfo(cb));
@@ -124,5 +156,30 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(coins - (int)skill.nextCoin, AccountManager.Instance.GameMoney);
         Assert.Equal(certificates - (int)skill.nextTicket, CSApi.Instance.GetCertificateInfo()[1001]);
         Assert.False(popup.IsIn);
+    }
+
+    [Fact]
+    public void Job8_Equipment_SellingASelectedPieceFromTheListAddsItsPrice()
+    {
+        LogIn();
+        Lobby();
+        var item = OpenSilverChest();
+        int coins = AccountManager.Instance.GameMoney;
+        var panel = EquipmentPanel();
+        panel.In();
+        Assert.True(Wait(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16));
+        Engine.Tick();
+        int price = CSApi.Instance.GetEquipmentInfo().equipments[-1].Single(e => e.uid == item.uid).price;
+
+        Click(panel.Sell_btn);
+        Click(Slot(panel, item.uid));
+        Assert.Equal(new[] { item.uid }, panel.SellList);
+        Assert.Equal(price, panel.SellTotalPrice);
+        Click(panel.ConfirmSell_btn);
+
+        Assert.True(Wait(() => AccountManager.Instance.GameMoney == coins + price));
+        Assert.True(Wait(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid)));
+        Assert.Empty(panel.SellList);
+        Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
     }
 }
