@@ -10,7 +10,7 @@ namespace GameServer
     public sealed class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
 
         sealed class User
         {
@@ -30,18 +30,18 @@ namespace GameServer
             {
                 for (int i = 0; i < Roster.Length; i++) Avatars[Roster[i]] = new Avatar { Id = Roster[i], Unlock = RosterUnlock[i] };
                 // A new player starts with a copper chest ready to open and a locked silver one.
-                Chests.Add(new Chest { Id = NextChestID++, Quality = 1, OpenSeconds = 0, OpensAt = DateTime.UtcNow });
-                Chests.Add(new Chest { Id = NextChestID++, Quality = 2, OpenSeconds = 3600 });
+                Chests.Add(new Chest { Id = NextChestID++, Slot = 1, Quality = 1, OpenSeconds = 0, OpensAt = DateTime.UtcNow });
+                Chests.Add(new Chest { Id = NextChestID++, Slot = 2, Quality = 2, OpenSeconds = 3600 });
             }
         }
 
         sealed class Avatar { public int Id, Unlock, Rank = 1, Exp; public readonly Dictionary<int, int> Points = new Dictionary<int, int>(); }
-        sealed class Chest { public int Id, Quality, OpenSeconds; public DateTime? OpensAt; }
+        sealed class Chest { public int Id, Slot, Quality, OpenSeconds; public DateTime? OpensAt; }
 
         // Characters: a fixed roster, each unlocked from a user level; certificates are the items keyed by the avatar id.
         static readonly int[] Roster = { 1001, 1002, 1003 }, RosterUnlock = { 1, 5, 99 };
-        const int MaxRank = 4, RankExp = 3, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
-        // The cash shop (Type 1 coins, 2 gems, 5 a chest; PayType 1 coins, 2 gems, 3 store money), its hot deals and the rank shop.
+        const int EquipSpace = 100, MaxRank = 4, RankExp = 3, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
+        // Chests sit in four slots (c15, from 1). The cash shop (Type 1 coins, 2 gems, 5 a chest; PayType 1 coins, 2 gems, 3 store money), its hot deals and the rank shop.
         static readonly object[][] ShopCatalog = {
             new object[] { 1, 3, 1, "coin_1000", 1, 1000, 2, 10, "" }, new object[] { 2, 3, 2, "gem_100", 2, 100, 3, 0, "0.99" },
             new object[] { 3, 3, 3, "chest_gold", 5, 3, 2, 50, "" } };
@@ -192,6 +192,7 @@ namespace GameServer
             r["b81"] = u.Cash;
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
+            r["EquipSpacelMax"] = EquipSpace;
             return Successed;
         }
 
@@ -313,8 +314,8 @@ namespace GameServer
         int ChestReply(User u, Dictionary<string, object> r)
         {
             string[] sprites = { "supply_copper", "supply_silver", "supply_gold" };
-            r["x35"] = u.Chests.Select((c, i) => { int q = c.Quality, left = ChestRemain(c); return (object)new Dictionary<string, object> {
-                { "c15", i }, { "c14", c.Id }, { "c16", sprites[Math.Min(q, 3) - 1] }, { "c17", "box_name_" + q }, { "c18", q }, { "v27", c.OpensAt != null && left > 0 }, { "c19", left }, { "v28", c.OpensAt != null && left == 0 },
+            r["x35"] = u.Chests.Select(c => { int q = c.Quality, left = ChestRemain(c); return (object)new Dictionary<string, object> {
+                { "c15", c.Slot }, { "c14", c.Id }, { "c16", sprites[Math.Min(q, 3) - 1] }, { "c17", "box_name_" + q }, { "c18", q }, { "v27", c.OpensAt != null && left > 0 }, { "c19", left }, { "v28", c.OpensAt != null && left == 0 },
                 { "CoinMinimumAmount", 100 * q }, { "CharItemMinimumAmount", 10 * q }, { "EquipMinimumAmount", q >= 2 ? 1 : 0 }, { "ItemIcon_1", "ICON_coin" }, { "ItemIcon_2", "ICON_card" }, { "ItemIcon_3", "ICON_equip" },
                 { "ItemAmount_1", 100 * q }, { "ItemAmount_2", 10 * q }, { "ItemAmount_3", q >= 2 ? 1 : 0 }, { "AdvertisementBonus", AdSeconds }, { "GiftboxUnLockTime", c.OpenSeconds },
                 { "PurchaseCash", (left + ChestSecondsPerGem - 1) / ChestSecondsPerGem }, { "OpenID", q }, { "GetGiftBoxType", 1 } }; }).ToList();
@@ -385,10 +386,12 @@ namespace GameServer
             u.OfferBought.TryGetValue((int)row[0], out int bought);
             if (payType == 3) return VerifyPurchase;
             if (offer && bought >= (int)row[5]) return PassedDateLimitSales;
+            int slot = Enumerable.Range(1, 4).FirstOrDefault(i => u.Chests.All(c => c.Slot != i));
+            if (type == 5 && slot == 0) return GiftBoxFull;
             int err = Spend(u, payType == 1 ? price : 0, payType == 2 ? price : 0, r, () =>
             {
                 if (type == 1) u.GameMoney += give; else if (type == 2) u.Cash += give;
-                else if (type == 5) { var c = new Chest { Id = u.NextChestID++, Quality = give, OpenSeconds = 3600 * give }; u.Chests.Add(c); r["GiftBoxUid"] = c.Id; }
+                else if (type == 5) { var c = new Chest { Id = u.NextChestID++, Slot = slot, Quality = give, OpenSeconds = 3600 * give }; u.Chests.Add(c); r["GiftBoxUid"] = c.Id; }
                 if (offer) u.OfferBought[(int)row[0]] = bought + 1;
             });
             r["Type"] = type; r["ItemID"] = 0; r["RemainCash"] = u.Cash; r["RemainGameMoney"] = u.GameMoney;

@@ -74,6 +74,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         typeof(AccountManager).GetField("m_token", Any).SetValue(AccountManager.Instance, Convert.ToInt32(reply["TOK"]));
         AccountManager.Instance.SetGameMoney(Convert.ToInt32(reply["b45"]), false);
         AccountManager.Instance.SetCash(Convert.ToInt32(reply["b46"]));
+        AccountManager.Instance.EquipSpacelMax = Convert.ToInt32(reply["EquipSpacelMax"]);
         AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
         Call(cb => CSApi.Instance.DailyTasksInfo(cb));
@@ -181,5 +182,47 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.True(Wait(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid)));
         Assert.Empty(panel.SellList);
         Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
+    }
+
+    static PopPanel_ChestOpen ChestOpenPopup()
+    {
+        var popup = Build<PopPanel_ChestOpen>();
+        popup.Reward_obj = Build<ChestRewardControl>().gameObject;
+        popup.item_obj = Build<ChestTotalItemControl>().gameObject;
+        popup.Total_obj.AddComponent<UIGrid>();
+        popup.Total_obj.AddComponent<UIPanel>();
+        popup.mRewardlist = new List<GameObject>();
+        popup.mTotalItemlist = new List<GameObject>();
+        return popup;
+    }
+
+    [Fact]
+    public void Job9_Chests_TappingAReadyChestOpensItAndShowsWhatItGave()
+    {
+        LogIn();
+        var lobby = Lobby();
+        Call(cb => CSApi.Instance.GiftBoxInfo(cb));
+        var chests = Build<ChestPanel_Lobby>();
+        lobby.PopBoxShow = ChestOpenPopup();
+        foreach (var slot in chests.mChest)
+        {
+            slot.gameObject.AddComponent<BoxCollider>();
+            slot.mChestPanel_Lobby = chests;
+            slot.mPopPanel_ChestOpen = lobby.PopBoxShow;
+        }
+        chests.In();
+        Engine.Tick();
+        Assert.Equal(new[] { 1, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+        int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
+        var ready = CSApi.Instance.GetChestInfo().chests.Single(c => c.isReady);
+
+        Click(chests.mChest[0].gameObject);
+
+        Assert.True(Wait(() => lobby.PopBoxShow.IsIn));
+        Assert.Equal(coins + ready.coinMinAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(certificates + ready.charItemMinAmount, CSApi.Instance.GetCertificateInfo()[1001]);
+        Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
+        Assert.Equal("supply_box_" + ready.openID, lobby.PopBoxShow.BotChest_Sprite.spriteName);
+        Assert.Equal(new[] { 0, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
     }
 }
