@@ -75,6 +75,10 @@ public class CharacterEquipmentShopTests : GameTestBase
         AccountManager.Instance.SetGameMoney(Convert.ToInt32(reply["b45"]), false);
         AccountManager.Instance.SetCash(Convert.ToInt32(reply["b46"]));
         AccountManager.Instance.EquipSpacelMax = Convert.ToInt32(reply["EquipSpacelMax"]);
+        CommonDefine.ContentsDefine.gacha_Char_Normal_1_CostType = (CommonDefine.CostType)Convert.ToInt32(reply["w44"]);
+        CommonDefine.ContentsDefine.i32Gacha_Char_Normal_1_Cost = Convert.ToInt32(reply["w45"]);
+        CommonDefine.ContentsDefine.gacha_Char_Special_1_CostType = (CommonDefine.CostType)Convert.ToInt32(reply["w46"]);
+        CommonDefine.ContentsDefine.i32Gacha_Char_Special_1_Cost = Convert.ToInt32(reply["w47"]);
         AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
         Call(cb => CSApi.Instance.DailyTasksInfo(cb));
@@ -184,6 +188,23 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
     }
 
+    // The scene's orthographic GUI camera that UIPopupPanelManager hangs its popup levels under.
+    static void PopupCamera()
+    {
+        var go = new GameObject("UICamera") { layer = LayerMask.NameToLayer("GUI") };
+        go.AddComponent<Camera>().orthographic = true;
+        go.AddComponent<UICamera>();
+        typeof(UIPopupPanelManager).GetField("m_instance", Any).SetValue(null, null);
+    }
+
+    static MessageBoxManager MessageBox()
+    {
+        PopupCamera();
+        var box = Build<MessageBoxManager>();
+        typeof(MessageBoxManager).GetField("m_Instance", Any).SetValue(null, box);
+        return box;
+    }
+
     static PopPanel_ChestOpen ChestOpenPopup()
     {
         var popup = Build<PopPanel_ChestOpen>();
@@ -224,5 +245,30 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
         Assert.Equal("supply_box_" + ready.openID, lobby.PopBoxShow.BotChest_Sprite.spriteName);
         Assert.Equal(new[] { 0, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+    }
+
+    [Fact]
+    public void Job7_CharacterGacha_ConfirmingANormalPullPaysItsCoinsAndShowsThePrize()
+    {
+        LogIn();
+        var box = MessageBox();
+        var shop = Build<UIPopupPanelCharacterGachaShop>();
+        shop.gacha_Labels = new[] { Build<UILabel>() };
+        UIPopupPanelManager.PlayPopup(shop);
+        Engine.Tick();
+        Assert.True(shop.gachaInfo.btnBuyGameMoney.activeSelf);
+        Assert.False(shop.gachaInfo.btnBuyCash.activeSelf);
+        int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
+
+        Click(shop.gachaInfo.btnBuyGameMoney);
+        Engine.Tick();
+        Click(box.messageBox.btnOk);
+
+        var result = shop.uiPopupPanelCharacterGachaResult;
+        Assert.True(Wait(() => result._activeSelf));
+        Assert.True(result.itemGoldInfo._activeSelf);
+        Assert.False(result.itemCashInfo._activeSelf || result.characterInfo._activeSelf);
+        Assert.Equal(coins - shop.gachaInfo.Price + 2 * shop.gachaInfo.Price, AccountManager.Instance.GameMoney);
+        Assert.Equal(cash, AccountManager.Instance.Cash);
     }
 }
