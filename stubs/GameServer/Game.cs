@@ -24,7 +24,7 @@ namespace GameServer
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
             public readonly Dictionary<int, Avatar> Avatars = new Dictionary<int, Avatar>();
             public readonly List<Chest> Chests = new List<Chest>();
-            public int CurrentAvatar = Roster[0], GachaCount, ShopCoin, NextChestID = 1;
+            public int CurrentAvatar = Roster[0], GachaCount, ShopCoin = 100, NextChestID = 1;
             public readonly Dictionary<int, int> OfferBought = new Dictionary<int, int>();
             public User()
             {

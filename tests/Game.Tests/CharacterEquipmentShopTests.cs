@@ -39,6 +39,8 @@ public class CharacterEquipmentShopTests : GameTestBase
         return c;
     }
 
+    static T Panel<T>() where T : GamePanel { return (T)Build(typeof(T), 2, true); }
+
     static bool Part(Type t) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
 
     static object Make(Type t, string name, int depth)
@@ -188,6 +190,13 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
     }
 
+    static GamePanelManager Panels()
+    {
+        var panels = Build<GamePanelManager>();
+        typeof(GamePanelManager).GetField("m_Instance", Any).SetValue(null, panels);
+        return panels;
+    }
+
     // The scene's orthographic GUI camera that UIPopupPanelManager hangs its popup levels under.
     static void PopupCamera()
     {
@@ -269,6 +278,51 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.True(result.itemGoldInfo._activeSelf);
         Assert.False(result.itemCashInfo._activeSelf || result.characterInfo._activeSelf);
         Assert.Equal(coins - shop.gachaInfo.Price + 2 * shop.gachaInfo.Price, AccountManager.Instance.GameMoney);
+        Assert.Equal(cash, AccountManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void Job10_Shop_BuyingACoinPackWithGemsInTheShopPopupAddsTheCoins()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        var pack = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.itemType == 1 && s.payType == 2);
+        int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
+        lobby.ShowShopInfo(1, pack);
+        Engine.Tick();
+        Assert.Equal(pack.payAmount.ToString("N0"), lobby.PopShopInfo.price_Label.text);
+        Assert.Equal("ICON_crystal", lobby.PopShopInfo.price_Sprite.spriteName);
+
+        Click(lobby.PopShopInfo.buyButton_Obj);
+
+        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_ok"), panels.message_Panel.content_Label.text);
+        Assert.Equal(coins + pack.giveAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(cash - pack.payAmount, AccountManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void CashShop_AStorePurchaseIsAnsweredUnpaidAndGivesNothing()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        var gems = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.payType == 3);
+        int cash = AccountManager.Instance.Cash;
+        lobby.ShowShopInfo(1, gems);
+        Engine.Tick();
+        Assert.False(lobby.PopShopInfo.price_Sprite.gameObject.activeSelf);
+
+        Click(lobby.PopShopInfo.buyButton_Obj);
+
+        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_error"), panels.message_Panel.content_Label.text);
+        Assert.False(string.IsNullOrEmpty(CSApi.Instance.GetOrderInfo().purchaseToken));
         Assert.Equal(cash, AccountManager.Instance.Cash);
     }
 }
