@@ -40,7 +40,7 @@ namespace GameServer
 
         // Characters: a fixed roster, each unlocked from a user level; certificates are the items keyed by the avatar id.
         static readonly int[] Roster = { 1001, 1002, 1003 }, RosterUnlock = { 1, 5, 99 };
-        const int EquipSpace = 100, MaxRank = 4, RankExp = 3, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
+        const int EquipSpace = 100, MaxRank = 4, RankExp = 2, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
         // Chests sit in four slots (c15, from 1). The cash shop (Type 1 coins, 2 gems, 5 a chest; PayType 1 coins, 2 gems, 3 store money), its hot deals and the rank shop.
         static readonly object[][] ShopCatalog = {
             new object[] { 1, 3, 1, "coin_1000", 1, 1000, 2, 10, "" }, new object[] { 2, 3, 2, "gem_100", 2, 100, 3, 0, "0.99" },

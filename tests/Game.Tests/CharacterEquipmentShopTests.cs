@@ -97,6 +97,29 @@ public class CharacterEquipmentShopTests : GameTestBase
 
     static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
 
+    static void OpenReadyChest()
+    {
+        Call(cb => CSApi.Instance.GiftBoxInfo(cb));
+        Call(cb => CSApi.Instance.GiftBoxOpen(CSApi.Instance.GetChestInfo().chests.First(c => c.isReady).id, cb));
+    }
+
+    static PopPanel_SportSkill SportSkillPopup()
+    {
+        var popup = Build<PopPanel_SportSkill>();
+        Children<UISprite>(popup.sport.exp_Transform, "Background_Slice", "Exp_Sprite");
+        Children<UILabel>(popup.sport.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
+        popup.mSportUpShow.mGradeUpShow = Panel<PopPanel_CharGradeUp>();
+        return popup;
+    }
+
+    static void Train(PopPanel_SportSkill popup, CommonDefine.Game sport)
+    {
+        popup.SetInfo(Avatar(1001).sportSkills[(int)sport], 1001);
+        GamePanelManager.Instance.PlayPopup(popup);
+        Engine.Tick();
+        Click(popup.train_Obj);
+    }
+
     // Opens the player's locked silver chest at once with gems; it holds a piece of equipment.
     static CSApi.Equipment OpenSilverChest()
     {
@@ -144,19 +167,13 @@ public class CharacterEquipmentShopTests : GameTestBase
     {
         LogIn();
         Lobby();
-        Call(cb => CSApi.Instance.GiftBoxInfo(cb));
-        Call(cb => CSApi.Instance.GiftBoxOpen(CSApi.Instance.GetChestInfo().chests.First(c => c.isReady).id, cb));
+        OpenReadyChest();
         Call(cb => CSApi.Instance.AvatarInfo(cb));
         int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
-
-        var popup = Build<PopPanel_SportSkill>();
-        Children<UISprite>(popup.sport.exp_Transform, "Background_Slice", "Exp_Sprite");
-        Children<UILabel>(popup.sport.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
+        var popup = SportSkillPopup();
         var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
-        popup.SetInfo(skill, 1001);
-        GamePanelManager.Instance.PlayPopup(popup);
-        Engine.Tick();
-        Click(popup.train_Obj);
+
+        Train(popup, CommonDefine.Game.Bowling);
 
         Assert.True(Wait(() => popup.mSportUpShow.IsIn));
         Assert.Equal(skill.point + 1, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
@@ -324,5 +341,33 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_error"), panels.message_Panel.content_Label.text);
         Assert.False(string.IsNullOrEmpty(CSApi.Instance.GetOrderInfo().purchaseToken));
         Assert.Equal(cash, AccountManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void CharacterGradeUp_TheTrainingThatRanksTheCharacterUpChainsTheGradeUpPopup()
+    {
+        LogIn();
+        Lobby();
+        OpenReadyChest();
+        OpenSilverChest();
+        Call(cb => CSApi.Instance.AvatarInfo(cb));
+        var popup = SportSkillPopup();
+        var gradeUp = popup.mSportUpShow.mGradeUpShow;
+
+        Train(popup, CommonDefine.Game.Bowling);
+        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        popup.mSportUpShow.ClosePopup();
+        Assert.False(gradeUp.IsIn);
+        Train(popup, CommonDefine.Game.Golf);
+        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        popup.mSportUpShow.ClosePopup();
+
+        Assert.True(gradeUp.IsIn);
+        Assert.Equal(2, Avatar(1001).rank);
+        Assert.Equal("CharacterGrade_1", gradeUp.mGrade_Sprite.spriteName);
+        gradeUp.SetNewGrade();
+        Assert.Equal("CharacterGrade_2", gradeUp.mGrade_Sprite.spriteName);
+        Assert.Equal(new[] { false, true, false }, gradeUp.New_Label.Select(l => l.gameObject.activeSelf));
+        Assert.Equal(new[] { false, false, true }, gradeUp.SkillLock_obj.Select(o => o.activeSelf));
     }
 }
