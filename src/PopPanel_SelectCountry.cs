@@ -92,14 +92,11 @@ public class PopPanel_SelectCountry : GamePanel
     }
 
 
-    /// <summary>
-    /// Despawns under "CountryList", while MakeCountrySlot spawns under "Country_obj".
-    /// </summary>
     private void ClearCountrySlots()
     {
         foreach (GameObject go in CountryObjList)
         {
-            PoolManager.Instance.Despawn("CountryList", go);
+            PoolManager.Instance.Despawn("Country_obj", go);
         }
         CountryObjList.Clear();
     }

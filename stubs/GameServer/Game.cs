@@ -19,6 +19,7 @@ namespace GameServer
             public readonly HashSet<string> Orders = new HashSet<string>();
             public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
+            public int LoginBonusDays; public DateTime LoginBonusDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
@@ -85,6 +86,7 @@ namespace GameServer
                 { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
                 { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); return Successed; } },
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
+                { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
         }
@@ -163,6 +165,7 @@ namespace GameServer
             r["b81"] = u.Cash;
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
+            LoginBonusLog(u, r);
             return Successed;
         }
 
@@ -273,6 +276,25 @@ namespace GameServer
             bool locked = (int)equip["equip_lock"] == 0;
             equip["equip_lock"] = locked ? 1 : 0;
             r["SportsType"] = 0; r["EquipUID"] = uid; r["EquipID"] = equip["EquipID"]; r["EquipLock"] = locked ? 1 : 0;
+            return Successed;
+        }
+
+        // Seven login days, day d gives 100 x d game money; one claim a UTC day, the eighth starts the week again.
+        static void LoginBonusLog(User u, Dictionary<string, object> r)
+        {
+            bool claimed = u.LoginBonusDate == DateTime.UtcNow.Date;
+            r["LoginBonusUserLog"] = Enumerable.Range(1, 7).Select(d => (object)new Dictionary<string, object> { { "Days", d }, { "IsReceive", d <= u.LoginBonusDays }, { "BonusType", 1 }, { "Item", 0 }, { "GiveAmount", 100 * d } }).ToList();
+            r["ReLoginItemTimes"] = claimed ? (DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds : 0.0;
+            r["GetLoginItem"] = !claimed;
+        }
+
+        int GetLoginBonus(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (u.LoginBonusDate == DateTime.UtcNow.Date) return AlreadyHave;
+            u.LoginBonusDays = u.LoginBonusDays % 7 + 1; u.LoginBonusDate = DateTime.UtcNow.Date;
+            u.GameMoney += 100 * u.LoginBonusDays;
+            r["BonusType"] = 1; r["ItemID"] = 0; r["GiveAmount"] = 100 * u.LoginBonusDays;
+            LoginBonusLog(u, r);
             return Successed;
         }
 

@@ -1,0 +1,161 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using History = UnityEngine.SceneManagement.SceneManager;
+
+[Collection("Engine")]
+public class StartTitleLobbyTests : GameTestBase
+{
+    public StartTitleLobbyTests()
+    {
+        typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        AccountManager.Instance.ClearAll();
+        PlayerPrefs.DeleteKey("GalleTecSDK_GuestUID");
+        PlayerPrefs.SetString("GalleTec_Country", "KR");
+    }
+
+    #region Scene objects
+    // Builds the component on an inactive object and gives each empty public object field a new object, as a scene would.
+    static T Build<T>(int depth = 2) where T : Component { return (T)Build(typeof(T), depth, false); }
+
+    static Component Build(Type type, int depth, bool isChild)
+    {
+        var go = new GameObject(type.Name);
+        go.SetActive(false);
+        var c = go.AddComponent(type);
+        foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.FieldType.IsArray && f.GetValue(c) is Array a && a.Length > 0 && Part(f.FieldType.GetElementType()))
+            {
+                for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Make(f.FieldType.GetElementType(), f.Name, depth), i);
+            }
+            else if (Part(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null && (depth > 0 || f.FieldType == typeof(GameObject)))
+                f.SetValue(c, Make(f.FieldType, f.Name, depth));
+        }
+        if (!isChild || !(c is GamePanel)) go.SetActive(true);
+        return c;
+    }
+
+    static T Panel<T>() where T : GamePanel { return (T)Build(typeof(T), 2, true); }
+
+    static bool Part(Type t) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
+
+    static object Make(Type t, string name, int depth)
+    {
+        if (t == typeof(GameObject)) return new GameObject(name);
+        if (t == typeof(Transform)) return new GameObject(name).transform;
+        return Build(t, depth - 1, true);
+    }
+
+    static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
+
+    // Runs the title's start button through to the lobby scene change.
+    static void LogIn()
+    {
+        var title = Build<Title>();
+        Engine.Tick();
+        Click(title.start_Button);
+        Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Mainmenu, 2000));
+    }
+
+    // The lobby scene's objects: the lobby panel group holds the top bar.
+    static MainLobby Lobby()
+    {
+        LogIn();
+        Engine.Tick();
+        CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
+        var lobby = Build<MainLobby>(3);
+        lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
+        lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
+        lobby.mTopPanel.type = PanelType.Top;
+        lobby.LobbyPanelManager.gamePanels = new GamePanel[] { lobby.mTopPanel };
+        return lobby;
+    }
+    #endregion
+
+    [Fact]
+    public void Job1_Start_InitializeOpensTheLogoSceneAndAsyncChangesGoThroughLoading()
+    {
+        int before = History.LoadedHistory.Count;
+        Make<Initialize>();
+        Assert.True(RunUntil(() => History.LoadedHistory.Count > before, 10));
+        Assert.Equal("GalleTecLogo", History.LoadedHistory.Last());
+        Assert.Equal(SceneManager.Scene.GalleTecLogo, SceneManager.Instance.CurrentScene);
+
+        SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Title);
+        Assert.True(RunUntil(() => History.LoadedHistory.Count > before + 1, 10));
+        Assert.Equal("Loading", History.LoadedHistory.Last());
+        Assert.Equal(SceneManager.Scene.Title, SceneManager.Instance.CurrentScene);
+        Assert.Equal(SceneManager.Scene.GalleTecLogo, SceneManager.Instance.PrevScene);
+    }
+
+    [Theory]
+    [InlineData(CommonDefine.Game.Archery, "Archery")]
+    [InlineData(CommonDefine.Game.Curling, "Curling")]
+    [InlineData(CommonDefine.Game.Boxing, null)]
+    public void SceneManager_GameScenesLoadByNameAndUnregisteredOnesAreIgnored(CommonDefine.Game game, string scene)
+    {
+        var manager = SceneManager.Instance;
+        int before = History.LoadedHistory.Count;
+        manager.ChangeGameScene(game);
+        Engine.Tick();
+        Assert.Equal(scene, History.LoadedHistory.Count > before ? History.LoadedHistory.Last() : null);
+        Assert.Equal(scene == null ? SceneManager.Scene.Initialize : (SceneManager.Scene)Enum.Parse(typeof(SceneManager.Scene), scene), manager.CurrentScene);
+        Assert.Equal(scene == null ? CommonDefine.Game.None : game, manager.GetCurrentSceneGame());
+    }
+
+    [Fact]
+    public void Job2_Title_StartButtonLogsTheGuestInAndGoesOnToTheLobby()
+    {
+        LogIn();
+        Assert.Equal("Loading", History.LoadedHistory.Last());
+        Assert.Equal("Player", AccountManager.Instance.Name);
+        Assert.Equal("KR", AccountManager.Instance.Country);
+        Assert.True(AccountManager.Instance.IsFirstLogin);
+        Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
+        Assert.True(AccountManager.Instance.GameMoney > 0);
+        Assert.Equal(7, CSApi.Instance.GetLoginRewardInfo().rewards.Length);
+    }
+
+    [Fact]
+    public void Job3_Country_ConfirmingACountrySendsItAndTheAccountTakesIt()
+    {
+        var lobby = Lobby();
+        var confirm = (PopPanel_ConfirmCountry)lobby.PopConfirmCountry;
+        Engine.Tick();
+        confirm.SetData("JP", "Japan");
+        lobby.ShowConfirmCountry();
+        Engine.Tick();
+        Click(confirm.Confirm_btn);
+        Assert.False(confirm.IsIn);
+        Assert.True(RunUntil(() => AccountManager.Instance.Country == "JP"));
+        Assert.Equal(GamePanelManager.Instance.message_Panel, GamePanelManager.Instance.CurrentPopPanel);
+    }
+
+    [Fact]
+    public void Job4_Lobby_HomeTopBarShowsTheAccountsMoneyGemsAndLevel()
+    {
+        var lobby = Lobby();
+        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn));
+        Assert.Equal(AccountManager.Instance.GameMoney.ToString("N0"), lobby.mTopPanel.Money_Label.text);
+        Assert.Equal(AccountManager.Instance.Cash.ToString("N0"), lobby.mTopPanel.Dimon_Label.text);
+        Assert.Equal(AccountManager.Instance.Level.ToString(), lobby.mTopPanel.LV_Label.text);
+    }
+
+    [Fact]
+    public void Job5_LoginReward_ClaimingTodaysStampAddsTheDaysGold()
+    {
+        var lobby = Lobby();
+        var popup = (PopPanel_LoginReward)lobby.PopLoginReward;
+        popup.reward_Script = Enumerable.Range(0, 7).Select(i => Build<LoginRewardOneSlot>()).ToArray();
+        int money = AccountManager.Instance.GameMoney;
+        Assert.True(CSApi.Instance.GetLoginRewardInfo().canGetReward);
+        lobby.ShowLoginReward();
+        Assert.True(RunUntil(() => AccountManager.Instance.GameMoney != money));
+        Assert.Equal(money + CSApi.Instance.GetGetLoginBonus().giveAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(100, CSApi.Instance.GetGetLoginBonus().giveAmount);
+        Assert.False(CSApi.Instance.GetLoginRewardInfo().canGetReward);
+    }
+}
