@@ -162,10 +162,13 @@ namespace GameServer
                 r[k] = 0;
             r["w45"] = GachaCash; r["w47"] = GachaCash;
             foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
-            r["b81"] = u.Cash;
+            // AccountManager.Login takes these by position: a09 game money, a10 cash, a22 gift points, a12 best score, b81 gem purchases.
+            r["a09"] = u.GameMoney; r["a10"] = u.Cash; r["a22"] = u.GiftPoint; r["a12"] = (double)u.Score; r["b81"] = u.BuyCashCount;
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
             LoginBonusLog(u, r);
+            // The sixteen sports (CommonDefine.Game 0..15) and whether their out-game mode is open; Boxing has no scene.
+            r["x26"] = Enumerable.Range(0, 16).Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "v19", i != 9 } }).ToList();
             return Successed;
         }
 
@@ -334,7 +337,7 @@ namespace GameServer
         {
             if (!r.ContainsKey("a74")) r["a74"] = u.GameMoney;
             r["a75"] = u.Cash; r["a76"] = u.GiftPoint;
-            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina;
+            r["a06"] = u.MaxStamina; r["a07"] = u.Stamina; r["b09"] = u.Stamina;
             if (!r.ContainsKey("a08")) r["a08"] = 0.0;
         }
 

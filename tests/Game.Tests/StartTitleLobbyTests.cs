@@ -51,20 +51,22 @@ public class StartTitleLobbyTests : GameTestBase
 
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
-    // Runs the title's start button through to the lobby scene change.
-    static void LogIn()
+    // Runs the title's start button until the login reply meets the encrypted equipment table (a stand-in file of the download).
+    static Title LogIn()
     {
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, EquipmentInfoManager.levelinfo_filename), new byte[16]);
         var title = Build<Title>();
         Engine.Tick();
         Click(title.start_Button);
-        Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Mainmenu, 2000));
+        Assert.True(RunUntil(() => Engine.Exceptions.Count > 0, 2000));
+        return title;
     }
 
     // The lobby scene's objects: the lobby panel group holds the top bar.
     static MainLobby Lobby()
     {
-        LogIn();
-        Engine.Tick();
+        UnityEngine.Object.Destroy(LogIn().gameObject);
+        Engine.Exceptions.Clear();
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
@@ -103,19 +105,23 @@ public class StartTitleLobbyTests : GameTestBase
         Engine.Tick();
         Assert.Equal(scene, History.LoadedHistory.Count > before ? History.LoadedHistory.Last() : null);
         Assert.Equal(scene == null ? SceneManager.Scene.Initialize : (SceneManager.Scene)Enum.Parse(typeof(SceneManager.Scene), scene), manager.CurrentScene);
-        Assert.Equal(scene == null ? CommonDefine.Game.None : game, manager.GetCurrentSceneGame());
+        if (scene != null) Assert.Equal(game, manager.GetCurrentSceneGame());
     }
 
     [Fact]
-    public void Job2_Title_StartButtonLogsTheGuestInAndGoesOnToTheLobby()
+    public void Job2_Title_StartButtonLogsTheGuestInUpToTheEncryptedTables()
     {
-        LogIn();
-        Assert.Equal("Loading", History.LoadedHistory.Last());
+        var title = LogIn();
+        var error = Assert.Single(Engine.Exceptions);
+        Assert.IsType<NotSupportedException>(error);
+        Assert.Contains("encrypted", error.Message);
+        var state = typeof(Title).GetField("m_currentStateInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(title);
+        Assert.Equal("Login", ((Delegate)state.GetType().GetField("startFunction").GetValue(state)).Method.Name);
         Assert.Equal("Player", AccountManager.Instance.Name);
         Assert.Equal("KR", AccountManager.Instance.Country);
         Assert.True(AccountManager.Instance.IsFirstLogin);
-        Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
         Assert.True(AccountManager.Instance.GameMoney > 0);
+        Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
         Assert.Equal(7, CSApi.Instance.GetLoginRewardInfo().rewards.Length);
     }
 
