@@ -6,7 +6,7 @@ using Xunit;
 using History = UnityEngine.SceneManagement.SceneManager;
 
 [Collection("Engine")]
-public class StartTitleLobbyTests : GameTestBase
+public partial class StartTitleLobbyTests : GameTestBase
 {
     public StartTitleLobbyTests()
     {
@@ -49,6 +49,8 @@ public class StartTitleLobbyTests : GameTestBase
         return Build(t, depth - 1, true);
     }
 
+    static string Why() { return string.Join("\n", Engine.Exceptions.Select(e => e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", e.StackTrace.Split((char)10).Where(l => l.Contains("/src/")).Take(5)))); }
+
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
     // Runs the title's start button until the login reply meets the encrypted equipment table (a stand-in file of the download).
@@ -62,12 +64,16 @@ public class StartTitleLobbyTests : GameTestBase
         return title;
     }
 
-    // The lobby scene's objects: the lobby panel group holds the top bar.
+    // The title's last step, the change to the lobby scene, made after the login; then the lobby scene's objects.
     static MainLobby Lobby()
     {
-        UnityEngine.Object.Destroy(LogIn().gameObject);
+        LogIn();
         Engine.Exceptions.Clear();
+        SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
+        Engine.Tick();
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
+        UnityEngine.Object.DestroyImmediate(GamePanelManager.Instance.gameObject);
+        Build<GamePanelManager>();
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
         lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
@@ -144,7 +150,7 @@ public class StartTitleLobbyTests : GameTestBase
     public void Job4_Lobby_HomeTopBarShowsTheAccountsMoneyGemsAndLevel()
     {
         var lobby = Lobby();
-        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn));
+        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 300), Why());
         Assert.Equal(AccountManager.Instance.GameMoney.ToString("N0"), lobby.mTopPanel.Money_Label.text);
         Assert.Equal(AccountManager.Instance.Cash.ToString("N0"), lobby.mTopPanel.Dimon_Label.text);
         Assert.Equal(AccountManager.Instance.Level.ToString(), lobby.mTopPanel.LV_Label.text);
