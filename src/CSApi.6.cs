@@ -366,8 +366,8 @@ public partial class CSApi {
     }
 
     /// <summary>
-    /// After a successful download, the codes in the first group show nothing, and code 0 also
-    /// falls through to a popup. Listed codes get a confirm action that goes to the title screen,
+    /// After a successful download, success and the codes in the first group show nothing, and
+    /// code 0 falls through to a popup. Listed codes get a confirm action that goes to the title screen,
     /// the store page, a shop or tournaments. Outside popup scenes only that action runs, with no
     /// message. A failed download shows a generic message with no buttons.
     /// </summary>
@@ -378,6 +378,7 @@ public partial class CSApi {
             UnityEngine.Events.UnityAction confirm = null;
             UnityEngine.Events.UnityAction cancel = null;
             switch (errorCode) {
+                case (int)CheerySportsCommon.eErrorCode.eErrorCode_Common_Successed:
                 case (int)CheerySportsCommon.eErrorCode.ProfileIsOnClosed:             //프로필 데이터 없음 오류.
                 case (int)CheerySportsCommon.eErrorCode.DownTick:                      //공격이 잘못됐으니 끊으라는 오류.
                 case (int)CheerySportsCommon.eErrorCode.GamePause:                     //점검
