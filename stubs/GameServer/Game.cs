@@ -19,7 +19,7 @@ namespace GameServer
             public readonly HashSet<string> Orders = new HashSet<string>();
             public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
-            public int LoginBonusDays; public DateTime LoginBonusDate;
+            public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
@@ -86,6 +86,7 @@ namespace GameServer
                 { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
                 { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); return Successed; } },
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
+                { "GetRoulette", GetRoulette }, { "StartRoulette", StartRoulette },
                 { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
@@ -279,6 +280,30 @@ namespace GameServer
             bool locked = (int)equip["equip_lock"] == 0;
             equip["equip_lock"] = locked ? 1 : 0;
             r["SportsType"] = 0; r["EquipUID"] = uid; r["EquipID"] = equip["EquipID"]; r["EquipLock"] = locked ? 1 : 0;
+            return Successed;
+        }
+
+        // Two wheels of eight slots: 1 free once a UTC day, 2 bought in the store; slot j gives 50 x (j + 1) game money.
+        static List<object> Wheel() { return Enumerable.Range(0, 8).Select(j => (object)new Dictionary<string, object> { { "Type", 1 }, { "Item", 0 }, { "BonusIcon", "ICON_coin" }, { "ADBonusName", "" }, { "GiveAmount", 50 * (j + 1) }, { "Index", j } }).ToList(); }
+
+        int GetRoulette(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            r["ShowRoulette"] = u.FreeRouletteDate != DateTime.UtcNow.Date;
+            r["RouletteInfo"] = new List<object> {
+                new Dictionary<string, object> { { "RouletteType", 1 }, { "PayType", 0 }, { "AssignItem", 0 }, { "PayAmount_Game", 0 }, { "ProductID", "" }, { "SellAmount", 0 }, { "RouletteTypeInfo", Wheel() } },
+                new Dictionary<string, object> { { "RouletteType", 2 }, { "PayType", 1 }, { "AssignItem", 0 }, { "PayAmount_Game", 0 }, { "ProductID", "roulette_premium" }, { "SellAmount", 0 }, { "RouletteTypeInfo", Wheel() } } };
+            return Successed;
+        }
+
+        int StartRoulette(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (Int(q, "RouletteType") != 1 || u.FreeRouletteDate == DateTime.UtcNow.Date) return 40;
+            u.FreeRouletteDate = DateTime.UtcNow.Date;
+            var slot = (Dictionary<string, object>)Wheel()[m_random.Next(8)];
+            foreach (var f in slot) r[f.Key] = f.Value;
+            r["SpecialEffect"] = 0;
+            u.GameMoney += (int)slot["GiveAmount"];
+            r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
             return Successed;
         }
 

@@ -14,6 +14,7 @@ public partial class StartTitleLobbyTests : GameTestBase
         AccountManager.Instance.ClearAll();
         PlayerPrefs.DeleteKey("GalleTecSDK_GuestUID");
         PlayerPrefs.SetString("GalleTec_Country", "KR");
+        GalleTec.Localization.SetLanguage("en-US");
     }
 
     #region Scene objects
@@ -64,6 +65,13 @@ public partial class StartTitleLobbyTests : GameTestBase
         return title;
     }
 
+    // The scene's GamePanelManager with its message pop-up, in place of the blank one made on demand.
+    static GamePanelManager Panels()
+    {
+        UnityEngine.Object.DestroyImmediate(GamePanelManager.Instance.gameObject);
+        return Build<GamePanelManager>();
+    }
+
     // The title's last step, the change to the lobby scene, made after the login; then the lobby scene's objects.
     static MainLobby Lobby()
     {
@@ -72,8 +80,8 @@ public partial class StartTitleLobbyTests : GameTestBase
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
         Engine.Tick();
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
-        UnityEngine.Object.DestroyImmediate(GamePanelManager.Instance.gameObject);
-        Build<GamePanelManager>();
+        Panels();
+        CSApi.Instance.GetRoulette(null);
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
         lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
@@ -169,5 +177,44 @@ public partial class StartTitleLobbyTests : GameTestBase
         Assert.Equal(money + CSApi.Instance.GetGetLoginBonus().giveAmount, AccountManager.Instance.GameMoney);
         Assert.Equal(100, CSApi.Instance.GetGetLoginBonus().giveAmount);
         Assert.False(CSApi.Instance.GetLoginRewardInfo().canGetReward);
+    }
+
+    [Fact]
+    public void LanguageSelect_TheConfirmedChoiceIsSetAndTheTitleReloads()
+    {
+        var panels = Panels();
+        var popup = Panel<PopPanel_LanguageSelect>();
+        panels.PlayPopup(popup);
+        Engine.Tick();
+        Click(popup.toggle_jaJP.gameObject);
+        Assert.True(popup.toggle_jaJP.isChecked);
+        Assert.False(popup.toggle_enUS.isChecked);
+        Assert.Equal("en-US", GalleTec.Localization.GetLanguage());
+
+        Click(popup.btn_Ok);
+        Assert.Equal(panels.message_Panel, panels.CurrentPopPanel);
+        Click(panels.message_Panel.ok_Btn);
+        Engine.Tick();
+        Assert.Equal("ja-JP", GalleTec.Localization.GetLanguage());
+        Assert.Equal("Loading", History.LoadedHistory.Last());
+        Assert.Equal(SceneManager.Scene.Title, SceneManager.Instance.CurrentScene);
+    }
+
+    [Theory]
+    [InlineData(3, 5, 10f, 5f, "3", true)]
+    [InlineData(3, 5, 10f, 11f, "4", true)]
+    [InlineData(3, 5, 10f, 311f, "5", false)]
+    [InlineData(7, 5, 10f, 311f, "7", false)]
+    public void TopBar_StaminaRefillsOnceAnIntervalUpToTheMax(int stamina, int max, float remain, float wait, string shown, bool clock)
+    {
+        CommonDefine.ContentsDefine.i32StaminaRecoverySec = 300;
+        AccountManager.Instance.SetMaxStaminaCount(max);
+        AccountManager.Instance.SetStamina(stamina, remain);
+        var bar = Build<UIPopupPanelTopBar>();
+        bar.In();
+        Engine.Tick(wait);
+        Assert.Equal(shown, bar.labelStamina.text);
+        Assert.Equal(clock, bar.staminaClockObject.activeSelf);
+        if (clock) Assert.Equal((remain - wait % 300 + 300) % 300, AccountManager.Instance.StaminaRemainTime, 1);
     }
 }
