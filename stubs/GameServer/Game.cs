@@ -169,6 +169,8 @@ namespace GameServer
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
             LoginBonusLog(u, r);
             // The sixteen sports (CommonDefine.Game 0..15) and whether their out-game mode is open; Boxing has no scene.
+            // Experience each level needs, as FinishGame counts it: 100 x level.
+            r["UserLevelEffect"] = new List<object> { Enumerable.Range(1, 99).ToDictionary(l => l.ToString(), l => (object)(l * 100)) };
             r["x26"] = Enumerable.Range(0, 16).Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "v19", i != 9 } }).ToList();
             return Successed;
         }

@@ -54,10 +54,11 @@ public partial class StartTitleLobbyTests : GameTestBase
 
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
-    // Runs the title's start button until the login reply meets the encrypted equipment table (a stand-in file of the download).
+    // Runs the title's start button until the login reply meets the encrypted equipment table (downloaded files stand in as blanks).
     static Title LogIn()
     {
-        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, EquipmentInfoManager.levelinfo_filename), new byte[16]);
+        foreach (var file in new[] { EquipmentInfoManager.levelinfo_filename, "CountryFlags.ab" })
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, file), new byte[16]);
         var title = Build<Title>();
         Engine.Tick();
         Click(title.start_Button);
@@ -72,7 +73,7 @@ public partial class StartTitleLobbyTests : GameTestBase
         return Build<GamePanelManager>();
     }
 
-    // The title's last step, the change to the lobby scene, made after the login; then the lobby scene's objects.
+    // The title's steps after the login (the roulette and month card queries, the change to the lobby scene); then the lobby scene's objects.
     static MainLobby Lobby()
     {
         LogIn();
@@ -82,6 +83,7 @@ public partial class StartTitleLobbyTests : GameTestBase
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
         Panels();
         CSApi.Instance.GetRoulette(null);
+        CSApi.Instance.MonthCardInfo(null);
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
         lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
