@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace GameServer
 {
-    public sealed class Game
+    public sealed partial class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
         const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
@@ -87,6 +87,7 @@ namespace GameServer
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
+            AddSocialEndpoints();
         }
 
         /// <summary>One request: path names the endpoint ("Login.aspx"), body carries MSG, the client's encoded JSON.</summary>

@@ -1,0 +1,329 @@
+// Plain stand-in for the game server's social and competition endpoints: mail, gifts, daily missions, rankings, friend matches, tournaments, challenges.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServer
+{
+    public sealed partial class Game
+    {
+        const int NotExistsGift = 22, NoPermission = 14, NotExistsChallenge = 38;
+        // GameSportLeague values the client sends in b83; ChallengeType values in b62.
+        const int LeagueTournament = 5, LeagueFriend = 7, ChallengeNew = 1, ChallengeRe = 2, ChallengeAccept = 3;
+        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1;
+
+        sealed class Social
+        {
+            public readonly List<Dictionary<string, object>> Mails = new List<Dictionary<string, object>>();
+            public readonly Dictionary<string, int> Done = new Dictionary<string, int>();
+            public readonly HashSet<int> Taken = new HashSet<int>();
+            public int Grade;
+            public Room Room, Tournament;
+        }
+
+        sealed class Room
+        {
+            public string ID;
+            public int Type, Betting, Sport, Rand, Status = 1, Max, Grade;
+            public DateTime End;
+            public readonly List<string> Users = new List<string>();
+            public readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
+        }
+
+        sealed class Challenge { public int ID, Game, SourceScore, TargetScore = -1; public string Source, Target; public DateTime End; }
+
+        // Daily missions: id, type (1 daily, 4 the row counting the dailies taken), what is counted, how many.
+        static readonly (int id, int type, string count, int target)[] Missions =
+            { (1, 4, "taken", 4), (2, 1, "tournament", 1), (3, 1, "challenge", 1), (4, 1, "friendly", 1), (12, 1, "gift", 1) };
+
+        readonly Dictionary<string, Social> m_social = new Dictionary<string, Social>();
+        readonly Dictionary<string, Room> m_rooms = new Dictionary<string, Room>();
+        readonly List<Challenge> m_challenges = new List<Challenge>();
+        Room m_openTournament;
+        int m_nextMail = 1, m_nextRoom = 100001, m_nextChallenge = 1;
+
+        Social S(User u) { if (!m_social.TryGetValue(u.UID, out var s)) m_social[u.UID] = s = new Social(); return s; }
+        void Count(User u, string what) { var d = S(u).Done; d.TryGetValue(what, out int n); d[what] = n + 1; }
+
+        void AddSocialEndpoints()
+        {
+            Handler finish = m_handlers["FinishGame"];
+            m_handlers["FinishGame"] = (u, q, r) => { int e = finish(u, q, r); if (e == Successed) GameFinished(u, q); return e; };
+            m_handlers["SendGift"] = SendGift;
+            m_handlers["GiftBoxList"] = (u, q, r) => { r["x07"] = S(u).Mails.Cast<object>().ToList(); return Successed; };
+            m_handlers["ReceiveGift"] = ReceiveGift;
+            m_handlers["DailyTasksInfo"] = (u, q, r) => DailyTasks(u, r);
+            m_handlers["MissionGiveBonus"] = MissionGiveBonus;
+            m_handlers["RankingInfo"] = RankingInfo;
+            m_handlers["FriendlyMatchStart"] = FriendlyMatchStart;
+            m_handlers["FriendlyMatchSearch"] = FriendlyMatchSearch;
+            m_handlers["FriendlyMatchJoin"] = FriendlyMatchJoin;
+            m_handlers["FriendlyMatchGet"] = FriendlyMatchGet;
+            m_handlers["FriendlyMatchInvite"] = (u, q, r) => List(q, "x01").All(id => m_users.ContainsKey(Convert.ToString(id))) ? Successed : NotExistsTargetUser;
+            m_handlers["FriendlyMatchCancel"] = FriendlyMatchCancel;
+            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 4; r["s1"] = 1; return Successed; };
+            m_handlers["FriendlyMatchFinish"] = FriendlyMatchFinish;
+            m_handlers["TournamentStart"] = TournamentStart;
+            m_handlers["TournamentGet"] = (u, q, r) => { var t = S(u).Tournament; if (t != null) r["s2"] = RoomJson(t, true); return Successed; };
+            m_handlers["TournamentCancel"] = TournamentCancel;
+            m_handlers["TournamentFinish"] = TournamentFinish;
+            m_handlers["TournamentGrade"] = (u, q, r) => { r["GradeLevel"] = S(u).Grade; return Successed; };
+            m_handlers["GetChallengeInfo"] = GetChallengeInfo;
+            m_handlers["ChallengeList"] = ChallengeList;
+        }
+
+        // A finished game counts for the mission of its mode and carries its score to the room, tournament or challenge it was played for.
+        void GameFinished(User u, Dictionary<string, object> q)
+        {
+            int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
+            var s = S(u);
+            if (league == LeagueTournament && s.Tournament != null) { s.Tournament.Scores[u.UID] = score; Count(u, "tournament"); }
+            if (league == LeagueFriend && s.Room != null) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); }
+            if (kind == ChallengeNew || kind == ChallengeRe)
+            {
+                m_challenges.Add(new Challenge { ID = m_nextChallenge++, Source = u.UID, Target = Str(q, "b63"), Game = Int(q, "a39"), SourceScore = score, End = DateTime.UtcNow.AddDays(1) });
+                Count(u, "challenge");
+            }
+            else if (kind == ChallengeAccept)
+            {
+                var c = m_challenges.FirstOrDefault(x => x.ID == Int(q, "b65") && x.Target == u.UID && x.TargetScore < 0);
+                if (c == null) return;
+                c.TargetScore = score;
+                if (m_users.TryGetValue(score > c.SourceScore ? c.Target : c.Source, out var winner)) winner.Cash += ChallengeGem;
+                Count(u, "challenge");
+            }
+        }
+
+        #region Mail and gifts
+        // A gift is game money put in the friend's mail box.
+        int SendGift(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (!m_users.TryGetValue(Str(q, "a70"), out var to) || to == u) return NotExistsTargetUser;
+            if (!to.ReceiveStamina) return DeniedReceiveStamina;
+            S(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a59", (double)MailSeconds }, { "a69", "mail_title_gift" }, { "x33", new List<object> { u.Name } } });
+            u.GiftPoint += GiftPointSendStamina;
+            Count(u, "gift");
+            r["a70"] = to.UID;
+            return Successed;
+        }
+
+        // a53 -1 takes every mail; game money and gems are added, the rest is listed back.
+        int ReceiveGift(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            int id = Int(q, "a53");
+            var mails = S(u).Mails.Where(m => id == -1 || (int)m["a53"] == id).ToList();
+            if (mails.Count == 0) return NotExistsGift;
+            foreach (var m in mails)
+            {
+                S(u).Mails.Remove(m);
+                if ((int)m["a56"] == 1) u.GameMoney += (int)m["a57"];
+                if ((int)m["a56"] == 2) u.Cash += (int)m["a57"];
+            }
+            r["x11"] = mails.Select(m => (object)new Dictionary<string, object> { { "a53", m["a53"] }, { "a56", m["a56"] }, { "a57", m["a57"] } }).ToList();
+            return Successed;
+        }
+        #endregion
+
+        #region Missions
+        int Progress(User u, string what) { return what == "taken" ? S(u).Taken.Count(id => id != 1) : (S(u).Done.TryGetValue(what, out int n) ? n : 0); }
+
+        int DailyTasks(User u, Dictionary<string, object> r)
+        {
+            var s = S(u);
+            r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds;
+            r["CompleteCount"] = s.Taken.Count; r["TotalCount"] = Missions.Length;
+            r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
+            r["DailyTasksArray"] = Missions.Select((m, i) => (object)new Dictionary<string, object> {
+                { "MissionID", m.id }, { "MissionType", m.type }, { "GamePlay", 0 }, { "SportsType", -1 }, { "Schedule", Math.Min(Progress(u, m.count), m.target) }, { "Complete", m.target },
+                { "Type", 1 }, { "Item", 0 }, { "GiveAmount", MissionGameMoney }, { "MissionIcon", "mission_" + m.id }, { "MissionName", "mission_name_" + m.id }, { "MissionDesc", "mission_desc_" + m.id },
+                { "Index", i }, { "IsReceive", s.Taken.Contains(m.id) ? 1 : 0 } }).ToList();
+            return Successed;
+        }
+
+        int MissionGiveBonus(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            int id = Int(q, "MissionID");
+            var m = Missions.FirstOrDefault(x => x.id == id);
+            if (m.id == 0 || Progress(u, m.count) < m.target) return NoPermission;
+            if (!S(u).Taken.Add(id)) return AlreadyHave;
+            u.GameMoney += MissionGameMoney;
+            return DailyTasks(u, r);
+        }
+        #endregion
+
+        #region Rankings
+        Dictionary<string, object> RankRow(User x, int rank, User self)
+        {
+            return new Dictionary<string, object> { { "c61", rank }, { "c62", x.Name }, { "c63", x.ProfileURL }, { "c64", x.Country }, { "c65", x.Score }, { "c66", 0 }, { "c67", 0 },
+                { "v33", x == self }, { "EquipQuality", 0 }, { "module_id", 0 }, { "SportType", -1 } };
+        }
+
+        // Everyone by best score (x39), and the player with the friends it names (x41).
+        int RankingInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var all = m_users.Values.OrderByDescending(x => x.Score).ToList();
+            var friendIds = new HashSet<string>(List(q, "x01").Select(Convert.ToString)) { u.UID };
+            var friends = all.Where(x => friendIds.Contains(x.UID)).ToList();
+            r["c46"] = u.Level; r["c47"] = all.Count; r["c48"] = friends.Count;
+            r["x39"] = all.Select((x, i) => (object)RankRow(x, i + 1, u)).ToList();
+            r["x41"] = friends.Select((x, i) => (object)RankRow(x, i + 1, u)).ToList();
+            return Successed;
+        }
+        #endregion
+
+        #region Rooms: friend matches and tournaments
+        string RoomJson(Room room, bool tournament)
+        {
+            var ranked = room.Users.OrderByDescending(id => room.Scores.TryGetValue(id, out int sc) ? sc : -1).ToList();
+            var users = room.Users.Select(id => { var x = m_users[id]; room.Scores.TryGetValue(id, out int sc); return (object)new Dictionary<string, object> {
+                { "UID", id }, { "Name", x.Name }, { "ProfileURL", x.ProfileURL }, { "LanguageCode", x.Country }, { "Score", sc }, { "avatar_id", 0 },
+                { "Rank", room.Scores.Count > 0 ? ranked.IndexOf(id) + 1 : 0 }, { "module_id", 0 }, { "quality", 0 }, { "RoomHost", id == room.Users[0] } }; }).ToList();
+            var d = new Dictionary<string, object> { { "endsec", Math.Max(0, (int)(room.End - DateTime.UtcNow).TotalSeconds) }, { "SportType", room.Sport }, { "gameid", room.ID },
+                { "NumberofPlayer", room.Max }, { "status", room.Status }, { "Users", users }, { "BettingType", room.Type }, { "Betting", room.Betting }, { "SportsRand", room.Rand }, { "Grade", room.Grade } };
+            if (tournament) d["Gifts"] = new List<object>();
+            return JsonSerializer.Serialize(d);
+        }
+
+        int Pay(User u, Room room) { return Spend(u, room.Type == 1 ? room.Betting : 0, room.Type == 2 ? room.Betting : 0, new Dictionary<string, object>(), null); }
+
+        int FriendlyMatchStart(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (S(u).Room != null) { r["s1"] = -6; return Successed; }
+            var room = new Room { ID = (m_nextRoom++).ToString(), Type = Int(q, "Type"), Betting = Math.Max(0, Int(q, "Betting")), Sport = Int(q, "SportsType"), Rand = Int(q, "SportsRand"), Max = RoomPlayers, End = DateTime.UtcNow.AddSeconds(MatchSeconds * 10) };
+            if (room.Rand == 1) room.Sport = m_random.Next(0, 16);
+            int e = Pay(u, room);
+            if (e != Successed) return e;
+            room.Users.Add(u.UID);
+            m_rooms[room.ID] = S(u).Room = room;
+            r["s1"] = 1; r["GameRoomNumber"] = room.ID;
+            return Successed;
+        }
+
+        int FriendlyMatchSearch(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (!m_rooms.TryGetValue(Str(q, "GameRoomNumber"), out var room) || room.Status != 1) { r["s1"] = -1; return Successed; }
+            r["s1"] = 1; r["GameID"] = room.ID; r["SportType"] = room.Sport; r["GameStatus"] = room.Status; r["GameUsers"] = room.Users.Count;
+            r["GameType"] = room.Type; r["GameBetting"] = room.Betting; r["SportsRand"] = room.Rand;
+            return Successed;
+        }
+
+        int FriendlyMatchJoin(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (!m_rooms.TryGetValue(Str(q, "GameRoomNumber"), out var room) || room.Status != 1 || room.Users.Count >= room.Max || S(u).Room != null) { r["s1"] = -6; return Successed; }
+            int e = Pay(u, room);
+            if (e != Successed) return e;
+            room.Users.Add(u.UID);
+            S(u).Room = room;
+            r["s1"] = 1;
+            return Successed;
+        }
+
+        int FriendlyMatchGet(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            r["GameMoneyInfo"] = new List<object> { 100, 500, 1000 }; r["CashInfo"] = new List<object> { 5, 10, 20 };
+            if (S(u).Room != null) r["s2"] = RoomJson(S(u).Room, false);
+            return Successed;
+        }
+
+        // Leaving a room that has not started gives the stake back; the host leaving closes it for everyone.
+        int FriendlyMatchCancel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var room = S(u).Room;
+            if (room == null || room.Status != 1) { r["s1"] = -1; return Successed; }
+            var leaving = room.Users[0] == u.UID ? room.Users.ToList() : new List<string> { u.UID };
+            foreach (var id in leaving)
+            {
+                var x = m_users[id];
+                if (room.Type == 1) x.GameMoney += room.Betting;
+                if (room.Type == 2) x.Cash += room.Betting;
+                room.Users.Remove(id); S(x).Room = null;
+            }
+            if (room.Users.Count == 0) m_rooms.Remove(room.ID);
+            r["s1"] = 1;
+            return Successed;
+        }
+
+        // When every player has a score, the best one takes nine tenths of the stakes.
+        int FriendlyMatchFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var room = S(u).Room;
+            if (room == null) { r["FinishResult"] = -1; return Successed; }
+            if (room.Status != 6 && room.Users.All(room.Scores.ContainsKey))
+            {
+                room.Status = 6;
+                var winner = m_users[room.Users.OrderByDescending(id => room.Scores[id]).First()];
+                int prize = (int)Math.Round(room.Betting * 0.9 * room.Users.Count);
+                if (room.Type == 1) winner.GameMoney += prize;
+                if (room.Type == 2) winner.Cash += prize;
+            }
+            S(u).Room = null;
+            r["FinishResult"] = 1;
+            return Successed;
+        }
+
+        // Players wait in one open tournament until it is full; then it starts and the next player opens another.
+        int TournamentStart(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var s = S(u);
+            if (s.Tournament == null)
+            {
+                if (m_openTournament == null)
+                    m_openTournament = new Room { ID = "T" + (m_nextRoom++), Sport = m_random.Next(0, 16), Max = TournamentPlayers, Grade = s.Grade, End = DateTime.UtcNow.AddSeconds(MatchSeconds) };
+                m_openTournament.Users.Add(u.UID);
+                s.Tournament = m_openTournament;
+                if (m_openTournament.Users.Count == m_openTournament.Max) { m_openTournament.Status = 4; m_openTournament = null; }
+            }
+            r["s1"] = 1;
+            return Successed;
+        }
+
+        int TournamentCancel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var t = S(u).Tournament;
+            bool waiting = t != null && t.Status == 1;
+            if (waiting) { t.Users.Remove(u.UID); S(u).Tournament = null; if (t.Users.Count == 0 && t == m_openTournament) m_openTournament = null; }
+            r["CancelResult"] = waiting ? 1 : 0;
+            return Successed;
+        }
+
+        // The player leaves the finished tournament; first place raises the grade.
+        int TournamentFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var s = S(u);
+            var t = s.Tournament;
+            if (t == null || t.Status == 1) { r["FinishResult"] = 1; return Successed; }
+            s.Tournament = null;
+            int mine = t.Scores.TryGetValue(u.UID, out int sc) ? sc : -1;
+            if (mine >= 0 && t.Scores.Values.All(v => v <= mine)) s.Grade++;
+            r["FinishResult"] = 0; r["GradeLevel"] = s.Grade;
+            return Successed;
+        }
+        #endregion
+
+        #region Challenges
+        // The opponent is the other player with the best score; the reply carries the player's own counts too.
+        int GetChallengeInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            r["ChallengeGameCount"] = Progress(u, "challenge"); r["GradeLevel"] = S(u).Grade; r["TournamentScore"] = u.Score;
+            var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderByDescending(x => x.Score).FirstOrDefault();
+            if (other == null) return NotExistsChallenge;
+            r["OtherUID"] = other.UID; r["OtherName"] = other.Name; r["OtherCountry"] = other.Country; r["OtherProfileURL"] = other.ProfileURL;
+            r["OtherBScore"] = other.Score; r["OtherUseCharID"] = 0; r["OtherUseEquipID"] = 0; r["OtherQuality"] = 0; r["OtherModuleID"] = 0;
+            return Successed;
+        }
+
+        // Challenges the player sent (x21) and received (x22) that have not run out.
+        int ChallengeList(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            m_challenges.RemoveAll(c => c.End < DateTime.UtcNow);
+            Func<Challenge, int> left = c => (int)(c.End - DateTime.UtcNow).TotalSeconds;
+            r["x21"] = m_challenges.Where(c => c.Source == u.UID).Select(c => (object)new Dictionary<string, object> {
+                { "b65", c.ID }, { "b53", c.Target }, { "b54", c.TargetScore < 0 ? 0 : 1 }, { "a39", c.Game }, { "b55", c.SourceScore }, { "b56", Math.Max(0, c.TargetScore) }, { "a59", left(c) } }).ToList();
+            r["x22"] = m_challenges.Where(c => c.Target == u.UID && c.TargetScore < 0).Select(c => (object)new Dictionary<string, object> {
+                { "b65", c.ID }, { "a54", c.Source }, { "a39", c.Game }, { "b58", c.SourceScore }, { "b59", 0 }, { "b60", ChallengeGem }, { "a59", left(c) } }).ToList();
+            return Successed;
+        }
+        #endregion
+    }
+}
