@@ -136,7 +136,7 @@ namespace GameServer
             r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
             r["DailyTasksArray"] = Missions.Select((m, i) => (object)new Dictionary<string, object> {
                 { "MissionID", m.id }, { "MissionType", m.type }, { "GamePlay", 0 }, { "SportsType", -1 }, { "Schedule", Math.Min(Progress(u, m.count), m.target) }, { "Complete", m.target },
-                { "Type", 1 }, { "Item", 0 }, { "GiveAmount", MissionGameMoney }, { "MissionIcon", "mission_" + m.id }, { "MissionName", "mission_name_" + m.id }, { "MissionDesc", "mission_desc_" + m.id },
+                { "Type", 1 }, { "Item", 0 }, { "GiveAmount", MissionGameMoney }, { "MissionIcon", "mission_" + m.id }, { "MissionName", "missionname_" + m.id }, { "MissionDesc", "missiondesc_" + m.id },
                 { "Index", i }, { "IsReceive", s.Taken.Contains(m.id) ? 1 : 0 } }).ToList();
             return Successed;
         }
