@@ -101,7 +101,7 @@ namespace GameServer
         {
             if (!m_users.TryGetValue(Str(q, "a70"), out var to) || to == u) return NotExistsTargetUser;
             if (!to.ReceiveStamina) return DeniedReceiveStamina;
-            S(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a59", (double)MailSeconds }, { "a69", "mail_title_gift" }, { "x33", new List<object> { u.Name } } });
+            S(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a59", (double)MailSeconds } });
             u.GiftPoint += GiftPointSendStamina;
             Count(u, "gift");
             r["a70"] = to.UID;
