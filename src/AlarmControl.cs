@@ -7,9 +7,11 @@ public class AlarmControl : MonoBehaviour
     /// </summary>
     public static void LocalNotification( int iSecond, string strTitle, string strContent, int iAlarmId )
     {
+        GalleTec.API.RegisterLocalNotification( strTitle, strContent, iSecond );
     }
 
     public static void CancelLocalNotification()
     {
+        GalleTec.API.ClearLocalNotification();
     }
 }

@@ -1065,8 +1065,8 @@ public class MainLobby : MonoBehaviour {
 
 				// Account Info   
 				var seed					= Convert.ToInt32 (response["b33"]);
-				var nextStaminaTime		= 0;
-				var stamina					= 0f;
+				var nextStaminaTime		= Convert.ToInt32 (response["a06"]);
+				var stamina					= (float)Convert.ToDouble (response["a08"]);
 				var bonusAttackType		= Convert.ToInt32 (response["b06"]);
 				var bonusAttackValue	= (float)Convert.ToDouble (response["b07"]);
 

@@ -509,6 +509,7 @@ public class Mainmenu : MonoBehaviour
     /// </summary>
     public void PlayGame()
     {
+        CSApi.Instance.StartGame(GameData.Instance.CurrentGame, GameData.Instance.CurrentSportLeague, ConsumeItemManager.Instance.GetSelected(), GameCharacterManager.Instance.GetCurrentCharacterID(GameData.Instance.CurrentGame), EquipmentManager.Instance.GetCurrentEquipmentID(GameData.Instance.CurrentGame), PlayGameCallback);
     }
 	
 	public void StartDefaultGame(CommonDefine.Game game)

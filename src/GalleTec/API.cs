@@ -57,7 +57,6 @@ namespace GalleTec
 		private static StarRatingInfo m_starRatingInfo = new StarRatingInfo();
 		private static NewStarRatingInfo m_newStarRatingInfo = new NewStarRatingInfo();
 		private static WebLoginInfo m_webLoginInfo = new WebLoginInfo();
-		private static List<KeyValuePair<string, int>> m_localNotifications = new List<KeyValuePair<string, int>>();
 		#endregion
 
 		#region Account
@@ -229,12 +228,12 @@ namespace GalleTec
 
 		public static void RegisterLocalNotification(string title, string message, int delaySecond)
 		{
-			m_localNotifications.Add(new KeyValuePair<string, int>(title + "\n" + message, delaySecond));
+			GalleTecSDK.LocalNotifications.Add(new KeyValuePair<string, int>(title + "\n" + message, delaySecond));
 		}
 
 		public static void ClearLocalNotification()
 		{
-			m_localNotifications.Clear();
+			GalleTecSDK.LocalNotifications.Clear();
 		}
 		#endregion
 	}

@@ -10,14 +10,14 @@ namespace GameServer
     public sealed class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31, LackGiftPoint = 33, InvalidSelectedIndex = 34, Fail = 60;
 
         sealed class User
         {
             public string UID, Name = "", ProfileURL = "", Country = "UN", FirebaseToken = "";
             public int BuyCashCount;
             public readonly HashSet<string> Orders = new HashSet<string>();
-            public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
+            public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetExp, Boasts, Ads;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
@@ -28,6 +28,7 @@ namespace GameServer
 
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
+        const int GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, AdCoins = 100, DailyAds = 5;
         const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, CashPack = 100, GiftPointSendStamina = 10;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
@@ -83,8 +84,11 @@ namespace GameServer
                 { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
                 { "Equiplock", Equiplock },
                 { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
-                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); return Successed; } },
+                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
+                { "CallAdvertisementBonus", (u, q, r) => { if (u.Ads >= DailyAds) return Fail; u.Ads++; u.GameMoney += AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
+                { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend },
+                { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
         }
@@ -100,7 +104,7 @@ namespace GameServer
             {
                 User user = null;
                 string uid = Str(req, "UID");
-                bool needsUser = !(name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("ResourceVersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("Login", StringComparison.OrdinalIgnoreCase));
+                bool needsUser = !(name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("ResourceVersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("Login", StringComparison.OrdinalIgnoreCase) || name.Equals("CheckReceiveStaminaOnOff", StringComparison.OrdinalIgnoreCase));
                 int err;
                 if (needsUser && (uid.Length == 0 || !m_users.TryGetValue(uid, out user))) err = NotExistsUser;
                 else if (needsUser && req.ContainsKey("TOK") && Int(req, "TOK") != user.Token) err = InvalidToken;
@@ -181,6 +185,7 @@ namespace GameServer
             }
             u.GameToken = m_random.Next(1, int.MaxValue);
             r["b33"] = u.GameToken;
+            r["a07"] = u.Stamina;
             r["x08"] = left;
             r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0; r["a35"] = 60;
             r["a98"] = 2; r["a97"] = ""; r["b49"] = 0; r["b48"] = 0;
@@ -199,6 +204,40 @@ namespace GameServer
             r["a04"] = (double)exp; r["a05"] = coin; r["a74"] = score;
             r["b06"] = u.Level - before; r["b07"] = (double)u.Exp / (u.Level * 100);
             r["b71"] = 0; r["b82"] = 0; r["PkCount"] = 0; r["v10"] = false; r["b64"] = 0; r["v17"] = false;
+            return Successed;
+        }
+
+        // The gift boxes a full gift point gauge buys: coins, gems and stamina, in the order of their index (b34).
+        static readonly int[][] GiftBoxes = { new[] { 1, 100 }, new[] { 2, 5 }, new[] { 4, 1 } };
+
+        int GiftPointBoxList(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (u.GiftPoint < GiftPointForReward) return LackGiftPoint;
+            r["x17"] = GiftBoxes.Select((b, i) => (object)new Dictionary<string, object> { { "b31", b[0] }, { "b34", i }, { "a57", b[1] } }).ToList();
+            return Successed;
+        }
+
+        // The chosen box's reward is added for one gauge of gift points; b14 and b13 are the amounts before and after.
+        int SelectGiftPointBox(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            int i = Int(q, "b32");
+            if (i < 0 || i >= GiftBoxes.Length) return InvalidSelectedIndex;
+            if (u.GiftPoint < GiftPointForReward) return LackGiftPoint;
+            u.GiftPoint -= GiftPointForReward;
+            int type = GiftBoxes[i][0], amount = GiftBoxes[i][1];
+            int before = type == 1 ? u.GameMoney : type == 2 ? u.Cash : u.Stamina;
+            if (type == 1) u.GameMoney += amount; else if (type == 2) u.Cash += amount; else u.Stamina += amount;
+            r["b31"] = type; r["b14"] = before; r["b13"] = before + amount;
+            return Successed;
+        }
+
+        // A boast to a friend who takes stamina earns gift points and social pet experience, a few times a day.
+        int BoastToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
+            if (!to.ReceiveStamina) return DeniedReceiveStamina;
+            if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp++; }
+            r["b17"] = u.GiftPoint; r["b16"] = u.PetExp;
             return Successed;
         }
 
@@ -312,7 +351,7 @@ namespace GameServer
         {
             if (!r.ContainsKey("a74")) r["a74"] = u.GameMoney;
             r["a75"] = u.Cash; r["a76"] = u.GiftPoint;
-            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina;
+            r["a06"] = u.Stamina; if (!r.ContainsKey("a07")) r["a07"] = u.MaxStamina;
             if (!r.ContainsKey("a08")) r["a08"] = 0.0;
         }
 

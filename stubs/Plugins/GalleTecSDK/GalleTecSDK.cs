@@ -37,6 +37,8 @@ namespace GalleTec.SDK
 		public static bool FacebookShare() { return false; }
 		public static bool FacebookAppRequest() { return false; }
 		public static string PushToken() { return string.Empty; }
+		/// <summary>Local notifications the device would show later: text and delay in seconds; kept, never shown.</summary>
+		public static readonly List<KeyValuePair<string, int>> LocalNotifications = new List<KeyValuePair<string, int>>();
 		public static bool SendPaymentInfo(string receipt) { return true; }
 
 		/// <summary>No outside web service is reachable here: every call answers a failure.</summary>
