@@ -28,7 +28,7 @@ namespace GameServer
 
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
-        const int GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, AdCoins = 100, DailyAds = 5;
+        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, AdCoins = 100, DailyAds = 5;
         const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, CashPack = 100, GiftPointSendStamina = 10;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
@@ -153,10 +153,10 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a87"] = 0.0; r["a08"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
-            int[] rules = { 300, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
+            int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
@@ -352,7 +352,8 @@ namespace GameServer
             if (!r.ContainsKey("a74")) r["a74"] = u.GameMoney;
             r["a75"] = u.Cash; r["a76"] = u.GiftPoint;
             r["a06"] = u.Stamina; if (!r.ContainsKey("a07")) r["a07"] = u.MaxStamina;
-            if (!r.ContainsKey("a08")) r["a08"] = 0.0;
+            // a08: seconds until the next stamina point; the stand-in restarts the full recovery interval (w01) while below the maximum.
+            if (!r.ContainsKey("a08")) r["a08"] = u.Stamina < u.MaxStamina ? (double)StaminaRecoverySec : 0.0;
         }
 
         static Dictionary<string, object> ParseRequest(string body)

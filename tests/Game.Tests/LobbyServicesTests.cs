@@ -10,6 +10,13 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyServicesTests : GameTestBase
 {
+	// A fresh CSApi per test: its reply cache is timed on the engine clock, which every test restarts at zero.
+	public LobbyServicesTests()
+	{
+		typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
+	}
+
 	#region Scene objects and sign-in
 	static readonly Type[] Widgets = { typeof(UILabel), typeof(UISprite), typeof(UITexture), typeof(UIGrid), typeof(UISlider), typeof(UIWidget), typeof(UIToggle), typeof(Camera), typeof(Animation), typeof(BoxCollider), typeof(ParticleSystem) };
 
@@ -76,6 +83,11 @@ public class LobbyServicesTests : GameTestBase
 		return cles;
 	}
 
+	static void Until(Func<bool> condition, int frames = 3000)
+	{
+		Assert.True(RunUntil(condition, frames), string.Join("\n", Engine.Exceptions.Select(e => e.ToString().Split('\n')[0] + e.StackTrace?.Split('\n')[0])));
+	}
+
 	static UIPopupPanelMessageBox MessageBox()
 	{
 		return new GameObject("MessageBoxManager").AddComponent<MessageBoxManager>().messageBox = Panel<UIPopupPanelMessageBox>();
@@ -85,7 +97,7 @@ public class LobbyServicesTests : GameTestBase
 	{
 		Dictionary<string, object> rep = null;
 		send((ok, err, data) => rep = MiniJSON.Json.Deserialize(data) as Dictionary<string, object> ?? new Dictionary<string, object>());
-		Assert.True(RunUntil(() => rep != null));
+		Until(() => rep != null);
 		return rep;
 	}
 
@@ -93,8 +105,8 @@ public class LobbyServicesTests : GameTestBase
 	static string LogIn()
 	{
 		string uid = "j4" + Guid.NewGuid().ToString("N").Substring(0, 10);
-		CSApi.Instance.StopAll();
 		var rep = Call(cb => CSApi.Instance.Login(uid, uid, "", "", "US", cb));
+		Assert.True(rep.ContainsKey("TOK"), string.Join(",", rep.Select(p => p.Key + "=" + p.Value)));
 		AccountManager.Instance.Login(true, Convert.ToInt32(rep["TOK"]), uid, "", uid, "", "US", false, 0f, 1, 10, 10, 0f, true, 1000, 50,
 			0f, 0f, 0, 0, 0, 0, 0f, false, 0, 0, 0f, false, false, 0, 0, 0, true, 0, 0);
 		return uid;
@@ -116,12 +128,12 @@ public class LobbyServicesTests : GameTestBase
 		result.itemInfo = Fill(new GameObject("item").AddComponent<RewardResultItemSlot>());
 
 		UIPopupPanelManager.PlayPopup(reward);
-		Assert.True(RunUntil(() => reward.gameObject.activeSelf && reward.uiGrid.transform.childCount == 4));
+		Until(() => reward.gameObject.activeSelf && reward.uiGrid.transform.childCount == 4);
 		var box = reward.uiGrid.transform.GetChild(1).gameObject;
 		Assert.Equal(CommonDefine.SocialPetRewardType.GameMoney, box.GetComponent<RewardItemSlot>().SocialRewardType);
 		Click(box);
 
-		Assert.True(RunUntil(() => AccountManager.Instance.GameMoney == 1100));
+		Until(() => AccountManager.Instance.GameMoney == 1100);
 		Assert.Equal(0, AccountManager.Instance.GiftPoint);
 		Assert.True(result.gameObject.activeSelf);
 		Assert.Equal("item_gold", result.state_Label.text);
@@ -175,7 +187,7 @@ public class LobbyServicesTests : GameTestBase
 
 		Click(share.btnSend);
 
-		Assert.True(RunUntil(() => share.IsShareEnd));
+		Until(() => share.IsShareEnd);
 		Assert.Equal(10, AccountManager.Instance.GiftPoint);
 		Assert.Equal(1, SocialPetInfoManager.Instance.GetSocialPetExp());
 	}
@@ -196,7 +208,7 @@ public class LobbyServicesTests : GameTestBase
 
 		Click(share.btnSend);
 
-		Assert.True(RunUntil(() => box.gameObject.activeSelf));
+		Until(() => box.gameObject.activeSelf);
 		Assert.False(share.IsShareEnd);
 		Assert.Equal("MessageBox_Error_eErrorCode_Failed_DeniedReceiveStamina", box.labelText.text);
 	}
@@ -237,7 +249,7 @@ public class LobbyServicesTests : GameTestBase
 
 		menu.PlayGame();
 
-		Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf));
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal(9, AccountManager.Instance.CurrentStaminaCount);
 	}
 
@@ -251,7 +263,7 @@ public class LobbyServicesTests : GameTestBase
 
 		menu.PlayGame();
 
-		Assert.True(RunUntil(() => box.gameObject.activeSelf));
+		Until(() => box.gameObject.activeSelf);
 		Assert.Equal("stamina_invite", box.labelText.text);
 		Assert.True(box.btnCancel.activeSelf);
 		Assert.NotEqual(SceneManager.Scene.Golf, SceneManager.Instance.CurrentScene);
@@ -271,15 +283,15 @@ public class LobbyServicesTests : GameTestBase
 
 		TutorialManagerCles.Instance().ShowTutorial();
 		Assert.True(cles.IsTutorial());
-		Assert.True(RunUntil(() => cles.spotLightCollider.enabled));
+		Until(() => cles.spotLightCollider.enabled);
 		Click(cles.spotLightCollider.gameObject);
 		Assert.Equal("then here", cles.tutorial_Label.text);
-		Assert.True(RunUntil(() => cles.spotLightCollider.enabled));
+		Until(() => cles.spotLightCollider.enabled);
 		Assert.Equal(0.5f, cles.hand_Transform.position.x, 3);
 		Assert.False(done);
 		Click(cles.spotLightCollider.gameObject);
 
-		Assert.True(RunUntil(() => done));
+		Until(() => done);
 	}
 
 	class TutorialEnd : MonoBehaviour { public int Count; void OnTutorialEnd() { Count++; } }
@@ -320,14 +332,14 @@ public class LobbyServicesTests : GameTestBase
 		int failed = 0, rewarded = 0;
 
 		panels.CheckAD(3, () => failed++, () => rewarded++);
-		Assert.True(RunUntil(() => ad.IsIn));
+		Until(() => ad.IsIn);
 		Assert.True(ad.coin_Obj.activeSelf);
 		Assert.False(ad.gem_Obj.activeSelf);
 		Assert.Equal("X 100", ad.coin_Obj.transform.Find("Amount_Label").GetComponent<UILabel>().text);
 		Engine.Tick();
 		Click(ad.ad_Btn);
 
-		Assert.True(RunUntil(() => failed == 1, 30));
+		Until(() => failed == 1, 30);
 		Assert.Equal(0, rewarded);
 		Assert.Equal(1000, Convert.ToInt32(Call(cb => CSApi.Instance.ReceiveStaminaOnOff(true, cb))["a74"]));
 	}
@@ -341,7 +353,7 @@ public class LobbyServicesTests : GameTestBase
 
 		panels.PlayPopup(web);
 
-		Assert.True(RunUntil(() => web.IsIn, 30));
+		Until(() => web.IsIn, 30);
 		Assert.Equal("----------", web.GameAccount_Label.text);
 		Assert.Equal("----------", web.LoginCode_Label.text);
 		Assert.True(panels.message_Panel.IsIn);
@@ -370,7 +382,7 @@ public class LobbyServicesTests : GameTestBase
 		service.gameObject.SendMessage("OnApplicationPause", false);
 
 		Assert.Empty(GalleTecSDK.LocalNotifications);
-		Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Title, 120));
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Title, 120);
 	}
 
 	[Fact]
