@@ -121,7 +121,7 @@ public class LobbyServicesTests : GameTestBase
 		for (int i = 0; i < 10; i++) Call(cb => CSApi.Instance.SendStamina(friend, cb));
 		AccountManager.Instance.SetGameMoney(1000, false);
 		var reward = Panel<UIPopupPanelSocialPetReward>();
-		Fill(reward.gift_Obj.AddComponent<RewardItemSlot>());
+		Fill(reward.gift_Obj.AddComponent<RewardItemSlot>()).transform.SetParent(reward.uiGrid.transform);
 		var result = reward.uiPopupPanelPetRewardResult = Panel<UIPopupPanelSocialPetRewardResult>();
 		result.characterInfo = Fill(new GameObject("char").AddComponent<RewardResultCharacterSlot>());
 		result.characterLevUpInfo = Fill(new GameObject("lev").AddComponent<RewardResultUpgradeCharacterSlot>());
@@ -260,6 +260,7 @@ public class LobbyServicesTests : GameTestBase
 		for (int i = 0; i < 10; i++) Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Golf, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb));
 		UiRoot();
 		var box = MessageBox();
+		Make<CashShopManager>();
 
 		menu.PlayGame();
 
