@@ -174,6 +174,26 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
 	}
 
+	[Theory]
+	[InlineData("btn_Bind", "switch_error")]
+	[InlineData("btn_Transfer", "transfer_error")]
+	[InlineData("btn_WebLogin", "guest_account")]
+	public void Options_AccountButtonsTellThePlayerWhenThePlatformHasNoAccountService(string button, string message)
+	{
+		UiRoot();
+		var box = MessageBox();
+		var option = Panel<UIPopupPanelOption>();
+		foreach (var b in new[] { option.checkboxBGMOn, option.checkboxBGMOff, option.checkboxEffectOn, option.checkboxEffectOff, option.checkboxPushOn, option.checkboxPushOff })
+			b.AddComponent<UIToggle>();
+		option.In();
+
+		Click((GameObject)typeof(UIPopupPanelOption).GetField(button).GetValue(option));
+
+		Until(() => box.gameObject.activeSelf, 30);
+		Assert.Equal(message, box.labelText.text);
+		Assert.Equal(SceneManager.Scene.Initialize, SceneManager.Instance.CurrentScene);
+	}
+
 	[Fact]
 	public void Job21_Share_BoastingToAFriendEarnsGiftPointsAndPetExperience()
 	{
@@ -248,6 +268,18 @@ public class LobbyServicesTests : GameTestBase
 		var menu = ReadyToPlay();
 
 		menu.PlayGame();
+
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
+		Assert.Equal(9, AccountManager.Instance.CurrentStaminaCount);
+	}
+
+	[Fact]
+	public void GameReady_TheNewLobbysStartKeepsTheStaminaTheServerLeft()
+	{
+		ReadyToPlay();
+		var lobby = Panel<MainLobby>();
+
+		lobby.StartGame(CommonDefine.Game.Golf, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1);
 
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal(9, AccountManager.Instance.CurrentStaminaCount);
