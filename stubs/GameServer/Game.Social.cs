@@ -8,7 +8,7 @@ namespace GameServer
 {
     public sealed partial class Game
     {
-        const int NotExistsGift = 22, NoPermission = 14, NotExistsChallenge = 38;
+        const int NotExistsChallenge = 38;
         // GameSportLeague values the client sends in b83; ChallengeType values in b62.
         const int LeagueTournament = 5, LeagueFriend = 7, ChallengeNew = 1, ChallengeRe = 2, ChallengeAccept = 3;
         const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1;
