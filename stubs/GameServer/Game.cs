@@ -7,18 +7,19 @@ using System.Text.Json;
 
 namespace GameServer
 {
-    public sealed class Game
+    public sealed partial class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31, LackGiftPoint = 33, InvalidSelectedIndex = 34, Fail = 60;
 
         sealed class User
         {
             public string UID, Name = "", ProfileURL = "", Country = "UN", FirebaseToken = "";
             public int BuyCashCount;
             public readonly HashSet<string> Orders = new HashSet<string>();
-            public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
+            public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetExp, Boasts, Ads;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
+            public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
@@ -53,6 +54,7 @@ namespace GameServer
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
         const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
+        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, AdCoins = 100, DailyAds = 5;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
@@ -112,10 +114,16 @@ namespace GameServer
                 { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
                 { "Equiplock", Equiplock },
                 { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
-                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); return Successed; } },
+                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
+                { "CallAdvertisementBonus", (u, q, r) => { if (u.Ads >= DailyAds) return Fail; u.Ads++; u.GameMoney += AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
+                { "GetRoulette", GetRoulette }, { "StartRoulette", StartRoulette },
+                { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
+                { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend },
+                { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
+            AddSocialEndpoints();
         }
 
         /// <summary>One request: path names the endpoint ("Login.aspx"), body carries MSG, the client's encoded JSON.</summary>
@@ -129,7 +137,7 @@ namespace GameServer
             {
                 User user = null;
                 string uid = Str(req, "UID");
-                bool needsUser = !(name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("ResourceVersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("Login", StringComparison.OrdinalIgnoreCase));
+                bool needsUser = !(name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("ResourceVersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("Login", StringComparison.OrdinalIgnoreCase) || name.Equals("CheckReceiveStaminaOnOff", StringComparison.OrdinalIgnoreCase));
                 int err;
                 if (needsUser && (uid.Length == 0 || !m_users.TryGetValue(uid, out user))) err = NotExistsUser;
                 else if (needsUser && req.ContainsKey("TOK") && Int(req, "TOK") != user.Token) err = InvalidToken;
@@ -178,10 +186,11 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a87"] = 0.0; r["a08"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina; r["a87"] = 0.0; r["a08"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
-            int[] rules = { 300, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
+            int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
@@ -189,9 +198,15 @@ namespace GameServer
                 r[k] = 0;
             r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
-            r["b81"] = u.Cash;
+            // AccountManager.Login takes these by position: a09 game money, a10 cash, a22 gift points, a12 best score, b81 gem purchases.
+            r["a09"] = u.GameMoney; r["a10"] = u.Cash; r["a22"] = u.GiftPoint; r["a12"] = (double)u.Score; r["b81"] = u.BuyCashCount;
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
+            LoginBonusLog(u, r);
+            // The sixteen sports (CommonDefine.Game 0..15) and whether their out-game mode is open; Boxing has no scene.
+            // Experience each level needs, as FinishGame counts it: 100 x level.
+            r["UserLevelEffect"] = new List<object> { Enumerable.Range(1, 99).ToDictionary(l => l.ToString(), l => (object)(l * 100)) };
+            r["x26"] = Enumerable.Range(0, 16).Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "v19", i != 9 } }).ToList();
             r["EquipSpacelMax"] = EquipSpace;
             return Successed;
         }
@@ -211,6 +226,7 @@ namespace GameServer
             }
             u.GameToken = m_random.Next(1, int.MaxValue);
             r["b33"] = u.GameToken;
+            r["a07"] = u.Stamina;
             r["x08"] = left;
             r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0; r["a35"] = 60;
             r["a98"] = 2; r["a97"] = ""; r["b49"] = 0; r["b48"] = 0;
@@ -229,6 +245,40 @@ namespace GameServer
             r["a04"] = (double)exp; r["a05"] = coin; r["a74"] = score;
             r["b06"] = u.Level - before; r["b07"] = (double)u.Exp / (u.Level * 100);
             r["b71"] = 0; r["b82"] = 0; r["PkCount"] = 0; r["v10"] = false; r["b64"] = 0; r["v17"] = false;
+            return Successed;
+        }
+
+        // The gift boxes a full gift point gauge buys: coins, gems and stamina, in the order of their index (b34).
+        static readonly int[][] GiftBoxes = { new[] { 1, 100 }, new[] { 2, 5 }, new[] { 4, 1 } };
+
+        int GiftPointBoxList(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (u.GiftPoint < GiftPointForReward) return LackGiftPoint;
+            r["x17"] = GiftBoxes.Select((b, i) => (object)new Dictionary<string, object> { { "b31", b[0] }, { "b34", i }, { "a57", b[1] } }).ToList();
+            return Successed;
+        }
+
+        // The chosen box's reward is added for one gauge of gift points; b14 and b13 are the amounts before and after.
+        int SelectGiftPointBox(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            int i = Int(q, "b32");
+            if (i < 0 || i >= GiftBoxes.Length) return InvalidSelectedIndex;
+            if (u.GiftPoint < GiftPointForReward) return LackGiftPoint;
+            u.GiftPoint -= GiftPointForReward;
+            int type = GiftBoxes[i][0], amount = GiftBoxes[i][1];
+            int before = type == 1 ? u.GameMoney : type == 2 ? u.Cash : u.Stamina;
+            if (type == 1) u.GameMoney += amount; else if (type == 2) u.Cash += amount; else u.Stamina += amount;
+            r["b31"] = type; r["b14"] = before; r["b13"] = before + amount;
+            return Successed;
+        }
+
+        // A boast to a friend who takes stamina earns gift points and social pet experience, a few times a day.
+        int BoastToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
+            if (!to.ReceiveStamina) return DeniedReceiveStamina;
+            if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp++; }
+            r["b17"] = u.GiftPoint; r["b16"] = u.PetExp;
             return Successed;
         }
 
@@ -490,6 +540,49 @@ namespace GameServer
             return Successed;
         }
 
+        // Two wheels of eight slots: 1 free once a UTC day, 2 bought in the store; slot j gives 50 x (j + 1) game money.
+        static List<object> Wheel() { return Enumerable.Range(0, 8).Select(j => (object)new Dictionary<string, object> { { "Type", 1 }, { "Item", 0 }, { "BonusIcon", "ICON_coin" }, { "ADBonusName", "" }, { "GiveAmount", 50 * (j + 1) }, { "Index", j } }).ToList(); }
+
+        int GetRoulette(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            r["ShowRoulette"] = u.FreeRouletteDate != DateTime.UtcNow.Date;
+            r["RouletteInfo"] = new List<object> {
+                new Dictionary<string, object> { { "RouletteType", 1 }, { "PayType", 0 }, { "AssignItem", 0 }, { "PayAmount_Game", 0 }, { "ProductID", "" }, { "SellAmount", 0 }, { "RouletteTypeInfo", Wheel() } },
+                new Dictionary<string, object> { { "RouletteType", 2 }, { "PayType", 1 }, { "AssignItem", 0 }, { "PayAmount_Game", 0 }, { "ProductID", "roulette_premium" }, { "SellAmount", 0 }, { "RouletteTypeInfo", Wheel() } } };
+            return Successed;
+        }
+
+        int StartRoulette(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (Int(q, "RouletteType") != 1 || u.FreeRouletteDate == DateTime.UtcNow.Date) return 40;
+            u.FreeRouletteDate = DateTime.UtcNow.Date;
+            var slot = (Dictionary<string, object>)Wheel()[m_random.Next(8)];
+            foreach (var f in slot) r[f.Key] = f.Value;
+            r["SpecialEffect"] = 0;
+            u.GameMoney += (int)slot["GiveAmount"];
+            r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
+            return Successed;
+        }
+
+        // Seven login days, day d gives 100 x d game money; one claim a UTC day, the eighth starts the week again.
+        static void LoginBonusLog(User u, Dictionary<string, object> r)
+        {
+            bool claimed = u.LoginBonusDate == DateTime.UtcNow.Date;
+            r["LoginBonusUserLog"] = Enumerable.Range(1, 7).Select(d => (object)new Dictionary<string, object> { { "Days", d }, { "IsReceive", d <= u.LoginBonusDays }, { "BonusType", 1 }, { "Item", 0 }, { "GiveAmount", 100 * d } }).ToList();
+            r["ReLoginItemTimes"] = claimed ? (DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds : 0.0;
+            r["GetLoginItem"] = !claimed;
+        }
+
+        int GetLoginBonus(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (u.LoginBonusDate == DateTime.UtcNow.Date) return AlreadyHave;
+            u.LoginBonusDays = u.LoginBonusDays % 7 + 1; u.LoginBonusDate = DateTime.UtcNow.Date;
+            u.GameMoney += 100 * u.LoginBonusDays;
+            r["BonusType"] = 1; r["ItemID"] = 0; r["GiveAmount"] = 100 * u.LoginBonusDays;
+            LoginBonusLog(u, r);
+            return Successed;
+        }
+
         // A store order: the token the payment step must bring back.
         int Order(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
@@ -526,9 +619,14 @@ namespace GameServer
         {
             if (!r.ContainsKey("a74")) r["a74"] = u.GameMoney;
             r["a75"] = u.Cash; r["a76"] = u.GiftPoint;
-            if (!r.ContainsKey("a06")) r["a06"] = u.Stamina;
-            r["a07"] = u.MaxStamina;
+            // Login reads a06 as the stamina and a07 as its maximum (it sets both); the other replies the other way round.
+            if (!r.ContainsKey("a06")) r["a06"] = u.MaxStamina;
+            if (!r.ContainsKey("a07")) r["a07"] = u.Stamina;
+            r["b09"] = u.Stamina;
             if (!r.ContainsKey("a08")) r["a08"] = 0.0;
+            r["a06"] = u.Stamina; if (!r.ContainsKey("a07")) r["a07"] = u.MaxStamina;
+            // a08: seconds until the next stamina point; the stand-in restarts the full recovery interval (w01) while below the maximum.
+            if (!r.ContainsKey("a08")) r["a08"] = u.Stamina < u.MaxStamina ? (double)StaminaRecoverySec : 0.0;
         }
 
         static Dictionary<string, object> ParseRequest(string body)
