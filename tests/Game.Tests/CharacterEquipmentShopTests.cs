@@ -370,4 +370,53 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(new[] { false, true, false }, gradeUp.New_Label.Select(l => l.gameObject.activeSelf));
         Assert.Equal(new[] { false, false, true }, gradeUp.SkillLock_obj.Select(o => o.activeSelf));
     }
+
+    [Fact]
+    public void EquipDetail_LockingBlocksSellingAndEquippingMakesThePieceTheSportsCurrentOne()
+    {
+        LogIn();
+        Lobby();
+        int uid = OpenSilverChest().uid;
+        Call(cb => CSApi.Instance.EquipInfo(-1, cb));
+        var equip = CSApi.Instance.GetEquipmentInfo().equipments[-1].Single(e => e.uid == uid);
+        var starter = CSApi.Instance.GetCurrentInfo().currentEquip[equip.sportType];
+        var list = EquipmentPanel();
+        var detail = list.Equip_Slot_obj.GetComponent<EquipmentControl>().mpop;
+        detail.SetEquipData(equip);
+        GamePanelManager.Instance.PlayPopup(detail);
+        Engine.Tick();
+        Assert.True(detail.UnEquip_obj.activeSelf);
+
+        Click(detail.Lock_btn);
+        Assert.True(Wait(() => detail.Lock_Sprite.spriteName == "SE_item_lock"));
+        Assert.True(equip.isLocked);
+        var slot = list.Equip_Slot_obj.GetComponent<EquipmentControl>();
+        slot.SetEquipState(equip);
+        slot.SetCheckSell();
+        Assert.Empty(list.SellList);
+
+        Click(detail.Equip_btn);
+        Assert.True(Wait(() => detail.OnEquip_obj.activeSelf));
+        Assert.Same(equip, CSApi.Instance.GetCurrentInfo().currentEquip[equip.sportType]);
+        Assert.Equal(1, equip.equipStatus);
+        Assert.Equal(0, starter.equipStatus);
+    }
+
+    [Theory]
+    [InlineData("equipment upgrade")]
+    [InlineData("character list")]
+    [InlineData("coin shop tab")]
+    public void EncryptedTables_TheTableDrivenCharacterEquipmentAndShopScreensStopAtXtsDecrypt(string screen)
+    {
+        foreach (var file in new[] { EquipmentInfoManager.levelinfo_filename, EquipmentInfoManager.equipinfo_filename, ExperienceInfo.experienceinfo_filename, GameCharacterInfoManager.commoninfo_filename,
+            GameCharacterInfoManager.characterinfo_filename, GameCharacterInfoManager.activeskillinfo_filename, GameCharacterInfoManager.passiveskillinfo_filename, GameCharacterInfoManager.storeinfo_filename, CashShopInfoManager.cashshopinfo_filename })
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, file), new byte[16]);
+        Action open = screen == "equipment upgrade" ? () => Build<ContentsSelectUpgradeEquip>().Play(1)
+            : screen == "character list" ? () => Build<ContentsSelectCharacter>().MakeCharacterInfos(CommonDefine.Game.Bowling)
+            : () => Build<CashShopGameMoney>().MakeInfo();
+
+        var error = Assert.Throws<NotSupportedException>(open);
+        Assert.Contains("encrypted", error.Message);
+        Assert.Contains("XtsDecrypt", error.StackTrace);
+    }
 }
