@@ -62,6 +62,9 @@ public class CharacterEquipmentShopTests : GameTestBase
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
     static bool Wait(Func<bool> done) { return RunUntil(done, 2000); }
+
+    // Lets the requests in flight come back, as a player's next tap comes after them.
+    static void Settle() { Assert.True(Wait(() => Get<object>(CSApi.Instance, "m_currentRequestInfo") == null)); }
     #endregion
 
     #region Account
@@ -243,14 +246,14 @@ public class CharacterEquipmentShopTests : GameTestBase
         return popup;
     }
 
-    [Fact]
-    public void Job9_Chests_TappingAReadyChestOpensItAndShowsWhatItGave()
+    // The lobby's four chest slots, filled from the player's chests.
+    static ChestPanel_Lobby ChestSlots(MainLobby lobby)
     {
-        LogIn();
-        var lobby = Lobby();
         Call(cb => CSApi.Instance.GiftBoxInfo(cb));
-        var chests = Build<ChestPanel_Lobby>();
+        var chests = lobby.Chest_Lobby = Build<ChestPanel_Lobby>();
         lobby.PopBoxShow = ChestOpenPopup();
+        lobby.PopChestInfo = Panel<PopPanel_ChestInfo>();
+        lobby.PopChestInfo.mChestPanel_Lobby = chests;
         foreach (var slot in chests.mChest)
         {
             slot.gameObject.AddComponent<BoxCollider>();
@@ -259,6 +262,15 @@ public class CharacterEquipmentShopTests : GameTestBase
         }
         chests.In();
         Engine.Tick();
+        return chests;
+    }
+
+    [Fact]
+    public void Job9_Chests_TappingAReadyChestOpensItAndShowsWhatItGave()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var chests = ChestSlots(lobby);
         Assert.Equal(new[] { 1, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
         int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
         var ready = CSApi.Instance.GetChestInfo().chests.Single(c => c.isReady);
@@ -418,5 +430,31 @@ public class CharacterEquipmentShopTests : GameTestBase
         var error = Assert.Throws<NotSupportedException>(open);
         Assert.Contains("encrypted", error.Message);
         Assert.Contains("XtsDecrypt", error.StackTrace);
+    }
+
+    [Fact]
+    public void ChestInfo_UnlockingALockedChestThenPayingItsGemsMakesItReady()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var chests = ChestSlots(lobby);
+        var info = lobby.PopChestInfo;
+        Click(chests.mChest[1].gameObject);
+        Settle();
+        Assert.True(info.IsIn);
+        Assert.True(info.UnLock_Label.gameObject.activeSelf);
+        Assert.Equal(GalleTec.Localization.GetString("Common", "time_hr", 1), info.TimerTime_Label.text);
+
+        Click(info.Confirm_Btn);
+        Assert.True(Wait(() => info.SpeedUp_obj.activeSelf && chests.isOpeningChest));
+        Assert.Equal("Supply-box_accelerate_BTN", info.ConfirmBg_Sprite.spriteName);
+        int cash = AccountManager.Instance.Cash, cost = int.Parse(info.Count_Label.text);
+        Assert.Equal(3600 / 600, cost);
+        Settle();
+        Click(info.Confirm_Btn);
+
+        Assert.True(Wait(() => !info.IsIn));
+        Assert.Equal(cash - cost, AccountManager.Instance.Cash);
+        Assert.True(Wait(() => Get<int>(chests.mChest[1], "m_state") == 1));
     }
 }
