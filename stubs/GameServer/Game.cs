@@ -228,7 +228,7 @@ namespace GameServer
             r["b33"] = u.GameToken;
             r["a07"] = u.Stamina;
             r["x08"] = left;
-            r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0; r["a35"] = 60;
+            r["a06"] = u.Stamina; r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0; r["a35"] = 60;
             r["a98"] = 2; r["a97"] = ""; r["b49"] = 0; r["b48"] = 0;
             return Successed;
         }
@@ -623,8 +623,6 @@ namespace GameServer
             if (!r.ContainsKey("a06")) r["a06"] = u.MaxStamina;
             if (!r.ContainsKey("a07")) r["a07"] = u.Stamina;
             r["b09"] = u.Stamina;
-            if (!r.ContainsKey("a08")) r["a08"] = 0.0;
-            r["a06"] = u.Stamina; if (!r.ContainsKey("a07")) r["a07"] = u.MaxStamina;
             // a08: seconds until the next stamina point; the stand-in restarts the full recovery interval (w01) while below the maximum.
             if (!r.ContainsKey("a08")) r["a08"] = u.Stamina < u.MaxStamina ? (double)StaminaRecoverySec : 0.0;
         }

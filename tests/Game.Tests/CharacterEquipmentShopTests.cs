@@ -80,6 +80,9 @@ public class CharacterEquipmentShopTests : GameTestBase
         AccountManager.Instance.SetGameMoney(Convert.ToInt32(reply["b45"]), false);
         AccountManager.Instance.SetCash(Convert.ToInt32(reply["b46"]));
         AccountManager.Instance.EquipSpacelMax = Convert.ToInt32(reply["EquipSpacelMax"]);
+        AccountManager.Instance.SetMaxStaminaCount(Convert.ToInt32(reply["a07"]));
+        AccountManager.Instance.SetStamina(Convert.ToInt32(reply["a06"]));
+        AccountManager.Instance.SetRankCurrency(Convert.ToInt32(reply["c06"]));
         CommonDefine.ContentsDefine.gacha_Char_Normal_1_CostType = (CommonDefine.CostType)Convert.ToInt32(reply["w44"]);
         CommonDefine.ContentsDefine.i32Gacha_Char_Normal_1_Cost = Convert.ToInt32(reply["w45"]);
         CommonDefine.ContentsDefine.gacha_Char_Special_1_CostType = (CommonDefine.CostType)Convert.ToInt32(reply["w46"]);
@@ -456,5 +459,25 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.True(Wait(() => !info.IsIn));
         Assert.Equal(cash - cost, AccountManager.Instance.Cash);
         Assert.True(Wait(() => Get<int>(chests.mChest[1], "m_state") == 1));
+    }
+
+    [Theory]
+    [InlineData("coins", 1000, -10, 0, 0)]
+    [InlineData("stamina", 0, -5, 5, 0)]
+    [InlineData("max stamina", 0, -20, 0, 1)]
+    public void CashShop_BuyingCoinsOrStaminaWithGemsTakesTheServersBalances(string pack, int coins, int gems, int stamina, int maxStamina)
+    {
+        LogIn();
+        var box = MessageBox();
+        var shop = Build<UIPopupPanelCashShop>();
+        var account = AccountManager.Instance;
+        int[] before = { account.GameMoney, account.Cash, account.CurrentStaminaCount, account.MaxStaminaCount };
+        if (pack == "coins") shop.BuyGameMoney("coin_pack");
+        else if (pack == "stamina") shop.BuyStamina("stamina_pack");
+        else shop.BuyMaxStamina();
+
+        Assert.True(Wait(() => box.messageBox._activeSelf));
+        Assert.Equal(new[] { before[0] + coins, before[1] + gems, before[2] + stamina, before[3] + maxStamina },
+            new[] { account.GameMoney, account.Cash, account.CurrentStaminaCount, account.MaxStaminaCount });
     }
 }
