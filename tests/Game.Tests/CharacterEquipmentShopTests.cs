@@ -39,6 +39,19 @@ public class CharacterEquipmentShopTests : GameTestBase
         return c;
     }
 
+    // A pooled slot template: its own objects and widgets hang under it, so each spawned copy has its own.
+    static T Template<T>() where T : Component
+    {
+        var c = Build<T>();
+        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var v = f.GetValue(c);
+            if (v is GameObject g) g.transform.SetParent(c.transform);
+            else if (v is UIWidget w) w.transform.SetParent(c.transform);
+        }
+        return c;
+    }
+
     static T Panel<T>() where T : GamePanel { return (T)Build(typeof(T), 2, true); }
 
     static bool Part(Type t) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
@@ -479,5 +492,37 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.True(Wait(() => box.messageBox._activeSelf));
         Assert.Equal(new[] { before[0] + coins, before[1] + gems, before[2] + stamina, before[3] + maxStamina },
             new[] { account.GameMoney, account.Cash, account.CurrentStaminaCount, account.MaxStaminaCount });
+    }
+
+    [Theory]
+    [InlineData(100)]
+    [InlineData(10)]
+    public void RankShop_AnItemIsBoughtWithChipsOnlyWhenThePlayerHoldsItsPrice(int chips)
+    {
+        LogIn();
+        var box = MessageBox();
+        var shop = Build<UIPopupPanelCashShop>();
+        var rank = shop.cashShopRankCurrency;
+        rank.uiPopupPanelCashShop = shop;
+        rank.original_Obj = Template<RankShopOneSlot>().gameObject;
+        AccountManager.Instance.SetRankCurrency(chips);
+        shop.QueryShop();
+        var slots = Get<List<RankShopOneSlot>>(rank, "m_slotObjects");
+        Assert.True(Wait(() => slots.Count == 2));
+        var slot = slots[0];
+        Assert.Equal(slot.m_Price.ToString("N0"), slot.price_Label.text);
+
+        Click(slot.btn_Buy);
+        Engine.Tick();
+        bool affordable = chips >= slot.m_Price;
+        Assert.Equal(affordable, box.messageBox.btnCancel.activeSelf);
+        if (!affordable)
+        {
+            Assert.Equal(GalleTec.Localization.GetString("Chips", "chips_insufficient"), box.messageBox.labelText.text);
+            return;
+        }
+        Click(box.messageBox.btnOk);
+        Assert.True(Wait(() => AccountManager.Instance.RankCurrency == chips - slot.m_Price));
+        Assert.Equal(1, ConsumeItemManager.Instance.GetItemCount((ConsumeItemManager.ConsumeItemType)int.Parse(slot.info.itemID)));
     }
 }
