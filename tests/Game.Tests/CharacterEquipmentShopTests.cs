@@ -525,4 +525,28 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.True(Wait(() => AccountManager.Instance.RankCurrency == chips - slot.m_Price));
         Assert.Equal(1, ConsumeItemManager.Instance.GetItemCount((ConsumeItemManager.ConsumeItemType)int.Parse(slot.info.itemID)));
     }
+
+    [Fact]
+    public void MonthCard_WithoutACardThePopupOffersItAndItsButtonOpensTheShop()
+    {
+        LogIn();
+        var lobby = Lobby();
+        lobby.ShopPanelManager.gamePanels = new GamePanel[0];
+        Call(cb => CSApi.Instance.MonthCardInfo(cb));
+        var card = Panel<PopPanel_MonthCard>();
+        GamePanelManager.Instance.PlayPopup(card);
+        Engine.Tick();
+        var info = CSApi.Instance.GetMonthCard();
+        Assert.False(info.isUsing);
+        Assert.Equal(GalleTec.Localization.GetString("MonthCard", "card_popup_title_2"), card.topTitle_Label.text);
+        Assert.Equal(GalleTec.Localization.GetString("MonthCard", "card_desc_3", info.bonusBox), card.item_3_Label.text);
+        Assert.Equal(string.Empty, card.count_Label.text);
+        Assert.False(card.on_Obj.activeSelf);
+
+        Click(card.go_Btn);
+
+        Assert.False(card.IsIn);
+        Assert.Equal(lobby.ShopPanelManager.gamePanelType, GamePanelManager.Instance.CurrentPanel.type);
+        Assert.Equal(0, lobby.mLeftPanel_shop.minType);
+    }
 }
