@@ -549,4 +549,26 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(lobby.ShopPanelManager.gamePanelType, GamePanelManager.Instance.CurrentPanel.type);
         Assert.Equal(0, lobby.mLeftPanel_shop.minType);
     }
+
+    [Theory]
+    [InlineData(false, 1100, 4)]
+    [InlineData(true, 50, 5)]
+    public void SportSkill_ShortOfCertificatesOrCoinsTheTrainButtonOffersTheMatchingAdInstead(bool openChest, int coins, int adID)
+    {
+        LogIn();
+        Lobby();
+        if (openChest) OpenReadyChest();
+        Call(cb => CSApi.Instance.AvatarInfo(cb));
+        AccountManager.Instance.SetGameMoney(coins, false);
+        var popup = SportSkillPopup();
+        var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
+
+        Train(popup, CommonDefine.Game.Bowling);
+
+        Assert.True(Wait(() => CSApi.Instance.GetADInfo()?.ADID == adID));
+        Assert.Equal(adID == 4, popup.certificate_Label.color != Color.white);
+        Assert.Equal(adID == 5, popup.coin_Label.color != Color.white);
+        Assert.Equal(skill.point, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
+        Assert.False(popup.mSportUpShow.IsIn);
+    }
 }
