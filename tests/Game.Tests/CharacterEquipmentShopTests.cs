@@ -571,4 +571,51 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(skill.point, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
         Assert.False(popup.mSportUpShow.IsIn);
     }
+
+    static GameObject Parts(string name, params (string name, Type type)[] children)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<BoxCollider>();
+        foreach (var c in children) { var child = new GameObject(c.name); child.transform.SetParent(go.transform); if (c.type != null) child.AddComponent(c.type); }
+        return go;
+    }
+
+    [Fact]
+    public void CharacterRoom_OpeningItLaysOutACardPerCharacterAndShowsTheFocusedOne()
+    {
+        LogIn();
+        var lobby = Lobby();
+        CSApi.Instance.TutorialList.Add(900);
+        var bot = Panel<CharacterInfoPanel_Bot>();
+        var left = bot.leftPanel = Panel<LeftPanel_CharacterInfo>();
+        var right = bot.rightPanel = Panel<RightPanel_CharacterInfo>();
+        (bot.type, left.type, right.type) = (PanelType.Bottom, PanelType.Left, PanelType.Right);
+        bot.gameObject.AddComponent<UIPlaySound>();
+        bot.card_Obj = Parts("Card", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null), ("Character_Texture", typeof(UITexture)));
+        bot.card_Obj.AddComponent<UIPanel>();
+        left.skill_Objs = Enumerable.Range(0, 3).Select(i => Parts("Skill", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null))).ToArray();
+        foreach (var tab in new[] { right.skillButton_Obj, right.storyButton_Obj })
+            foreach (var (n, t) in new[] { ("Tab_Label", typeof(UILabel)), ("Background_Slice", typeof(UISprite)), ("Icon_Sprite", typeof(UISprite)) }) Child<UIWidget>(tab.transform, n).gameObject.AddComponent(t);
+        right.lock_Labels = new UILabel[0];
+        var slot = Template<SportSkillOneSlot>();
+        slot.gameObject.AddComponent<UIPanel>();
+        slot.exp_Transform.SetParent(slot.transform);
+        Children<UISprite>(slot.exp_Transform, "Background_Slice", "Exp_Sprite");
+        Children<UILabel>(slot.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
+        right.originalSkill_Obj = slot.gameObject;
+        lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[] { bot, left, right };
+
+        lobby.ShowCharupgraderoom();
+
+        Assert.True(Wait(() => (right.exp_Label.text ?? "").Contains("/")));
+        var cards = Get<List<Transform>>(bot, "card_Transforms");
+        Assert.Equal(new[] { "0_1001", "1_1002", "2_1003" }, cards.Select(c => c.name));
+        Assert.Equal(new[] { false, true, true }, cards.Select(c => c.Find("Lock_Sprite").gameObject.activeSelf));
+        var first = Avatar(1001);
+        Assert.Equal(first.exp.ToString("N0") + "  /  " + first.nextExp.ToString("N0"), right.exp_Label.text);
+        Assert.Equal("CharacterGrade_" + first.nextRank, right.grade_Sprite.spriteName);
+        Assert.Equal(AccountManager.Instance.SportsData.Count, Get<Dictionary<int, GameObject>>(right, "m_slotSkillObjs").Count);
+        Assert.Equal(first.skills[first.rank].Take(3).Select(k => k.type != -1), left.skill_Objs.Select(o => o.activeSelf));
+        Assert.False(left.skill_Objs[0].transform.Find("Lock_Sprite").gameObject.activeSelf);
+    }
 }
