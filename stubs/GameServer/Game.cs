@@ -46,7 +46,7 @@ namespace GameServer
         static readonly object[][] ShopCatalog = {
             new object[] { 1, 3, 1, "coin_1000", 1, 1000, 2, 10, "" }, new object[] { 2, 3, 2, "gem_100", 2, 100, 3, 0, "0.99" },
             new object[] { 3, 3, 3, "chest_gold", 5, 3, 2, 50, "" } };
-        static readonly object[][] OfferCatalog = { new object[] { 1, 1, 5000, 2, 40, 10 } };
+        static readonly object[][] OfferCatalog = { new object[] { 1, 1, 5000, 2, 40, 1 } };
         static readonly int[][] RankShopCatalog = { new[] { 1, 0, 30, 0 }, new[] { 2, 14, 50, 1 } };
 
         delegate int Handler(User u, Dictionary<string, object> req, Dictionary<string, object> rep);
@@ -420,10 +420,18 @@ namespace GameServer
         {
             r["CashShopInfo"] = ShopCatalog.Select(s => (object)new Dictionary<string, object> { { "ShopID", s[0] }, { "ShopType", s[1] }, { "ShopIndex", s[0] }, { "ProductID", s[3] }, { "Icon", s[3] },
                 { "Type", s[4] }, { "Item", 0 }, { "GiveAmount", s[5] }, { "Rank", 0 }, { "Userlevel", 1 }, { "OverSellTime", 0 }, { "PayType", s[6] }, { "PayAmount_Game", s[7] },
-                { "PayAmount_Type", "USD" }, { "PayAmount_Cash", s[8] }, { "ShopName", s[3] }, { "ShopDesc", "" } }).ToList();
+                { "PayAmount_Type", "USD" }, { "PayAmount_Cash", s[8] }, { "ShopName", s[3] }, { "ShopDesc", "" }, { "GiftBoxInfo", ShopChest((int)s[5]) } }).ToList();
             r["OfferShopInfo"] = OfferCatalog.Select(o => { u.OfferBought.TryGetValue((int)o[0], out int b); return (object)new Dictionary<string, object> { { "OfferID", o[0] }, { "Type", o[1] }, { "GradeRate", 0 },
                 { "Item", 0 }, { "Icon", "offer_" + o[0] }, { "GiveAmount", o[2] }, { "OverSellTime", 86400 }, { "PayType", o[3] }, { "PayAmount_Game", o[4] }, { "PayAmount_GameTotal", o[4] }, { "SellAmount", o[5] }, { "BuyAmount", b } }; }).ToList();
             return Successed;
+        }
+
+        // What a chest sold in the shop holds, as the lobby's chests of that quality.
+        static Dictionary<string, object> ShopChest(int q)
+        {
+            return new Dictionary<string, object> { { "Module", "supply_" + q }, { "Name", "box_name_" + q }, { "Grade", q }, { "CoinMinimumAmount", 100 * q }, { "CharItemMinimumAmount", 10 * q },
+                { "EquipMinimumAmount", q >= 2 ? 1 : 0 }, { "ItemIcon_1", "ICON_coin" }, { "ItemIcon_2", "ICON_card" }, { "ItemIcon_3", "ICON_equip" }, { "ItemAmount_1", 100 * q }, { "ItemAmount_2", 10 * q },
+                { "ItemAmount_3", q >= 2 ? 1 : 0 }, { "OpenID", q } };
         }
 
         // ShopInfoType 1: a cash shop row, 2: a hot deal; store-money rows go through BuyCashShopOrder instead.

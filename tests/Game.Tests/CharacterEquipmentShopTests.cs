@@ -618,4 +618,38 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(first.skills[first.rank].Take(3).Select(k => k.type != -1), left.skill_Objs.Select(o => o.activeSelf));
         Assert.False(left.skill_Objs[0].transform.Find("Lock_Sprite").gameObject.activeSelf);
     }
+
+    [Fact]
+    public void HotDeal_AnOfferBoughtFromTheLobbyShopShowsSoldOutWhenItsStockIsGone()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        var shop = lobby.mLeftPanel_shop = Panel<LeftPanel_Shop>();
+        shop.shop_Items = new ShopItem[0];
+        shop.offer_Item.shop_Infos = new[] { Build<ShopOneSlot>() };
+        var deal = shop.offer_Item.shop_Infos[0];
+        deal.gameObject.AddComponent<BoxCollider>();
+        lobby.ShopPanelManager.gamePanels = new GamePanel[] { shop };
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        lobby.ShowShop(0);
+        Assert.True(Wait(() => shop.offer_Item.gameObject.activeSelf));
+        var offer = CSApi.Instance.GetAllShopInfo().offerInfos[0];
+        Assert.Equal(offer.payAmount.ToString("N0"), deal.price_Label.text);
+        int coins = AccountManager.Instance.GameMoney;
+
+        Click(deal.gameObject);
+        Engine.Tick();
+        Click(lobby.PopShopInfo.buyButton_Obj);
+        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Assert.Equal(coins + offer.giveAmount, AccountManager.Instance.GameMoney);
+        Assert.True(CSApi.Instance.ShouldQueryShop);
+
+        shop.Out();
+        lobby.ShowShop(0);
+        Assert.True(Wait(() => !CSApi.Instance.ShouldQueryShop && deal.soldOut_Obj.activeSelf));
+        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_end"), deal.price_Label.text);
+        Assert.False(deal.GetComponent<BoxCollider>().enabled);
+    }
 }
