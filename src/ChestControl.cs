@@ -273,9 +273,7 @@ public class ChestControl : MonoBehaviour
 
         ChestBotState_obj.SetActive(true);
         ChestBotStateBg_Sprite.gameObject.SetActive(true);
-        // This sets the top background again, not the bottom one, so the bottom bar keeps whatever
-        // colour the previous state gave it.
-        ChestTopStateBg_Sprite.color = new Color(54f/255f,85f/255f,106f/255f,1f);
+        ChestBotStateBg_Sprite.color = new Color(54f/255f,85f/255f,106f/255f,1f);
         ChestBotStateDimon_Sprite.gameObject.SetActive(true);
         ChestBotState_Label.gameObject.SetActive(true);
         ChestBotState_Label.text = GalleTec.Localization.GetString("Box", "btn_cdtime_buy");//"加速";

@@ -652,4 +652,21 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_end"), deal.price_Label.text);
         Assert.False(deal.GetComponent<BoxCollider>().enabled);
     }
+
+    [Theory]
+    [InlineData(0, 0.35f, 0.5f, 0.6f, 0.5f)]
+    [InlineData(1, 1f, 1f, 0.91f, 1f)]
+    [InlineData(2, 54f / 255f, 85f / 255f, 106f / 255f, 1f)]
+    [InlineData(3, 54f / 255f, 85f / 255f, 106f / 255f, 1f)]
+    public void ChestSlot_EachStateDrawsItsOwnBottomBarWhateverCameBefore(int state, float r, float g, float b, float a)
+    {
+        var slot = Build<ChestControl>();
+        var chest = new CSApi.Chest { spriteID = "supply_silver", name = "box_name_2", remainTime = 3700, isOpening = state == 2 };
+        slot.SetChestState(0, 1, chest);
+        slot.SetChestState(0, state, chest);
+        Assert.Equal(new Color(r, g, b, a), slot.ChestBotStateBg_Sprite.color);
+        Assert.Equal(state == 2, slot.Time_obj.activeSelf);
+        Assert.Equal(state == 0, slot.NonChest_Label.gameObject.activeSelf);
+        Assert.Equal(state == 1 || state == 3, slot.ChestState_obj.activeSelf);
+    }
 }
