@@ -116,11 +116,9 @@ public class ArcheryGameSystem : GameSystemBase
 	/// <value><c>true</c> 퍼펙트, <c>false</c> else</value>
 	public bool IsPerfectGoldZone 
 	{
-		// The getter always returns true whatever was set; m_prefectGoldZone is written but never
-		// read here.
 		get
 		{
-			return true;
+			return m_prefectGoldZone;
 		}
 		
 		set

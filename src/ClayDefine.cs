@@ -241,11 +241,11 @@ public class ClayDefine
 
 	/// <summary>
 	/// e.g. delay 0.8 s exceeds 0.7, giving x2.0. A delay at or under 0.5 s matches nothing and
-	/// returns 100.
+	/// returns 1, as level 0 does.
 	/// </summary>
 	public static float GetQuickShotBonus(float time)
 	{
-		ObscuredFloat bonus = 100.0f;
+		ObscuredFloat bonus = 1.0f;
 		for(int i = 0; i < quickShotTimes.Length; ++i)
 		{
 			if(quickShotTimes[i] < time)

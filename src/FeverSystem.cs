@@ -117,8 +117,8 @@ public class FeverSystem : MonoBehaviour {
     {
         if (IsMaxFever) return;
 
-		// Every gain is multiplied by 50 plus the bonus, e.g. 1 point with bonus 10 gives 60.
-		point *= m_fFeverGaugeBonus + 50f;
+		// Every gain is raised by the bonus fraction, e.g. 1 point with bonus 0.1 gives 1.1.
+		point *= 1f + m_fFeverGaugeBonus;
 
         m_fCurrentFeverPoint = Mathf.Min(m_fCurrentFeverPoint + point, MaxFeverGauge);
 

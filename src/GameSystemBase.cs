@@ -380,10 +380,8 @@ public abstract class GameSystemBase : MonoBehaviour
     {
         CSApi.Character currentChar = CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame];
 
-        for (int i = 0; i < currentChar.skills.Count; i++)
+        for (int i = 0; i < currentChar.skills[currentChar.rank].Length; i++)
         {
-            // Indexes skills by rank first, then by i, while the loop is bounded by skills.Count,
-            // the outer count.
             if (currentChar.rank >= currentChar.skills[currentChar.rank][i].unlockLevel)
             {
                 switch (currentChar.skills[currentChar.rank][i].type)
@@ -567,7 +565,7 @@ public abstract class GameSystemBase : MonoBehaviour
         // for every game.
         AddCharScoreBonus((int)currentChar.sportSkills[(int)GameData.Instance.CurrentGame].effect / 100.0f);
 
-        for (int i = 0; i < currentChar.skills.Count; i++)
+        for (int i = 0; i < currentChar.skills[currentChar.rank].Length; i++)
         {
             if (currentChar.rank >= currentChar.skills[currentChar.rank][i].unlockLevel)
             {
@@ -896,10 +894,10 @@ public abstract class GameSystemBase : MonoBehaviour
         get 
         {
             // For example, ResultScore 1000 with score_gamemoney 100 and a default of 5 gives 15.
-            // That is then multiplied by (500 + GameMoneyBonus).
+            // That is then multiplied by (1 + GameMoneyBonus).
             float score = (ResultScore / CommonDefine.score_gamemoney) + CommonDefine.score_default_gamemoney;
 
-            score = score  * (500 + GameMoneyBonus);
+            score = score  * (1 + GameMoneyBonus);
 
             return (int)score;
         }
@@ -1033,7 +1031,7 @@ public abstract class GameSystemBase : MonoBehaviour
         int cCri2 = 0;
         int hCri2 = 0;
         CSApi.Character currentChar = CSApi.Instance.GetCurrentInfo().currentChar[(int)mGame];
-        for (int i = 0; i < currentChar.skills.Count; i++)
+        for (int i = 0; i < currentChar.skills[currentChar.rank].Length; i++)
         {
             if (currentChar.rank >= currentChar.skills[currentChar.rank][i].unlockLevel)
             {

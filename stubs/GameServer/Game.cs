@@ -17,7 +17,7 @@ namespace GameServer
             public string UID, Name = "", ProfileURL = "", Country = "UN", FirebaseToken = "";
             public int BuyCashCount;
             public readonly HashSet<string> Orders = new HashSet<string>();
-            public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
+            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
@@ -193,12 +193,12 @@ namespace GameServer
             if (u.GameToken == 0 || Int(q, "b33") != u.GameToken) return InvalidToken;
             u.GameToken = 0;
             int coin = Math.Max(0, Int(q, "a09")), exp = Math.Max(0, Int(q, "a04")), score = Int(q, "a13");
-            int before = u.Level;
             u.GameMoney += coin; u.Exp += exp; u.Score = Math.Max(u.Score, score);
             while (u.Exp >= u.Level * 100) { u.Exp -= u.Level * 100; u.Level++; }
-            r["a04"] = (double)exp; r["a05"] = coin; r["a74"] = score;
-            r["b06"] = u.Level - before; r["b07"] = (double)u.Exp / (u.Level * 100);
-            r["b71"] = 0; r["b82"] = 0; r["PkCount"] = 0; r["v10"] = false; r["b64"] = 0; r["v17"] = false;
+            // The client reads a04 as the total experience, a05 as the level, a74 as the game money, b06/b07 as the bonus buff, b82 as the play count.
+            r["a04"] = (double)u.Exp; r["a05"] = u.Level; r["a74"] = u.GameMoney;
+            r["b06"] = 0; r["b07"] = 0.0;
+            r["b71"] = 0; r["b82"] = ++u.PlayCount; r["PkCount"] = 0; r["v10"] = false; r["b64"] = 0; r["v17"] = false;
             return Successed;
         }
 

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Stands in for a sport scene: creates the objects its public fields name and links the scene's shared ones.</summary>
+static class InGameScene
+{
+    static List<Component> s_made;
+    static string s_prefix;
+
+    /// <summary>Signs a fresh user in on the server stand-in and starts a game there; sets the player's current character and equipment for the sport.</summary>
+    public static void SignInAndStart(CommonDefine.Game game, int minAtk = 10, int maxAtk = 10)
+    {
+        CSApi.Instance.StopAll();
+        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
+        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
+        GameData.Instance.CurrentGame = game;
+        string uid = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        bool done = false;
+        CSApi.Instance.Login(uid, "P", "", "", "en", (ok, err, data) =>
+        {
+            var d = (Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
+            AccountManager.Instance.Login(true, Convert.ToInt32(d["TOK"]), uid, "", "P", "", "UN", false, 0f, 1, 10, 10, 0f, true, 1000, 50, 0f, 0f, 0, 0, 0, 0, 0f, false, 0, 0, 0f, false, false, 0, 0, 0, true, 0, 0);
+            CSApi.Instance.StartGame(game, CommonDefine.GameSportLeague.Amateur, new string[0], 1, 1, (ok2, err2, data2) =>
+            {
+                GameData.Instance.PlayGame(Convert.ToInt32(((Dictionary<string, object>)MiniJSON.Json.Deserialize(data2))["b33"]));
+                done = true;
+            });
+        });
+        Assert.True(Engine.RunUntil(() => done, 3000, 1f / 60f, 1));
+        var info = CSApi.Instance.GetCurrentInfo();
+        var chr = new CSApi.Character { id = 1, rank = 1 };
+        chr.skills[1] = new CSApi.CharacterSkill[0];
+        chr.sportSkills[(int)game] = new CSApi.SportSkill { effect = 0 };
+        info.currentChar[(int)game] = chr;
+        info.currentEquip[(int)game] = new CSApi.Equipment { id = 1, uid = 1, minAttack = minAtk, maxAttack = maxAtk };
+        CSApi.Instance.GetLevelNeedExpList = new Dictionary<int, int> { { 1, 100 }, { 2, 200 }, { 3, 300 } };
+        while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+    }
+
+    /// <summary>Builds the sport's main game and game system with every object they name; the scene becomes active at the end.</summary>
+    public static (TMain main, TSys sys) Build<TMain, TSys>(string prefix, Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
+    {
+        var root = new GameObject(prefix);
+        root.SetActive(false);
+        s_made = new List<Component>();
+        s_prefix = prefix;
+        var sys = (TSys)Make(root, typeof(TSys), "system");
+        var main = (TMain)Make(root, typeof(TMain), "main");
+        main.m_gameSystemBase = sys;
+        Fill(main, 2);
+        Fill(sys, 2);
+        foreach (var c in s_made.ToArray()) Fill(c, 0);
+        sys.feverSystem.oneAddPoint = new[] { 1f, 1f, 1f, 1f };
+        sys.feverSystem.feverTerm = new[] { 0f, 3f, 6f, 9f };
+        sys.feverSystem.decreaseGaugeInSecond = new[] { 0.01f, 0.01f, 0.01f, 0.01f };
+        sys.feverSystem.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
+        sys.luckySystem.luckyInfo = new LuckySystem.LuckyInfo[0];
+        main.mPopPanel_GameResult.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
+        beforeActive?.Invoke(main, sys);
+        root.SetActive(true);
+        return (main, sys);
+    }
+
+    public static T Get<T>() where T : Component { return (T)s_made.First(c => c is T); }
+
+    static Component Make(GameObject parent, Type t, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        go.AddComponent<Animation>();
+        var c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+        s_made.Add(c);
+        return c;
+    }
+
+    static bool Shared(Type t)
+    {
+        return t.IsAbstract || typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
+            || t == typeof(ItemManager) || t.Name.StartsWith(s_prefix);
+    }
+
+    static object Create(Component owner, Type t, string name, int depth)
+    {
+        if (t == typeof(GameObject)) { var go = Make(owner.gameObject, typeof(Transform), name).gameObject; return go; }
+        if (!typeof(Component).IsAssignableFrom(t)) return null;
+        if (Shared(t)) { var found = s_made.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
+        var c = Make(owner.gameObject, t, name);
+        if (depth > 0) Fill(c, depth - 1);
+        return c;
+    }
+
+    /// <summary>Sets each empty public field naming a GameObject or component, and the empty slots of such arrays.</summary>
+    static void Fill(Component c, int depth)
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var t = f.FieldType;
+            if (t.IsArray)
+            {
+                var e = t.GetElementType();
+                if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e)) continue;
+                var arr = (Array)f.GetValue(c) ?? Array.CreateInstance(e, 0);
+                for (int i = 0; i < arr.Length; i++) if (arr.GetValue(i) == null) arr.SetValue(Create(c, e, f.Name + i, depth), i);
+                f.SetValue(c, arr);
+            }
+            else if (f.GetValue(c) == null || (f.GetValue(c) is UnityEngine.Object o && o == null))
+            {
+                var v = Create(c, t, f.Name, depth);
+                if (v != null) f.SetValue(c, v);
+            }
+        }
+    }
+}
+
+public class InGameTests : GameTestBase
+{
+    static void Tick(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Tick(1f / 60f); }
+
+    [Fact]
+    public void Job24_InGame_PauseResumeTimeUpFinishAndResult()
+    {
+        InGameScene.SignInAndStart(CommonDefine.Game.ClayShooting);
+        var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
+        Tick();
+        Assert.Equal(GameBase.GameState.Play, main.CurrentGameState);
+        Assert.Equal(60f, main.LimitTime);
+
+        Tick(60);
+        main.mPopInGameUI.OnClickFunction(main.mPopInGameUI.Pause_btn);
+        Assert.True(main.IsPaused && main.mPopPanel_Pause.IsIn);
+        float paused = main.CurrentTime;
+        Tick(60);
+        Assert.Equal(paused, main.CurrentTime);
+        main.mPopPanel_Pause.OnClickFunction(main.mPopPanel_Pause.Continue_btn);
+        Assert.True(main.IsPlaying && !main.mPopPanel_Pause.IsIn);
+
+        int money = AccountManager.Instance.GameMoney;
+        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1));
+        Assert.Equal(GameBase.GameState.Finish, main.CurrentGameState);
+        Assert.Equal(money + sys.TotalGameMoney, AccountManager.Instance.GameMoney);
+        Assert.True(AccountManager.Instance.IsLastGameLevelUp);
+        Assert.Equal(AccountManager.Instance.Level.ToString(), main.mPopPanel_GameResult.Lv_Label.text);
+    }
+}
