@@ -15,6 +15,8 @@ static class InGameScene
     public static void SignInAndStart(CommonDefine.Game game, int minAtk = 10, int maxAtk = 10)
     {
         CSApi.Instance.StopAll();
+        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        CSApi.Instance.SetBaseUrl("http://" + Environment.GetEnvironmentVariable("GAME_SERVER_HOST") + "/");
         GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
         GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
         GameData.Instance.CurrentGame = game;
@@ -23,6 +25,7 @@ static class InGameScene
         CSApi.Instance.Login(uid, "P", "", "", "en", (ok, err, data) =>
         {
             var d = (Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
+            Assert.True(ok, "login " + err + " " + data);
             AccountManager.Instance.Login(true, Convert.ToInt32(d["TOK"]), uid, "", "P", "", "UN", false, 0f, 1, 10, 10, 0f, true, 1000, 50, 0f, 0f, 0, 0, 0, 0, 0f, false, 0, 0, 0f, false, false, 0, 0, 0, true, 0, 0);
             CSApi.Instance.StartGame(game, CommonDefine.GameSportLeague.Amateur, new string[0], 1, 1, (ok2, err2, data2) =>
             {
@@ -30,15 +33,29 @@ static class InGameScene
                 done = true;
             });
         });
-        Assert.True(Engine.RunUntil(() => done, 3000, 1f / 60f, 1));
+        Assert.True(Engine.RunUntil(() => done, 3000, 1f / 60f, 1), string.Join("\n", Engine.Exceptions));
         var info = CSApi.Instance.GetCurrentInfo();
         var chr = new CSApi.Character { id = 1, rank = 1 };
         chr.skills[1] = new CSApi.CharacterSkill[0];
-        chr.sportSkills[(int)game] = new CSApi.SportSkill { effect = 0 };
+        chr.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
         info.currentChar[(int)game] = chr;
-        info.currentEquip[(int)game] = new CSApi.Equipment { id = 1, uid = 1, minAttack = minAtk, maxAttack = maxAtk };
-        CSApi.Instance.GetLevelNeedExpList = new Dictionary<int, int> { { 1, 100 }, { 2, 200 }, { 3, 300 } };
+        info.currentEquip[(int)game] = new CSApi.Equipment { id = 1, uid = 1, baseScore = 0, minAttack = minAtk, maxAttack = maxAtk };
+        CSApi.Instance.GetLevelNeedExpList = Enumerable.Range(1, 200).ToDictionary(i => i, i => i * 100);
+        LeagueTableUnread();
         while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+    }
+
+    /// <summary>GameSportManager's constructor reads the encrypted league table, which XtsDecrypt refuses; the manager is made here with an empty table.</summary>
+    public static void LeagueTableUnread()
+    {
+        const BindingFlags all = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        var inst = typeof(GameSportManager).GetField("m_instance", all);
+        if (inst.GetValue(null) != null) return;
+        var m = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(GameSportManager));
+        var dict = typeof(GameSportManager).GetField("m_dictSportBaseInfo", all);
+        dict.SetValue(m, Activator.CreateInstance(dict.FieldType));
+        typeof(GameSportManager).GetField("m_SportLeague", all).SetValue(m, new SportLeague());
+        inst.SetValue(null, m);
     }
 
     /// <summary>Builds the sport's main game and game system with every object they name; the scene becomes active at the end.</summary>
@@ -89,6 +106,7 @@ static class InGameScene
         if (!typeof(Component).IsAssignableFrom(t)) return null;
         if (Shared(t)) { var found = s_made.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
         var c = Make(owner.gameObject, t, name);
+        if (typeof(GamePanel).IsAssignableFrom(t) || typeof(UIPopupPanel).IsAssignableFrom(t)) c.gameObject.SetActive(false);
         if (depth > 0) Fill(c, depth - 1);
         return c;
     }
