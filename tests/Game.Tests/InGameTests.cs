@@ -11,21 +11,17 @@ static class InGameScene
     static List<Component> s_made;
     static string s_prefix;
 
-    /// <summary>Signs a fresh user in on the server stand-in and starts a game there; sets the player's current character and equipment for the sport.</summary>
-    public static void SignInAndStart(CommonDefine.Game game, int minAtk = 10, int maxAtk = 10)
+    /// <summary>Signs a fresh user in on the server stand-in, starts a game there and prepares the sport.</summary>
+    public static void SignInAndStart(CommonDefine.Game game)
     {
-        CSApi.Instance.StopAll();
-        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        Prepare(game);
         CSApi.Instance.SetBaseUrl("http://" + Environment.GetEnvironmentVariable("GAME_SERVER_HOST") + "/");
-        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
-        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
-        GameData.Instance.CurrentGame = game;
         string uid = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
         bool done = false;
         CSApi.Instance.Login(uid, "P", "", "", "en", (ok, err, data) =>
         {
+            Assert.True(ok, "login " + err);
             var d = (Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
-            Assert.True(ok, "login " + err + " " + data);
             AccountManager.Instance.Login(true, Convert.ToInt32(d["TOK"]), uid, "", "P", "", "UN", false, 0f, 1, 10, 10, 0f, true, 1000, 50, 0f, 0f, 0, 0, 0, 0, 0f, false, 0, 0, 0f, false, false, 0, 0, 0, true, 0, 0);
             CSApi.Instance.StartGame(game, CommonDefine.GameSportLeague.Amateur, new string[0], 1, 1, (ok2, err2, data2) =>
             {
@@ -34,6 +30,16 @@ static class InGameScene
             });
         });
         Assert.True(Engine.RunUntil(() => done, 3000, 1f / 60f, 1), string.Join("\n", Engine.Exceptions));
+    }
+
+    /// <summary>Normal mode, the sport chosen, the player's current character and equipment for it (attack minAtk..maxAtk), tutorials seen.</summary>
+    public static void Prepare(CommonDefine.Game game, int minAtk = 10, int maxAtk = 10)
+    {
+        CSApi.Instance.StopAll();
+        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
+        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
+        GameData.Instance.CurrentGame = game;
         var info = CSApi.Instance.GetCurrentInfo();
         var chr = new CSApi.Character { id = 1, rank = 1 };
         chr.skills[1] = new CSApi.CharacterSkill[0];

@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SportsATests : GameTestBase
+{
+    static void Tick(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Tick(1f / 60f); }
+
+    static Transform At(Component parent, string name, Vector3 pos)
+    {
+        var t = new GameObject(name).transform;
+        t.SetParent(parent.transform);
+        t.position = pos;
+        return t;
+    }
+
+    [Fact]
+    public void Job30_ClayShooting_TargetHitAfterThreeQuartersOfASecondScoresDoubleAttack()
+    {
+        InGameScene.Prepare(CommonDefine.Game.ClayShooting, 10, 11);
+        var (main, sys) = InGameScene.Build<ClayMaingame, ClayGameSystem>("Clay", (m, s) =>
+        {
+            s.difficultyTimes = new[] { 0f };
+            s.targetMaxCount = new[] { 1 };
+            s.nextRoundDelayMin = s.nextRoundDelayMax = new[] { 1f };
+            s.defaultTargetChance = new[] { 1f };
+            s.doubleTargetChance = s.bombTargetChance = new[] { 0f };
+            s.endPositionSize01 = new[] { 0.5f };
+            var tm = m.clayTargetManager;
+            tm.clayTargetGroups = Enumerable.Range(0, 8).Select(i =>
+            {
+                var g = At(tm, "group" + i, Vector3.zero).gameObject;
+                var t = At(g.transform, "target", Vector3.zero).gameObject.AddComponent<ClayTarget>();
+                t.gameObject.AddComponent<Rigidbody>();
+                t.targetType = ClayDefine.IndexToTargetType(i);
+                if (t.targetType == ClayDefine.TargetType.Item) m.itemManager.itemBox = t.gameObject.AddComponent<ClayItemBox>();
+                return g;
+            }).ToArray();
+            tm.clayTargetForces = Enumerable.Range(0, 8).Select(i =>
+            {
+                var f = At(tm, "force" + i, Vector3.zero).gameObject.AddComponent<ClayTargetForce>();
+                f.infos = new[] { new ClayTargetForce.Info { startPositionsLeft = new[] { At(f, "sl", new Vector3(-5, 0, 0)) }, startPositionsRight = new[] { At(f, "sr", new Vector3(5, 0, 0)) },
+                    endPositionsLeft = new[] { At(f, "el", new Vector3(-5, 5, 20)) }, endPositionsRight = new[] { At(f, "er", new Vector3(5, 5, 20)) } } };
+                return f;
+            }).ToArray();
+        });
+        var target = main.clayTargetManager.clayTargetGroups[0].GetComponentInChildren<ClayTarget>(true);
+        Tick();
+        Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f), string.Join("\n", Engine.Exceptions.Take(3)));
+        Tick(45);
+
+        target.Hit();
+
+        Assert.Equal(2f, sys.LastQuickShotBonus);
+        Assert.Equal(20f, sys.Score);
+        Assert.Equal(1, sys.Combo);
+        Assert.False(target.IsPlaying);
+    }
+
+    [Fact]
+    public void Job31_Dart_DartInTheTripleRingScoresThreeTimesTheLine()
+    {
+        InGameScene.Prepare(CommonDefine.Game.Dart);
+        var (main, sys) = InGameScene.Build<DartMaingame, DartGameSystem>("Dart", (m, s) =>
+        {
+            At(m.dartPlayer.dartPinManager, "pin", Vector3.zero).gameObject.AddComponent<DartPin>().gameObject.AddComponent<Rigidbody>();
+            var b = At(m, "board", Vector3.zero).gameObject;
+            b.AddComponent<AnimationTimeLine>();
+            m.dartTargets = new[] { b.AddComponent<DartTarget>() };
+        });
+        var board = main.dartTargets[0];
+        board.scoreCenterTransform = At(board, "center", new Vector3(0, 2, 10));
+        board.scoreCenterUpTransform = At(board, "up", new Vector3(0, 3, 10));
+        Tick(2);
+        Assert.True(main.IsPlaying);
+
+        var dart = At(main, "thrown", new Vector3(0, 2.27f, 10)).gameObject;
+        dart.SetActive(false);
+        var pin = dart.AddComponent<DartPin>();
+        var col = dart.AddComponent<BoxCollider>();
+        board.SendMessage("OnTriggerEnter", col);
+
+        Assert.Equal(6000f, sys.Score);
+        Assert.Equal(1, sys.Combo);
+        Assert.Equal(3f, sys.LastScoreBonus);
+        Assert.False(col.enabled);
+    }
+}
