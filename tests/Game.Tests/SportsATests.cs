@@ -46,7 +46,7 @@ public class SportsATests : GameTestBase
         });
         var target = main.clayTargetManager.clayTargetGroups[0].GetComponentInChildren<ClayTarget>(true);
         Tick();
-        Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f), string.Join("\n", Engine.Exceptions.Take(3)));
+        Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f)));
         Tick(45);
 
         target.Hit();
@@ -84,5 +84,81 @@ public class SportsATests : GameTestBase
         Assert.Equal(1, sys.Combo);
         Assert.Equal(3f, sys.LastScoreBonus);
         Assert.False(col.enabled);
+    }
+
+    [Fact]
+    public void Job25_Archery_ArrowNearTheCentreIsAPerfectGoldHitWorthAHundred()
+    {
+        InGameScene.Prepare(CommonDefine.Game.Archery);
+        var (main, sys) = InGameScene.Build<ArcheryMainGame, ArcheryGameSystem>("Archery");
+        Tick(2);
+        Assert.True(main.IsPlaying);
+        Assert.False(sys.IsPerfectGoldZone);
+        main.archeryTarget.transform.position = new Vector3(0, 1, 30);
+
+        var go = At(main, "arrow", new Vector3(0.05f, 1.05f, 30));
+        go.gameObject.SetActive(false);
+        var zone = main.archeryTarget.Hit(go.gameObject.AddComponent<ArcheryArrow>());
+
+        Assert.Equal(ArcheryTarget.ZoneType.PerfectGoldZone, zone);
+        Assert.Equal(100f, sys.Score);
+        Assert.Equal(1f / 9f, sys.FeverGauge, 3);
+    }
+
+    [Fact]
+    public void Job27_Baseball_PitchMetAtThePlateIsAHomerunOf125Metres()
+    {
+        InGameScene.Prepare(CommonDefine.Game.Baseball, 20, 21);
+        var (main, sys) = InGameScene.Build<BaseballMaingame, BaseballGameSystem>("Baseball", (m, s) =>
+        {
+            var bm = m.baseballBallManager;
+            bm.startPosition = At(bm, "start", new Vector3(0, 1, 18));
+            bm.endPositionLT = At(bm, "lt", new Vector3(-0.5f, 1.5f, 0));
+            bm.endPositionRB = At(bm, "rb", new Vector3(0.5f, 0.5f, 0));
+            bm.ballPitchInfos = new[] { new BaseballBallManager.BallPitchInfo { time = 0, curveDistance = 0, zoneDistance = 0, twoCurvePercent = 0, flyTime = 1 } };
+            var b = At(bm, "ball", Vector3.zero).gameObject;
+            b.AddComponent<Rigidbody>();
+            var ball = b.AddComponent<BaseballBall>();
+            ball.radiusPoint = At(b.transform, "radius", new Vector3(0, 0.3f, 0));
+            ball.defaultBallResource = new[] { At(b.transform, "look", Vector3.zero).gameObject.AddComponent<BaseballBallResource>() };
+            ball.twoCurveBallResource = new BaseballBallResource[0];
+        });
+        Tick();
+        Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall != null && main.baseballBallManager.CurrentBall.IsPitching
+            && main.baseballBallManager.CurrentBall._position.z <= 0.6f, 200, 1f / 60f)));
+
+        main.baseballBallManager.CurrentBall.Hit();
+
+        Assert.True(sys.IsLastHitHomerun);
+        Assert.Equal(125f, sys.LastHitMeter, 2);
+        Assert.Equal(250f, sys.Score, 1);
+        Assert.Equal(1, sys.Combo);
+    }
+
+    [Fact]
+    public void Job28_Basketball_BallThroughBothGoalLinesWithoutTheRingIsACleanGoal()
+    {
+        InGameScene.Prepare(CommonDefine.Game.BasketBall);
+        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
+        Tick(2);
+        Assert.True(main.IsPlaying);
+
+        var b = At(main, "ball", new Vector3(0, 3, 5)).gameObject;
+        b.tag = "ball";
+        b.AddComponent<Rigidbody>();
+        var ball = b.AddComponent<BasketBall>();
+        foreach (var line in new[] { "goalline1", "goalline2" })
+        {
+            var c = At(main, line, Vector3.zero).gameObject.AddComponent<BoxCollider>();
+            c.tag = line;
+            b.SendMessage("OnCollisionEnter", new Collision { collider = c });
+        }
+        var detector = At(main, "detector", new Vector3(0, 3, 5)).gameObject.AddComponent<BasketBallGoalDetector>();
+        detector.SendMessage("OnTriggerExit", b.AddComponent<SphereCollider>());
+
+        Assert.Equal(BasketBallDefine.GoalType.Clean, sys.LastGoalType);
+        Assert.Equal(30f, sys.Score);
+        Assert.Equal(1, sys.Combo);
+        Assert.True(ball.IsProcessed);
     }
 }
