@@ -33,7 +33,7 @@ static class InGameScene
     }
 
     /// <summary>Normal mode, the sport chosen, the player's current character and equipment for it (attack minAtk..maxAtk), tutorials seen.</summary>
-    public static void Prepare(CommonDefine.Game game, int minAtk = 10, int maxAtk = 10)
+    public static void Prepare(CommonDefine.Game game, int minAtk = 10, int maxAtk = 10, params CSApi.CharacterSkill[] skills)
     {
         CSApi.Instance.StopAll();
         CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
@@ -42,7 +42,7 @@ static class InGameScene
         GameData.Instance.CurrentGame = game;
         var info = CSApi.Instance.GetCurrentInfo();
         var chr = new CSApi.Character { id = 1, rank = 1 };
-        chr.skills[1] = new CSApi.CharacterSkill[0];
+        chr.skills[1] = skills;
         chr.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
         info.currentChar[(int)game] = chr;
         info.currentEquip[(int)game] = new CSApi.Equipment { id = 1, uid = 1, baseScore = 0, minAttack = minAtk, maxAttack = maxAtk };
@@ -168,5 +168,110 @@ public class InGameTests : GameTestBase
         Assert.Equal(money + sys.TotalGameMoney, AccountManager.Instance.GameMoney);
         Assert.True(AccountManager.Instance.IsLastGameLevelUp);
         Assert.Equal(AccountManager.Instance.Level.ToString(), main.mPopPanel_GameResult.Lv_Label.text);
+    }
+
+    [Theory]
+    [InlineData(2, 0f, 0)]
+    [InlineData(3, 0f, 1)]
+    [InlineData(2, 0.5f, 1)]
+    [InlineData(4, 0.5f, 2)]
+    [InlineData(9, 0f, 3)]
+    public void Fever_EachHitAddsOnePointRaisedByTheGaugeBonusAndTheLevelFollowsTheTerms(int hits, float bonus, int level)
+    {
+        var fever = Make<FeverSystem>();
+        fever.oneAddPoint = new[] { 1f, 1f, 1f, 1f };
+        fever.feverTerm = new[] { 0f, 3f, 6f, 9f };
+        fever.decreaseGaugeInSecond = new[] { 1f, 1f, 1f, 1f };
+        fever.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
+        fever.AddFeverGaugeBonus(bonus);
+        for (int i = 0; i < hits; i++) fever.AddFeverPoint();
+        Assert.Equal(level, fever.CurrentFever);
+        Assert.Equal(level == 3, fever.IsMaxFever);
+        Assert.Equal(fever.feverBonusScore[level], fever.CurrentScoreBonus);
+    }
+
+    [Fact]
+    public void Fever_GaugeDrainsFromTheLastGainAndTheLevelDropsOnlyWhenItIsEmpty()
+    {
+        var fever = Make<FeverSystem>();
+        fever.oneAddPoint = new[] { 1f, 1f, 1f, 1f };
+        fever.feverTerm = new[] { 0f, 3f, 6f, 9f };
+        fever.decreaseGaugeInSecond = new[] { 1f, 1f, 1f, 1f };
+        fever.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
+        fever.AddFeverPoints(4);
+        fever.UpdateTime(2f);
+        Assert.Equal(1, fever.CurrentFever);
+        Assert.Equal(2f / 9f, fever.FeverGauge, 3);
+        fever.UpdateTime(4.5f);
+        Assert.Equal(0, fever.CurrentFever);
+        Assert.Equal(0f, fever.FeverGauge);
+    }
+
+    [Theory]
+    [InlineData(3, new[] { false, true, false, false, true })]
+    [InlineData(2, new[] { true, false, true, false, true })]
+    public void Lucky_DueEveryLuckyCountUpdatesCountingFromOne(int luckyCount, bool[] due)
+    {
+        var lucky = Make<LuckySystem>();
+        lucky.luckyInfo = new[] { new LuckySystem.LuckyInfo { sportLeague = CommonDefine.GameSportLeague.Pro, luckyCount = luckyCount,
+            luckyItemInfo = new[] { new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeA, bonusRate = 0.5f, createRate = 0f },
+                                    new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeB, bonusRate = 2f, createRate = 1f } } } };
+        lucky.InitLuckySystem(CommonDefine.GameSportLeague.Pro);
+        foreach (bool d in due)
+        {
+            lucky.UpdateLuckyCount();
+            Assert.Equal(d, lucky.IsMakeLucky());
+            if (d) Assert.Equal(LuckySystem.LuckyType.TypeB, lucky.MakeLuckyType);
+        }
+        Assert.Equal(2f, lucky.GetBonusScore(LuckySystem.LuckyType.TypeB));
+        lucky.InitLuckySystem(CommonDefine.GameSportLeague.Beginner);
+        lucky.UpdateLuckyCount();
+        Assert.False(lucky.IsMakeLucky());
+        Assert.Equal(0f, lucky.GetBonusScore(LuckySystem.LuckyType.TypeB));
+    }
+
+    [Theory]
+    [InlineData(1, 0.2f)]
+    [InlineData(2, 0f)]
+    public void CharacterSkill_GameMoneyBonusCountsOnlyOnceItsRankIsReached(int unlockLevel, float bonus)
+    {
+        InGameScene.Prepare(CommonDefine.Game.Dart, 10, 10, new CSApi.CharacterSkill(-1, "", "", 0, 1), new CSApi.CharacterSkill(1, "coin", "", 20, unlockLevel));
+        var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
+        Tick();
+        Assert.Equal(bonus, sys.GameMoneyBonus, 3);
+        sys.AddCoin();
+        Assert.Equal((int)(CommonDefine.one_coin_gamemoney * (1 + bonus)), sys.GameMoney);
+        Assert.Equal((int)((0 / CommonDefine.score_gamemoney + CommonDefine.score_default_gamemoney) * (1 + bonus)), sys.ScoreGameMoney);
+    }
+
+    [Theory]
+    [InlineData(GameData.GameMode.Normal, GameBase.GameState.Pause)]
+    [InlineData(GameData.GameMode.Guest, GameBase.GameState.Play)]
+    public void Pause_OnlyARunningRoundOutsideGuestModePauses(GameData.GameMode mode, GameBase.GameState after)
+    {
+        InGameScene.Prepare(CommonDefine.Game.Dart);
+        GameData.Instance.ChangeGameMode(mode);
+        var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
+        Tick();
+        sys.PauseGame();
+        Assert.Equal(after, main.CurrentGameState);
+        sys.PauseGame();
+        Assert.Equal(after, main.CurrentGameState);
+    }
+
+    [Fact]
+    public void ItemBox_HitByTheBallAppliesItsItemOnTheNextFrame()
+    {
+        InGameScene.Prepare(CommonDefine.Game.Dart);
+        var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
+        Tick();
+        main.tempItemBox.Play(main.CurrentTime);
+        main.tempItemBox.SetItemType(CommonDefine.ItemType.AddTimeLimit);
+        var ball = new GameObject("ball") { tag = "ball" }.AddComponent<SphereCollider>();
+        main.tempItemBox.OnTriggerEnter(ball);
+        Assert.Equal(60f, main.LimitTime);
+        Tick();
+        Assert.Equal(65f, main.LimitTime);
+        Assert.False(main.tempItemBox.is_play());
     }
 }

@@ -46,7 +46,7 @@ public class SportsATests : GameTestBase
         });
         var target = main.clayTargetManager.clayTargetGroups[0].GetComponentInChildren<ClayTarget>(true);
         Tick();
-        Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f)));
+        Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f));
         Tick(45);
 
         target.Hit();
@@ -125,7 +125,7 @@ public class SportsATests : GameTestBase
         });
         Tick();
         Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall != null && main.baseballBallManager.CurrentBall.IsPitching
-            && main.baseballBallManager.CurrentBall._position.z <= 0.6f, 200, 1f / 60f)));
+            && main.baseballBallManager.CurrentBall._position.z <= 0.6f, 200, 1f / 60f));
 
         main.baseballBallManager.CurrentBall.Hit();
 
