@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SportsBTests : GameTestBase
+{
+    #region scene
+    // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
+    GameObject m_root;
+    readonly List<Component> m_made = new List<Component>();
+
+    static bool Shared(Type t)
+    {
+        return typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
+            || t == typeof(FeverSystem) || t == typeof(LuckySystem) || t == typeof(ItemManager);
+    }
+
+    T Add<T>(int depth = 6, Transform parent = null) where T : Component { return (T)Add(typeof(T), depth, parent, typeof(T).Name); }
+
+    /// <summary>Makes the component with its fields left empty, for the test to set some before Fill.</summary>
+    T Put<T>() where T : Component
+    {
+        var made = new GameObject(typeof(T).Name).AddComponent<T>();
+        made.transform.SetParent(m_root.transform);
+        m_made.Add(made);
+        return made;
+    }
+
+    Component Add(Type t, int depth, Transform parent, string name)
+    {
+        if (Shared(t)) { var old = m_made.FirstOrDefault(c => c.GetType() == t); if (old != null) return old; depth = 6; }
+        var go = new GameObject(name);
+        go.transform.SetParent(parent ?? m_root.transform);
+        var made = go.AddComponent(t);
+        if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+        m_made.Add(made);
+        Fill(made, depth);
+        return made;
+    }
+
+    void Fill(Component c, int depth)
+    {
+        var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)));
+        foreach (var f in fields)
+        {
+            object v = f.GetValue(c);
+            Type t = f.FieldType;
+            if (v is Array a && a.Length > 0 && a.GetValue(0) == null && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType())))
+                v = Elements(c, t.GetElementType(), f.Name, depth - 1, a.Length);
+            if (v is UnityEngine.Object o ? o : v != null) { f.SetValue(c, v); continue; }
+            if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
+            else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
+            else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
+            else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
+            else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+            else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
+            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+            else if (depth > 0 || Shared(t)) f.SetValue(c, Add(t, depth - 1, c.transform, f.Name));
+        }
+    }
+
+    Array Elements(Component c, Type t, string name, int depth, int n = 4)
+    {
+        var a = Array.CreateInstance(t, n);
+        for (int i = 0; i < n; i++) a.SetValue(t == typeof(GameObject) ? (object)Child(c, name + i) : Add(t, depth, c.transform, name + i), i);
+        return a;
+    }
+
+    static GameObject Child(Component c, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(c.transform);
+        go.AddComponent<Animation>();
+        return go;
+    }
+
+    static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
+
+    GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.SetParent(m_root.transform); return g; }); }
+
+    /// <summary>Sets the player's data for the sport, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
+    TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
+    {
+        GameData.Instance.CurrentGame = game;
+        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
+        GameData.Instance.PlayTestGame();
+        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        var info = CSApi.Instance.GetCurrentInfo();
+        var character = new CSApi.Character { rank = 0 };
+        character.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
+        info.currentChar[(int)game] = character;
+        info.currentEquip[(int)game] = new CSApi.Equipment();
+        while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+        LeagueTableWithoutRows();
+
+        m_root = new GameObject("Scene");
+        m_root.SetActive(false);
+        var fever = Add<FeverSystem>();
+        fever.oneAddPoint = new[] { 1f, 1f, 1f, 0f };
+        fever.feverTerm = new[] { 0f, 1e6f, 2e6f, 3e6f };
+        fever.decreaseGaugeInSecond = new[] { 1f, 1f, 1f, 1f };
+        fever.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
+        var lucky = Add<LuckySystem>();
+        lucky.luckyInfo = luckyCount == 0 ? new LuckySystem.LuckyInfo[0] : new[] { new LuckySystem.LuckyInfo {
+            sportLeague = CommonDefine.GameSportLeague.Amateur, luckyCount = luckyCount,
+            luckyItemInfo = new[] { new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeA, bonusRate = 1f, createRate = 1f } } } };
+        return Add<TSystem>();
+    }
+
+    /// <summary>The league table is encrypted (XtsDecrypt refuses it), so the sport manager stands here as with a table holding no rows.</summary>
+    static void LeagueTableWithoutRows()
+    {
+        var t = typeof(GameSportManager);
+        var manager = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+        foreach (var f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            f.SetValue(manager, f.FieldType == typeof(SportLeague) ? new SportLeague() : Activator.CreateInstance(f.FieldType));
+        t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, manager);
+    }
+
+    void Open(string sport)
+    {
+        foreach (var c in m_made.ToArray())
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
+                if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
+        m_root.SetActive(true); Engine.Tick(); Clean(sport); }
+
+    /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
+    static void Clean(string sport)
+    {
+        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
+        Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
+    }
+
+    static Camera MainCamera()
+    {
+        var cam = new GameObject("MainCamera").AddComponent<Camera>();
+        cam.gameObject.tag = "MainCamera";
+        return cam;
+    }
+    #endregion
+
+    static Collision Touch(string name) { return new Collision { collider = new GameObject(name).AddComponent<BoxCollider>() }; }
+
+    static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
+
+    GolfMainGame Golf()
+    {
+        MainCamera().gameObject.AddComponent<GolfSmoothFollowCamera>();
+        Begin<GolfGameSystem>(CommonDefine.Game.Golf);
+        var game = Put<GolfMainGame>();
+        GolfBall Ball(int id) { var b = Add<GolfBall>(); b.gameObject.AddComponent<Rigidbody>(); b.m_idnr = id; return b; }
+        game.m_normalBall = Ball(1); game.m_luckyBall1 = Ball(2); game.m_luckyBall2 = Ball(3); game.m_current_ball = game.m_normalBall;
+        game.m_holeTarget = Objects(4, "board"); foreach (var b in game.m_holeTarget) b.AddComponent<BoxCollider>();
+        game.m_holeTarget_light = Objects(4, "light");
+        game.m_baseland = Objects(2, "land"); game.m_collider_holecup = Objects(2, "cup"); game.m_collider_green = Objects(2, "green"); foreach (var g in game.m_collider_green) g.AddComponent<BoxCollider>();
+        game.m_collider_land = Objects(3, "landCollider"); foreach (var b in game.m_collider_land) b.AddComponent<BoxCollider>();
+        Fill(game, 6);
+        Open("Golf");
+        return game;
+    }
+
+    [Fact]
+    public void Job33_Golf_ASwingShootsTheBallAndTheCupScoresAHoleInOne()
+    {
+        var game = Golf();
+        Assert.Equal(GameBase.GameState.Play, game.CurrentGameState);
+        var ball = game.m_normalBall;
+        Engine.RunFrames(5);
+
+        Press();
+        Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
+        Assert.False(ball.get_istakepointend());
+        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
+
+        Assert.Equal(50000f, GolfGameSystem.Instance.Score);
+        Assert.Equal(2, GolfGameSystem.Instance.Combo);
+        Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
+        Clean("Golf");
+    }
+}
