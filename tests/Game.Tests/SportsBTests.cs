@@ -24,8 +24,9 @@ public class SportsBTests : GameTestBase
     /// <summary>Makes the component with its fields left empty, for the test to set some before Fill.</summary>
     T Put<T>() where T : Component
     {
-        var made = new GameObject(typeof(T).Name).AddComponent<T>();
-        made.transform.SetParent(m_root.transform);
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(m_root.transform);
+        var made = go.AddComponent<T>();
         m_made.Add(made);
         return made;
     }
@@ -180,5 +181,36 @@ public class SportsBTests : GameTestBase
         Assert.Equal(2, GolfGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
         Clean("Golf");
+    }
+
+    [Fact]
+    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    {
+        MainCamera();
+        Begin<TableGameSystem>(CommonDefine.Game.TableTennis);
+        var balls = Put<TableBallManager>();
+        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo() };
+        balls.luckyTableBalls = new TableBall[0];
+        for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
+        Fill(balls, 6);
+        var player = Add<TablePlayer>();
+        var game = Put<TableMaingame>();
+        game.tableBallManager = balls;
+        Fill(game, 6);
+        Open("TableGameSystem");
+
+        TableBall ball = null;
+        Assert.True(RunUntil(() => (ball = balls.GetComponentsInChildren<TableBall>().FirstOrDefault()) != null && TableGameSystem.Instance.CurrentTime > 0.8f, 120));
+        player.SendMessage("HitBall", ball);
+        Assert.True(ball.IsHit);
+        Assert.Equal(1f, ball.ScoreBonus);
+        Assert.Equal(6500f, TableGameSystem.Instance.Score);
+        Assert.Equal(1, TableGameSystem.Instance.Combo);
+
+        Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
+        Assert.Equal(0, TableGameSystem.Instance.Combo);
+        Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
+        Clean("TableGameSystem");
+        Clean("TableBall");
     }
 }
