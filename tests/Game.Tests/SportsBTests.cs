@@ -12,6 +12,7 @@ public class SportsBTests : GameTestBase
     // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
     GameObject m_root;
     readonly List<Component> m_made = new List<Component>();
+    readonly HashSet<Type> m_own = new HashSet<Type>();
 
     static bool Shared(Type t)
     {
@@ -59,7 +60,7 @@ public class SportsBTests : GameTestBase
             else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
             else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
             else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
-            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || m_own.Contains(t)) continue;
             else if (depth > 0 || Shared(t)) f.SetValue(c, Add(t, depth - 1, c.transform, f.Name));
         }
     }
@@ -212,5 +213,36 @@ public class SportsBTests : GameTestBase
         Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
         Clean("TableGameSystem");
         Clean("TableBall");
+    }
+
+    [Fact]
+    public void Job37_Tennis_TheEnemyServesAndAReturnedBallScoresItsPoints()
+    {
+        MainCamera();
+        Begin<TennisGameSystem>(CommonDefine.Game.Tennis);
+        var zones = Objects(4, "zone"); foreach (var z in zones) z.AddComponent<BoxCollider>();
+        var enemy = Add<TennisEnemy>();
+        var holder = new GameObject("Balls"); holder.transform.SetParent(m_root.transform);
+        m_own.Add(typeof(TennisBall));
+        var ball = Put<TennisBall>();
+        ball.transform.SetParent(holder.transform);
+        ball.gameObject.AddComponent<TrailRenderer>(); ball.gameObject.AddComponent<Rigidbody>();
+        ball.m_colider_score = zones; ball.m_charenemy = enemy.gameObject;
+        ball.m_landcolider = Child(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
+        ball.m_colider_playerplane = Child(ball, "plane"); ball.m_colider_playerplane.AddComponent<BoxCollider>();
+        Fill(ball, 6);
+        var game = Put<TennisMainGame>();
+        game.m_colider_score = zones; game.m_eplayer = enemy; game.m_luckyball = Objects(2, "lucky");
+        Fill(game, 6);
+        Open("Tennis");
+
+        Assert.True(RunUntil(() => ball.isPlaying(), 120));
+        Assert.Equal(ball, game.m_tennisnote.m_currentball);
+        ball.add_tennisscore();
+
+        Assert.Equal(15000f, TennisGameSystem.Instance.Score);
+        Assert.Equal(1, TennisGameSystem.Instance.Combo);
+        Assert.True(RunUntil(() => !ball.isPlaying(), 300));
+        Clean("Tennis");
     }
 }
