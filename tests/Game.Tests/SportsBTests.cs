@@ -51,8 +51,9 @@ public class SportsBTests : GameTestBase
         {
             object v = f.GetValue(c);
             Type t = f.FieldType;
-            if (v is Array a && a.Length > 0 && a.GetValue(0) == null && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType())))
-                v = Elements(c, t.GetElementType(), f.Name, depth - 1, a.Length);
+            if (v is Array a && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract))
+                for (int i = 0; i < a.Length; i++)
+                    if (!(a.GetValue(i) is UnityEngine.Object e && e)) a.SetValue(Elements(c, t.GetElementType(), f.Name + i, depth - 1, 1).GetValue(0), i);
             if (v is UnityEngine.Object o ? o : v != null) { f.SetValue(c, v); continue; }
             if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
             else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
@@ -147,7 +148,7 @@ public class SportsBTests : GameTestBase
 
     static Collision Touch(string name) { return new Collision { collider = new GameObject(name).AddComponent<BoxCollider>() }; }
 
-    static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
+    static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
 
     GolfMainGame Golf()
     {
@@ -244,5 +245,52 @@ public class SportsBTests : GameTestBase
         Assert.Equal(1, TennisGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => !ball.isPlaying(), 300));
         Clean("Tennis");
+    }
+
+    GameObject Holder<T>(int n, Transform parent) where T : Component
+    {
+        var root = new GameObject(typeof(T).Name + "s");
+        root.transform.SetParent(parent);
+        for (int i = 0; i < n; i++) Add<T>(6, root.transform);
+        return root;
+    }
+
+    [Fact]
+    public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
+    {
+        MainCamera();
+        var system = Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
+        var pool = Put<HurdlePool>();
+        pool.hurdleRoots[0] = Holder<HurdleHurdle>(6, pool.transform);
+        pool.ballons = Holder<HurdleBallon>(4, pool.transform);
+        pool.notices = Holder<HurdleNotice>(2, pool.transform);
+        pool.itemBoxes = Holder<HurdleItemBox>(2, pool.transform);
+        pool.itemCoins = Holder<HurdleItemCoin>(2, pool.transform);
+        pool.tracks = Holder<HurdleTrackBottom>(7, pool.transform);
+        Fill(pool, 6);
+        var track = Put<HurdleTrack>();
+        track.hurdlePool = pool; track.hurdleBalance = new HurdleTrack.HurdleBalance[0];
+        var player = Put<HurdlePlayer>();
+        player.hurdleTrack = track;
+        Add<HurdleCharacterObject>(6, player.transform);
+        Fill(player, 6);
+        var game = Put<HurdleMainGame>();
+        game.hurdleTrack = track; game.hurdlePool = pool;
+        Fill(game, 6);
+        Open("Hurdle");
+
+        float Ahead() { return track.CurrentHurdle._localPosition.z + track._localPosition.z; }
+        Assert.True(RunUntil(() => Ahead() < 2.2f, 300));
+        Press();
+        Assert.True(RunUntil(() => system.HurdlePassCount == 1, 60));
+        Assert.Equal(0, system.HurdleHitCount);
+        Assert.True(system.LastHurdlePassScoreBonus >= 1f);
+        Assert.Equal(500f * system.LastHurdlePassScoreBonus, system.Score);
+        Assert.Equal(1, system.Combo);
+
+        Assert.True(RunUntil(() => system.HurdleHitCount == 1, 300));
+        Assert.Equal(0, system.Combo);
+        Assert.Equal(1, system.HurdlePassCount);
+        Clean("Hurdle");
     }
 }
