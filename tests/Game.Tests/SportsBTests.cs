@@ -29,6 +29,7 @@ public class SportsBTests : GameTestBase
         go.transform.SetParent(m_root.transform);
         var made = go.AddComponent<T>();
         m_made.Add(made);
+        m_own.Add(typeof(T));
         return made;
     }
 
@@ -39,6 +40,7 @@ public class SportsBTests : GameTestBase
         go.transform.SetParent(parent ?? m_root.transform);
         var made = go.AddComponent(t);
         if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+        if (typeof(UIPopupPanel).IsAssignableFrom(t) || typeof(GamePanel).IsAssignableFrom(t)) go.SetActive(false);
         m_made.Add(made);
         Fill(made, depth);
         return made;
@@ -59,9 +61,10 @@ public class SportsBTests : GameTestBase
             else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
             else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
             else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
-            else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+            else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 4));
             else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
-            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || m_own.Contains(t)) continue;
+            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+            else if (m_own.Contains(t)) f.SetValue(c, m_made.First(m => m.GetType() == t));
             else if (depth > 0 || Shared(t)) f.SetValue(c, Add(t, depth - 1, c.transform, f.Name));
         }
     }
@@ -111,7 +114,7 @@ public class SportsBTests : GameTestBase
         lucky.luckyInfo = luckyCount == 0 ? new LuckySystem.LuckyInfo[0] : new[] { new LuckySystem.LuckyInfo {
             sportLeague = CommonDefine.GameSportLeague.Amateur, luckyCount = luckyCount,
             luckyItemInfo = new[] { new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeA, bonusRate = 1f, createRate = 1f } } } };
-        return Add<TSystem>();
+        return Put<TSystem>();
     }
 
     /// <summary>The league table is encrypted (XtsDecrypt refuses it), so the sport manager stands here as with a table holding no rows.</summary>
@@ -126,6 +129,7 @@ public class SportsBTests : GameTestBase
 
     void Open(string sport)
     {
+        foreach (var c in m_made.ToArray()) Fill(c, 6);
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
@@ -224,7 +228,6 @@ public class SportsBTests : GameTestBase
         var zones = Objects(4, "zone"); foreach (var z in zones) z.AddComponent<BoxCollider>();
         var enemy = Add<TennisEnemy>();
         var holder = new GameObject("Balls"); holder.transform.SetParent(m_root.transform);
-        m_own.Add(typeof(TennisBall));
         var ball = Put<TennisBall>();
         ball.transform.SetParent(holder.transform);
         ball.gameObject.AddComponent<TrailRenderer>(); ball.gameObject.AddComponent<Rigidbody>();
@@ -292,5 +295,65 @@ public class SportsBTests : GameTestBase
         Assert.Equal(0, system.Combo);
         Assert.Equal(1, system.HurdlePassCount);
         Clean("Hurdle");
+    }
+
+    static GameObject Clips(GameObject go, params string[] names)
+    {
+        var animation = go.GetComponent<Animation>();
+        foreach (var n in names) animation.AddClip(new AnimationClip { name = n }, n);
+        return go;
+    }
+
+    Transform[] Points(Component owner, string name, params Vector3[] at)
+    {
+        return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
+    }
+
+    [Fact]
+    public void Job35_SkiJump_AHeldRunTakesOffAndTheLandingScoresByItsGrade()
+    {
+        MainCamera();
+        var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
+        var player = Put<SkiJumpPlayer>();
+        system.m_Player = player;
+        var course = new GameObject("course").AddComponent<Animation>(); course.transform.SetParent(m_root.transform);
+        player.m_RnuwayPoint = Points(course, "run", new Vector3(0, 10, 0), new Vector3(0, 8, 5), new Vector3(0, 6, 10), new Vector3(0, 5, 15));
+        player.m_LandingPoint = Points(course, "land", new Vector3(0, 0, 100), new Vector3(0, 0, 60), new Vector3(0, 0, 40), new Vector3(0, 0, 20), new Vector3(0, 0, 0));
+        player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
+        player.m_Fly = Child(course, "fly").transform;
+        for (int i = 0; i < 3; i++)
+        {
+            var curve = new GameObject("Fly" + i); curve.transform.SetParent(player.m_Fly);
+            Points(curve.transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
+        }
+        var balloons = Put<SkiJumpBalloonManager>();
+        balloons.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloons.transform).transform;
+        Fill(player, 6);
+        var gauge = Put<SkiJumpJumpGaugeUI>();
+        gauge.m_PerfectStick = Child(gauge, "stick").transform;
+        Child(gauge.m_PerfectStick, "bar");
+        gauge.m_GaugePerfectBar = Child(gauge, "perfect"); gauge.m_GaugePerfectBar.AddComponent<UISprite>();
+        Fill(gauge, 6);
+        Fill(Put<SkiJumpMainGame>(), 6);
+        Open("SkiJump");
+        Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
+
+        Engine.RunFrames(10, 1f / 30f);
+        Input.SetMouse(0, true, new Vector3(100, 100, 0));
+        Assert.True(Engine.RunUntil(() => system.JumpGauge > 0.86f, 200, 1f / 30f));
+        Input.SetMouse(0, false, new Vector3(100, 100, 0));
+        Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.PLANING, 200, 1f / 30f));
+        Assert.Equal(SkiJumpDefine.EAccuracy.PERFECT, system.Accuracy);
+        Assert.Equal(SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, system.JumpGaugeLevel);
+
+        float flight = 0f;
+        Assert.True(Engine.RunUntil(() => { if (player.State != SkiJumpDefine.EPlayerState.LANDING) flight = system.Score; return player.State == SkiJumpDefine.EPlayerState.LANDING; }, 200, 1f / 30f));
+        Assert.Equal(3 * SkiJumpDefine.BALLOON_SCORE, flight);
+        var grade = system.Accuracy;
+        int[] points = { SkiJumpDefine.LANDING_MISS_SCOER, SkiJumpDefine.LANDING_GOOD_SCOER, SkiJumpDefine.LANDING_PERFECT_SCOER };
+        Assert.Equal(flight + points[(int)grade] + SkiJumpDefine.JUMP_SCORE[(int)system.JumpGaugeLevel, (int)grade], system.Score);
+        Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
+        Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
+        Clean("SkiJump");
     }
 }
