@@ -46,6 +46,7 @@ namespace GalleTec
 		{
 			public string account = string.Empty;
 			public string password = string.Empty;
+			public string error = string.Empty;
 		}
 		#endregion
 
@@ -57,7 +58,6 @@ namespace GalleTec
 		private static StarRatingInfo m_starRatingInfo = new StarRatingInfo();
 		private static NewStarRatingInfo m_newStarRatingInfo = new NewStarRatingInfo();
 		private static WebLoginInfo m_webLoginInfo = new WebLoginInfo();
-		private static List<KeyValuePair<string, int>> m_localNotifications = new List<KeyValuePair<string, int>>();
 		#endregion
 
 		#region Account
@@ -115,9 +115,14 @@ namespace GalleTec
 		{
 		}
 
-		public static void WebLogin(OnCallback callback, object userData)
+		/// <summary>Web sign-in needs a bound account; accounts here stay guests (binding fails), so it fails with "guest_account".</summary>
+		public static void WebLogin(OnCallback callback, object userData = null)
 		{
-			GalleTecSDK.Post(delegate() { if (callback != null) callback(false, userData); });
+			GalleTecSDK.Post(delegate()
+			{
+				m_webLoginInfo.error = "guest_account";
+				if (callback != null) callback(false, userData);
+			});
 		}
 
 		public static WebLoginInfo GetWebLoginInfo()
@@ -229,12 +234,12 @@ namespace GalleTec
 
 		public static void RegisterLocalNotification(string title, string message, int delaySecond)
 		{
-			m_localNotifications.Add(new KeyValuePair<string, int>(title + "\n" + message, delaySecond));
+			GalleTecSDK.LocalNotifications.Add(new KeyValuePair<string, int>(title + "\n" + message, delaySecond));
 		}
 
 		public static void ClearLocalNotification()
 		{
-			m_localNotifications.Clear();
+			GalleTecSDK.LocalNotifications.Clear();
 		}
 		#endregion
 	}
