@@ -10,13 +10,10 @@ namespace UnityEngine
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
     public partial class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
     }
@@ -31,7 +28,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { get { return enabled ? (Time.time - m_startTime) * speed : 0f; } set { m_startTime = Time.time - (speed != 0f ? value / speed : 0f); } }
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
@@ -46,14 +42,9 @@ namespace UnityEngine
         readonly Queue<string> m_queue = new Queue<string>();
         protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode, layer = s.layer }).ToList()); return a; }
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-        public AnimationCullingType cullingType { get; set; }
-        public int GetClipCount() { return m_states.Count; }
         public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
         public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name) ?? (clip != null && clip.name == name ? Add(clip, name) : null); } }
-        public AnimationClip GetClip(string name) { return this[name]?.clip; }
 
         AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : wrapMode }; m_states.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_states.RemoveAll(s => s.name == newName); Add(c, newName); }
@@ -76,7 +67,6 @@ namespace UnityEngine
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f) { var s = this[animation]; if (s != null) { if (!s.enabled) s.m_startTime = Time.time; s.enabled = true; s.weight = targetWeight; } }
         public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
         {
             if (queue == QueueMode.PlayNow || !isPlaying) return Start(animation, mode);
@@ -88,7 +78,6 @@ namespace UnityEngine
         public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
         public void Rewind() { foreach (var s in m_states) s.m_startTime = Time.time; }
         public void Rewind(string name) { var s = this[name]; if (s != null) s.m_startTime = Time.time; }
-        public void Sample() { }
         public bool isPlaying
         {
             get
@@ -113,8 +102,6 @@ namespace UnityEngine
     public partial class AnimationCurve
     {
         public Keyframe[] keys;
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
         public AnimationCurve() { keys = new Keyframe[0]; }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
         public int length { get { return keys.Length; } }
@@ -141,7 +128,6 @@ namespace UnityEngine
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) { return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd)); }
     }
 
     public partial class ParticleSystem : Component
@@ -152,24 +138,16 @@ namespace UnityEngine
             internal ParticleSystem m_ps;
             public float duration { get { return m_ps.duration; } set { m_ps.duration = value; } }
             public bool loop { get { return m_ps.loop; } set { m_ps.loop = value; } }
-            public float startSizeMultiplier { get { return m_ps.startSize; } set { m_ps.startSize = value; } }
-            public float startSpeedMultiplier { get { return m_ps.startSpeed; } set { m_ps.startSpeed = value; } }
-            public float startLifetimeMultiplier { get { return m_ps.startLifetime; } set { m_ps.startLifetime = value; } }
             public Color startColorValue { get { return m_ps.startColor; } set { m_ps.startColor = value; } }
-            public float simulationSpeed { get { return m_ps.playbackSpeed; } set { m_ps.playbackSpeed = value; } }
         }
         public MainModule main { get { return new MainModule { m_ps = this }; } }
         public float duration { get; set; } = 5f;
         public bool loop { get; set; } = true;
         public float startSize { get; set; } = 1f;
-        public float startSpeed { get; set; } = 5f;
         public float startLifetime { get; set; } = 5f;
         public Color startColor { get; set; } = Color.white;
         public float emissionRate { get; set; } = 10f;
-        public float playbackSpeed { get; set; } = 1f;
         public bool playOnAwake { get; set; } = true;
-        public bool enableEmission { get; set; } = true;
-        public int particleCount { get { return isPlaying ? 1 : 0; } }
         public float time { get { return m_playedAt < 0f ? 0f : Time.time - m_playedAt; } }
         public bool isPlaying { get { return m_playedAt >= 0f && (loop || Time.time - m_playedAt < duration + startLifetime); } }
         public bool isStopped { get { return !isPlaying; } }
@@ -182,8 +160,6 @@ namespace UnityEngine
         public void Pause() { }
         public void Clear() { }
         public void Clear(bool withChildren) { }
-        public void Emit(int count) { if (m_playedAt < 0f) m_playedAt = Time.time; }
-        public void Simulate(float t) { }
     }
 
     public partial struct ClothSphereColliderPair
@@ -197,10 +173,5 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public ClothSphereColliderPair[] sphereColliders { get; set; } = new ClothSphereColliderPair[0];
-        public CapsuleCollider[] capsuleColliders { get; set; } = new CapsuleCollider[0];
-        public Vector3 externalAcceleration { get; set; }
-        public Vector3 randomAcceleration { get; set; }
-        public float damping { get; set; }
-        public void ClearTransformMotion() { }
     }
 }

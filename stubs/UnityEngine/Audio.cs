@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         public float length { get; set; } = 1f;
         public int samples { get; set; }
-        public int channels { get; set; } = 1;
         public int frequency { get; set; } = 44100;
     }
 
@@ -22,9 +21,6 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float time { get { return m_startedAt < 0f ? 0f : Time.time - m_startedAt; } set { m_startedAt = Time.time - value; } }
         public int priority { get; set; } = 128;
-        public float spatialBlend { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
         /// <summary>Stand-in only: the last clip handed to PlayOneShot.</summary>
         public AudioClip LastOneShot { get; private set; }
         public bool isPlaying
@@ -38,7 +34,6 @@ namespace UnityEngine
         }
         public void Play() { m_startedAt = Time.time; m_paused = false; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { m_startedAt = Time.time + delay; m_paused = false; }
         public void PlayOneShot(AudioClip c) { LastOneShot = c; }
         public void PlayOneShot(AudioClip c, float volumeScale) { LastOneShot = c; }
         public void Stop() { m_startedAt = -1f; m_paused = false; }

@@ -85,7 +85,6 @@ namespace UnityEngine
         internal Func<bool> m_isDone = () => true;
         public bool isDone { get { return m_isDone(); } }
         public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
     }
 }

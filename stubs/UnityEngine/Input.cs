@@ -6,9 +6,7 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
         public int tapCount { get; set; }
     }
@@ -23,9 +21,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
-        public static bool multiTouchEnabled { get; set; }
-        public static bool anyKey { get { return s_keysHeld.Count > 0; } }
-        public static bool anyKeyDown { get { Expire(); return s_keysDown.Count > 0; } }
         public static int touchCount { get { return s_touches.Count; } }
         public static Touch[] touches { get { return s_touches.ToArray(); } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
@@ -38,7 +33,6 @@ namespace UnityEngine
             s_stateFrame = Time.frameCount;
         }
         /// <summary>Stand-in only: presses a key for the next frame.</summary>
-        public static void PressKey(KeyCode key) { Expire(); s_stateFrame = Time.frameCount + 1; s_keysDown.Add(key); }
         /// <summary>Stand-in only: presses or releases a mouse button at a screen position for the next frame.</summary>
         public static void SetMouse(int button, bool pressed, Vector3 position)
         {
@@ -52,13 +46,8 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { Expire(); return s_keysDown.Contains(key); }
         public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKey(KeyCode key) { return s_keysHeld.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { Expire(); return s_mouseDown[button]; }
         public static bool GetMouseButton(int button) { return s_mouseHeld[button]; }
-        public static bool GetMouseButtonUp(int button) { Expire(); return s_mouseUp[button]; }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static bool GetButtonDown(string buttonName) { return false; }
     }
 
     public enum KeyCode

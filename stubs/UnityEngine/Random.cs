@@ -35,15 +35,6 @@ namespace UnityEngine
 
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Cbrt(Next01());
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float t = (float)(s_Rng.NextDouble() * Math.PI * 2.0);
-                float r = (float)Math.Sqrt(Next01());
-                return new Vector2(r * (float)Math.Cos(t), r * (float)Math.Sin(t));
-            }
-        }
 
         public static Quaternion rotation
         {
@@ -54,7 +45,6 @@ namespace UnityEngine
                 return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
             }
         }
-        public static Quaternion rotationUniform => rotation;
 
         public static Color ColorHSV() => ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f);
         public static Color ColorHSV(float hueMin, float hueMax) => ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f);

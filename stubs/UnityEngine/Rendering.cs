@@ -6,23 +6,18 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public partial class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public partial class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; }
     }
 
     public partial class Texture2D : Texture
@@ -32,12 +27,7 @@ namespace UnityEngine
         public Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; m_pixels = new Color[Math.Max(0, width * height)]; }
-        public Color GetPixel(int x, int y) { return m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
         public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-        public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
-        public Color32[] GetPixels32() { return Array.ConvertAll(m_pixels, c => (Color32)c); }
-        public void SetPixels32(Color32[] colors) { m_pixels = Array.ConvertAll(colors, c => (Color)c); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; return true; }
@@ -50,9 +40,6 @@ namespace UnityEngine
             Resize(w, h);
             return true;
         }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
-        public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
     }
 
     public partial class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
@@ -66,10 +53,7 @@ namespace UnityEngine
         public int renderQueue { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return m_props.TryGetValue("_MainTex_ST", out var v) ? (Vector2)v : Vector2.one; } set { m_props["_MainTex_ST"] = value; } }
         T Get<T>(string n, T d) { return m_props.TryGetValue(n, out var v) && v is T t ? t : d; }
-        public bool HasProperty(string n) { return m_props.ContainsKey(n); }
         public Color GetColor(string n) { return Get(n, Color.white); }
         public void SetColor(string n, Color c) { m_props[n] = c; }
         public float GetFloat(string n) { return Get(n, 0f); }
@@ -77,12 +61,8 @@ namespace UnityEngine
         public int GetInt(string n) { return Get(n, 0); }
         public void SetInt(string n, int v) { m_props[n] = v; }
         public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
-        public void SetVector(string n, Vector4 v) { m_props[n] = v; }
         public Texture GetTexture(string n) { return Get<Texture>(n, null); }
         public void SetTexture(string n, Texture t) { m_props[n] = t; }
-        public Vector2 GetTextureOffset(string n) { return Get(n + "_Offset", Vector2.zero); }
-        public void SetTextureOffset(string n, Vector2 o) { m_props[n + "_Offset"] = o; }
-        public void SetTextureScale(string n, Vector2 s) { m_props[n + "_Scale"] = s; }
     }
 
     public partial class Mesh : Object
@@ -93,8 +73,6 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
     public partial class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
 
@@ -106,11 +84,6 @@ namespace UnityEngine
         public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public partial class MeshRenderer : Renderer { }
@@ -120,7 +93,6 @@ namespace UnityEngine
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public bool autodestruct { get; set; }
         public void Clear() { }
     }
     public partial class LineRenderer : Renderer
@@ -128,7 +100,6 @@ namespace UnityEngine
         Vector3[] m_positions = new Vector3[2];
         public bool useWorldSpace { get; set; } = true;
         public int positionCount { get { return m_positions.Length; } set { Array.Resize(ref m_positions, value); } }
-        public int numPositions { get { return positionCount; } set { positionCount = value; } }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
@@ -147,7 +118,6 @@ namespace UnityEngine
         public Camera() { s_all.Add(this); }
         public static Camera main { get { foreach (var c in s_all) if (c && c.isActiveAndEnabled && c.tag == "MainCamera") return c; return null; } }
         public static Camera current { get { return main; } }
-        public static Camera[] allCameras { get { return s_all.FindAll(c => c && c.isActiveAndEnabled).ToArray(); } }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -155,14 +125,9 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public RenderTexture targetTexture { get; set; }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
         Matrix4x4 Projection { get { return orthographic ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane) : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane); } }
         Matrix4x4 View { get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix; } }
@@ -184,7 +149,6 @@ namespace UnityEngine
         }
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
         public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));

@@ -11,9 +11,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_name; internal int m_index;
         public string name { get { return m_name ?? ""; } }
-        public int buildIndex { get { return m_index; } }
-        public bool isLoaded { get { return m_name != null; } }
-        public bool IsValid() { return m_name != null; }
         public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
     }
 
@@ -26,8 +23,6 @@ namespace UnityEngine.SceneManagement
         public static readonly List<string> LoadedHistory = new List<string>();
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return BuildScenes.Count; } }
 
         public static Scene GetActiveScene() { return s_active; }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
