@@ -72,15 +72,33 @@ public class CharacterEquipmentShopTests : GameTestBase
 
     static void Children<T>(Transform parent, params string[] names) where T : Component { foreach (var n in names) Child<T>(parent, n); }
 
+    static GameObject Parts(string name, params (string name, Type type)[] children)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<BoxCollider>();
+        foreach (var c in children) { var child = new GameObject(c.name); child.transform.SetParent(go.transform); if (c.type != null) child.AddComponent(c.type); }
+        return go;
+    }
+
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
     static bool Wait(Func<bool> done) { return RunUntil(done, 2000); }
 
     // Lets the requests in flight come back, as a player's next tap comes after them.
     static void Settle() { Assert.True(Wait(() => Get<object>(CSApi.Instance, "m_currentRequestInfo") == null)); }
+
+    static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
     #endregion
 
-    #region Account
+    #region Account and screens
+    static void Call(Action<CSApi.OnCallback> request)
+    {
+        bool? result = null;
+        request((ok, data) => result = ok);
+        Assert.True(Wait(() => result != null), string.Join("\n", Engine.Exceptions));
+        Assert.True(result);
+    }
+
     // Signs a new player in through CSApi.Login, keeps the reply's token and balances and loads the certificates and daily tasks, as the title does.
     static string LogIn()
     {
@@ -106,15 +124,42 @@ public class CharacterEquipmentShopTests : GameTestBase
         return uid;
     }
 
-    static void Call(Action<CSApi.OnCallback> request)
+    // The lobby's pop-ups that the jobs open and refresh.
+    static MainLobby Lobby()
     {
-        bool? result = null;
-        request((ok, data) => result = ok);
-        Assert.True(Wait(() => result != null), string.Join("\n", Engine.Exceptions));
-        Assert.True(result);
+        var lobby = Build<MainLobby>(1);
+        lobby.enabled = false;
+        lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[0];
+        lobby.LobbyPanelManager.gamePanels = new GamePanel[0];
+        typeof(MainLobby).GetField("m_Instance", Any).SetValue(null, lobby);
+        return lobby;
     }
 
-    static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
+    static GamePanelManager Panels()
+    {
+        var panels = Build<GamePanelManager>();
+        typeof(GamePanelManager).GetField("m_Instance", Any).SetValue(null, panels);
+        return panels;
+    }
+
+    // The scene's orthographic GUI camera that UIPopupPanelManager hangs its popup levels under.
+    static void PopupCamera()
+    {
+        var go = new GameObject("UICamera") { layer = LayerMask.NameToLayer("GUI") };
+        go.AddComponent<Camera>().orthographic = true;
+        go.AddComponent<UICamera>();
+        typeof(UIPopupPanelManager).GetField("m_instance", Any).SetValue(null, null);
+    }
+
+    static MessageBoxManager MessageBox()
+    {
+        PopupCamera();
+        var box = Build<MessageBoxManager>();
+        typeof(MessageBoxManager).GetField("m_Instance", Any).SetValue(null, box);
+        return box;
+    }
+
+    static CSApi.Character Avatar(int id) { return CSApi.Instance.GetCharacterInfo().characters.First(c => c.id == id); }
 
     static void OpenReadyChest()
     {
@@ -167,89 +212,6 @@ public class CharacterEquipmentShopTests : GameTestBase
         return Get<Dictionary<int, GameObject>>(panel, "EquipList").Values.First(g => Get<CSApi.Equipment>(g.GetComponent<EquipmentControl>(), "mEquipInfo")?.uid == uid);
     }
 
-    static CSApi.Character Avatar(int id) { return CSApi.Instance.GetCharacterInfo().characters.First(c => c.id == id); }
-    #endregion
-
-    // The lobby's pop-ups that the jobs open and refresh.
-    static MainLobby Lobby()
-    {
-        var lobby = Build<MainLobby>(1);
-        lobby.enabled = false;
-        lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[0];
-        lobby.LobbyPanelManager.gamePanels = new GamePanel[0];
-        typeof(MainLobby).GetField("m_Instance", Any).SetValue(null, lobby);
-        return lobby;
-    }
-
-    [Fact]
-    public void Job6_Characters_TrainingASportSkillSpendsCoinsAndCertificatesAndRaisesItsPoint()
-    {
-        LogIn();
-        Lobby();
-        OpenReadyChest();
-        Call(cb => CSApi.Instance.AvatarInfo(cb));
-        int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
-        var popup = SportSkillPopup();
-        var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
-
-        Train(popup, CommonDefine.Game.Bowling);
-
-        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
-        Assert.Equal(skill.point + 1, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
-        Assert.Equal(coins - (int)skill.nextCoin, AccountManager.Instance.GameMoney);
-        Assert.Equal(certificates - (int)skill.nextTicket, CSApi.Instance.GetCertificateInfo()[1001]);
-        Assert.False(popup.IsIn);
-    }
-
-    [Fact]
-    public void Job8_Equipment_SellingASelectedPieceFromTheListAddsItsPrice()
-    {
-        LogIn();
-        Lobby();
-        var item = OpenSilverChest();
-        int coins = AccountManager.Instance.GameMoney;
-        var panel = EquipmentPanel();
-        panel.In();
-        Assert.True(Wait(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16));
-        Engine.Tick();
-        int price = CSApi.Instance.GetEquipmentInfo().equipments[-1].Single(e => e.uid == item.uid).price;
-
-        Click(panel.Sell_btn);
-        Click(Slot(panel, item.uid));
-        Assert.Equal(new[] { item.uid }, panel.SellList);
-        Assert.Equal(price, panel.SellTotalPrice);
-        Click(panel.ConfirmSell_btn);
-
-        Assert.True(Wait(() => AccountManager.Instance.GameMoney == coins + price));
-        Assert.True(Wait(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid)));
-        Assert.Empty(panel.SellList);
-        Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
-    }
-
-    static GamePanelManager Panels()
-    {
-        var panels = Build<GamePanelManager>();
-        typeof(GamePanelManager).GetField("m_Instance", Any).SetValue(null, panels);
-        return panels;
-    }
-
-    // The scene's orthographic GUI camera that UIPopupPanelManager hangs its popup levels under.
-    static void PopupCamera()
-    {
-        var go = new GameObject("UICamera") { layer = LayerMask.NameToLayer("GUI") };
-        go.AddComponent<Camera>().orthographic = true;
-        go.AddComponent<UICamera>();
-        typeof(UIPopupPanelManager).GetField("m_instance", Any).SetValue(null, null);
-    }
-
-    static MessageBoxManager MessageBox()
-    {
-        PopupCamera();
-        var box = Build<MessageBoxManager>();
-        typeof(MessageBoxManager).GetField("m_Instance", Any).SetValue(null, box);
-        return box;
-    }
-
     static PopPanel_ChestOpen ChestOpenPopup()
     {
         var popup = Build<PopPanel_ChestOpen>();
@@ -280,95 +242,65 @@ public class CharacterEquipmentShopTests : GameTestBase
         Engine.Tick();
         return chests;
     }
+    #endregion
 
     [Fact]
-    public void Job9_Chests_TappingAReadyChestOpensItAndShowsWhatItGave()
+    public void Job6_Characters_TrainingASportSkillSpendsCoinsAndCertificatesAndRaisesItsPoint()
     {
         LogIn();
-        var lobby = Lobby();
-        var chests = ChestSlots(lobby);
-        Assert.Equal(new[] { 1, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+        Lobby();
+        OpenReadyChest();
+        Call(cb => CSApi.Instance.AvatarInfo(cb));
         int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
-        var ready = CSApi.Instance.GetChestInfo().chests.Single(c => c.isReady);
+        var popup = SportSkillPopup();
+        var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
 
-        Click(chests.mChest[0].gameObject);
+        Train(popup, CommonDefine.Game.Bowling);
 
-        Assert.True(Wait(() => lobby.PopBoxShow.IsIn));
-        Assert.Equal(coins + ready.coinMinAmount, AccountManager.Instance.GameMoney);
-        Assert.Equal(certificates + ready.charItemMinAmount, CSApi.Instance.GetCertificateInfo()[1001]);
-        Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
-        Assert.Equal("supply_box_" + ready.openID, lobby.PopBoxShow.BotChest_Sprite.spriteName);
-        Assert.Equal(new[] { 0, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        Assert.Equal(skill.point + 1, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
+        Assert.Equal(coins - (int)skill.nextCoin, AccountManager.Instance.GameMoney);
+        Assert.Equal(certificates - (int)skill.nextTicket, CSApi.Instance.GetCertificateInfo()[1001]);
+        Assert.False(popup.IsIn);
     }
 
     [Fact]
-    public void Job7_CharacterGacha_ConfirmingANormalPullPaysItsCoinsAndShowsThePrize()
-    {
-        LogIn();
-        var box = MessageBox();
-        var shop = Build<UIPopupPanelCharacterGachaShop>();
-        shop.gacha_Labels = new[] { Build<UILabel>() };
-        UIPopupPanelManager.PlayPopup(shop);
-        Engine.Tick();
-        Assert.True(shop.gachaInfo.btnBuyGameMoney.activeSelf);
-        Assert.False(shop.gachaInfo.btnBuyCash.activeSelf);
-        int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
-
-        Click(shop.gachaInfo.btnBuyGameMoney);
-        Engine.Tick();
-        Click(box.messageBox.btnOk);
-
-        var result = shop.uiPopupPanelCharacterGachaResult;
-        Assert.True(Wait(() => result._activeSelf));
-        Assert.True(result.itemGoldInfo._activeSelf);
-        Assert.False(result.itemCashInfo._activeSelf || result.characterInfo._activeSelf);
-        Assert.Equal(coins - shop.gachaInfo.Price + 2 * shop.gachaInfo.Price, AccountManager.Instance.GameMoney);
-        Assert.Equal(cash, AccountManager.Instance.Cash);
-    }
-
-    [Fact]
-    public void Job10_Shop_BuyingACoinPackWithGemsInTheShopPopupAddsTheCoins()
+    public void CharacterRoom_OpeningItLaysOutACardPerCharacterAndShowsTheFocusedOne()
     {
         LogIn();
         var lobby = Lobby();
-        var panels = Panels();
-        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
-        Call(cb => CSApi.Instance.MergeShopInfo(cb));
-        var pack = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.itemType == 1 && s.payType == 2);
-        int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
-        lobby.ShowShopInfo(1, pack);
-        Engine.Tick();
-        Assert.Equal(pack.payAmount.ToString("N0"), lobby.PopShopInfo.price_Label.text);
-        Assert.Equal("ICON_crystal", lobby.PopShopInfo.price_Sprite.spriteName);
+        CSApi.Instance.TutorialList.Add(900);
+        var bot = Panel<CharacterInfoPanel_Bot>();
+        var left = bot.leftPanel = Panel<LeftPanel_CharacterInfo>();
+        var right = bot.rightPanel = Panel<RightPanel_CharacterInfo>();
+        (bot.type, left.type, right.type) = (PanelType.Bottom, PanelType.Left, PanelType.Right);
+        bot.gameObject.AddComponent<UIPlaySound>();
+        bot.card_Obj = Parts("Card", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null), ("Character_Texture", typeof(UITexture)));
+        bot.card_Obj.AddComponent<UIPanel>();
+        left.skill_Objs = Enumerable.Range(0, 3).Select(i => Parts("Skill", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null))).ToArray();
+        foreach (var tab in new[] { right.skillButton_Obj, right.storyButton_Obj })
+            foreach (var (n, t) in new[] { ("Tab_Label", typeof(UILabel)), ("Background_Slice", typeof(UISprite)), ("Icon_Sprite", typeof(UISprite)) }) Child<UIWidget>(tab.transform, n).gameObject.AddComponent(t);
+        right.lock_Labels = new UILabel[0];
+        var slot = Template<SportSkillOneSlot>();
+        slot.gameObject.AddComponent<UIPanel>();
+        slot.exp_Transform.SetParent(slot.transform);
+        Children<UISprite>(slot.exp_Transform, "Background_Slice", "Exp_Sprite");
+        Children<UILabel>(slot.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
+        right.originalSkill_Obj = slot.gameObject;
+        lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[] { bot, left, right };
 
-        Click(lobby.PopShopInfo.buyButton_Obj);
+        lobby.ShowCharupgraderoom();
 
-        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
-        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_ok"), panels.message_Panel.content_Label.text);
-        Assert.Equal(coins + pack.giveAmount, AccountManager.Instance.GameMoney);
-        Assert.Equal(cash - pack.payAmount, AccountManager.Instance.Cash);
-    }
-
-    [Fact]
-    public void CashShop_AStorePurchaseIsAnsweredUnpaidAndGivesNothing()
-    {
-        LogIn();
-        var lobby = Lobby();
-        var panels = Panels();
-        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
-        Call(cb => CSApi.Instance.MergeShopInfo(cb));
-        var gems = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.payType == 3);
-        int cash = AccountManager.Instance.Cash;
-        lobby.ShowShopInfo(1, gems);
-        Engine.Tick();
-        Assert.False(lobby.PopShopInfo.price_Sprite.gameObject.activeSelf);
-
-        Click(lobby.PopShopInfo.buyButton_Obj);
-
-        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
-        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_error"), panels.message_Panel.content_Label.text);
-        Assert.False(string.IsNullOrEmpty(CSApi.Instance.GetOrderInfo().purchaseToken));
-        Assert.Equal(cash, AccountManager.Instance.Cash);
+        Assert.True(Wait(() => (right.exp_Label.text ?? "").Contains("/")));
+        var cards = Get<List<Transform>>(bot, "card_Transforms");
+        Assert.Equal(new[] { "0_1001", "1_1002", "2_1003" }, cards.Select(c => c.name));
+        Assert.Equal(new[] { false, true, true }, cards.Select(c => c.Find("Lock_Sprite").gameObject.activeSelf));
+        var first = Avatar(1001);
+        Assert.Equal(first.exp.ToString("N0") + "  /  " + first.nextExp.ToString("N0"), right.exp_Label.text);
+        Assert.Equal("CharacterGrade_" + first.nextRank, right.grade_Sprite.spriteName);
+        Assert.Equal(AccountManager.Instance.SportsData.Count, Get<Dictionary<int, GameObject>>(right, "m_slotSkillObjs").Count);
+        Assert.Equal(first.skills[first.rank].Take(3).Select(k => k.type != -1), left.skill_Objs.Select(o => o.activeSelf));
+        Assert.False(left.skill_Objs[0].transform.Find("Lock_Sprite").gameObject.activeSelf);
     }
 
     [Fact]
@@ -397,6 +329,78 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal("CharacterGrade_2", gradeUp.mGrade_Sprite.spriteName);
         Assert.Equal(new[] { false, true, false }, gradeUp.New_Label.Select(l => l.gameObject.activeSelf));
         Assert.Equal(new[] { false, false, true }, gradeUp.SkillLock_obj.Select(o => o.activeSelf));
+    }
+
+    [Theory]
+    [InlineData(false, 1100, 4)]
+    [InlineData(true, 50, 5)]
+    public void SportSkill_ShortOfCertificatesOrCoinsTheTrainButtonOffersTheMatchingAdInstead(bool openChest, int coins, int adID)
+    {
+        LogIn();
+        Lobby();
+        if (openChest) OpenReadyChest();
+        Call(cb => CSApi.Instance.AvatarInfo(cb));
+        AccountManager.Instance.SetGameMoney(coins, false);
+        var popup = SportSkillPopup();
+        var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
+
+        Train(popup, CommonDefine.Game.Bowling);
+
+        Assert.True(Wait(() => CSApi.Instance.GetADInfo()?.ADID == adID));
+        Assert.Equal(adID == 4, popup.certificate_Label.color != Color.white);
+        Assert.Equal(adID == 5, popup.coin_Label.color != Color.white);
+        Assert.Equal(skill.point, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
+        Assert.False(popup.mSportUpShow.IsIn);
+    }
+
+    [Fact]
+    public void Job7_CharacterGacha_ConfirmingANormalPullPaysItsCoinsAndShowsThePrize()
+    {
+        LogIn();
+        var box = MessageBox();
+        var shop = Build<UIPopupPanelCharacterGachaShop>();
+        shop.gacha_Labels = new[] { Build<UILabel>() };
+        UIPopupPanelManager.PlayPopup(shop);
+        Engine.Tick();
+        Assert.True(shop.gachaInfo.btnBuyGameMoney.activeSelf);
+        Assert.False(shop.gachaInfo.btnBuyCash.activeSelf);
+        int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
+
+        Click(shop.gachaInfo.btnBuyGameMoney);
+        Engine.Tick();
+        Click(box.messageBox.btnOk);
+
+        var result = shop.uiPopupPanelCharacterGachaResult;
+        Assert.True(Wait(() => result._activeSelf));
+        Assert.True(result.itemGoldInfo._activeSelf);
+        Assert.False(result.itemCashInfo._activeSelf || result.characterInfo._activeSelf);
+        Assert.Equal(coins - shop.gachaInfo.Price + 2 * shop.gachaInfo.Price, AccountManager.Instance.GameMoney);
+        Assert.Equal(cash, AccountManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void Job8_Equipment_SellingASelectedPieceFromTheListAddsItsPrice()
+    {
+        LogIn();
+        Lobby();
+        var item = OpenSilverChest();
+        int coins = AccountManager.Instance.GameMoney;
+        var panel = EquipmentPanel();
+        panel.In();
+        Assert.True(Wait(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16));
+        Engine.Tick();
+        int price = CSApi.Instance.GetEquipmentInfo().equipments[-1].Single(e => e.uid == item.uid).price;
+
+        Click(panel.Sell_btn);
+        Click(Slot(panel, item.uid));
+        Assert.Equal(new[] { item.uid }, panel.SellList);
+        Assert.Equal(price, panel.SellTotalPrice);
+        Click(panel.ConfirmSell_btn);
+
+        Assert.True(Wait(() => AccountManager.Instance.GameMoney == coins + price));
+        Assert.True(Wait(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid)));
+        Assert.Empty(panel.SellList);
+        Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
     }
 
     [Fact]
@@ -449,6 +453,26 @@ public class CharacterEquipmentShopTests : GameTestBase
     }
 
     [Fact]
+    public void Job9_Chests_TappingAReadyChestOpensItAndShowsWhatItGave()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var chests = ChestSlots(lobby);
+        Assert.Equal(new[] { 1, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+        int coins = AccountManager.Instance.GameMoney, certificates = CSApi.Instance.GetCertificateInfo()[1001];
+        var ready = CSApi.Instance.GetChestInfo().chests.Single(c => c.isReady);
+
+        Click(chests.mChest[0].gameObject);
+
+        Assert.True(Wait(() => lobby.PopBoxShow.IsIn));
+        Assert.Equal(coins + ready.coinMinAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(certificates + ready.charItemMinAmount, CSApi.Instance.GetCertificateInfo()[1001]);
+        Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
+        Assert.Equal("supply_box_" + ready.openID, lobby.PopBoxShow.BotChest_Sprite.spriteName);
+        Assert.Equal(new[] { 0, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+    }
+
+    [Fact]
     public void ChestInfo_UnlockingALockedChestThenPayingItsGemsMakesItReady()
     {
         LogIn();
@@ -475,6 +499,68 @@ public class CharacterEquipmentShopTests : GameTestBase
     }
 
     [Theory]
+    [InlineData(0, 0.35f, 0.5f, 0.6f, 0.5f)]
+    [InlineData(1, 1f, 1f, 0.91f, 1f)]
+    [InlineData(2, 54f / 255f, 85f / 255f, 106f / 255f, 1f)]
+    [InlineData(3, 54f / 255f, 85f / 255f, 106f / 255f, 1f)]
+    public void ChestSlot_EachStateDrawsItsOwnBottomBarWhateverCameBefore(int state, float r, float g, float b, float a)
+    {
+        var slot = Build<ChestControl>();
+        var chest = new CSApi.Chest { spriteID = "supply_silver", name = "box_name_2", remainTime = 3700, isOpening = state == 2 };
+        slot.SetChestState(0, 1, chest);
+        slot.SetChestState(0, state, chest);
+        Assert.Equal(new Color(r, g, b, a), slot.ChestBotStateBg_Sprite.color);
+        Assert.Equal(state == 2, slot.Time_obj.activeSelf);
+        Assert.Equal(state == 0, slot.NonChest_Label.gameObject.activeSelf);
+        Assert.Equal(state == 1 || state == 3, slot.ChestState_obj.activeSelf);
+    }
+
+    [Fact]
+    public void Job10_Shop_BuyingACoinPackWithGemsInTheShopPopupAddsTheCoins()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        var pack = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.itemType == 1 && s.payType == 2);
+        int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
+        lobby.ShowShopInfo(1, pack);
+        Engine.Tick();
+        Assert.Equal(pack.payAmount.ToString("N0"), lobby.PopShopInfo.price_Label.text);
+        Assert.Equal("ICON_crystal", lobby.PopShopInfo.price_Sprite.spriteName);
+
+        Click(lobby.PopShopInfo.buyButton_Obj);
+
+        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_ok"), panels.message_Panel.content_Label.text);
+        Assert.Equal(coins + pack.giveAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(cash - pack.payAmount, AccountManager.Instance.Cash);
+    }
+
+    [Fact]
+    public void CashShop_AStorePurchaseIsAnsweredUnpaidAndGivesNothing()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        var gems = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.payType == 3);
+        int cash = AccountManager.Instance.Cash;
+        lobby.ShowShopInfo(1, gems);
+        Engine.Tick();
+        Assert.False(lobby.PopShopInfo.price_Sprite.gameObject.activeSelf);
+
+        Click(lobby.PopShopInfo.buyButton_Obj);
+
+        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_error"), panels.message_Panel.content_Label.text);
+        Assert.False(string.IsNullOrEmpty(CSApi.Instance.GetOrderInfo().purchaseToken));
+        Assert.Equal(cash, AccountManager.Instance.Cash);
+    }
+
+    [Theory]
     [InlineData("coins", 1000, -10, 0, 0)]
     [InlineData("stamina", 0, -5, 5, 0)]
     [InlineData("max stamina", 0, -20, 0, 1)]
@@ -492,6 +578,40 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.True(Wait(() => box.messageBox._activeSelf));
         Assert.Equal(new[] { before[0] + coins, before[1] + gems, before[2] + stamina, before[3] + maxStamina },
             new[] { account.GameMoney, account.Cash, account.CurrentStaminaCount, account.MaxStaminaCount });
+    }
+
+    [Fact]
+    public void HotDeal_AnOfferBoughtFromTheLobbyShopShowsSoldOutWhenItsStockIsGone()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        var shop = lobby.mLeftPanel_shop = Panel<LeftPanel_Shop>();
+        shop.shop_Items = new ShopItem[0];
+        shop.offer_Item.shop_Infos = new[] { Build<ShopOneSlot>() };
+        var deal = shop.offer_Item.shop_Infos[0];
+        deal.gameObject.AddComponent<BoxCollider>();
+        lobby.ShopPanelManager.gamePanels = new GamePanel[] { shop };
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        lobby.ShowShop(0);
+        Assert.True(Wait(() => shop.offer_Item.gameObject.activeSelf));
+        var offer = CSApi.Instance.GetAllShopInfo().offerInfos[0];
+        Assert.Equal(offer.payAmount.ToString("N0"), deal.price_Label.text);
+        int coins = AccountManager.Instance.GameMoney;
+
+        Click(deal.gameObject);
+        Engine.Tick();
+        Click(lobby.PopShopInfo.buyButton_Obj);
+        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Assert.Equal(coins + offer.giveAmount, AccountManager.Instance.GameMoney);
+        Assert.True(CSApi.Instance.ShouldQueryShop);
+
+        shop.Out();
+        lobby.ShowShop(0);
+        Assert.True(Wait(() => !CSApi.Instance.ShouldQueryShop && deal.soldOut_Obj.activeSelf));
+        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_end"), deal.price_Label.text);
+        Assert.False(deal.GetComponent<BoxCollider>().enabled);
     }
 
     [Theory]
@@ -548,125 +668,5 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.False(card.IsIn);
         Assert.Equal(lobby.ShopPanelManager.gamePanelType, GamePanelManager.Instance.CurrentPanel.type);
         Assert.Equal(0, lobby.mLeftPanel_shop.minType);
-    }
-
-    [Theory]
-    [InlineData(false, 1100, 4)]
-    [InlineData(true, 50, 5)]
-    public void SportSkill_ShortOfCertificatesOrCoinsTheTrainButtonOffersTheMatchingAdInstead(bool openChest, int coins, int adID)
-    {
-        LogIn();
-        Lobby();
-        if (openChest) OpenReadyChest();
-        Call(cb => CSApi.Instance.AvatarInfo(cb));
-        AccountManager.Instance.SetGameMoney(coins, false);
-        var popup = SportSkillPopup();
-        var skill = Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling];
-
-        Train(popup, CommonDefine.Game.Bowling);
-
-        Assert.True(Wait(() => CSApi.Instance.GetADInfo()?.ADID == adID));
-        Assert.Equal(adID == 4, popup.certificate_Label.color != Color.white);
-        Assert.Equal(adID == 5, popup.coin_Label.color != Color.white);
-        Assert.Equal(skill.point, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
-        Assert.False(popup.mSportUpShow.IsIn);
-    }
-
-    static GameObject Parts(string name, params (string name, Type type)[] children)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<BoxCollider>();
-        foreach (var c in children) { var child = new GameObject(c.name); child.transform.SetParent(go.transform); if (c.type != null) child.AddComponent(c.type); }
-        return go;
-    }
-
-    [Fact]
-    public void CharacterRoom_OpeningItLaysOutACardPerCharacterAndShowsTheFocusedOne()
-    {
-        LogIn();
-        var lobby = Lobby();
-        CSApi.Instance.TutorialList.Add(900);
-        var bot = Panel<CharacterInfoPanel_Bot>();
-        var left = bot.leftPanel = Panel<LeftPanel_CharacterInfo>();
-        var right = bot.rightPanel = Panel<RightPanel_CharacterInfo>();
-        (bot.type, left.type, right.type) = (PanelType.Bottom, PanelType.Left, PanelType.Right);
-        bot.gameObject.AddComponent<UIPlaySound>();
-        bot.card_Obj = Parts("Card", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null), ("Character_Texture", typeof(UITexture)));
-        bot.card_Obj.AddComponent<UIPanel>();
-        left.skill_Objs = Enumerable.Range(0, 3).Select(i => Parts("Skill", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null))).ToArray();
-        foreach (var tab in new[] { right.skillButton_Obj, right.storyButton_Obj })
-            foreach (var (n, t) in new[] { ("Tab_Label", typeof(UILabel)), ("Background_Slice", typeof(UISprite)), ("Icon_Sprite", typeof(UISprite)) }) Child<UIWidget>(tab.transform, n).gameObject.AddComponent(t);
-        right.lock_Labels = new UILabel[0];
-        var slot = Template<SportSkillOneSlot>();
-        slot.gameObject.AddComponent<UIPanel>();
-        slot.exp_Transform.SetParent(slot.transform);
-        Children<UISprite>(slot.exp_Transform, "Background_Slice", "Exp_Sprite");
-        Children<UILabel>(slot.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
-        right.originalSkill_Obj = slot.gameObject;
-        lobby.CharacterInfoPanelManager.gamePanels = new GamePanel[] { bot, left, right };
-
-        lobby.ShowCharupgraderoom();
-
-        Assert.True(Wait(() => (right.exp_Label.text ?? "").Contains("/")));
-        var cards = Get<List<Transform>>(bot, "card_Transforms");
-        Assert.Equal(new[] { "0_1001", "1_1002", "2_1003" }, cards.Select(c => c.name));
-        Assert.Equal(new[] { false, true, true }, cards.Select(c => c.Find("Lock_Sprite").gameObject.activeSelf));
-        var first = Avatar(1001);
-        Assert.Equal(first.exp.ToString("N0") + "  /  " + first.nextExp.ToString("N0"), right.exp_Label.text);
-        Assert.Equal("CharacterGrade_" + first.nextRank, right.grade_Sprite.spriteName);
-        Assert.Equal(AccountManager.Instance.SportsData.Count, Get<Dictionary<int, GameObject>>(right, "m_slotSkillObjs").Count);
-        Assert.Equal(first.skills[first.rank].Take(3).Select(k => k.type != -1), left.skill_Objs.Select(o => o.activeSelf));
-        Assert.False(left.skill_Objs[0].transform.Find("Lock_Sprite").gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void HotDeal_AnOfferBoughtFromTheLobbyShopShowsSoldOutWhenItsStockIsGone()
-    {
-        LogIn();
-        var lobby = Lobby();
-        var panels = Panels();
-        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
-        var shop = lobby.mLeftPanel_shop = Panel<LeftPanel_Shop>();
-        shop.shop_Items = new ShopItem[0];
-        shop.offer_Item.shop_Infos = new[] { Build<ShopOneSlot>() };
-        var deal = shop.offer_Item.shop_Infos[0];
-        deal.gameObject.AddComponent<BoxCollider>();
-        lobby.ShopPanelManager.gamePanels = new GamePanel[] { shop };
-        Call(cb => CSApi.Instance.MergeShopInfo(cb));
-        lobby.ShowShop(0);
-        Assert.True(Wait(() => shop.offer_Item.gameObject.activeSelf));
-        var offer = CSApi.Instance.GetAllShopInfo().offerInfos[0];
-        Assert.Equal(offer.payAmount.ToString("N0"), deal.price_Label.text);
-        int coins = AccountManager.Instance.GameMoney;
-
-        Click(deal.gameObject);
-        Engine.Tick();
-        Click(lobby.PopShopInfo.buyButton_Obj);
-        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
-        Assert.Equal(coins + offer.giveAmount, AccountManager.Instance.GameMoney);
-        Assert.True(CSApi.Instance.ShouldQueryShop);
-
-        shop.Out();
-        lobby.ShowShop(0);
-        Assert.True(Wait(() => !CSApi.Instance.ShouldQueryShop && deal.soldOut_Obj.activeSelf));
-        Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_end"), deal.price_Label.text);
-        Assert.False(deal.GetComponent<BoxCollider>().enabled);
-    }
-
-    [Theory]
-    [InlineData(0, 0.35f, 0.5f, 0.6f, 0.5f)]
-    [InlineData(1, 1f, 1f, 0.91f, 1f)]
-    [InlineData(2, 54f / 255f, 85f / 255f, 106f / 255f, 1f)]
-    [InlineData(3, 54f / 255f, 85f / 255f, 106f / 255f, 1f)]
-    public void ChestSlot_EachStateDrawsItsOwnBottomBarWhateverCameBefore(int state, float r, float g, float b, float a)
-    {
-        var slot = Build<ChestControl>();
-        var chest = new CSApi.Chest { spriteID = "supply_silver", name = "box_name_2", remainTime = 3700, isOpening = state == 2 };
-        slot.SetChestState(0, 1, chest);
-        slot.SetChestState(0, state, chest);
-        Assert.Equal(new Color(r, g, b, a), slot.ChestBotStateBg_Sprite.color);
-        Assert.Equal(state == 2, slot.Time_obj.activeSelf);
-        Assert.Equal(state == 0, slot.NonChest_Label.gameObject.activeSelf);
-        Assert.Equal(state == 1 || state == 3, slot.ChestState_obj.activeSelf);
     }
 }
