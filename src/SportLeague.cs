@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -11,11 +9,11 @@ using UnityEngine;
 /// </summary>
 public class SportLeague
 {
-	public const string sportleagueinfo_filename = "_RefSportLeague.xts";
-	private string SportLeagueInfoFilePath
-	{
-		get { return Path.Combine(Application.persistentDataPath, sportleagueinfo_filename); }
-	}
+	/// <summary>
+	/// The league table ships as a tab-separated text resource: sport, league, default score,
+	/// stamina per game, plays, level and invites that unlock it, difficulty in thousandths.
+	/// </summary>
+	public const string sportleagueinfo_resource = "SportLeague";
 
 	class LeagueInfo
 	{
@@ -31,26 +29,23 @@ public class SportLeague
 
 	public void LoadSportLeagueInfo()
 	{
-		byte[]	info				= File.ReadAllBytes( SportLeagueInfoFilePath );
-		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
-		XmlDocument xmldoc			= new XmlDocument();
-		xmldoc.Load( xml );
+		TextAsset table				= Resources.Load<TextAsset>( sportleagueinfo_resource );
 
 		m_dictLeagueInfo.Clear();
-		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefSportLeague/Node" );
-
-		foreach( XmlNode node in nodeList )
+		foreach( string line in table.text.Split( '\n' ) )
 		{
-			CommonDefine.Game				game		= (CommonDefine.Game)Convert.ToInt32( node.SelectSingleNode( "SportsType" ).InnerText );
-			CommonDefine.GameSportLeague	league		= (CommonDefine.GameSportLeague)Convert.ToInt32( node.SelectSingleNode( "SportsLeague" ).InnerText );
+			if( line.Trim().Length == 0 || line.StartsWith( "#" ) ) continue;
+			string[] node = line.Trim().Split( '\t' );
+			CommonDefine.Game				game		= (CommonDefine.Game)Convert.ToInt32( node[0] );
+			CommonDefine.GameSportLeague	league		= (CommonDefine.GameSportLeague)Convert.ToInt32( node[1] );
 			LeagueInfo						leagueInfo	= new LeagueInfo();
-			leagueInfo.defaultScore						= Convert.ToInt32( node.SelectSingleNode( "DefaultScore" ).InnerText );
-			leagueInfo.consumeStaminaCnt				= Convert.ToInt32( node.SelectSingleNode( "ConsumeStaminaCnt" ).InnerText );
-			leagueInfo.conditionPlayCnt					= Convert.ToInt32( node.SelectSingleNode( "ConditionPlayCnt" ).InnerText );
-			leagueInfo.conditionLevel					= Convert.ToInt32( node.SelectSingleNode( "ConditionLevel" ).InnerText );
-			leagueInfo.conditionRecommendCnt			= Convert.ToInt32( node.SelectSingleNode( "ConditionRecommendCnt" ).InnerText );
+			leagueInfo.defaultScore						= Convert.ToInt32( node[2] );
+			leagueInfo.consumeStaminaCnt				= Convert.ToInt32( node[3] );
+			leagueInfo.conditionPlayCnt					= Convert.ToInt32( node[4] );
+			leagueInfo.conditionLevel					= Convert.ToInt32( node[5] );
+			leagueInfo.conditionRecommendCnt			= Convert.ToInt32( node[6] );
 			// The table stores the difficulty in thousandths, so 1500 becomes 1.5.
-			leagueInfo.difficulty						= Convert.ToInt32( node.SelectSingleNode( "Difficulty" ).InnerText ) / 1000f;
+			leagueInfo.difficulty						= Convert.ToInt32( node[7] ) / 1000f;
 
 			if( !m_dictLeagueInfo.ContainsKey( game ) )
 			{
