@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class CharacterEquipmentShopTests : GameTestBase
+public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 {
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
@@ -16,6 +16,9 @@ public class CharacterEquipmentShopTests : GameTestBase
         AccountManager.Instance.ClearAll();
         CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
     }
+
+    // The next test gets a fresh CSApi: this one's reply cache is timed by a clock that Engine.Reset sets back.
+    public void Dispose() { typeof(CSApi).GetField("m_instance", Any).SetValue(null, null); }
 
     #region Scene objects
     // The component on an object whose empty public object fields get new objects, as a scene would give them.
