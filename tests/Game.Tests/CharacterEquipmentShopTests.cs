@@ -382,6 +382,30 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
     }
 
     [Fact]
+    public void CharacterGacha_WithoutTheGemsForASpecialPullTheGemShopIsOffered()
+    {
+        LogIn();
+        var box = MessageBox();
+        var shops = Build<CashShopManager>();
+        var gacha = Build<UIPopupPanelCharacterGachaShop>();
+        gacha.gacha_Labels = new UILabel[0];
+        UIPopupPanelManager.PlayPopup(gacha);
+        Engine.Tick();
+        Assert.True(gacha.gachaSpecialInfo.btnBuyCash.activeSelf);
+        while (AccountManager.Instance.Cash >= gacha.gachaSpecialInfo.Price)
+            Call(cb => CSApi.Instance.BuyGacha(CommonDefine.GachaType.Char_Special_1, (ok, err, data) =>
+                { AccountManager.Instance.SetCash(Convert.ToInt32(((Dictionary<string, object>)MiniJSON.Json.Deserialize(data))["a75"])); cb(ok, null); }));
+
+        Click(gacha.gachaSpecialInfo.btnBuyCash);
+        Engine.Tick();
+        Click(box.messageBox.btnOk);
+
+        Assert.True(Wait(() => box.messageBox.labelText.text == GalleTec.Localization.GetString("Message", "diamond_insufficient")));
+        Assert.Equal(UIPopupPanelCashShop.CashShopType.Cash, Get<UIPopupPanelCashShop.CashShopType>(shops.uiPopupPanelCashShop, "m_CashShopType"));
+        Assert.False(gacha.uiPopupPanelCharacterGachaResult._activeSelf);
+    }
+
+    [Fact]
     public void Job8_Equipment_SellingASelectedPieceFromTheListAddsItsPrice()
     {
         LogIn();
@@ -473,6 +497,23 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
         Assert.Equal("supply_box_" + ready.openID, lobby.PopBoxShow.BotChest_Sprite.spriteName);
         Assert.Equal(new[] { 0, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+    }
+
+    [Fact]
+    public void ChestSlot_AReadyChestStaysShutWhileTheEquipmentSpaceIsFull()
+    {
+        LogIn();
+        var lobby = Lobby();
+        var panels = Panels();
+        var chests = ChestSlots(lobby);
+        AccountManager.Instance.EquipSpacelMax = AccountManager.Instance.EquipHaveCount;
+
+        Click(chests.mChest[0].gameObject);
+
+        Assert.Equal(panels.message_Panel, panels.CurrentPopPanel);
+        Assert.Equal(GalleTec.Localization.GetString("Box", "box_open_max"), panels.message_Panel.content_Label.text);
+        Assert.Null(Get<object>(CSApi.Instance, "m_currentRequestInfo"));
+        Assert.Equal(1, Get<int>(chests.mChest[0], "m_state"));
     }
 
     [Fact]
