@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -10,11 +8,10 @@ using UnityEngine;
 /// </summary>
 public class BonusBuffInfoManager
 {
-	public const string bonusbuffinfo_filename = "_RefBonusBuff.xts";
-	private string BonusBuffInfoFilePath
-	{
-		get { return Path.Combine(Application.persistentDataPath, bonusbuffinfo_filename); }
-	}
+	/// <summary>
+	/// The bonus buff table ships as a tab-separated text resource: grade, score and game money bonus in percent.
+	/// </summary>
+	public const string bonusbuffinfo_resource = "BonusBuff";
 
 	class BonusBuffInfo
 	{
@@ -40,21 +37,18 @@ public class BonusBuffInfoManager
 
 	private void LoadBonusBuffInfo()
 	{
-		byte[]	info				= File.ReadAllBytes( BonusBuffInfoFilePath );
-		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
-		XmlDocument xmldoc			= new XmlDocument();
-		xmldoc.Load( xml );
+		TextAsset table				= Resources.Load<TextAsset>( bonusbuffinfo_resource );
 
 		Dictionary<int, BonusBuffInfo> dict = new Dictionary<int, BonusBuffInfo>();
-		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefBonusBuff/Node" );
-
-		foreach( XmlNode node in nodeList )
+		foreach( string line in table.text.Split( '\n' ) )
 		{
-			int				grade		= Convert.ToInt32( node.SelectSingleNode( "Grade" ).InnerText );
+			if( line.Trim().Length == 0 || line.StartsWith( "#" ) ) continue;
+			string[] node = line.Trim().Split( '\t' );
+			int				grade		= Convert.ToInt32( node[0] );
 			BonusBuffInfo	buffInfo	= new BonusBuffInfo();
 			// The table stores percentages, so 15 becomes 0.15.
-			buffInfo.scoreBonus01		= Convert.ToInt32( node.SelectSingleNode( "ScoreBonus" ).InnerText ) / 100f;
-			buffInfo.gameMoneyBonus01	= Convert.ToInt32( node.SelectSingleNode( "GameMoneyBonus" ).InnerText ) / 100f;
+			buffInfo.scoreBonus01		= Convert.ToInt32( node[1] ) / 100f;
+			buffInfo.gameMoneyBonus01	= Convert.ToInt32( node[2] ) / 100f;
 			dict[grade]					= buffInfo;
 		}
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -13,11 +11,11 @@ public class ConsumeItemManager
 {
 	#region 파일 이름(아이템 정보)
 
-	public const string consumeiteminfo_filename = "_RefConsumeItem.xts";
-	private string ConsumeItemInfoFilePath
-	{
-		get { return Path.Combine(Application.persistentDataPath, consumeiteminfo_filename); }
-	}
+	/// <summary>
+	/// The item table ships as a tab-separated text resource: item type, game money, cash and rank
+	/// currency cost, level limit, effect in thousandths.
+	/// </summary>
+	public const string consumeiteminfo_resource = "ConsumeItem";
 	#endregion
 
 	#region 타입
@@ -108,24 +106,21 @@ public class ConsumeItemManager
 
 	private void LoadItemInfo()
 	{
-		byte[]	info				= File.ReadAllBytes( ConsumeItemInfoFilePath );
-		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
-		XmlDocument xmldoc			= new XmlDocument();
-		xmldoc.Load( xml );
+		TextAsset table				= Resources.Load<TextAsset>( consumeiteminfo_resource );
 
 		Dictionary<ConsumeItemType, ConsumeItemInfo> dict = new Dictionary<ConsumeItemType, ConsumeItemInfo>();
-		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefConsumeItem/Node" );
-
-		foreach( XmlNode node in nodeList )
+		foreach( string line in table.text.Split( '\n' ) )
 		{
-			ConsumeItemType		type	= (ConsumeItemType)Convert.ToInt32( node.SelectSingleNode( "ItemType" ).InnerText );
+			if( line.Trim().Length == 0 || line.StartsWith( "#" ) ) continue;
+			string[] node = line.Trim().Split( '\t' );
+			ConsumeItemType		type	= (ConsumeItemType)Convert.ToInt32( node[0] );
 			ConsumeItemInfo		item	= new ConsumeItemInfo();
-			item.gameMoneyCost			= Convert.ToInt32( node.SelectSingleNode( "GameMoneyCost" ).InnerText );
-			item.cashCost				= Convert.ToInt32( node.SelectSingleNode( "CashCost" ).InnerText );
-			item.rankCurrencyCost		= Convert.ToInt32( node.SelectSingleNode( "RankCurrencyCost" ).InnerText );
-			item.levelLimit				= Convert.ToInt32( node.SelectSingleNode( "LevelLimit" ).InnerText );
+			item.gameMoneyCost			= Convert.ToInt32( node[1] );
+			item.cashCost				= Convert.ToInt32( node[2] );
+			item.rankCurrencyCost		= Convert.ToInt32( node[3] );
+			item.levelLimit				= Convert.ToInt32( node[4] );
 			// The table stores effects in thousandths, so 500 becomes 0.5.
-			item.effectValue			= (float)Convert.ToDouble( node.SelectSingleNode( "EffectValue" ).InnerText ) / 1000;
+			item.effectValue			= (float)Convert.ToDouble( node[5] ) / 1000;
 			dict[type]					= item;
 		}
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -10,11 +8,10 @@ using UnityEngine;
 /// </summary>
 public class RandomBuffManager
 {
-	public const string randombuffinfo_filename = "_RefRandBuff.xts";
-	private string RandomBuffInfoFilePath
-	{
-		get { return Path.Combine(Application.persistentDataPath, randombuffinfo_filename); }
-	}
+	/// <summary>
+	/// The buff table ships as a tab-separated text resource: id, buff type, rate, cost type, cost.
+	/// </summary>
+	public const string randombuffinfo_resource = "RandomBuff";
 
 	public enum BuffType
 	{
@@ -56,22 +53,19 @@ public class RandomBuffManager
 
 	private void LoadRandomBuffInfo()
 	{
-		byte[]	info				= File.ReadAllBytes( RandomBuffInfoFilePath );
-		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
-		XmlDocument xmldoc			= new XmlDocument();
-		xmldoc.Load( xml );
+		TextAsset table				= Resources.Load<TextAsset>( randombuffinfo_resource );
 
 		Dictionary<int, RandomBuff> dict = new Dictionary<int, RandomBuff>();
-		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefRandBuff/Node" );
-
-		foreach( XmlNode node in nodeList )
+		foreach( string line in table.text.Split( '\n' ) )
 		{
-			int			id			= Convert.ToInt32( node.SelectSingleNode( "ID" ).InnerText );
+			if( line.Trim().Length == 0 || line.StartsWith( "#" ) ) continue;
+			string[] node = line.Trim().Split( '\t' );
+			int			id			= Convert.ToInt32( node[0] );
 			RandomBuff	buff		= new RandomBuff();
-			buff.buffType1			= (BuffType)Convert.ToInt32( node.SelectSingleNode( "BuffType1" ).InnerText );
-			buff.buffValue1			= Convert.ToInt32( node.SelectSingleNode( "BuffValue1" ).InnerText );
-			buff.costType			= (CommonDefine.CostType)Convert.ToInt32( node.SelectSingleNode( "CostType" ).InnerText );
-			buff.cost				= Convert.ToInt32( node.SelectSingleNode( "Cost" ).InnerText );
+			buff.buffType1			= (BuffType)Convert.ToInt32( node[1] );
+			buff.buffValue1			= Convert.ToInt32( node[2] );
+			buff.costType			= (CommonDefine.CostType)Convert.ToInt32( node[3] );
+			buff.cost				= Convert.ToInt32( node[4] );
 			dict[id]				= buff;
 		}
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -12,11 +10,11 @@ public class SocialPetInfoManager
 {
 	#region 파일 이름(소셜펫 정보)
 
-	public const string socialpetinfo_filename = "_RefSocialPet.xts";
-	private string SocialPetInfoFilePath
-	{
-		get { return Path.Combine(Application.persistentDataPath, socialpetinfo_filename); }
-	}
+	/// <summary>
+	/// The pet table ships as a tab-separated text resource: level, experience to the next level,
+	/// game money saved a minute, reward count.
+	/// </summary>
+	public const string socialpetinfo_resource = "SocialPet";
 	#endregion
 
 	class LevelInfo
@@ -50,21 +48,18 @@ public class SocialPetInfoManager
 
 	private void LoadLevelInfo()
 	{
-		byte[]	info				= File.ReadAllBytes( SocialPetInfoFilePath );
-		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
-		XmlDocument xmldoc			= new XmlDocument();
-		xmldoc.Load( xml );
+		TextAsset table				= Resources.Load<TextAsset>( socialpetinfo_resource );
 
 		Dictionary<int, LevelInfo> dict = new Dictionary<int, LevelInfo>();
-		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefSocialPet/Node" );
-
-		foreach( XmlNode node in nodeList )
+		foreach( string line in table.text.Split( '\n' ) )
 		{
-			int			lev			= Convert.ToInt32( node.SelectSingleNode( "Lev" ).InnerText );
+			if( line.Trim().Length == 0 || line.StartsWith( "#" ) ) continue;
+			string[] node = line.Trim().Split( '\t' );
+			int			lev			= Convert.ToInt32( node[0] );
 			LevelInfo	levelInfo	= new LevelInfo();
-			levelInfo.needExp		= Convert.ToInt32( node.SelectSingleNode( "NeedExp" ).InnerText );
-			levelInfo.saveGameMoney	= Convert.ToInt32( node.SelectSingleNode( "SaveGameMoney" ).InnerText );
-			levelInfo.rewardCnt		= Convert.ToInt32( node.SelectSingleNode( "RewardCnt" ).InnerText );
+			levelInfo.needExp		= Convert.ToInt32( node[1] );
+			levelInfo.saveGameMoney	= Convert.ToInt32( node[2] );
+			levelInfo.rewardCnt		= Convert.ToInt32( node[3] );
 			dict[lev]				= levelInfo;
 		}
 

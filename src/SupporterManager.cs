@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -12,11 +10,11 @@ public class SupporterManager
 {
 	#region 파일 이름(특별 서포터 정보)
 
-	public const string specialsupporterinfo_filename = "_RefMercenary.xts";
-	private string SpecialSupporterInfoFilePath
-	{
-		get { return Path.Combine(Application.persistentDataPath, specialsupporterinfo_filename); }
-	}
+	/// <summary>
+	/// The special supporter table ships as a tab-separated text resource: sport, character,
+	/// equipment, cost type, cost.
+	/// </summary>
+	public const string specialsupporterinfo_resource = "SpecialSupporter";
 	#endregion
 
 	/// <summary>
@@ -166,22 +164,19 @@ public class SupporterManager
 
 	private void LoadSpecialSupporterInfo()
 	{
-		byte[]	info				= File.ReadAllBytes( SpecialSupporterInfoFilePath );
-		MemoryStream xml			= new MemoryStream(CheerySportsCommon.XtsDecrypt.Decrypt(info));
-		XmlDocument xmldoc			= new XmlDocument();
-		xmldoc.Load( xml );
+		TextAsset table				= Resources.Load<TextAsset>( specialsupporterinfo_resource );
 
 		Dictionary<CommonDefine.Game, List<SpecialSupporter>> dict = new Dictionary<CommonDefine.Game, List<SpecialSupporter>>();
-		XmlNodeList nodeList		= xmldoc.SelectNodes( "_RefMercenary/Node" );
-
-		foreach( XmlNode node in nodeList )
+		foreach( string line in table.text.Split( '\n' ) )
 		{
-			CommonDefine.Game	game	= (CommonDefine.Game)Convert.ToInt32( node.SelectSingleNode( "SportsType" ).InnerText );
+			if( line.Trim().Length == 0 || line.StartsWith( "#" ) ) continue;
+			string[] node = line.Trim().Split( '\t' );
+			CommonDefine.Game	game	= (CommonDefine.Game)Convert.ToInt32( node[0] );
 			SpecialSupporter	data	= new SpecialSupporter();
-			data.charID					= Convert.ToInt32( node.SelectSingleNode( "CharID" ).InnerText );
-			data.equipID				= Convert.ToInt32( node.SelectSingleNode( "EquipID" ).InnerText );
-			data.costType				= (CommonDefine.CostType)Convert.ToInt32( node.SelectSingleNode( "CostType" ).InnerText );
-			data.cost					= Convert.ToInt32( node.SelectSingleNode( "Cost" ).InnerText );
+			data.charID					= Convert.ToInt32( node[1] );
+			data.equipID				= Convert.ToInt32( node[2] );
+			data.costType				= (CommonDefine.CostType)Convert.ToInt32( node[3] );
+			data.cost					= Convert.ToInt32( node[4] );
 
 			if( !dict.ContainsKey( game ) )
 			{

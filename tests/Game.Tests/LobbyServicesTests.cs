@@ -237,7 +237,6 @@ public class LobbyServicesTests : GameTestBase
 	public void Job22_SportSelect_ChoosingASportStopsAtTheEncryptedLeagueTable()
 	{
 		UiRoot();
-		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, SportLeague.sportleagueinfo_filename), new byte[] { 7, 1, 2, 3 });
 		AccountManager.Instance.SetTutorial(100);
 		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
 		var menu = Panel<Mainmenu>();
@@ -433,17 +432,16 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	[Fact]
-	public void Background_WithPushOnStopsAtTheEncryptedSocialPetTable()
+	public void Background_WithPushOnSchedulesTheFullPetStorage()
 	{
 		var service = InLobby();
-		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, SocialPetInfoManager.socialpetinfo_filename), new byte[] { 7, 1, 2, 3 });
 		OptionManager.Instance.SetPush(true);
 		GalleTecSDK.LocalNotifications.Clear();
 
 		service.gameObject.SendMessage("OnApplicationPause", true);
 
-		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.Message.Contains("encrypted"));
-		Assert.Empty(GalleTecSDK.LocalNotifications);
+		// The level 0 pet saves 10 a minute: (1000 / 10 + 1) * 60 s.
+		Assert.Contains(GalleTecSDK.LocalNotifications, n => n.Value == 6060);
 	}
 
 	[Theory]
