@@ -25,17 +25,26 @@ public partial class StartTitleLobbyTests : GameTestBase
     {
         var go = new GameObject(type.Name);
         go.SetActive(false);
-        var c = go.AddComponent(type);
-        foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+        var c = Fill(go.AddComponent(type), depth);
+        if (!isChild || !(c is GamePanel)) go.SetActive(true);
+        return c;
+    }
+
+    static T Add<T>(GameObject go, int depth = 1) where T : Component { return (T)Fill(go.AddComponent<T>(), depth); }
+
+    static Component Fill(Component c, int depth)
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (f.FieldType.IsArray && f.GetValue(c) is Array a && a.Length > 0 && Part(f.FieldType.GetElementType()))
+            if (f.FieldType.IsArray && Part(f.FieldType.GetElementType()))
             {
-                for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Make(f.FieldType.GetElementType(), f.Name, depth), i);
+                var a = f.GetValue(c) as Array;
+                if (a == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Make(f.FieldType.GetElementType(), f.Name, depth), i);
             }
             else if (Part(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null && (depth > 0 || f.FieldType == typeof(GameObject)))
                 f.SetValue(c, Make(f.FieldType, f.Name, depth));
         }
-        if (!isChild || !(c is GamePanel)) go.SetActive(true);
         return c;
     }
 
@@ -73,17 +82,23 @@ public partial class StartTitleLobbyTests : GameTestBase
         return Build<GamePanelManager>();
     }
 
-    // The title's steps after the login (the roulette and month card queries, the change to the lobby scene); then the lobby scene's objects.
-    static MainLobby Lobby()
+    // The title's steps after the login (the roulette and month card queries, the change to the lobby scene) and the scene's panel manager.
+    static void SignedIn()
     {
         LogIn();
         Engine.Exceptions.Clear();
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
         Engine.Tick();
-        CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
         Panels();
         CSApi.Instance.GetRoulette(null);
         CSApi.Instance.MonthCardInfo(null);
+    }
+
+    // The lobby scene's objects: the lobby panel group holds the top bar.
+    static MainLobby Lobby()
+    {
+        SignedIn();
+        CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
         lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
@@ -218,5 +233,33 @@ public partial class StartTitleLobbyTests : GameTestBase
         Assert.Equal(shown, bar.labelStamina.text);
         Assert.Equal(clock, bar.staminaClockObject.activeSelf);
         if (clock) Assert.Equal((remain - wait % 300 + 300) % 300, AccountManager.Instance.StaminaRemainTime, 1);
+    }
+
+    [Fact]
+    public void DailyRollBonus_TheFreeSpinPaysTheServersPrizeOnce()
+    {
+        SignedIn();
+        Assert.True(RunUntil(() => CSApi.Instance.GetRouletteInfo() != null), Why());
+        Assert.Equal(2, CSApi.Instance.GetRouletteInfo().mRolettTypeInfo.Count);
+        var popup = Panel<PopPanle_DailyRollBonus>();
+        foreach (var button in new[] { popup.Spin_Btn, popup.List_Btn, popup.ChangeTab_Btn }) button.AddComponent<BoxCollider>();
+        for (int i = 0; i < popup.RewardRoll_obj.Length; i++)
+            Add<RollReward>(popup.RewardRoll_obj[i]).mRewardType = Enumerable.Range(0, 5).Select(n => new GameObject("type" + n)).ToArray();
+        popup.mRobotControl.gameObject.AddComponent<Animation>();
+        popup.mRobotControl.mPopPanel_Daily = popup;
+        GamePanelManager.Instance.PlayPopup(popup);
+        Engine.Tick();
+        int money = AccountManager.Instance.GameMoney;
+
+        Click(popup.Spin_Btn);
+        Assert.True(RunUntil(() => AccountManager.Instance.GameMoney != money), Why());
+        var prize = CSApi.Instance.GetRouletteResult();
+        Assert.Equal(1, prize.Type);
+        Assert.Equal(money + prize.GiveAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(50 * (prize.Index + 1), prize.GiveAmount);
+
+        Click(popup.Spin_Btn);
+        Engine.RunFrames(30);
+        Assert.Equal(money + prize.GiveAmount, AccountManager.Instance.GameMoney);
     }
 }
