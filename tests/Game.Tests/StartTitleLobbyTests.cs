@@ -6,7 +6,7 @@ using Xunit;
 using History = UnityEngine.SceneManagement.SceneManager;
 
 [Collection("Engine")]
-public partial class StartTitleLobbyTests : GameTestBase
+public class StartTitleLobbyTests : GameTestBase
 {
     public StartTitleLobbyTests()
     {
