@@ -17,8 +17,7 @@ namespace GameServer
             public string UID, Name = "", ProfileURL = "", Country = "UN", FirebaseToken = "";
             public int BuyCashCount;
             public readonly HashSet<string> Orders = new HashSet<string>();
-            public int Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetExp, Boasts, Ads;
-            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score;
+            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetExp, Boasts, Ads;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
             public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
