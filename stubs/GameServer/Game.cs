@@ -186,7 +186,6 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina; r["a87"] = 0.0; r["a08"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
@@ -203,9 +202,9 @@ namespace GameServer
             foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
             LoginBonusLog(u, r);
-            // The sixteen sports (CommonDefine.Game 0..15) and whether their out-game mode is open; Boxing has no scene.
             // Experience each level needs, as FinishGame counts it: 100 x level.
             r["UserLevelEffect"] = new List<object> { Enumerable.Range(1, 99).ToDictionary(l => l.ToString(), l => (object)(l * 100)) };
+            // The sixteen sports (CommonDefine.Game 0..15) and whether their out-game mode is open; Boxing has no scene.
             r["x26"] = Enumerable.Range(0, 16).Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "v19", i != 9 } }).ToList();
             r["EquipSpacelMax"] = EquipSpace;
             return Successed;
@@ -619,12 +618,8 @@ namespace GameServer
         {
             if (!r.ContainsKey("a74")) r["a74"] = u.GameMoney;
             r["a75"] = u.Cash; r["a76"] = u.GiftPoint;
-            // Login reads a06 as the stamina and a07 as its maximum (it sets both); the other replies the other way round.
-            if (!r.ContainsKey("a06")) r["a06"] = u.MaxStamina;
-            if (!r.ContainsKey("a07")) r["a07"] = u.Stamina;
-            r["b09"] = u.Stamina;
-            if (!r.ContainsKey("a08")) r["a08"] = 0.0;
-            r["a06"] = u.Stamina; if (!r.ContainsKey("a07")) r["a07"] = u.MaxStamina;
+            // a06 the stamina maximum and a07 the stamina, as every reply takes them (AccountManager.Login by position too).
+            r["a06"] = u.MaxStamina; r["a07"] = u.Stamina; r["b09"] = u.Stamina;
             // a08: seconds until the next stamina point; the stand-in restarts the full recovery interval (w01) while below the maximum.
             if (!r.ContainsKey("a08")) r["a08"] = u.Stamina < u.MaxStamina ? (double)StaminaRecoverySec : 0.0;
         }
