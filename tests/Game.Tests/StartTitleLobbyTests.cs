@@ -262,4 +262,28 @@ public class StartTitleLobbyTests : GameTestBase
         Engine.RunFrames(30);
         Assert.Equal(money + prize.GiveAmount, AccountManager.Instance.GameMoney);
     }
+
+    [Fact]
+    public void StaminaInfo_BuyingMoreMaximumStaminaPaysItsGemsAfterTheConfirmation()
+    {
+        SignedIn();
+        var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
+        root.AddComponent<Camera>().orthographic = true;
+        root.AddComponent<UICamera>();
+        UnityEngine.Object.DestroyImmediate(MessageBoxManager.Instance.gameObject);
+        var box = Build<MessageBoxManager>(3).messageBox;
+        box.btnOk.AddComponent<BoxCollider>();
+        box.btnCancel.AddComponent<BoxCollider>();
+        var info = Build<UIPopupPanelStaminaInfo>();
+        int max = AccountManager.Instance.MaxStaminaCount, cash = AccountManager.Instance.Cash;
+        Engine.Tick();
+        Assert.Equal(CommonDefine.ContentsDefine.i32CashShop_IncrementMaxStaminaCashCost.ToString("N0"), info.price_Label.text);
+
+        Click(info.btnBuy);
+        Assert.True(box.gameObject.activeSelf);
+        Click(box.btnOk);
+        Assert.True(RunUntil(() => AccountManager.Instance.MaxStaminaCount != max), Why());
+        Assert.Equal(max + 1, AccountManager.Instance.MaxStaminaCount);
+        Assert.Equal(cash - CommonDefine.ContentsDefine.i32CashShop_IncrementMaxStaminaCashCost, AccountManager.Instance.Cash);
+    }
 }
