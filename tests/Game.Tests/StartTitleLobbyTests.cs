@@ -6,8 +6,10 @@ using Xunit;
 using History = UnityEngine.SceneManagement.SceneManager;
 
 [Collection("Engine")]
-public class StartTitleLobbyTests : GameTestBase
+public class StartTitleLobbyTests : GameTestBase, IDisposable
 {
+    static readonly string[] Downloads = { EquipmentInfoManager.levelinfo_filename, "CountryFlags.ab" };
+
     public StartTitleLobbyTests()
     {
         typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -15,6 +17,11 @@ public class StartTitleLobbyTests : GameTestBase
         PlayerPrefs.DeleteKey("GalleTecSDK_GuestUID");
         PlayerPrefs.SetString("GalleTec_Country", "KR");
         GalleTec.Localization.SetLanguage("en-US");
+    }
+
+    public void Dispose()
+    {
+        foreach (var file in Downloads) System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, file));
     }
 
     #region Scene objects
@@ -66,7 +73,7 @@ public class StartTitleLobbyTests : GameTestBase
     // Runs the title's start button until the login reply meets the encrypted equipment table (downloaded files stand in as blanks).
     static Title LogIn()
     {
-        foreach (var file in new[] { EquipmentInfoManager.levelinfo_filename, "CountryFlags.ab" })
+        foreach (var file in Downloads)
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, file), new byte[16]);
         var title = Build<Title>();
         Engine.Tick();
