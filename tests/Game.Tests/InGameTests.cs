@@ -47,21 +47,7 @@ static class InGameScene
         info.currentChar[(int)game] = chr;
         info.currentEquip[(int)game] = new CSApi.Equipment { id = 1, uid = 1, baseScore = 0, minAttack = minAtk, maxAttack = maxAtk };
         CSApi.Instance.GetLevelNeedExpList = Enumerable.Range(1, 200).ToDictionary(i => i, i => i * 100);
-        LeagueTableUnread();
         while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
-    }
-
-    /// <summary>GameSportManager's constructor reads the encrypted league table, which XtsDecrypt refuses; the manager is made here with an empty table.</summary>
-    public static void LeagueTableUnread()
-    {
-        const BindingFlags all = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        var inst = typeof(GameSportManager).GetField("m_instance", all);
-        if (inst.GetValue(null) != null) return;
-        var m = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(GameSportManager));
-        var dict = typeof(GameSportManager).GetField("m_dictSportBaseInfo", all);
-        dict.SetValue(m, Activator.CreateInstance(dict.FieldType));
-        typeof(GameSportManager).GetField("m_SportLeague", all).SetValue(m, new SportLeague());
-        inst.SetValue(null, m);
     }
 
     /// <summary>Builds the sport's main game and game system with every object they name; the scene becomes active at the end.</summary>
