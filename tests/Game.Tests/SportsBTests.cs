@@ -97,6 +97,7 @@ public class SportsBTests : GameTestBase
         CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
         var info = CSApi.Instance.GetCurrentInfo();
         var character = new CSApi.Character { rank = 0 };
+        character.skills[0] = new CSApi.CharacterSkill[0];
         character.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
         info.currentChar[(int)game] = character;
         info.currentEquip[(int)game] = new CSApi.Equipment();
