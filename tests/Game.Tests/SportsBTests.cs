@@ -137,9 +137,11 @@ public class SportsBTests : GameTestBase
         m_root.SetActive(true); Engine.Tick(); Clean(sport); }
 
     /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
-    static void Clean(string sport)
+    /// <param name="model">A class whose first frame is let pass: it needs the equipment model from an asset bundle, which the stand-in does not load.</param>
+    static void Clean(string sport, string model = null)
     {
-        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
+        var errors = Engine.Exceptions.Where(e => model == null || !e.StackTrace.TrimStart().StartsWith("at " + model + "."))
+            .Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
         Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
     }
 
@@ -217,8 +219,7 @@ public class SportsBTests : GameTestBase
         Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
         Assert.Equal(0, TableGameSystem.Instance.Combo);
         Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
-        Clean("TableGameSystem");
-        Clean("TableBall");
+        Clean("Table", "TablePlayer");
     }
 
     [Fact]
@@ -356,5 +357,46 @@ public class SportsBTests : GameTestBase
         Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
         Clean("SkiJump");
+    }
+
+    [Fact]
+    public void Job32_FigureSkating_TouchingANoteOnItsBeatScoresAJustAndAMissedNoteIsAFail()
+    {
+        string root = Resources.Root;
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FigureChart" + Environment.ProcessId);
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Game/Figure"));
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Game/Figure/figure_note_easy.xml"),
+            "<root><note><notetype>0</notetype><just_pcm>88200</just_pcm><pos>1</pos><duration>0</duration></note>" +
+            "<note><notetype>0</notetype><just_pcm>132300</just_pcm><pos>2</pos><duration>0</duration></note></root>");
+        try
+        {
+            Resources.Root = dir;
+            MainCamera();
+            var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
+            var hits = Many(9, i =>
+            {
+                var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
+                return Add<FigureUIHitPos>(6, note.transform);
+            });
+            foreach (var h in hits) h.name = "HitPos";
+            var bga = Put<FigureIngameBga>();
+            bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+            bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+            Fill(bga, 6);
+            Put<FigureNoteManager>();
+            Fill(Put<FigureMainGame>(), 6);
+            Open("Figure");
+
+            Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
+            hits[1].sprite.gameObject.SendMessage("OnPress", true);
+            Assert.Equal(15000f, system.Score);
+            Assert.Equal(1, system.Combo);
+
+            Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
+            Assert.Equal(15000f, system.Score);
+            Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
+            Clean("Figure", "FigureSkater");
+        }
+        finally { Resources.Root = root; }
     }
 }
