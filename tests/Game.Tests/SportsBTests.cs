@@ -399,4 +399,42 @@ public class SportsBTests : GameTestBase
         }
         finally { Resources.Root = root; }
     }
+
+    [Theory]
+    [InlineData(0.2f, 3000f, 1)]
+    [InlineData(0.9f, 2000f, 0)]
+    [InlineData(2.0f, 500f, 0)]
+    [InlineData(3.0f, 0f, 0)]
+    public void Job39_Curling_AThrownStoneScoresByTheHouseRingItStopsIn(float distance, float score, int combo)
+    {
+        MainCamera();
+        var system = Begin<CurlingGameSystem>(CommonDefine.Game.Curling);
+        var stone = Put<stoneBall>();
+        stone.gameObject.AddComponent<Rigidbody>();
+        stone.houseCenter = Child(system, "house").transform;
+        stone.houseCenter.position = new Vector3(0, 0, 40);
+        var thrower = Put<Curling_stone>();
+        thrower.curlingstone = stone;
+        Fill(thrower, 6);
+        Fill(Put<CurlingMainGame>(), 6);
+        Open("Curling");
+
+        Engine.RunFrames(5);
+        Input.SetMouse(0, true, new Vector3(100, 100, 0));
+        Assert.True(RunUntil(() => !thrower.IsReadyStone, 10));
+        Input.SetMouse(0, false, new Vector3(100, 100, 0));
+        Assert.True(stone.IsGoShooter);
+        Assert.True(stone.GetComponent<Rigidbody>().velocity.z > 0f);
+
+        Engine.RunFrames(40);
+        Assert.Equal(0f, system.Score);
+        stone.transform.position = stone.houseCenter.position + new Vector3(distance, 0, 0);
+        stone.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Engine.RunFrames(2);
+
+        Assert.False(stone.IsGoShooter);
+        Assert.Equal(score, system.Score);
+        Assert.Equal(combo, system.Combo);
+        Clean("Curling");
+    }
 }
