@@ -28,6 +28,7 @@ public class SportsBTests : GameTestBase
         var go = new GameObject(typeof(T).Name);
         go.transform.SetParent(m_root.transform);
         var made = go.AddComponent<T>();
+        go.AddComponent<Animation>();
         m_made.Add(made);
         m_own.Add(typeof(T));
         return made;
@@ -436,5 +437,31 @@ public class SportsBTests : GameTestBase
         Assert.Equal(score, system.Score);
         Assert.Equal(combo, system.Combo);
         Clean("Curling");
+    }
+
+    [Fact]
+    public void Job38_Soccer_AGoalInATargetScoresItsPointsAndShowsTheGoalInAndAGoalBesideBreaksTheCombo()
+    {
+        MainCamera();
+        var system = Begin<SoccerGameSystem>(CommonDefine.Game.Soccer);
+        var goalin = Put<SoccerUIGoalin>();
+        goalin.Target = Objects(3, "target");
+        Put<TempItemBox>();
+        Fill(Put<SoccerMainGame>(), 6);
+        Open("Soccer");
+
+        system.Goal(SoccerDefine.GoalType.Target1, LuckySystem.LuckyType.None);
+        Assert.Equal(3000f, system.Score);
+        Assert.Equal(1, system.Combo);
+        Engine.Tick();
+        Assert.True(goalin.Target[0].activeSelf);
+        Assert.False(goalin.Target[1].activeSelf);
+        Assert.False(system.GoginGudgment);
+
+        system.Goal(SoccerDefine.GoalType.Default, LuckySystem.LuckyType.None);
+        Assert.Equal(4000f, system.Score);
+        Assert.Equal(0, system.Combo);
+        Assert.Equal(1, system.MaxCombo);
+        Clean("Soccer");
     }
 }
