@@ -284,9 +284,7 @@ public class GolfBall : MonoBehaviourObject
 			int bonus = m_runs.get_fevertarget_point(_position);
 			m_runs.add_golfscore(bonus,false);
 		}
-		// initialize is a coroutine. Calling it without StartCoroutine runs nothing past its first
-		// yield.
-		initialize(true);
+		StartCoroutine(initialize(true));
 		
 	}
     /// <summary>
@@ -372,7 +370,7 @@ public class GolfBall : MonoBehaviourObject
             // during max fever.
             if(!once)yield return new WaitForSeconds(GolfGameSystem.Instance.IsMaxFever ? 0.1f : 1f);
             
-            initialize(true);
+            StartCoroutine(initialize(true));
             
             m_runs.ready_golfball(true);
             m_runs.set_reduce();
