@@ -193,14 +193,16 @@ public class SportsBTests : GameTestBase
         Clean("Golf");
     }
 
-    [Fact]
-    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    TablePlayer Table(float maxHitDelay, int luckyCount, out TableBallManager balls)
     {
         MainCamera();
-        Begin<TableGameSystem>(CommonDefine.Game.TableTennis);
-        var balls = Put<TableBallManager>();
-        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo() };
-        balls.luckyTableBalls = new TableBall[0];
+        Begin<TableGameSystem>(CommonDefine.Game.TableTennis, luckyCount);
+        balls = Put<TableBallManager>();
+        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo { maxHitDelay = maxHitDelay } };
+        var lucky = Add<TableBall>();
+        lucky.gameObject.AddComponent<SphereCollider>();
+        lucky.luckyType = LuckySystem.LuckyType.TypeA;
+        balls.luckyTableBalls = new[] { lucky };
         for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
         Fill(balls, 6);
         var player = Add<TablePlayer>();
@@ -208,9 +210,23 @@ public class SportsBTests : GameTestBase
         game.tableBallManager = balls;
         Fill(game, 6);
         Open("TableGameSystem");
+        return player;
+    }
 
+    /// <summary>Waits for the next ball in play (not the one given) to come within a frame or two of its hit time.</summary>
+    static TableBall BallAtHitTime(TableBall after)
+    {
         TableBall ball = null;
-        Assert.True(RunUntil(() => (ball = balls.GetComponentsInChildren<TableBall>().FirstOrDefault()) != null && TableGameSystem.Instance.CurrentTime > 0.8f, 120));
+        Assert.True(RunUntil(() => (ball = UnityEngine.Object.FindObjectsOfType<TableBall>().FirstOrDefault(b => b != after && !b.IsHit && b.HitTime > 0f)) != null
+            && TableGameSystem.Instance.CurrentTime >= ball.HitTime - 0.03f, 300));
+        return ball;
+    }
+
+    [Fact]
+    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    {
+        var player = Table(1f, 0, out var balls);
+        var ball = BallAtHitTime(null);
         player.SendMessage("HitBall", ball);
         Assert.True(ball.IsHit);
         Assert.Equal(1f, ball.ScoreBonus);
@@ -220,6 +236,26 @@ public class SportsBTests : GameTestBase
         Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
         Assert.Equal(0, TableGameSystem.Instance.Combo);
         Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
+        Clean("Table", "TablePlayer");
+    }
+
+    [Theory]
+    [InlineData(0.8f, false, 7800f)]
+    [InlineData(0.6f, false, 9100f)]
+    [InlineData(0.8f, true, 15600f)]
+    public void TableTennis_AQuickerBallIsWorthMoreAndTheLuckyBallDoubles(float maxHitDelay, bool lucky, float score)
+    {
+        var player = Table(maxHitDelay, lucky ? 1 : 0, out var balls);
+        var ball = BallAtHitTime(null);
+        if (lucky)
+        {
+            Assert.Equal(LuckySystem.LuckyType.None, ball.luckyType);
+            ball = BallAtHitTime(ball);
+            Assert.Equal(1, TableGameSystem.Instance.MissCount);
+        }
+        Assert.Equal(lucky ? LuckySystem.LuckyType.TypeA : LuckySystem.LuckyType.None, ball.luckyType);
+        player.SendMessage("HitBall", ball);
+        Assert.Equal(score, TableGameSystem.Instance.Score, 0.5f);
         Clean("Table", "TablePlayer");
     }
 
