@@ -6,8 +6,13 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class SportsBTests : GameTestBase
+public class SportsBTests : GameTestBase, IDisposable
 {
+    public void Dispose()
+    {
+        typeof(GameSportManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
     #region scene
     // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
     GameObject m_root;
@@ -297,11 +302,10 @@ public class SportsBTests : GameTestBase
         return root;
     }
 
-    [Fact]
-    public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
+    HurdleTrack Hurdle()
     {
         MainCamera();
-        var system = Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
+        Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
         var pool = Put<HurdlePool>();
         pool.hurdleRoots[0] = Holder<HurdleHurdle>(6, pool.transform);
         pool.ballons = Holder<HurdleBallon>(4, pool.transform);
@@ -320,6 +324,29 @@ public class SportsBTests : GameTestBase
         game.hurdleTrack = track; game.hurdlePool = pool;
         Fill(game, 6);
         Open("Hurdle");
+        return track;
+    }
+
+    [Theory]
+    [InlineData(false, 0f, 1)]
+    [InlineData(true, 1500f, 0)]
+    public void Hurdle_RunningIntoAHurdleIsAHitButInMaxFeverAPassWithoutCombo(bool maxFever, float score, int hits)
+    {
+        Hurdle();
+        var system = HurdleGameSystem.Instance;
+        if (maxFever) system.feverSystem.SetFever(system.MaxFever, system.feverSystem.MaxFeverGauge);
+        Assert.True(RunUntil(() => system.HurdlePassCount + system.HurdleHitCount == 1, 300));
+        Assert.Equal(hits, system.HurdleHitCount);
+        Assert.Equal(score, system.Score);
+        Assert.Equal(0, system.Combo);
+        Clean("Hurdle");
+    }
+
+    [Fact]
+    public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
+    {
+        var track = Hurdle();
+        var system = HurdleGameSystem.Instance;
 
         float Ahead() { return track.CurrentHurdle._localPosition.z + track._localPosition.z; }
         Assert.True(RunUntil(() => Ahead() < 2.2f, 300));
