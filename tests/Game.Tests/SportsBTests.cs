@@ -140,7 +140,10 @@ public class SportsBTests : GameTestBase, IDisposable
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
-        m_root.SetActive(true); Engine.Tick(); Clean(sport); }
+        m_root.SetActive(true);
+        Engine.Tick();
+        Clean(sport);
+    }
 
     /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
     /// <param name="model">A class whose first frame is let pass: it needs the equipment model from an asset bundle, which the stand-in does not load.</param>
