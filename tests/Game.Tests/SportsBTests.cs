@@ -378,8 +378,11 @@ public class SportsBTests : GameTestBase, IDisposable
         return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
     }
 
-    [Fact]
-    public void Job35_SkiJump_AHeldRunTakesOffAndTheLandingScoresByItsGrade()
+    [Theory]
+    [InlineData(0.86f, SkiJumpDefine.EAccuracy.PERFECT, SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, 3)]
+    [InlineData(0.75f, SkiJumpDefine.EAccuracy.GOOD, SkiJumpDefine.EJumpGaugeLevel.LEVEL_1, 0)]
+    [InlineData(0.3f, SkiJumpDefine.EAccuracy.MISS, SkiJumpDefine.EJumpGaugeLevel.LEVEL_1, 0)]
+    public void Job35_SkiJump_AHeldRunTakesOffByItsGaugeAndTheLandingScoresByItsGrade(float gauge, SkiJumpDefine.EAccuracy takeoff, SkiJumpDefine.EJumpGaugeLevel level, int balloons)
     {
         MainCamera();
         var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
@@ -395,29 +398,29 @@ public class SportsBTests : GameTestBase, IDisposable
             var curve = new GameObject("Fly" + i); curve.transform.SetParent(player.m_Fly);
             Points(curve.transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
         }
-        var balloons = Put<SkiJumpBalloonManager>();
-        balloons.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloons.transform).transform;
+        var balloonManager = Put<SkiJumpBalloonManager>();
+        balloonManager.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloonManager.transform).transform;
         Fill(player, 6);
-        var gauge = Put<SkiJumpJumpGaugeUI>();
-        gauge.m_PerfectStick = Child(gauge, "stick").transform;
-        Child(gauge.m_PerfectStick, "bar");
-        gauge.m_GaugePerfectBar = Child(gauge, "perfect"); gauge.m_GaugePerfectBar.AddComponent<UISprite>();
-        Fill(gauge, 6);
+        var gaugeUI = Put<SkiJumpJumpGaugeUI>();
+        gaugeUI.m_PerfectStick = Child(gaugeUI, "stick").transform;
+        Child(gaugeUI.m_PerfectStick, "bar");
+        gaugeUI.m_GaugePerfectBar = Child(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
+        Fill(gaugeUI, 6);
         Fill(Put<SkiJumpMainGame>(), 6);
         Open("SkiJump");
         Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
 
         Engine.RunFrames(10, 1f / 30f);
         Input.SetMouse(0, true, new Vector3(100, 100, 0));
-        Assert.True(Engine.RunUntil(() => system.JumpGauge > 0.86f, 200, 1f / 30f));
+        Assert.True(Engine.RunUntil(() => system.JumpGauge > gauge, 200, 1f / 30f));
         Input.SetMouse(0, false, new Vector3(100, 100, 0));
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.PLANING, 200, 1f / 30f));
-        Assert.Equal(SkiJumpDefine.EAccuracy.PERFECT, system.Accuracy);
-        Assert.Equal(SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, system.JumpGaugeLevel);
+        Assert.Equal(takeoff, system.Accuracy);
+        Assert.Equal(level, system.JumpGaugeLevel);
 
         float flight = 0f;
         Assert.True(Engine.RunUntil(() => { if (player.State != SkiJumpDefine.EPlayerState.LANDING) flight = system.Score; return player.State == SkiJumpDefine.EPlayerState.LANDING; }, 200, 1f / 30f));
-        Assert.Equal(3 * SkiJumpDefine.BALLOON_SCORE, flight);
+        Assert.Equal(balloons * SkiJumpDefine.BALLOON_SCORE, flight);
         var grade = system.Accuracy;
         int[] points = { SkiJumpDefine.LANDING_MISS_SCOER, SkiJumpDefine.LANDING_GOOD_SCOER, SkiJumpDefine.LANDING_PERFECT_SCOER };
         Assert.Equal(flight + points[(int)grade] + SkiJumpDefine.JUMP_SCORE[(int)system.JumpGaugeLevel, (int)grade], system.Score);
