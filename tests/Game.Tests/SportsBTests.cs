@@ -166,10 +166,10 @@ public class SportsBTests : GameTestBase, IDisposable
 
     static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
 
-    GolfMainGame Golf()
+    GolfMainGame Golf(int luckyCount = 0)
     {
         MainCamera().gameObject.AddComponent<GolfSmoothFollowCamera>();
-        Begin<GolfGameSystem>(CommonDefine.Game.Golf);
+        Begin<GolfGameSystem>(CommonDefine.Game.Golf, luckyCount);
         var game = Put<GolfMainGame>();
         GolfBall Ball(int id) { var b = Add<GolfBall>(); b.gameObject.AddComponent<Rigidbody>(); b.m_idnr = id; return b; }
         game.m_normalBall = Ball(1); game.m_luckyBall1 = Ball(2); game.m_luckyBall2 = Ball(3); game.m_current_ball = game.m_normalBall;
@@ -182,6 +182,14 @@ public class SportsBTests : GameTestBase, IDisposable
         return game;
     }
 
+    static void HoleInOne(GolfBall ball)
+    {
+        Press();
+        Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
+        Assert.False(ball.get_istakepointend());
+        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
+    }
+
     [Fact]
     public void Job33_Golf_ASwingShootsTheBallAndTheCupScoresAHoleInOne()
     {
@@ -190,14 +198,27 @@ public class SportsBTests : GameTestBase, IDisposable
         var ball = game.m_normalBall;
         Engine.RunFrames(5);
 
-        Press();
-        Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
-        Assert.False(ball.get_istakepointend());
-        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
-
+        HoleInOne(ball);
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         Assert.Equal(2, GolfGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
+        Assert.Equal(new Vector3(1079.54f, 33.66f, -892.16f), ball.transform.position);
+        Clean("Golf");
+    }
+
+    [Fact]
+    public void Golf_TheLuckyBallDueAfterAShotDoublesItsPoints()
+    {
+        var game = Golf(1);
+        Engine.RunFrames(5);
+        HoleInOne(game.m_normalBall);
+        Assert.True(RunUntil(() => game.m_current_ball == game.m_luckyBall1, 120));
+        Assert.False(game.m_normalBall.gameObject.activeSelf);
+        Engine.RunFrames(5);
+
+        HoleInOne(game.m_luckyBall1);
+        Assert.Equal(50000f + 2 * 50000f, GolfGameSystem.Instance.Score);
+        Assert.Equal(4, GolfGameSystem.Instance.Combo);
         Clean("Golf");
     }
 
