@@ -11,6 +11,7 @@ public class SportsBTests : GameTestBase, IDisposable
     public void Dispose()
     {
         typeof(GameSportManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
     }
 
     #region scene
