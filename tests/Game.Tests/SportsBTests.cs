@@ -10,7 +10,6 @@ public class SportsBTests : GameTestBase, IDisposable
 {
     public void Dispose()
     {
-        typeof(GameSportManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
     }
 
@@ -109,7 +108,6 @@ public class SportsBTests : GameTestBase, IDisposable
         info.currentChar[(int)game] = character;
         info.currentEquip[(int)game] = new CSApi.Equipment();
         while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
-        LeagueTableWithoutRows();
 
         m_root = new GameObject("Scene");
         m_root.SetActive(false);
@@ -123,16 +121,6 @@ public class SportsBTests : GameTestBase, IDisposable
             sportLeague = CommonDefine.GameSportLeague.Amateur, luckyCount = luckyCount,
             luckyItemInfo = new[] { new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeA, bonusRate = 1f, createRate = 1f } } } };
         return Put<TSystem>();
-    }
-
-    /// <summary>The league table is encrypted (XtsDecrypt refuses it), so the sport manager stands here as with a table holding no rows.</summary>
-    static void LeagueTableWithoutRows()
-    {
-        var t = typeof(GameSportManager);
-        var manager = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-        foreach (var f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-            f.SetValue(manager, f.FieldType == typeof(SportLeague) ? new SportLeague() : Activator.CreateInstance(f.FieldType));
-        t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, manager);
     }
 
     void Open(string sport)
@@ -460,6 +448,7 @@ public class SportsBTests : GameTestBase, IDisposable
         System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Game/Figure/figure_note_easy.xml"),
             "<root><note><notetype>0</notetype><just_pcm>88200</just_pcm><pos>1</pos><duration>0</duration></note>" +
             "<note><notetype>0</notetype><just_pcm>132300</just_pcm><pos>2</pos><duration>0</duration></note></root>");
+        System.IO.File.Copy(System.IO.Path.Combine(root, "SportLeague.txt"), System.IO.Path.Combine(dir, "SportLeague.txt"), true);
         try
         {
             Resources.Root = dir;
