@@ -6,8 +6,13 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class SportsBTests : GameTestBase
+public class SportsBTests : GameTestBase, IDisposable
 {
+    public void Dispose()
+    {
+        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
+    }
+
     #region scene
     // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
     GameObject m_root;
@@ -28,6 +33,7 @@ public class SportsBTests : GameTestBase
         var go = new GameObject(typeof(T).Name);
         go.transform.SetParent(m_root.transform);
         var made = go.AddComponent<T>();
+        go.AddComponent<Animation>();
         m_made.Add(made);
         m_own.Add(typeof(T));
         return made;
@@ -97,11 +103,11 @@ public class SportsBTests : GameTestBase
         CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
         var info = CSApi.Instance.GetCurrentInfo();
         var character = new CSApi.Character { rank = 0 };
+        character.skills[0] = new CSApi.CharacterSkill[0];
         character.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
         info.currentChar[(int)game] = character;
         info.currentEquip[(int)game] = new CSApi.Equipment();
         while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
-        LeagueTableWithoutRows();
 
         m_root = new GameObject("Scene");
         m_root.SetActive(false);
@@ -117,28 +123,23 @@ public class SportsBTests : GameTestBase
         return Put<TSystem>();
     }
 
-    /// <summary>The league table is encrypted (XtsDecrypt refuses it), so the sport manager stands here as with a table holding no rows.</summary>
-    static void LeagueTableWithoutRows()
-    {
-        var t = typeof(GameSportManager);
-        var manager = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-        foreach (var f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-            f.SetValue(manager, f.FieldType == typeof(SportLeague) ? new SportLeague() : Activator.CreateInstance(f.FieldType));
-        t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, manager);
-    }
-
     void Open(string sport)
     {
         foreach (var c in m_made.ToArray()) Fill(c, 6);
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
-        m_root.SetActive(true); Engine.Tick(); Clean(sport); }
+        m_root.SetActive(true);
+        Engine.Tick();
+        Clean(sport);
+    }
 
     /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
-    static void Clean(string sport)
+    /// <param name="model">A class whose first frame is let pass: it needs the equipment model from an asset bundle, which the stand-in does not load.</param>
+    static void Clean(string sport, string model = null)
     {
-        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
+        var errors = Engine.Exceptions.Where(e => model == null || !e.StackTrace.TrimStart().StartsWith("at " + model + "."))
+            .Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
         Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
     }
 
@@ -154,10 +155,10 @@ public class SportsBTests : GameTestBase
 
     static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
 
-    GolfMainGame Golf()
+    GolfMainGame Golf(int luckyCount = 0)
     {
         MainCamera().gameObject.AddComponent<GolfSmoothFollowCamera>();
-        Begin<GolfGameSystem>(CommonDefine.Game.Golf);
+        Begin<GolfGameSystem>(CommonDefine.Game.Golf, luckyCount);
         var game = Put<GolfMainGame>();
         GolfBall Ball(int id) { var b = Add<GolfBall>(); b.gameObject.AddComponent<Rigidbody>(); b.m_idnr = id; return b; }
         game.m_normalBall = Ball(1); game.m_luckyBall1 = Ball(2); game.m_luckyBall2 = Ball(3); game.m_current_ball = game.m_normalBall;
@@ -170,6 +171,14 @@ public class SportsBTests : GameTestBase
         return game;
     }
 
+    static void HoleInOne(GolfBall ball)
+    {
+        Press();
+        Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
+        Assert.False(ball.get_istakepointend());
+        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
+    }
+
     [Fact]
     public void Job33_Golf_ASwingShootsTheBallAndTheCupScoresAHoleInOne()
     {
@@ -178,25 +187,40 @@ public class SportsBTests : GameTestBase
         var ball = game.m_normalBall;
         Engine.RunFrames(5);
 
-        Press();
-        Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
-        Assert.False(ball.get_istakepointend());
-        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
-
+        HoleInOne(ball);
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         Assert.Equal(2, GolfGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
+        Assert.Equal(new Vector3(1079.54f, 33.66f, -892.16f), ball.transform.position);
         Clean("Golf");
     }
 
     [Fact]
-    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    public void Golf_TheLuckyBallDueAfterAShotDoublesItsPoints()
+    {
+        var game = Golf(1);
+        Engine.RunFrames(5);
+        HoleInOne(game.m_normalBall);
+        Assert.True(RunUntil(() => game.m_current_ball == game.m_luckyBall1, 120));
+        Assert.False(game.m_normalBall.gameObject.activeSelf);
+        Engine.RunFrames(5);
+
+        HoleInOne(game.m_luckyBall1);
+        Assert.Equal(50000f + 2 * 50000f, GolfGameSystem.Instance.Score);
+        Assert.Equal(4, GolfGameSystem.Instance.Combo);
+        Clean("Golf");
+    }
+
+    TablePlayer Table(float maxHitDelay, int luckyCount, out TableBallManager balls)
     {
         MainCamera();
-        Begin<TableGameSystem>(CommonDefine.Game.TableTennis);
-        var balls = Put<TableBallManager>();
-        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo() };
-        balls.luckyTableBalls = new TableBall[0];
+        Begin<TableGameSystem>(CommonDefine.Game.TableTennis, luckyCount);
+        balls = Put<TableBallManager>();
+        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo { maxHitDelay = maxHitDelay } };
+        var lucky = Add<TableBall>();
+        lucky.gameObject.AddComponent<SphereCollider>();
+        lucky.luckyType = LuckySystem.LuckyType.TypeA;
+        balls.luckyTableBalls = new[] { lucky };
         for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
         Fill(balls, 6);
         var player = Add<TablePlayer>();
@@ -204,9 +228,23 @@ public class SportsBTests : GameTestBase
         game.tableBallManager = balls;
         Fill(game, 6);
         Open("TableGameSystem");
+        return player;
+    }
 
+    /// <summary>Waits for the next ball in play (not the one given) to come within a frame or two of its hit time.</summary>
+    static TableBall BallAtHitTime(TableBall after)
+    {
         TableBall ball = null;
-        Assert.True(RunUntil(() => (ball = balls.GetComponentsInChildren<TableBall>().FirstOrDefault()) != null && TableGameSystem.Instance.CurrentTime > 0.8f, 120));
+        Assert.True(RunUntil(() => (ball = UnityEngine.Object.FindObjectsOfType<TableBall>().FirstOrDefault(b => b != after && !b.IsHit && b.HitTime > 0f)) != null
+            && TableGameSystem.Instance.CurrentTime >= ball.HitTime - 0.03f, 300));
+        return ball;
+    }
+
+    [Fact]
+    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    {
+        var player = Table(1f, 0, out var balls);
+        var ball = BallAtHitTime(null);
         player.SendMessage("HitBall", ball);
         Assert.True(ball.IsHit);
         Assert.Equal(1f, ball.ScoreBonus);
@@ -216,8 +254,27 @@ public class SportsBTests : GameTestBase
         Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
         Assert.Equal(0, TableGameSystem.Instance.Combo);
         Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
-        Clean("TableGameSystem");
-        Clean("TableBall");
+        Clean("Table", "TablePlayer");
+    }
+
+    [Theory]
+    [InlineData(0.8f, false, 7800f)]
+    [InlineData(0.6f, false, 9100f)]
+    [InlineData(0.8f, true, 15600f)]
+    public void TableTennis_AQuickerBallIsWorthMoreAndTheLuckyBallDoubles(float maxHitDelay, bool lucky, float score)
+    {
+        var player = Table(maxHitDelay, lucky ? 1 : 0, out var balls);
+        var ball = BallAtHitTime(null);
+        if (lucky)
+        {
+            Assert.Equal(LuckySystem.LuckyType.None, ball.luckyType);
+            ball = BallAtHitTime(ball);
+            Assert.Equal(1, TableGameSystem.Instance.MissCount);
+        }
+        Assert.Equal(lucky ? LuckySystem.LuckyType.TypeA : LuckySystem.LuckyType.None, ball.luckyType);
+        player.SendMessage("HitBall", ball);
+        Assert.Equal(score, TableGameSystem.Instance.Score, 0.5f);
+        Clean("Table", "TablePlayer");
     }
 
     [Fact]
@@ -258,11 +315,10 @@ public class SportsBTests : GameTestBase
         return root;
     }
 
-    [Fact]
-    public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
+    HurdleTrack Hurdle()
     {
         MainCamera();
-        var system = Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
+        Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
         var pool = Put<HurdlePool>();
         pool.hurdleRoots[0] = Holder<HurdleHurdle>(6, pool.transform);
         pool.ballons = Holder<HurdleBallon>(4, pool.transform);
@@ -281,6 +337,29 @@ public class SportsBTests : GameTestBase
         game.hurdleTrack = track; game.hurdlePool = pool;
         Fill(game, 6);
         Open("Hurdle");
+        return track;
+    }
+
+    [Theory]
+    [InlineData(false, 0f, 1)]
+    [InlineData(true, 1500f, 0)]
+    public void Hurdle_RunningIntoAHurdleIsAHitButInMaxFeverAPassWithoutCombo(bool maxFever, float score, int hits)
+    {
+        Hurdle();
+        var system = HurdleGameSystem.Instance;
+        if (maxFever) system.feverSystem.SetFever(system.MaxFever, system.feverSystem.MaxFeverGauge);
+        Assert.True(RunUntil(() => system.HurdlePassCount + system.HurdleHitCount == 1, 300));
+        Assert.Equal(hits, system.HurdleHitCount);
+        Assert.Equal(score, system.Score);
+        Assert.Equal(0, system.Combo);
+        Clean("Hurdle");
+    }
+
+    [Fact]
+    public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
+    {
+        var track = Hurdle();
+        var system = HurdleGameSystem.Instance;
 
         float Ahead() { return track.CurrentHurdle._localPosition.z + track._localPosition.z; }
         Assert.True(RunUntil(() => Ahead() < 2.2f, 300));
@@ -309,8 +388,11 @@ public class SportsBTests : GameTestBase
         return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
     }
 
-    [Fact]
-    public void Job35_SkiJump_AHeldRunTakesOffAndTheLandingScoresByItsGrade()
+    [Theory]
+    [InlineData(0.86f, SkiJumpDefine.EAccuracy.PERFECT, SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, 3)]
+    [InlineData(0.75f, SkiJumpDefine.EAccuracy.GOOD, SkiJumpDefine.EJumpGaugeLevel.LEVEL_1, 0)]
+    [InlineData(0.3f, SkiJumpDefine.EAccuracy.MISS, SkiJumpDefine.EJumpGaugeLevel.LEVEL_1, 0)]
+    public void Job35_SkiJump_AHeldRunTakesOffByItsGaugeAndTheLandingScoresByItsGrade(float gauge, SkiJumpDefine.EAccuracy takeoff, SkiJumpDefine.EJumpGaugeLevel level, int balloons)
     {
         MainCamera();
         var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
@@ -326,34 +408,140 @@ public class SportsBTests : GameTestBase
             var curve = new GameObject("Fly" + i); curve.transform.SetParent(player.m_Fly);
             Points(curve.transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
         }
-        var balloons = Put<SkiJumpBalloonManager>();
-        balloons.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloons.transform).transform;
+        var balloonManager = Put<SkiJumpBalloonManager>();
+        balloonManager.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloonManager.transform).transform;
         Fill(player, 6);
-        var gauge = Put<SkiJumpJumpGaugeUI>();
-        gauge.m_PerfectStick = Child(gauge, "stick").transform;
-        Child(gauge.m_PerfectStick, "bar");
-        gauge.m_GaugePerfectBar = Child(gauge, "perfect"); gauge.m_GaugePerfectBar.AddComponent<UISprite>();
-        Fill(gauge, 6);
+        var gaugeUI = Put<SkiJumpJumpGaugeUI>();
+        gaugeUI.m_PerfectStick = Child(gaugeUI, "stick").transform;
+        Child(gaugeUI.m_PerfectStick, "bar");
+        gaugeUI.m_GaugePerfectBar = Child(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
+        Fill(gaugeUI, 6);
         Fill(Put<SkiJumpMainGame>(), 6);
         Open("SkiJump");
         Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
 
         Engine.RunFrames(10, 1f / 30f);
         Input.SetMouse(0, true, new Vector3(100, 100, 0));
-        Assert.True(Engine.RunUntil(() => system.JumpGauge > 0.86f, 200, 1f / 30f));
+        Assert.True(Engine.RunUntil(() => system.JumpGauge > gauge, 200, 1f / 30f));
         Input.SetMouse(0, false, new Vector3(100, 100, 0));
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.PLANING, 200, 1f / 30f));
-        Assert.Equal(SkiJumpDefine.EAccuracy.PERFECT, system.Accuracy);
-        Assert.Equal(SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, system.JumpGaugeLevel);
+        Assert.Equal(takeoff, system.Accuracy);
+        Assert.Equal(level, system.JumpGaugeLevel);
 
         float flight = 0f;
         Assert.True(Engine.RunUntil(() => { if (player.State != SkiJumpDefine.EPlayerState.LANDING) flight = system.Score; return player.State == SkiJumpDefine.EPlayerState.LANDING; }, 200, 1f / 30f));
-        Assert.Equal(3 * SkiJumpDefine.BALLOON_SCORE, flight);
+        Assert.Equal(balloons * SkiJumpDefine.BALLOON_SCORE, flight);
         var grade = system.Accuracy;
         int[] points = { SkiJumpDefine.LANDING_MISS_SCOER, SkiJumpDefine.LANDING_GOOD_SCOER, SkiJumpDefine.LANDING_PERFECT_SCOER };
         Assert.Equal(flight + points[(int)grade] + SkiJumpDefine.JUMP_SCORE[(int)system.JumpGaugeLevel, (int)grade], system.Score);
         Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
         Clean("SkiJump");
+    }
+
+    [Fact]
+    public void Job32_FigureSkating_TouchingANoteOnItsBeatScoresAJustAndAMissedNoteIsAFail()
+    {
+        string root = Resources.Root;
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FigureChart" + Environment.ProcessId);
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Game/Figure"));
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Game/Figure/figure_note_easy.xml"),
+            "<root><note><notetype>0</notetype><just_pcm>88200</just_pcm><pos>1</pos><duration>0</duration></note>" +
+            "<note><notetype>0</notetype><just_pcm>132300</just_pcm><pos>2</pos><duration>0</duration></note></root>");
+        System.IO.File.Copy(System.IO.Path.Combine(root, "SportLeague.txt"), System.IO.Path.Combine(dir, "SportLeague.txt"), true);
+        try
+        {
+            Resources.Root = dir;
+            MainCamera();
+            var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
+            var hits = Many(9, i =>
+            {
+                var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
+                return Add<FigureUIHitPos>(6, note.transform);
+            });
+            foreach (var h in hits) h.name = "HitPos";
+            var bga = Put<FigureIngameBga>();
+            bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+            bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+            Fill(bga, 6);
+            Put<FigureNoteManager>();
+            Fill(Put<FigureMainGame>(), 6);
+            Open("Figure");
+
+            Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
+            hits[1].sprite.gameObject.SendMessage("OnPress", true);
+            Assert.Equal(15000f, system.Score);
+            Assert.Equal(1, system.Combo);
+
+            Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
+            Assert.Equal(15000f, system.Score);
+            Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
+            Clean("Figure", "FigureSkater");
+        }
+        finally { Resources.Root = root; }
+    }
+
+    [Theory]
+    [InlineData(0.2f, 3000f, 1)]
+    [InlineData(0.9f, 2000f, 0)]
+    [InlineData(2.0f, 500f, 0)]
+    [InlineData(3.0f, 0f, 0)]
+    public void Job39_Curling_AThrownStoneScoresByTheHouseRingItStopsIn(float distance, float score, int combo)
+    {
+        MainCamera();
+        var system = Begin<CurlingGameSystem>(CommonDefine.Game.Curling);
+        var stone = Put<stoneBall>();
+        stone.gameObject.AddComponent<Rigidbody>();
+        stone.houseCenter = Child(system, "house").transform;
+        stone.houseCenter.position = new Vector3(0, 0, 40);
+        var thrower = Put<Curling_stone>();
+        thrower.curlingstone = stone;
+        Fill(thrower, 6);
+        Fill(Put<CurlingMainGame>(), 6);
+        Open("Curling");
+
+        Engine.RunFrames(5);
+        Input.SetMouse(0, true, new Vector3(100, 100, 0));
+        Assert.True(RunUntil(() => !thrower.IsReadyStone, 10));
+        Input.SetMouse(0, false, new Vector3(100, 100, 0));
+        Assert.True(stone.IsGoShooter);
+        Assert.True(stone.GetComponent<Rigidbody>().velocity.z > 0f);
+
+        Engine.RunFrames(40);
+        Assert.Equal(0f, system.Score);
+        stone.transform.position = stone.houseCenter.position + new Vector3(distance, 0, 0);
+        stone.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Engine.RunFrames(2);
+
+        Assert.False(stone.IsGoShooter);
+        Assert.Equal(score, system.Score);
+        Assert.Equal(combo, system.Combo);
+        Clean("Curling");
+    }
+
+    [Fact]
+    public void Job38_Soccer_AGoalInATargetScoresItsPointsAndShowsTheGoalInAndAGoalBesideBreaksTheCombo()
+    {
+        MainCamera();
+        var system = Begin<SoccerGameSystem>(CommonDefine.Game.Soccer);
+        var goalin = Put<SoccerUIGoalin>();
+        goalin.Target = Objects(3, "target");
+        Put<TempItemBox>();
+        Fill(Put<SoccerMainGame>(), 6);
+        Open("Soccer");
+
+        system.Goal(SoccerDefine.GoalType.Target1, LuckySystem.LuckyType.None);
+        Assert.Equal(3000f, system.Score);
+        Assert.Equal(1, system.Combo);
+        Engine.Tick();
+        Assert.True(goalin.Target[0].activeSelf);
+        Assert.False(goalin.Target[1].activeSelf);
+        Assert.False(system.GoginGudgment);
+
+        system.Goal(SoccerDefine.GoalType.Default, LuckySystem.LuckyType.None);
+        Assert.Equal(4000f, system.Score);
+        Assert.Equal(0, system.Combo);
+        Assert.Equal(1, system.MaxCombo);
+        Clean("Soccer");
     }
 }
