@@ -294,7 +294,8 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         lobby.ShowCharupgraderoom();
 
-        Assert.True(Wait(() => (right.exp_Label.text ?? "").Contains("/")));
+        // Frames of real-time length, so the panels' replies land during the cards' opening slide as on a device.
+        Assert.True(Engine.RunUntil(() => (right.exp_Label.text ?? "").Contains("/"), 200, 1f / 60f, 10));
         var cards = Get<List<Transform>>(bot, "card_Transforms");
         Assert.Equal(new[] { "0_1001", "1_1002", "2_1003" }, cards.Select(c => c.name));
         Assert.Equal(new[] { false, true, true }, cards.Select(c => c.Find("Lock_Sprite").gameObject.activeSelf));
