@@ -233,20 +233,40 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal("MessageBox_Error_eErrorCode_Failed_DeniedReceiveStamina", box.labelText.text);
 	}
 
+	// The encrypted tables a sport pick reads, present as downloaded.
+	static void Tables(params string[] names)
+	{
+		foreach (var n in names) File.WriteAllBytes(Path.Combine(Application.persistentDataPath, n), new byte[] { 7, 1, 2, 3 });
+	}
+
 	[Fact]
-	public void Job22_SportSelect_ChoosingASportStopsAtTheEncryptedLeagueTable()
+	public void Job22_SportSelect_TheCarouselShowsTheSportsScoreThenStopsAtTheEncryptedTables()
 	{
 		UiRoot();
-		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, SportLeague.sportleagueinfo_filename), new byte[] { 7, 1, 2, 3 });
+		Tables(SportLeague.sportleagueinfo_filename, GameCharacterInfoManager.commoninfo_filename);
 		AccountManager.Instance.SetTutorial(100);
+		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "12", true }, { "5", true } });
+		var rank = new SelfRankingInfo();
+		rank.score = 4321;
+		RankManager.Instance.UpdateSelfGlobalRankingInfo("10", rank);
 		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
 		var menu = Panel<Mainmenu>();
 		var league = menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
 		foreach (var f in typeof(UIPopupPanelSportLeague).GetFields().Where(f => f.FieldType == typeof(SportLeagueSlotInfo)))
 			f.SetValue(league, Fill(new GameObject(f.Name).AddComponent<SportLeagueSlotInfo>()));
+		var select = Panel<UIPopupPanelSportSelect>();
+		select.mainMenu = menu;
+		select.play_Background.AddComponent<UISprite>();
+		Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
+		select.sport_Obj.AddComponent<Animation>();
+		new GameObject("Icon").transform.SetParent(select.sport_Obj.transform);
 
-		var ex = Assert.Throws<NotSupportedException>(() => menu.PlaySport(CommonDefine.Game.Golf));
+		UIPopupPanelManager.PlayPopup(select);
+		Until(() => select.score_Label.text == "4321");
+		Assert.Equal(3, select.sport_Grid.transform.childCount);
+		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
 
+		var ex = Assert.Throws<NotSupportedException>(() => select.OnPress(select.btn_Play, false));
 		Assert.Contains("encrypted", ex.Message);
 		Assert.True(league.gameObject.activeSelf);
 	}
