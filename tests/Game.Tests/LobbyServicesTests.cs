@@ -154,16 +154,27 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal(fill, pet.spriteGiftPoint.fillAmount, 3);
 	}
 
-	[Fact]
-	public void Job20_Options_TurningMusicOffMutesItAndSavesTheSetting()
+	static UIPopupPanelOption Options()
 	{
-		var clip = new AudioClip();
-		OptionManager.Instance.SetBgm(true);
-		AudioManager.Instance.PlayBGAClip(clip, true);
 		var option = Panel<UIPopupPanelOption>();
 		foreach (var box in new[] { option.checkboxBGMOn, option.checkboxBGMOff, option.checkboxEffectOn, option.checkboxEffectOff, option.checkboxPushOn, option.checkboxPushOff })
 			box.AddComponent<UIToggle>();
-		option.In();
+		return option;
+	}
+
+	[Fact]
+	public void Job20_Options_TurningMusicOffMutesItAndSavesTheSetting()
+	{
+		UiRoot();
+		var clip = new AudioClip();
+		OptionManager.Instance.SetBgm(true);
+		AudioManager.Instance.PlayBGAClip(clip, true);
+		var navi = Panel<UIPopupPanelNavi>();
+		var option = Options();
+		navi.uiPopupPanelOption = option;
+		navi.In();
+		Click(navi.btnOption);
+		Assert.True(option.gameObject.activeSelf);
 		Assert.True(option.checkboxBGMOn.GetComponent<UIToggle>().isChecked);
 
 		Click(option.checkboxBGMOff);
@@ -174,6 +185,22 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
 	}
 
+	[Fact]
+	public void Options_PushOffClearsTheServersPushTokenAndRedrawsTheToggles()
+	{
+		LogIn();
+		OptionManager.Instance.SetPush(true);
+		var option = Options();
+		option.In();
+		Assert.True(option.checkboxPushOn.GetComponent<UIToggle>().isChecked);
+
+		Click(option.checkboxPushOff);
+
+		Assert.False(OptionManager.Instance.IsPush);
+		Until(() => option.checkboxPushOff.GetComponent<UIToggle>().isChecked);
+		Assert.False(option.checkboxPushOn.GetComponent<UIToggle>().isChecked);
+	}
+
 	[Theory]
 	[InlineData("btn_Bind", "switch_error")]
 	[InlineData("btn_Transfer", "transfer_error")]
@@ -182,9 +209,7 @@ public class LobbyServicesTests : GameTestBase
 	{
 		UiRoot();
 		var box = MessageBox();
-		var option = Panel<UIPopupPanelOption>();
-		foreach (var b in new[] { option.checkboxBGMOn, option.checkboxBGMOff, option.checkboxEffectOn, option.checkboxEffectOff, option.checkboxPushOn, option.checkboxPushOff })
-			b.AddComponent<UIToggle>();
+		var option = Options();
 		option.In();
 
 		Click((GameObject)typeof(UIPopupPanelOption).GetField(button).GetValue(option));
