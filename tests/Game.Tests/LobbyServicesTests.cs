@@ -201,6 +201,37 @@ public class LobbyServicesTests : GameTestBase
 		Assert.False(option.checkboxPushOn.GetComponent<UIToggle>().isChecked);
 	}
 
+	[Fact]
+	public void Profile_OpensOnTheRankingReplyWithTheLevelBonusAndAHistoryRowPerSport()
+	{
+		string uid = LogIn();
+		var panels = new GameObject("GamePanelManager").AddComponent<GamePanelManager>();
+		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "5", true } });
+		CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus { balloonBonus = 5, boxBonus = 3, timeBonus = 2 }, new CSApi.UserBonus { balloonBonus = 8 } }));
+		var skills = Enumerable.Range(0, 4).Select(i => new CSApi.CharacterSkill(i == 0 ? 7 : -1, "", "", 1, 0)).ToArray();
+		CSApi.Instance.SetCurrentCharacter(10, new CSApi.Character { id = 3, name = "char_3", rank = 0, isUnlocked = true, skills = new Dictionary<int, CSApi.CharacterSkill[]> { { 0, skills } } });
+		CSApi.Instance.SetCurrentInfo(10, new CSApi.Equipment { id = 5, quality = 2, sportType = 10, minAttack = 10, maxAttack = 1200 });
+		var profile = Panel<PopPanel_Profile>();
+		profile.Skill_Sprite = Enumerable.Range(0, 4).Select(i => new GameObject("skill" + i).AddComponent<UISprite>()).ToArray();
+		profile.EquipSkill_Sprite = Enumerable.Range(0, 2).Select(i => new GameObject("equipSkill" + i).AddComponent<UISprite>()).ToArray();
+		profile.mPlayerControl = Fill(new GameObject("player").AddComponent<SimplePlayerControl>());
+		profile.mEquip = Fill(new GameObject("equip").AddComponent<ChestEquipControl>());
+		Fill(profile.history_Obj.AddComponent<HistoryControl>()).transform.SetParent(profile.ui_Grid.transform);
+
+		panels.PlayPopup(profile);
+
+		Until(() => profile.IsIn);
+		Assert.Equal(uid, profile.UserName_Label.text);
+		Assert.Equal("LV 1", profile.Lv_Label.text);
+		Assert.Equal("+5%", profile.skillEffect_1_Label.text);
+		Assert.Equal("-2 s", profile.skillEffect_3_Label.text);
+		Assert.True(profile.Skill_Sprite[0].gameObject.activeSelf);
+		Assert.False(profile.Skill_Sprite[1].gameObject.activeSelf);
+		Assert.Equal("10 ~ " + 1200.ToString("N0"), profile.AtkNum_Label.text);
+		Assert.Equal(3, profile.ui_Grid.transform.childCount);
+	}
+
 	[Theory]
 	[InlineData("btn_Bind", "switch_error")]
 	[InlineData("btn_Transfer", "transfer_error")]
