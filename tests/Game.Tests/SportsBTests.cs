@@ -1,0 +1,359 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SportsBTests : GameTestBase
+{
+    #region scene
+    // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
+    GameObject m_root;
+    readonly List<Component> m_made = new List<Component>();
+    readonly HashSet<Type> m_own = new HashSet<Type>();
+
+    static bool Shared(Type t)
+    {
+        return typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
+            || t == typeof(FeverSystem) || t == typeof(LuckySystem) || t == typeof(ItemManager);
+    }
+
+    T Add<T>(int depth = 6, Transform parent = null) where T : Component { return (T)Add(typeof(T), depth, parent, typeof(T).Name); }
+
+    /// <summary>Makes the component with its fields left empty, for the test to set some before Fill.</summary>
+    T Put<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(m_root.transform);
+        var made = go.AddComponent<T>();
+        m_made.Add(made);
+        m_own.Add(typeof(T));
+        return made;
+    }
+
+    Component Add(Type t, int depth, Transform parent, string name)
+    {
+        if (Shared(t)) { var old = m_made.FirstOrDefault(c => c.GetType() == t); if (old != null) return old; depth = 6; }
+        var go = new GameObject(name);
+        go.transform.SetParent(parent ?? m_root.transform);
+        var made = go.AddComponent(t);
+        if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+        if (typeof(UIPopupPanel).IsAssignableFrom(t) || typeof(GamePanel).IsAssignableFrom(t)) go.SetActive(false);
+        m_made.Add(made);
+        Fill(made, depth);
+        return made;
+    }
+
+    void Fill(Component c, int depth)
+    {
+        var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)));
+        foreach (var f in fields)
+        {
+            object v = f.GetValue(c);
+            Type t = f.FieldType;
+            if (v is Array a && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract))
+                for (int i = 0; i < a.Length; i++)
+                    if (!(a.GetValue(i) is UnityEngine.Object e && e)) a.SetValue(Elements(c, t.GetElementType(), f.Name + i, depth - 1, 1).GetValue(0), i);
+            if (v is UnityEngine.Object o ? o : v != null) { f.SetValue(c, v); continue; }
+            if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
+            else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
+            else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
+            else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
+            else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 4));
+            else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
+            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+            else if (m_own.Contains(t)) f.SetValue(c, m_made.First(m => m.GetType() == t));
+            else if (depth > 0 || Shared(t)) f.SetValue(c, Add(t, depth - 1, c.transform, f.Name));
+        }
+    }
+
+    Array Elements(Component c, Type t, string name, int depth, int n = 4)
+    {
+        var a = Array.CreateInstance(t, n);
+        for (int i = 0; i < n; i++) a.SetValue(t == typeof(GameObject) ? (object)Child(c, name + i) : Add(t, depth, c.transform, name + i), i);
+        return a;
+    }
+
+    static GameObject Child(Component c, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(c.transform);
+        go.AddComponent<Animation>();
+        return go;
+    }
+
+    static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
+
+    GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.SetParent(m_root.transform); return g; }); }
+
+    /// <summary>Sets the player's data for the sport, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
+    TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
+    {
+        GameData.Instance.CurrentGame = game;
+        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
+        GameData.Instance.PlayTestGame();
+        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        var info = CSApi.Instance.GetCurrentInfo();
+        var character = new CSApi.Character { rank = 0 };
+        character.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
+        info.currentChar[(int)game] = character;
+        info.currentEquip[(int)game] = new CSApi.Equipment();
+        while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+        LeagueTableWithoutRows();
+
+        m_root = new GameObject("Scene");
+        m_root.SetActive(false);
+        var fever = Add<FeverSystem>();
+        fever.oneAddPoint = new[] { 1f, 1f, 1f, 0f };
+        fever.feverTerm = new[] { 0f, 1e6f, 2e6f, 3e6f };
+        fever.decreaseGaugeInSecond = new[] { 1f, 1f, 1f, 1f };
+        fever.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
+        var lucky = Add<LuckySystem>();
+        lucky.luckyInfo = luckyCount == 0 ? new LuckySystem.LuckyInfo[0] : new[] { new LuckySystem.LuckyInfo {
+            sportLeague = CommonDefine.GameSportLeague.Amateur, luckyCount = luckyCount,
+            luckyItemInfo = new[] { new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeA, bonusRate = 1f, createRate = 1f } } } };
+        return Put<TSystem>();
+    }
+
+    /// <summary>The league table is encrypted (XtsDecrypt refuses it), so the sport manager stands here as with a table holding no rows.</summary>
+    static void LeagueTableWithoutRows()
+    {
+        var t = typeof(GameSportManager);
+        var manager = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+        foreach (var f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            f.SetValue(manager, f.FieldType == typeof(SportLeague) ? new SportLeague() : Activator.CreateInstance(f.FieldType));
+        t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, manager);
+    }
+
+    void Open(string sport)
+    {
+        foreach (var c in m_made.ToArray()) Fill(c, 6);
+        foreach (var c in m_made.ToArray())
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
+                if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
+        m_root.SetActive(true); Engine.Tick(); Clean(sport); }
+
+    /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
+    static void Clean(string sport)
+    {
+        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
+        Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
+    }
+
+    static Camera MainCamera()
+    {
+        var cam = new GameObject("MainCamera").AddComponent<Camera>();
+        cam.gameObject.tag = "MainCamera";
+        return cam;
+    }
+    #endregion
+
+    static Collision Touch(string name) { return new Collision { collider = new GameObject(name).AddComponent<BoxCollider>() }; }
+
+    static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
+
+    GolfMainGame Golf()
+    {
+        MainCamera().gameObject.AddComponent<GolfSmoothFollowCamera>();
+        Begin<GolfGameSystem>(CommonDefine.Game.Golf);
+        var game = Put<GolfMainGame>();
+        GolfBall Ball(int id) { var b = Add<GolfBall>(); b.gameObject.AddComponent<Rigidbody>(); b.m_idnr = id; return b; }
+        game.m_normalBall = Ball(1); game.m_luckyBall1 = Ball(2); game.m_luckyBall2 = Ball(3); game.m_current_ball = game.m_normalBall;
+        game.m_holeTarget = Objects(4, "board"); foreach (var b in game.m_holeTarget) b.AddComponent<BoxCollider>();
+        game.m_holeTarget_light = Objects(4, "light");
+        game.m_baseland = Objects(2, "land"); game.m_collider_holecup = Objects(2, "cup"); game.m_collider_green = Objects(2, "green"); foreach (var g in game.m_collider_green) g.AddComponent<BoxCollider>();
+        game.m_collider_land = Objects(3, "landCollider"); foreach (var b in game.m_collider_land) b.AddComponent<BoxCollider>();
+        Fill(game, 6);
+        Open("Golf");
+        return game;
+    }
+
+    [Fact]
+    public void Job33_Golf_ASwingShootsTheBallAndTheCupScoresAHoleInOne()
+    {
+        var game = Golf();
+        Assert.Equal(GameBase.GameState.Play, game.CurrentGameState);
+        var ball = game.m_normalBall;
+        Engine.RunFrames(5);
+
+        Press();
+        Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
+        Assert.False(ball.get_istakepointend());
+        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
+
+        Assert.Equal(50000f, GolfGameSystem.Instance.Score);
+        Assert.Equal(2, GolfGameSystem.Instance.Combo);
+        Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
+        Clean("Golf");
+    }
+
+    [Fact]
+    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    {
+        MainCamera();
+        Begin<TableGameSystem>(CommonDefine.Game.TableTennis);
+        var balls = Put<TableBallManager>();
+        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo() };
+        balls.luckyTableBalls = new TableBall[0];
+        for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
+        Fill(balls, 6);
+        var player = Add<TablePlayer>();
+        var game = Put<TableMaingame>();
+        game.tableBallManager = balls;
+        Fill(game, 6);
+        Open("TableGameSystem");
+
+        TableBall ball = null;
+        Assert.True(RunUntil(() => (ball = balls.GetComponentsInChildren<TableBall>().FirstOrDefault()) != null && TableGameSystem.Instance.CurrentTime > 0.8f, 120));
+        player.SendMessage("HitBall", ball);
+        Assert.True(ball.IsHit);
+        Assert.Equal(1f, ball.ScoreBonus);
+        Assert.Equal(6500f, TableGameSystem.Instance.Score);
+        Assert.Equal(1, TableGameSystem.Instance.Combo);
+
+        Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
+        Assert.Equal(0, TableGameSystem.Instance.Combo);
+        Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
+        Clean("TableGameSystem");
+        Clean("TableBall");
+    }
+
+    [Fact]
+    public void Job37_Tennis_TheEnemyServesAndAReturnedBallScoresItsPoints()
+    {
+        MainCamera();
+        Begin<TennisGameSystem>(CommonDefine.Game.Tennis);
+        var zones = Objects(4, "zone"); foreach (var z in zones) z.AddComponent<BoxCollider>();
+        var enemy = Add<TennisEnemy>();
+        var holder = new GameObject("Balls"); holder.transform.SetParent(m_root.transform);
+        var ball = Put<TennisBall>();
+        ball.transform.SetParent(holder.transform);
+        ball.gameObject.AddComponent<TrailRenderer>(); ball.gameObject.AddComponent<Rigidbody>();
+        ball.m_colider_score = zones; ball.m_charenemy = enemy.gameObject;
+        ball.m_landcolider = Child(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
+        ball.m_colider_playerplane = Child(ball, "plane"); ball.m_colider_playerplane.AddComponent<BoxCollider>();
+        Fill(ball, 6);
+        var game = Put<TennisMainGame>();
+        game.m_colider_score = zones; game.m_eplayer = enemy; game.m_luckyball = Objects(2, "lucky");
+        Fill(game, 6);
+        Open("Tennis");
+
+        Assert.True(RunUntil(() => ball.isPlaying(), 120));
+        Assert.Equal(ball, game.m_tennisnote.m_currentball);
+        ball.add_tennisscore();
+
+        Assert.Equal(15000f, TennisGameSystem.Instance.Score);
+        Assert.Equal(1, TennisGameSystem.Instance.Combo);
+        Assert.True(RunUntil(() => !ball.isPlaying(), 300));
+        Clean("Tennis");
+    }
+
+    GameObject Holder<T>(int n, Transform parent) where T : Component
+    {
+        var root = new GameObject(typeof(T).Name + "s");
+        root.transform.SetParent(parent);
+        for (int i = 0; i < n; i++) Add<T>(6, root.transform);
+        return root;
+    }
+
+    [Fact]
+    public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
+    {
+        MainCamera();
+        var system = Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
+        var pool = Put<HurdlePool>();
+        pool.hurdleRoots[0] = Holder<HurdleHurdle>(6, pool.transform);
+        pool.ballons = Holder<HurdleBallon>(4, pool.transform);
+        pool.notices = Holder<HurdleNotice>(2, pool.transform);
+        pool.itemBoxes = Holder<HurdleItemBox>(2, pool.transform);
+        pool.itemCoins = Holder<HurdleItemCoin>(2, pool.transform);
+        pool.tracks = Holder<HurdleTrackBottom>(7, pool.transform);
+        Fill(pool, 6);
+        var track = Put<HurdleTrack>();
+        track.hurdlePool = pool; track.hurdleBalance = new HurdleTrack.HurdleBalance[0];
+        var player = Put<HurdlePlayer>();
+        player.hurdleTrack = track;
+        Add<HurdleCharacterObject>(6, player.transform);
+        Fill(player, 6);
+        var game = Put<HurdleMainGame>();
+        game.hurdleTrack = track; game.hurdlePool = pool;
+        Fill(game, 6);
+        Open("Hurdle");
+
+        float Ahead() { return track.CurrentHurdle._localPosition.z + track._localPosition.z; }
+        Assert.True(RunUntil(() => Ahead() < 2.2f, 300));
+        Press();
+        Assert.True(RunUntil(() => system.HurdlePassCount == 1, 60));
+        Assert.Equal(0, system.HurdleHitCount);
+        Assert.True(system.LastHurdlePassScoreBonus >= 1f);
+        Assert.Equal(500f * system.LastHurdlePassScoreBonus, system.Score);
+        Assert.Equal(1, system.Combo);
+
+        Assert.True(RunUntil(() => system.HurdleHitCount == 1, 300));
+        Assert.Equal(0, system.Combo);
+        Assert.Equal(1, system.HurdlePassCount);
+        Clean("Hurdle");
+    }
+
+    static GameObject Clips(GameObject go, params string[] names)
+    {
+        var animation = go.GetComponent<Animation>();
+        foreach (var n in names) animation.AddClip(new AnimationClip { name = n }, n);
+        return go;
+    }
+
+    Transform[] Points(Component owner, string name, params Vector3[] at)
+    {
+        return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
+    }
+
+    [Fact]
+    public void Job35_SkiJump_AHeldRunTakesOffAndTheLandingScoresByItsGrade()
+    {
+        MainCamera();
+        var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
+        var player = Put<SkiJumpPlayer>();
+        system.m_Player = player;
+        var course = new GameObject("course").AddComponent<Animation>(); course.transform.SetParent(m_root.transform);
+        player.m_RnuwayPoint = Points(course, "run", new Vector3(0, 10, 0), new Vector3(0, 8, 5), new Vector3(0, 6, 10), new Vector3(0, 5, 15));
+        player.m_LandingPoint = Points(course, "land", new Vector3(0, 0, 100), new Vector3(0, 0, 60), new Vector3(0, 0, 40), new Vector3(0, 0, 20), new Vector3(0, 0, 0));
+        player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
+        player.m_Fly = Child(course, "fly").transform;
+        for (int i = 0; i < 3; i++)
+        {
+            var curve = new GameObject("Fly" + i); curve.transform.SetParent(player.m_Fly);
+            Points(curve.transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
+        }
+        var balloons = Put<SkiJumpBalloonManager>();
+        balloons.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloons.transform).transform;
+        Fill(player, 6);
+        var gauge = Put<SkiJumpJumpGaugeUI>();
+        gauge.m_PerfectStick = Child(gauge, "stick").transform;
+        Child(gauge.m_PerfectStick, "bar");
+        gauge.m_GaugePerfectBar = Child(gauge, "perfect"); gauge.m_GaugePerfectBar.AddComponent<UISprite>();
+        Fill(gauge, 6);
+        Fill(Put<SkiJumpMainGame>(), 6);
+        Open("SkiJump");
+        Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
+
+        Engine.RunFrames(10, 1f / 30f);
+        Input.SetMouse(0, true, new Vector3(100, 100, 0));
+        Assert.True(Engine.RunUntil(() => system.JumpGauge > 0.86f, 200, 1f / 30f));
+        Input.SetMouse(0, false, new Vector3(100, 100, 0));
+        Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.PLANING, 200, 1f / 30f));
+        Assert.Equal(SkiJumpDefine.EAccuracy.PERFECT, system.Accuracy);
+        Assert.Equal(SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, system.JumpGaugeLevel);
+
+        float flight = 0f;
+        Assert.True(Engine.RunUntil(() => { if (player.State != SkiJumpDefine.EPlayerState.LANDING) flight = system.Score; return player.State == SkiJumpDefine.EPlayerState.LANDING; }, 200, 1f / 30f));
+        Assert.Equal(3 * SkiJumpDefine.BALLOON_SCORE, flight);
+        var grade = system.Accuracy;
+        int[] points = { SkiJumpDefine.LANDING_MISS_SCOER, SkiJumpDefine.LANDING_GOOD_SCOER, SkiJumpDefine.LANDING_PERFECT_SCOER };
+        Assert.Equal(flight + points[(int)grade] + SkiJumpDefine.JUMP_SCORE[(int)system.JumpGaugeLevel, (int)grade], system.Score);
+        Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
+        Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
+        Clean("SkiJump");
+    }
+}
