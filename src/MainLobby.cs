@@ -1065,7 +1065,7 @@ public class MainLobby : MonoBehaviour {
 
 				// Account Info   
 				var seed					= Convert.ToInt32 (response["b33"]);
-				var nextStaminaTime		= Convert.ToInt32 (response["a06"]);
+				var nextStaminaTime		= Convert.ToInt32 (response["a07"]);
 				var stamina					= (float)Convert.ToDouble (response["a08"]);
 				var bonusAttackType		= Convert.ToInt32 (response["b06"]);
 				var bonusAttackValue	= (float)Convert.ToDouble (response["b07"]);

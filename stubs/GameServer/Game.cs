@@ -186,8 +186,7 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina; r["a87"] = 0.0; r["a08"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
-            r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["a06"] = u.Stamina; r["a07"] = u.MaxStamina; r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
             int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
@@ -226,7 +225,6 @@ namespace GameServer
             }
             u.GameToken = m_random.Next(1, int.MaxValue);
             r["b33"] = u.GameToken;
-            r["a07"] = u.Stamina;
             r["x08"] = left;
             r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0; r["a35"] = 60;
             r["a98"] = 2; r["a97"] = ""; r["b49"] = 0; r["b48"] = 0;
@@ -623,8 +621,6 @@ namespace GameServer
             if (!r.ContainsKey("a06")) r["a06"] = u.MaxStamina;
             if (!r.ContainsKey("a07")) r["a07"] = u.Stamina;
             r["b09"] = u.Stamina;
-            if (!r.ContainsKey("a08")) r["a08"] = 0.0;
-            r["a06"] = u.Stamina; if (!r.ContainsKey("a07")) r["a07"] = u.MaxStamina;
             // a08: seconds until the next stamina point; the stand-in restarts the full recovery interval (w01) while below the maximum.
             if (!r.ContainsKey("a08")) r["a08"] = u.Stamina < u.MaxStamina ? (double)StaminaRecoverySec : 0.0;
         }

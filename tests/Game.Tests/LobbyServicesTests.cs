@@ -10,10 +10,11 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyServicesTests : GameTestBase
 {
-	// A fresh CSApi per test: its reply cache is timed on the engine clock, which every test restarts at zero.
+	// Fresh table managers (their tables are read on first use) and a fresh CSApi: its reply cache is timed on the engine clock, which every test restarts at zero.
 	public LobbyServicesTests()
 	{
-		typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager) })
+			t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
 	}
 
