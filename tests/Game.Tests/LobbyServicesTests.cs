@@ -251,20 +251,38 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal(SceneManager.Scene.Initialize, SceneManager.Instance.CurrentScene);
 	}
 
-	[Fact]
-	public void Job21_Share_BoastingToAFriendEarnsGiftPointsAndPetExperience()
+	static GameFriendInfo Friend(string uid, string name, bool takesStamina, float weeklyBest)
 	{
-		string friend = LogIn(); LogIn();
-		FriendManager.Instance.AddGameFriend(friend, new GameFriendInfo(friend, "", "Kim", "", "KR", true, 3, 500f, 400f, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
-		var share = Panel<UIPopupPanelShareOne>();
-		share.shareOneFriendOne = Fill(new GameObject("friend").AddComponent<ShareOneFriendOne>());
-		share.In();
-		share.SetInfo(friend, "look at my score", 2);
-		Assert.Equal("Kim", share.shareOneFriendOne.labelName.text);
+		return new GameFriendInfo(uid, "", name, "", "KR", takesStamina, 3, weeklyBest, weeklyBest, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0);
+	}
 
-		Click(share.btnSend);
+	[Fact]
+	public void Job21_Share_BoastingToAFriendFromTheListEarnsGiftPointsAndPetExperience()
+	{
+		UiRoot();
+		string kim = LogIn(), park = LogIn(); LogIn();
+		FriendManager.Instance.ClearAll();
+		FriendManager.Instance.AddGameFriend(kim, Friend(kim, "Kim", true, 400f));
+		FriendManager.Instance.AddGameFriend(park, Friend(park, "Park", false, 900f));
+		RankManager.Instance.UpdateTotalRank();
+		var one = Panel<UIPopupPanelShareOne>();
+		one.shareOneFriendOne = Fill(new GameObject("friend").AddComponent<ShareOneFriendOne>());
+		var share = Panel<UIPopupPanelShare>();
+		var slot = Fill(share.oneSlotOriginalObject.AddComponent<ShareFriendOne>());
+		slot.uiPopupPanelShareOne = one;
+		share.oneSlotOriginalObject.SetActive(false);
+		share.SetInfo("look at my score");
+		UIPopupPanelManager.PlayPopup(share);
+		Assert.Equal(1, share.uiGrid.transform.childCount);
+		var kimSlot = share.uiGrid.transform.GetChild(0).GetComponent<ShareFriendOne>();
+		Assert.Equal("Kim", kimSlot.labelName.text);
+		Assert.Equal("2", kimSlot.labelRank.text);
 
-		Until(() => share.IsShareEnd);
+		Click(kimSlot.btnShare);
+		Assert.Equal("Kim", one.shareOneFriendOne.labelName.text);
+		Click(one.btnSend);
+
+		Until(() => one.IsShareEnd);
 		Assert.Equal(10, AccountManager.Instance.GiftPoint);
 		Assert.Equal(1, SocialPetInfoManager.Instance.GetSocialPetExp());
 	}
@@ -277,7 +295,7 @@ public class LobbyServicesTests : GameTestBase
 		LogIn();
 		UiRoot();
 		var box = MessageBox();
-		FriendManager.Instance.AddGameFriend(friend, new GameFriendInfo(friend, "", "Lee", "", "KR", false, 3, 0f, 0f, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
+		FriendManager.Instance.AddGameFriend(friend, Friend(friend, "Lee", false, 0f));
 		var share = Panel<UIPopupPanelShareOne>();
 		share.shareOneFriendOne = Fill(new GameObject("friend").AddComponent<ShareOneFriendOne>());
 		share.In();
