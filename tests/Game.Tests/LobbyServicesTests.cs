@@ -140,6 +140,22 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal("item_gold", result.state_Label.text);
 	}
 
+	[Fact]
+	public void SocialPet_TheInfoPanelsLevelAndCoinsStopAtTheEncryptedPetTable()
+	{
+		UiRoot();
+		Tables(SocialPetInfoManager.socialpetinfo_filename);
+		var pet = Panel<UIPopupPanelSocialPet>();
+		var info = Panel<UIPopupPanelSocialPetInfo>();
+		pet.uiPopupPanelSocialPetInfo = info;
+		pet.In();
+
+		var ex = Assert.Throws<NotSupportedException>(() => Click(pet.btnSocialPetInfo));
+
+		Assert.Contains("encrypted", ex.Message);
+		Assert.True(info.gameObject.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(250, "50", "2", 0.5f)]
 	[InlineData(99, "99", "0", 0.99f)]
@@ -366,6 +382,21 @@ public class LobbyServicesTests : GameTestBase
 
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal(9, AccountManager.Instance.CurrentStaminaCount);
+	}
+
+	[Fact]
+	public void GameReady_BoosterPricesStopAtTheEncryptedItemTable()
+	{
+		Tables(ConsumeItemManager.consumeiteminfo_filename);
+		typeof(ConsumeItemManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		var ready = Panel<RightPanel_GameReady>();
+		ready.Item_obj = Enumerable.Range(0, 5).Select(i => Fill(new GameObject("item" + i).AddComponent<ItemControl>()).gameObject).ToArray();
+
+		var ex = Assert.Throws<NotSupportedException>(() => ready.In());
+
+		Assert.Contains("encrypted", ex.Message);
+		Assert.Equal("match_item_Golf", ready.Item_obj[0].GetComponent<ItemControl>().ItemKind_Sprite.spriteName);
 	}
 
 	[Fact]
