@@ -330,21 +330,44 @@ public class LobbyServicesTests : GameTestBase
 		foreach (var n in names) File.WriteAllBytes(Path.Combine(Application.persistentDataPath, n), new byte[] { 7, 1, 2, 3 });
 	}
 
+	// The main menu awake (its panels wired) but not started, as far as a test can carry the Mainmenu scene.
+	static Mainmenu MainMenu()
+	{
+		var menu = Panel<Mainmenu>();
+		menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
+		menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
+		menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
+		menu.bgaPlayer = new GameObject("bga").AddComponent<BGAPlayer>();
+		menu.gameObject.SetActive(true);
+		menu.enabled = false;
+		return menu;
+	}
+
+	static void Slots(Component panel)
+	{
+		foreach (var f in panel.GetType().GetFields().Where(f => f.FieldType == typeof(SportLeagueSlotInfo)))
+			f.SetValue(panel, Fill(new GameObject(f.Name).AddComponent<SportLeagueSlotInfo>()));
+	}
+
 	[Fact]
-	public void Job22_SportSelect_TheCarouselShowsTheSportsScoreThenStopsAtTheEncryptedTables()
+	public void Job22_SportSelect_PickingASportAndItsOpenLeagueSetsUpTheGame()
 	{
 		UiRoot();
-		Tables(SportLeague.sportleagueinfo_filename, GameCharacterInfoManager.commoninfo_filename);
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		LogIn();
 		AccountManager.Instance.SetTutorial(100);
 		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "12", true }, { "5", true } });
 		var rank = new SelfRankingInfo();
 		rank.score = 4321;
 		RankManager.Instance.UpdateSelfGlobalRankingInfo("10", rank);
 		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
-		var menu = Panel<Mainmenu>();
-		var league = menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
-		foreach (var f in typeof(UIPopupPanelSportLeague).GetFields().Where(f => f.FieldType == typeof(SportLeagueSlotInfo)))
-			f.SetValue(league, Fill(new GameObject(f.Name).AddComponent<SportLeagueSlotInfo>()));
+		GameData.Instance.CurrentGame = CommonDefine.Game.Tennis;
+		GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.AllStar);
+		Mainmenu.m_menuType = Mainmenu.MenuType.Sports;
+		var menu = MainMenu();
+		var league = menu.uiPopupPanelSportLeague;
+		Slots(league);
+		Slots(league.uiPopupPanelSportLeagueLock = Panel<UIPopupPanelSportLeagueLock>());
 		var select = Panel<UIPopupPanelSportSelect>();
 		select.mainMenu = menu;
 		select.play_Background.AddComponent<UISprite>();
@@ -356,10 +379,20 @@ public class LobbyServicesTests : GameTestBase
 		Until(() => select.score_Label.text == "4321");
 		Assert.Equal(3, select.sport_Grid.transform.childCount);
 		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
-
-		var ex = Assert.Throws<NotSupportedException>(() => select.OnPress(select.btn_Play, false));
-		Assert.Contains("encrypted", ex.Message);
+		select.OnPress(select.btn_Play, false);
 		Assert.True(league.gameObject.activeSelf);
+		Assert.False(league.sportBeginner.lock_Obj.activeSelf);
+		Assert.True(league.sportAmature.lock_Obj.activeSelf);
+		Assert.True(league.sportPro.close_Obj.activeSelf);
+		Assert.Equal("1", league.sportBeginner.labelStamina.text);
+		Click(league.sportAmature.gameObject);
+		Assert.True(league.uiPopupPanelSportLeagueLock.lockAmateur.activeSelf);
+
+		Click(league.sportBeginner.gameObject);
+
+		Assert.Equal(CommonDefine.Game.Golf, GameData.Instance.CurrentGame);
+		Assert.Equal(CommonDefine.GameSportLeague.Beginner, GameData.Instance.CurrentSportLeague);
+		Until(() => !league.gameObject.activeSelf);
 	}
 
 	// Brings a fresh user to the item screen of a Golf beginner game, nothing selected.
