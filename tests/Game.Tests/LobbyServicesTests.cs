@@ -552,6 +552,23 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal("buy_first_desc", panels.message_Panel.content_Label.text);
 	}
 
+	[Fact]
+	public void WebView_TheNewsPageShowsWithNoBrowserHereAndCloseHidesIt()
+	{
+		UiRoot();
+		var menu = MainMenu();
+		var web = Panel<UIPopupPanelWebView>();
+		web.webViewObject = new GameObject("webView").AddComponent<WebViewObject>();
+		menu.uiPopupPanelWebView = web;
+
+		menu.ShowNews();
+
+		Until(() => web.webViewObject.GetVisibility());
+		Assert.True(web.gameObject.activeSelf);
+		Click(web.btn_Close);
+		Assert.False(web.webViewObject.GetVisibility());
+	}
+
 	// A user in the lobby with the app running; the background service sits on a kept object.
 	BackGroundService InLobby()
 	{
