@@ -10,14 +10,14 @@ namespace GameServer
     public sealed partial class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31, LackGiftPoint = 33, InvalidSelectedIndex = 34, Fail = 60;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31, LackGiftPoint = 33, InvalidSelectedIndex = 34, LackExp = 32, Fail = 60;
 
         sealed class User
         {
             public string UID, Name = "", ProfileURL = "", Country = "UN", FirebaseToken = "";
             public int BuyCashCount;
             public readonly HashSet<string> Orders = new HashSet<string>();
-            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetExp, Boasts, Ads;
+            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetLevel, PetExp, Boasts, Ads;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
             public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
@@ -54,7 +54,7 @@ namespace GameServer
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
         const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
-        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, AdCoins = 100, DailyAds = 5;
+        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, AdCoins = 100, DailyAds = 5;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
@@ -119,7 +119,7 @@ namespace GameServer
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
                 { "GetRoulette", GetRoulette }, { "StartRoulette", StartRoulette },
                 { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
-                { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend },
+                { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend }, { "LevUpSocialPet", LevUpSocialPet },
                 { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
@@ -276,8 +276,19 @@ namespace GameServer
         {
             if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
             if (!to.ReceiveStamina) return DeniedReceiveStamina;
-            if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp++; }
+            if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp += BoastPetExp; }
             r["b17"] = u.GiftPoint; r["b16"] = u.PetExp;
+            return Successed;
+        }
+
+        // The social pet levels up on the experience its level needs ((level + 1) x 10, as Resources/SocialPet.txt holds) up to its top level; each new level pays coins (b31 1: game money, b13 the new total).
+        int LevUpSocialPet(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (u.PetLevel >= PetMaxLevel) return AlreadyMaxLev;
+            int need = (u.PetLevel + 1) * 10;
+            if (u.PetExp < need) return LackExp;
+            u.PetExp -= need; u.PetLevel++; u.GameMoney += PetLevelCoins * u.PetLevel;
+            r["a86"] = u.PetLevel; r["a88"] = u.PetExp; r["b31"] = 1; r["b13"] = u.GameMoney;
             return Successed;
         }
 

@@ -141,19 +141,32 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	[Fact]
-	public void SocialPet_TheInfoPanelsLevelAndCoinsStopAtTheEncryptedPetTable()
+	public void SocialPet_LevellingUpOnBoastExperiencePaysCoinsUpToTheEncryptedCharacterTable()
 	{
-		UiRoot();
-		Tables(SocialPetInfoManager.socialpetinfo_filename);
+		UiRoot(); Cles();
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		typeof(GameCharacterInfoManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		string friend = LogIn(); LogIn();
+		Dictionary<string, object> rep = null;
+		for (int i = 0; i < 5; i++) rep = Call(cb => CSApi.Instance.BoastToFriend(friend, cb));
+		SocialPetInfoManager.Instance.SetSocialPet(0, Convert.ToInt32(rep["b16"]));
+		AccountManager.Instance.SetGameMoney(1000, false);
 		var pet = Panel<UIPopupPanelSocialPet>();
 		var info = Panel<UIPopupPanelSocialPetInfo>();
+		info.uiPopupPanelLevelUp = Panel<UIPopupPanelSocialPetLevelUp>();
 		pet.uiPopupPanelSocialPetInfo = info;
 		pet.In();
+		Click(pet.btnSocialPetInfo);
+		Assert.Equal("0", info.labelLevel.text);
+		Assert.Equal(1f, info.spriteExpBar.fillAmount);
+		Assert.True(info.btnLevel.GetComponent<BoxCollider>().enabled);
 
-		var ex = Assert.Throws<NotSupportedException>(() => Click(pet.btnSocialPetInfo));
+		Click(info.btnLevel);
 
-		Assert.Contains("encrypted", ex.Message);
-		Assert.True(info.gameObject.activeSelf);
+		Until(() => SocialPetInfoManager.Instance.GetSocialPetLevel() == 1);
+		Assert.Equal(0, SocialPetInfoManager.Instance.GetSocialPetExp());
+		Assert.Equal(1100, AccountManager.Instance.GameMoney);
+		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
 	}
 
 	[Theory]
@@ -300,7 +313,7 @@ public class LobbyServicesTests : GameTestBase
 
 		Until(() => one.IsShareEnd);
 		Assert.Equal(10, AccountManager.Instance.GiftPoint);
-		Assert.Equal(1, SocialPetInfoManager.Instance.GetSocialPetExp());
+		Assert.Equal(2, SocialPetInfoManager.Instance.GetSocialPetExp());
 	}
 
 	[Fact]
@@ -418,18 +431,33 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	[Fact]
-	public void GameReady_BoosterPricesStopAtTheEncryptedItemTable()
+	public void GameReady_EachBoosterPickedAddsItsCoinCostToTheTotal()
 	{
-		Tables(ConsumeItemManager.consumeiteminfo_filename);
 		typeof(ConsumeItemManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		var lobby = Panel<MainLobby>();
+		lobby.PopTutorial = Panel<PopPanel_Tutorial>();
+		lobby.gameObject.SetActive(true);
+		lobby.enabled = false;
+		CSApi.Instance.TutorialList.Add(400);
 		var ready = Panel<RightPanel_GameReady>();
 		ready.Item_obj = Enumerable.Range(0, 5).Select(i => Fill(new GameObject("item" + i).AddComponent<ItemControl>()).gameObject).ToArray();
-
-		var ex = Assert.Throws<NotSupportedException>(() => ready.In());
-
-		Assert.Contains("encrypted", ex.Message);
+		foreach (var item in ready.Item_obj) item.GetComponent<ItemControl>().mGameReady = ready;
+		ready.In();
+		Engine.Tick();
+		var timeUp = ready.Item_obj[1].GetComponent<ItemControl>();
+		var feverStart = ready.Item_obj[3].GetComponent<ItemControl>();
 		Assert.Equal("match_item_Golf", ready.Item_obj[0].GetComponent<ItemControl>().ItemKind_Sprite.spriteName);
+		Assert.Equal(100.ToString("N0"), timeUp.Price_Label.text);
+		Assert.Empty(ConsumeItemManager.Instance.GetSelected());
+
+		Click(timeUp.ItemSelect_Btn);
+		Click(feverStart.ItemSelect_Btn);
+		Assert.Equal("200", ready.Coin_Label.text);
+		Click(timeUp.ItemSelect_Btn);
+
+		Assert.Equal(100, ready.TotalCoin);
+		Assert.Equal(new[] { ((int)CommonDefine.StoreConsumeItemID.FeverStart).ToString() }, ConsumeItemManager.Instance.GetSelected());
 	}
 
 	[Fact]
@@ -609,17 +637,23 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	[Fact]
-	public void Background_WithPushOnStopsAtTheEncryptedSocialPetTable()
+	public void Background_WithPushOnSchedulesStaminaSaveGoldAndTournamentRemindersEarliestFirst()
 	{
 		var service = InLobby();
-		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, SocialPetInfoManager.socialpetinfo_filename), new byte[] { 7, 1, 2, 3 });
+		CommonDefine.ContentsDefine.i32StaminaRecoverySec = 600;
+		CommonDefine.ContentsDefine.i32GainSaveGameMoneyMax = 1000;
+		AccountManager.Instance.SetStamina(8, 100f);
+		SocialPetInfoManager.Instance.SetSocialPet(1, 0);
 		OptionManager.Instance.SetPush(true);
 		GalleTecSDK.LocalNotifications.Clear();
 
 		service.gameObject.SendMessage("OnApplicationPause", true);
 
-		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.Message.Contains("encrypted"));
-		Assert.Empty(GalleTecSDK.LocalNotifications);
+		var delays = GalleTecSDK.LocalNotifications.Select(n => n.Value).ToArray();
+		Assert.Equal(3, delays.Length);
+		Assert.Equal((10 - 9) * 600 + 100, delays[0]);
+		Assert.Equal((1000 / 20 + 1) * 60, delays[1]);
+		Assert.InRange(delays[2], 28800, 32400 + (int)AccountManager.Instance.TournamentRemainTime);
 	}
 
 	[Theory]
