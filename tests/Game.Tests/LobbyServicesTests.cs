@@ -344,9 +344,10 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	// The main menu awake (its panels wired) but not started, as far as a test can carry the Mainmenu scene.
-	static Mainmenu MainMenu()
+	static Mainmenu MainMenu(UIPopupPanel sports = null)
 	{
 		var menu = Panel<Mainmenu>();
+		menu.uiPopupPanelSportSelect = sports;
 		menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
 		menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
 		menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
@@ -362,11 +363,9 @@ public class LobbyServicesTests : GameTestBase
 			f.SetValue(panel, Fill(new GameObject(f.Name).AddComponent<SportLeagueSlotInfo>()));
 	}
 
-	[Fact]
-	public void Job22_SportSelect_PickingASportAndItsOpenLeagueSetsUpTheGame()
+	// The sports menu of three sports, Golf's weekly score known, with its carousel and league panels.
+	static UIPopupPanelSportSelect SportsMenu()
 	{
-		UiRoot();
-		Tables(GameCharacterInfoManager.commoninfo_filename);
 		LogIn();
 		AccountManager.Instance.SetTutorial(100);
 		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "12", true }, { "5", true } });
@@ -374,19 +373,27 @@ public class LobbyServicesTests : GameTestBase
 		rank.score = 4321;
 		RankManager.Instance.UpdateSelfGlobalRankingInfo("10", rank);
 		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
-		GameData.Instance.CurrentGame = CommonDefine.Game.Tennis;
-		GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.AllStar);
 		Mainmenu.m_menuType = Mainmenu.MenuType.Sports;
-		var menu = MainMenu();
-		var league = menu.uiPopupPanelSportLeague;
-		Slots(league);
-		Slots(league.uiPopupPanelSportLeagueLock = Panel<UIPopupPanelSportLeagueLock>());
 		var select = Panel<UIPopupPanelSportSelect>();
-		select.mainMenu = menu;
+		var menu = select.mainMenu = MainMenu(select);
+		Slots(menu.uiPopupPanelSportLeague);
+		Slots(menu.uiPopupPanelSportLeague.uiPopupPanelSportLeagueLock = Panel<UIPopupPanelSportLeagueLock>());
 		select.play_Background.AddComponent<UISprite>();
 		Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
 		select.sport_Obj.AddComponent<Animation>();
 		new GameObject("Icon").transform.SetParent(select.sport_Obj.transform);
+		return select;
+	}
+
+	[Fact]
+	public void Job22_SportSelect_PickingASportAndItsOpenLeagueSetsUpTheGame()
+	{
+		UiRoot();
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		GameData.Instance.CurrentGame = CommonDefine.Game.Tennis;
+		GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.AllStar);
+		var select = SportsMenu();
+		var league = select.mainMenu.uiPopupPanelSportLeague;
 
 		UIPopupPanelManager.PlayPopup(select);
 		Until(() => select.score_Label.text == "4321");
@@ -406,6 +413,25 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal(CommonDefine.Game.Golf, GameData.Instance.CurrentGame);
 		Assert.Equal(CommonDefine.GameSportLeague.Beginner, GameData.Instance.CurrentSportLeague);
 		Until(() => !league.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Quit_TheBackKeyOnTheSportsMenuAsksFirstAndQuitsOnOk()
+	{
+		UiRoot();
+		var box = MessageBox();
+		var menu = SportsMenu().mainMenu;
+		menu.GameStartBackGround.AddComponent<UISprite>();
+		menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
+		menu.StartPanel(Mainmenu.MenuType.Sports);
+		Assert.True(menu.uiPopupPanelSportSelect.gameObject.activeSelf);
+
+		menu.StartBackPanel();
+		Assert.True(box.gameObject.activeSelf);
+		Assert.False(Engine.QuitRequested);
+		Click(box.btnOk);
+
+		Assert.True(Engine.QuitRequested);
 	}
 
 	// Brings a fresh user to the item screen of a Golf beginner game, nothing selected.
