@@ -496,7 +496,7 @@ namespace GameServer
         int BuyConsumeItem(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int id = Int(q, "a79");
-            return Spend(u, ItemPriceGameMoney, 0, r, () => { u.Items.TryGetValue(id, out int n); u.Items[id] = n + 1; r["a79"] = id; r["a57"] = n + 1; });
+            return Spend(u, ItemPriceGameMoney, 0, r, () => { u.Items.TryGetValue(id, out int n); u.Items[id] = n + 1; r["a79"] = r["a56"] = id; r["a57"] = n + 1; r["c10"] = u.ShopCoin; });
         }
 
         // Stamina goes to a friend who takes it; the sender earns gift points.

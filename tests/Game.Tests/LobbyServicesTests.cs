@@ -13,7 +13,7 @@ public class LobbyServicesTests : GameTestBase
 	// Fresh table managers (their tables are read on first use) and a fresh CSApi: its reply cache is timed on the engine clock, which every test restarts at zero.
 	public LobbyServicesTests()
 	{
-		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager) })
+		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager) })
 			t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
 	}
@@ -145,7 +145,6 @@ public class LobbyServicesTests : GameTestBase
 	{
 		UiRoot(); Cles();
 		Tables(GameCharacterInfoManager.commoninfo_filename);
-		typeof(GameCharacterInfoManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		string friend = LogIn(); LogIn();
 		Dictionary<string, object> rep = null;
 		for (int i = 0; i < 5; i++) rep = Call(cb => CSApi.Instance.BoastToFriend(friend, cb));
@@ -459,7 +458,6 @@ public class LobbyServicesTests : GameTestBase
 	[Fact]
 	public void GameReady_EachBoosterPickedAddsItsCoinCostToTheTotal()
 	{
-		typeof(ConsumeItemManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
 		var lobby = Panel<MainLobby>();
 		lobby.PopTutorial = Panel<PopPanel_Tutorial>();
@@ -484,6 +482,33 @@ public class LobbyServicesTests : GameTestBase
 
 		Assert.Equal(100, ready.TotalCoin);
 		Assert.Equal(new[] { ((int)CommonDefine.StoreConsumeItemID.FeverStart).ToString() }, ConsumeItemManager.Instance.GetSelected());
+	}
+
+	[Fact]
+	public void GameReady_BuyingABoosterOnTheItemScreenPaysItsCoinsAndAddsOne()
+	{
+		LogIn();
+		AccountManager.Instance.SetTutorial(100);
+		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		var info = Panel<ItemSelectItemInfo>();
+		foreach (var f in typeof(ItemSelectItemInfo).GetFields().Where(f => f.FieldType == typeof(ItemSelectItemSlot)))
+			f.SetValue(info, Fill(new GameObject(f.Name).AddComponent<ItemSelectItemSlot>()));
+		info.superItemInfo = Fill(new GameObject("super").AddComponent<ItemSelectSuperItemInfo>());
+		info.superItemInfo.itemSelectSuperItemNoItem = Fill(new GameObject("none").AddComponent<ItemSelectSuperItemNoItem>());
+		info.gameObject.SetActive(true);
+		var items = Panel<UIPopupPanelItemSelect>();
+		items.itemSelectItemInfo = info;
+		items.itemSelectNoSelect = Fill(new GameObject("noSelect").AddComponent<ItemSelectNoSelect>());
+		items.In();
+
+		Click(info.timeUp.gameObject);
+		Assert.True(items.btnBuy.activeSelf);
+		Assert.Equal(100.ToString("N0"), items.labelPrice.text);
+		Click(items.btnBuy);
+
+		Until(() => ConsumeItemManager.Instance.GetItemCount(ConsumeItemManager.ConsumeItemType.TimeUp) == 1);
+		Assert.Equal(900, AccountManager.Instance.GameMoney);
+		Assert.Equal("1", info.timeUp.labelItemCnt.text);
 	}
 
 	[Fact]
