@@ -54,7 +54,7 @@ namespace GameServer
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
         const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
-        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, AdCoins = 100, DailyAds = 5;
+        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, RandBuffGameMoney = 100, AdCoins = 100, DailyAds = 5;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
@@ -91,6 +91,7 @@ namespace GameServer
                 { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => { r["a06"] = u.MaxStamina += 1; r["b09"] = u.Stamina; }) },
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
+                { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, null); } },
                 { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; r["a39"] = 0; r["a40"] = id; r["a05"] = 0; return Spend(u, LevUpGameMoney, 0, r, null); } },
                 { "RepairEquip", (u, q, r) => { r["a49"] = Int(q, "a49"); return Spend(u, RepairGameMoney, 0, r, null); } },
                 { "BuyGacha", BuyGacha },

@@ -13,7 +13,7 @@ public class LobbyServicesTests : GameTestBase
 	// Fresh table managers (their tables are read on first use) and a fresh CSApi: its reply cache is timed on the engine clock, which every test restarts at zero.
 	public LobbyServicesTests()
 	{
-		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager) })
+		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager), typeof(RandomBuffManager) })
 			t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
 	}
@@ -509,6 +509,26 @@ public class LobbyServicesTests : GameTestBase
 		Until(() => ConsumeItemManager.Instance.GetItemCount(ConsumeItemManager.ConsumeItemType.TimeUp) == 1);
 		Assert.Equal(900, AccountManager.Instance.GameMoney);
 		Assert.Equal("1", info.timeUp.labelItemCnt.text);
+	}
+
+	[Fact]
+	public void GameReady_BuyingTheOfferedBuffPaysItsPriceAndStartsItsSport()
+	{
+		UiRoot();
+		LogIn();
+		RandomBuffManager.Instance.BuyRandomBuff(CommonDefine.Game.Dart, 1);
+		var buff = Panel<UIPopupPanelBuff>();
+		var started = CommonDefine.Game.None;
+		buff.SetStartFunc(g => started = g);
+		UIPopupPanelManager.PlayPopup(buff);
+		Assert.True(buff.btnBuyGameMoney.activeSelf);
+		Assert.False(buff.btnBuyCash.activeSelf);
+
+		Click(buff.btnBuyGameMoney);
+
+		Until(() => started == CommonDefine.Game.Dart);
+		Assert.Equal(900, AccountManager.Instance.GameMoney);
+		Assert.Equal(1, RandomBuffManager.Instance.CurMakeRandomBuffId);
 	}
 
 	[Fact]
