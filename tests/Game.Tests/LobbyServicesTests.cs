@@ -215,7 +215,7 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	[Fact]
-	public void Options_PushOffClearsTheServersPushTokenAndRedrawsTheToggles()
+	public void Options_PushOffIsSavedAndTheTogglesRedrawOnTheServersAnswer()
 	{
 		LogIn();
 		OptionManager.Instance.SetPush(true);
