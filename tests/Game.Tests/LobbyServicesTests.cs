@@ -8,14 +8,20 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class LobbyServicesTests : GameTestBase
+public class LobbyServicesTests : GameTestBase, IDisposable
 {
-	// Fresh table managers (their tables are read on first use) and a fresh CSApi: its reply cache is timed on the engine clock, which every test restarts at zero.
+	static readonly Type[] Singletons = { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager), typeof(RandomBuffManager) };
+
+	// Fresh table managers (their tables are read on first use) and a fresh CSApi before and after each test: its reply cache is timed on the engine clock, which every test restarts at zero.
 	public LobbyServicesTests()
 	{
-		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager), typeof(RandomBuffManager) })
-			t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Dispose();
 		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
+	}
+
+	public void Dispose()
+	{
+		foreach (var t in Singletons) t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	#region Scene objects and sign-in
