@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -22,5 +23,19 @@ public abstract class CCActionInterval : CCFiniteTimeAction
 	{
 		m_Elapsed += dt;
 		Update(m_Duration > 0f ? Mathf.Clamp01(m_Elapsed / m_Duration) : 1f);
+	}
+
+	/// <summary>
+	/// The given actions without the null ones, for the actions that run others (sequence, spawn).
+	/// </summary>
+	protected static CCFiniteTimeAction[] NonNullActions(CCFiniteTimeAction[] actions)
+	{
+		List<CCFiniteTimeAction> list = new List<CCFiniteTimeAction>();
+		foreach (CCFiniteTimeAction item in actions)
+		{
+			if (item != null)
+				list.Add(item);
+		}
+		return list.ToArray();
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,13 +12,7 @@ public class CCSequence : CCActionInterval
 	public static CCSequence Create(params CCFiniteTimeAction[] actions)
 	{
 		CCSequence action = new CCSequence();
-		List<CCFiniteTimeAction> list = new List<CCFiniteTimeAction>();
-		foreach (CCFiniteTimeAction item in actions)
-		{
-			if (item != null)
-				list.Add(item);
-		}
-		action.m_Actions = list.ToArray();
+		action.m_Actions = NonNullActions(actions);
 		foreach (CCFiniteTimeAction item in action.m_Actions)
 			action.m_Duration += item.Duration;
 		return action;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,13 +11,7 @@ public class CCSpawn : CCActionInterval
 	public static CCSpawn Create(params CCFiniteTimeAction[] actions)
 	{
 		CCSpawn action = new CCSpawn();
-		List<CCFiniteTimeAction> list = new List<CCFiniteTimeAction>();
-		foreach (CCFiniteTimeAction item in actions)
-		{
-			if (item != null)
-				list.Add(item);
-		}
-		action.m_Actions = list.ToArray();
+		action.m_Actions = NonNullActions(actions);
 		foreach (CCFiniteTimeAction item in action.m_Actions)
 			action.m_Duration = Mathf.Max(action.m_Duration, item.Duration);
 		return action;
