@@ -3,10 +3,8 @@ using UnityEngine;
 /// <summary>
 /// 허들 위의 아이템 상자: 주자가 닿으면 아이템
 /// </summary>
-public class HurdleItemBox : ItemBoxBase
+public class HurdleItemBox : ClayItemBox
 {
-	public ParticleSystem itemBoxEffect;
-
 	private bool m_isAwake = false;
 	private Vector3 m_awakePosition;
 
@@ -23,6 +21,7 @@ public class HurdleItemBox : ItemBoxBase
 	{
 		if (other.CompareTag("Player"))
 		{
+			Stop();
 			Hit();
 		}
 	}
@@ -38,18 +37,6 @@ public class HurdleItemBox : ItemBoxBase
 		}
 
 		_localPosition = pos + m_awakePosition;
-	}
-
-	private void Hit()
-	{
-		DoItem();
-		Stop();
-
-		if (itemBoxEffect != null)
-		{
-			itemBoxEffect.transform.position = _position;
-			itemBoxEffect.Play();
-		}
 	}
 
 	protected override void OnPlay()

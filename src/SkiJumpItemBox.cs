@@ -3,11 +3,10 @@ using UnityEngine;
 /// <summary>
 /// 스키점프 아이템 상자: 아이템 시간이 되면 다음 비행 경로 위에 놓이고, 플레이어가 지나가면 아이템
 /// </summary>
-public class SkiJumpItemBox : ItemBoxBase
+public class SkiJumpItemBox : ClayItemBox
 {
 	public float m_LinePosition = 0.6f;							// 비행 경로 위의 라인 좌표.
 	public GameObject boxObject;									// 상자 모델 (이 오브젝트는 켜진 채로 둔다).
-	public ParticleSystem itemBoxEffect;
 
 	private SkiJumpDefine.EPlayerState m_prevState = SkiJumpDefine.EPlayerState.NONE;
 
@@ -41,19 +40,8 @@ public class SkiJumpItemBox : ItemBoxBase
 
 		if (is_play() && player.LineCollisionTimer > m_LinePosition)
 		{
+			Stop();
 			Hit();
-		}
-	}
-
-	private void Hit()
-	{
-		DoItem();
-		Stop();
-
-		if (itemBoxEffect != null)
-		{
-			itemBoxEffect.transform.position = _position;
-			itemBoxEffect.Play();
 		}
 	}
 
