@@ -62,7 +62,7 @@ namespace GameServer
             m_handlers["FriendlyMatchGet"] = FriendlyMatchGet;
             m_handlers["FriendlyMatchInvite"] = (u, q, r) => List(q, "x01").All(id => m_users.ContainsKey(Convert.ToString(id))) ? Successed : NotExistsTargetUser;
             m_handlers["FriendlyMatchCancel"] = FriendlyMatchCancel;
-            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 4; r["s1"] = 1; return Successed; };
+            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 3; room.End = DateTime.UtcNow.AddSeconds(10); r["s1"] = 1; return Successed; };
             m_handlers["FriendlyMatchFinish"] = FriendlyMatchFinish;
             m_handlers["TournamentStart"] = TournamentStart;
             m_handlers["TournamentGet"] = (u, q, r) => { var t = S(u).Tournament; if (t != null) r["s2"] = RoomJson(t, true); return Successed; };
@@ -79,7 +79,7 @@ namespace GameServer
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
             var s = S(u);
             if (league == LeagueTournament && s.Tournament != null) { s.Tournament.Scores[u.UID] = score; Count(u, "tournament"); }
-            if (league == LeagueFriend && s.Room != null) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); }
+            if (league == LeagueFriend && s.Room != null && s.Room.Status != 6) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); if (s.Room.Users.All(s.Room.Scores.ContainsKey)) EndRoom(s.Room); }
             if (kind == ChallengeNew || kind == ChallengeRe)
             {
                 m_challenges.Add(new Challenge { ID = m_nextChallenge++, Source = u.UID, Target = Str(q, "b63"), Game = Int(q, "a39"), SourceScore = score, End = DateTime.UtcNow.AddDays(1) });
@@ -244,20 +244,22 @@ namespace GameServer
             return Successed;
         }
 
-        // When every player has a score, the best one takes nine tenths of the stakes.
+        // When every player has a score the room ends (status 6) and the best one takes nine tenths of the stakes.
+        void EndRoom(Room room)
+        {
+            room.Status = 6;
+            var winner = m_users[room.Users.OrderByDescending(id => room.Scores[id]).First()];
+            int prize = (int)Math.Round(room.Betting * 0.9 * room.Users.Count);
+            if (room.Type == 1) winner.GameMoney += prize;
+            if (room.Type == 2) winner.Cash += prize;
+        }
+
         int FriendlyMatchFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var room = S(u).Room;
-            if (room == null) { r["FinishResult"] = -1; return Successed; }
-            if (room.Status != 6 && room.Users.All(room.Scores.ContainsKey))
-            {
-                room.Status = 6;
-                var winner = m_users[room.Users.OrderByDescending(id => room.Scores[id]).First()];
-                int prize = (int)Math.Round(room.Betting * 0.9 * room.Users.Count);
-                if (room.Type == 1) winner.GameMoney += prize;
-                if (room.Type == 2) winner.Cash += prize;
-            }
+            if (room == null || room.Status != 6) { r["FinishResult"] = -1; return Successed; }
             S(u).Room = null;
+            if (room.Users.All(id => S(m_users[id]).Room != room)) m_rooms.Remove(room.ID);
             r["FinishResult"] = 1;
             return Successed;
         }
