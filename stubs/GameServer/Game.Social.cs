@@ -11,7 +11,7 @@ namespace GameServer
         const int NotExistsGift = 22, NoPermission = 14, NotExistsChallenge = 38;
         // GameSportLeague values the client sends in b83; ChallengeType values in b62.
         const int LeagueTournament = 5, LeagueFriend = 7, ChallengeNew = 1, ChallengeRe = 2, ChallengeAccept = 3;
-        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1;
+        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1, RankRows = 50;
 
         sealed class Social
         {
@@ -159,15 +159,16 @@ namespace GameServer
                 { "v33", x == self }, { "EquipQuality", 0 }, { "module_id", 0 }, { "SportType", -1 } };
         }
 
-        // Everyone by best score (x39), and the player with the friends it names (x41).
+        // Everyone by best score, from the top (x38) and around the player (x39); the same for the player with the friends it names (x40, x41).
         int RankingInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var all = m_users.Values.OrderByDescending(x => x.Score).ToList();
             var friendIds = new HashSet<string>(List(q, "x01").Select(Convert.ToString)) { u.UID };
             var friends = all.Where(x => friendIds.Contains(x.UID)).ToList();
             r["c46"] = u.Level; r["c47"] = all.Count; r["c48"] = friends.Count;
-            r["x39"] = all.Select((x, i) => (object)RankRow(x, i + 1, u)).ToList();
-            r["x41"] = friends.Select((x, i) => (object)RankRow(x, i + 1, u)).ToList();
+            Func<List<User>, int, List<object>> rows = (list, from) => list.Select((x, i) => (object)RankRow(x, i + 1, u)).Skip(from).Take(RankRows).ToList();
+            r["x38"] = rows(all, 0); r["x40"] = rows(friends, 0);
+            r["x39"] = rows(all, Math.Max(0, all.IndexOf(u) - RankRows / 2)); r["x41"] = rows(friends, Math.Max(0, friends.IndexOf(u) - RankRows / 2));
             return Successed;
         }
         #endregion
