@@ -11,7 +11,7 @@ namespace GameServer
         const int NotExistsGift = 22, NoPermission = 14, NotExistsChallenge = 38;
         // GameSportLeague values the client sends in b83; ChallengeType values in b62.
         const int LeagueTournament = 5, LeagueFriend = 7, ChallengeNew = 1, ChallengeRe = 2, ChallengeAccept = 3;
-        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1, RankRows = 50;
+        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1, RankRows = 50, TournamentPoints = 10;
 
         sealed class Social
         {
@@ -68,7 +68,7 @@ namespace GameServer
             m_handlers["TournamentGet"] = (u, q, r) => { var t = S(u).Tournament; if (t != null) r["s2"] = RoomJson(t, true); return Successed; };
             m_handlers["TournamentCancel"] = TournamentCancel;
             m_handlers["TournamentFinish"] = TournamentFinish;
-            m_handlers["TournamentGrade"] = (u, q, r) => { r["GradeLevel"] = S(u).Grade; return Successed; };
+            m_handlers["TournamentGrade"] = (u, q, r) => { r["TournamentGrade"] = JsonSerializer.Serialize(new Dictionary<string, int> { { "GradeLevel", S(u).Grade } }); return Successed; };
             m_handlers["GetChallengeInfo"] = GetChallengeInfo;
             m_handlers["ChallengeList"] = ChallengeList;
         }
@@ -78,7 +78,12 @@ namespace GameServer
         {
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
             var s = S(u);
-            if (league == LeagueTournament && s.Tournament != null) { s.Tournament.Scores[u.UID] = score; Count(u, "tournament"); }
+            if (league == LeagueTournament && s.Tournament != null && s.Tournament.Status == 4)
+            {
+                var t = s.Tournament;
+                t.Scores[u.UID] = score; Count(u, "tournament");
+                if (t.Users.All(t.Scores.ContainsKey)) { t.Status = 6; S(m_users[t.Users.OrderByDescending(id => t.Scores[id]).First()]).Grade++; }
+            }
             if (league == LeagueFriend && s.Room != null && s.Room.Status != 6) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); if (s.Room.Users.All(s.Room.Scores.ContainsKey)) EndRoom(s.Room); }
             if (kind == ChallengeNew || kind == ChallengeRe)
             {
@@ -182,7 +187,8 @@ namespace GameServer
                 { "Rank", room.Scores.Count > 0 ? ranked.IndexOf(id) + 1 : 0 }, { "module_id", 0 }, { "quality", 0 }, { "RoomHost", id == room.Users[0] } }; }).ToList();
             var d = new Dictionary<string, object> { { "endsec", Math.Max(0, (int)(room.End - DateTime.UtcNow).TotalSeconds) }, { "SportType", room.Sport }, { "gameid", room.ID },
                 { "NumberofPlayer", room.Max }, { "status", room.Status }, { "Users", users }, { "BettingType", room.Type }, { "Betting", room.Betting }, { "SportsRand", room.Rand }, { "Grade", room.Grade } };
-            if (tournament) d["Gifts"] = new List<object>();
+            if (tournament) d["Gifts"] = Enumerable.Range(1, room.Max).Select(rank => (object)new Dictionary<string, object> {
+                { "GiftName", "" }, { "Module", "" }, { "Rank", rank }, { "GiftID", "" }, { "RankScore", (room.Max - rank) * TournamentPoints }, { "Grade", room.Grade } }).ToList();
             return JsonSerializer.Serialize(d);
         }
 
@@ -290,16 +296,13 @@ namespace GameServer
             return Successed;
         }
 
-        // The player leaves the finished tournament; first place raises the grade.
+        // The player leaves a tournament that has ended (first place has already raised its grade when the last score came in).
         int TournamentFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var s = S(u);
-            var t = s.Tournament;
-            if (t == null || t.Status == 1) { r["FinishResult"] = 1; return Successed; }
+            if (s.Tournament == null || s.Tournament.Status == 1) { r["FinishResult"] = 1; return Successed; }
             s.Tournament = null;
-            int mine = t.Scores.TryGetValue(u.UID, out int sc) ? sc : -1;
-            if (mine >= 0 && t.Scores.Values.All(v => v <= mine)) s.Grade++;
-            r["FinishResult"] = 0; r["GradeLevel"] = s.Grade;
+            r["FinishResult"] = 0;
             return Successed;
         }
         #endregion
