@@ -308,11 +308,11 @@ namespace GameServer
         #endregion
 
         #region Challenges
-        // The opponent is the other player with the best score; the reply carries the player's own counts too.
+        // The opponent is the other player whose best score is nearest the player's; the reply carries the player's own counts too.
         int GetChallengeInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             r["ChallengeGameCount"] = Progress(u, "challenge"); r["GradeLevel"] = S(u).Grade; r["TournamentScore"] = u.Score;
-            var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderByDescending(x => x.Score).FirstOrDefault();
+            var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderBy(x => Math.Abs((long)x.Score - u.Score)).FirstOrDefault();
             if (other == null) return NotExistsChallenge;
             r["OtherUID"] = other.UID; r["OtherName"] = other.Name; r["OtherCountry"] = other.Country; r["OtherProfileURL"] = other.ProfileURL;
             r["OtherBScore"] = other.Score; r["OtherUseCharID"] = 0; r["OtherUseEquipID"] = 0; r["OtherQuality"] = 0; r["OtherModuleID"] = 0;
