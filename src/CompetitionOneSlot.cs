@@ -232,7 +232,7 @@ public class CompetitionOneSlot : MonoBehaviour
     {	
         if (m_ChallengeType == CommonDefine.ChallengeType.Accept)
             btnType = adminBtnType.Accept;        
-        else if (m_ChallengeState == CommonDefine.ChallengeState.None)
+        else if (m_ChallengeState == CommonDefine.ChallengeState.ChallengeProgress)
             btnType = adminBtnType.Progress;
         else if (m_ChallengeState == CommonDefine.ChallengeState.ChallengeEnd)
             btnType = adminBtnType.Result;
