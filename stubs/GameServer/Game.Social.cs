@@ -20,6 +20,7 @@ namespace GameServer
             public readonly HashSet<int> Taken = new HashSet<int>();
             public int Grade;
             public Room Room, Tournament;
+            public readonly Dictionary<int, int> WeekBest = new Dictionary<int, int>();
         }
 
         sealed class Room
@@ -56,6 +57,7 @@ namespace GameServer
             m_handlers["DailyTasksInfo"] = (u, q, r) => DailyTasks(u, r);
             m_handlers["MissionGiveBonus"] = MissionGiveBonus;
             m_handlers["RankingInfo"] = RankingInfo;
+            m_handlers["FriendsLastWBScore"] = FriendsLastWBScore;
             m_handlers["FriendlyMatchStart"] = FriendlyMatchStart;
             m_handlers["FriendlyMatchSearch"] = FriendlyMatchSearch;
             m_handlers["FriendlyMatchJoin"] = FriendlyMatchJoin;
@@ -78,6 +80,7 @@ namespace GameServer
         {
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
             var s = S(u);
+            s.WeekBest[Week(0)] = Math.Max(score, s.WeekBest.TryGetValue(Week(0), out int best) ? best : 0);
             if (league == LeagueTournament && s.Tournament != null && s.Tournament.Status == 4)
             {
                 var t = s.Tournament;
@@ -174,6 +177,16 @@ namespace GameServer
             Func<List<User>, int, List<object>> rows = (list, from) => list.Select((x, i) => (object)RankRow(x, i + 1, u)).Skip(from).Take(RankRows).ToList();
             r["x38"] = rows(all, 0); r["x40"] = rows(friends, 0);
             r["x39"] = rows(all, Math.Max(0, all.IndexOf(u) - RankRows / 2)); r["x41"] = rows(friends, Math.Max(0, friends.IndexOf(u) - RankRows / 2));
+            return Successed;
+        }
+
+        static int Week(int ago) { return (int)((DateTime.UtcNow.AddDays(-7 * ago) - DateTime.UnixEpoch).TotalDays / 7); }
+
+        // The player and the friends it names with their best score of last week.
+        int FriendsLastWBScore(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var ids = List(q, "x01").Select(Convert.ToString).Where(m_users.ContainsKey).Append(u.UID).Distinct();
+            r["x02"] = ids.Select(id => (object)new Dictionary<string, object> { { "UID", id }, { "a40", 0 }, { "a14", S(m_users[id]).WeekBest.TryGetValue(Week(1), out int best) ? best : 0 } }).ToList();
             return Successed;
         }
         #endregion
