@@ -107,6 +107,8 @@ public class WWWManager : MonoBehaviour
 	private IEnumerator Load(LoadInfo info, CallbackLoadComplete callback)
 	{
 		WWWObject wwwObject = info.wwwObject;
+		// As in Unity, a download never completes in the frame that starts it.
+		yield return null;
 		while (!wwwObject.www.isDone)
 		{
 			if (Now - wwwObject.startTime > TIMEOUT)

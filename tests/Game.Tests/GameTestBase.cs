@@ -10,6 +10,8 @@ public abstract class GameTestBase
     protected GameTestBase()
     {
         Engine.Reset();
+        // CSApi is a plain singleton whose reply cache is timed on the engine clock, which Reset restarts.
+        typeof(CSApi).GetField("m_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         if (s_server == null) s_server = new GameServer.Server().Start();
     }
 
