@@ -35,11 +35,9 @@ public class FriendManager
 		m_dictGameFriendInfo.Add(uid, info);
 	}
 	
-	/// <summary>
-	/// The body is empty, so the non-app friend list stays empty.
-	/// </summary>
 	public void AddNonAppFriend(string uid, string name, string profileURL, bool isReceiveStamina)
 	{
+		m_vNonAppFriendInfo.Add(new FriendInfo(uid, uid, name, profileURL, string.Empty, isReceiveStamina, 0, 0));
 	}
 	
 	public GameFriendInfo GetGameFriend(string uid)
