@@ -62,7 +62,6 @@ namespace GameServer
             m_handlers["FriendlyMatchSearch"] = FriendlyMatchSearch;
             m_handlers["FriendlyMatchJoin"] = FriendlyMatchJoin;
             m_handlers["FriendlyMatchGet"] = FriendlyMatchGet;
-            m_handlers["FriendlyMatchInvite"] = (u, q, r) => List(q, "x01").All(id => m_users.ContainsKey(Convert.ToString(id))) ? Successed : NotExistsTargetUser;
             m_handlers["FriendlyMatchCancel"] = FriendlyMatchCancel;
             m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 3; room.End = DateTime.UtcNow.AddSeconds(10); r["s1"] = 1; return Successed; };
             m_handlers["FriendlyMatchFinish"] = FriendlyMatchFinish;
