@@ -10,14 +10,14 @@ namespace GameServer
     public sealed partial class Game
     {
         // eErrorCode values (CheerySportsCommon.cs): positional from 0.
-        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31, LackGiftPoint = 33, InvalidSelectedIndex = 34, Fail = 60;
+        const int Successed = 1, LackGameMoney = 8, LackCash = 9, NotExistsChar = 11, AlreadyHave = 15, LackStamina = 16, NotExistsUser = 4, NotExistsEquip = 7, NotExistsTargetUser = 23, AlreadyMaxLev = 12, NoPermission = 14, PassedDateLimitSales = 18, NotExistsGift = 22, GiftBoxFull = 25, DeniedReceiveStamina = 24, NotExistsPurchaseToken = 27, VerifyPurchase = 29, InvalidToken = 31, LackGiftPoint = 33, InvalidSelectedIndex = 34, LackExp = 32, Fail = 60;
 
         sealed class User
         {
             public string UID, Name = "", ProfileURL = "", Country = "UN", FirebaseToken = "";
             public int BuyCashCount;
             public readonly HashSet<string> Orders = new HashSet<string>();
-            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetExp, Boasts, Ads;
+            public int PlayCount, Token, GameMoney = 1000, Cash = 50, GiftPoint, Stamina = 10, MaxStamina = 10, Level = 1, Exp, LoginCount, GameToken, Score, PetLevel, PetExp, Boasts, Ads;
             public bool ReceiveStamina = true, OpenProfile = true, ReceiveChallenge = true;
             public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
@@ -25,7 +25,7 @@ namespace GameServer
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
             public readonly Dictionary<int, Avatar> Avatars = new Dictionary<int, Avatar>();
             public readonly List<Chest> Chests = new List<Chest>();
-            public int CurrentAvatar = Roster[0], GachaCount, ShopCoin, NextChestID = 1;
+            public int CurrentAvatar = Roster[0], GachaCount, ShopCoin = 100, NextChestID = 1;
             public readonly Dictionary<int, int> OfferBought = new Dictionary<int, int>();
             public User()
             {
@@ -41,12 +41,12 @@ namespace GameServer
 
         // Characters: a fixed roster, each unlocked from a user level; certificates are the items keyed by the avatar id.
         static readonly int[] Roster = { 1001, 1002, 1003 }, RosterUnlock = { 1, 5, 99 };
-        const int EquipSpace = 100, MaxRank = 4, RankExp = 3, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
+        const int EquipSpace = 100, MaxRank = 4, RankExp = 2, MaxSkillPoint = 10, SportCount = 16, SkillCoin = 100, SkillTicket = 10, ChestSecondsPerGem = 600, AdSeconds = 600;
         // Chests sit in four slots (c15, from 1). The cash shop (Type 1 coins, 2 gems, 5 a chest; PayType 1 coins, 2 gems, 3 store money), its hot deals and the rank shop.
         static readonly object[][] ShopCatalog = {
             new object[] { 1, 3, 1, "coin_1000", 1, 1000, 2, 10, "" }, new object[] { 2, 3, 2, "gem_100", 2, 100, 3, 0, "0.99" },
             new object[] { 3, 3, 3, "chest_gold", 5, 3, 2, 50, "" } };
-        static readonly object[][] OfferCatalog = { new object[] { 1, 1, 5000, 2, 40, 10 } };
+        static readonly object[][] OfferCatalog = { new object[] { 1, 1, 5000, 2, 40, 1 } };
         static readonly int[][] RankShopCatalog = { new[] { 1, 0, 30, 0 }, new[] { 2, 14, 50, 1 } };
 
         delegate int Handler(User u, Dictionary<string, object> req, Dictionary<string, object> rep);
@@ -54,7 +54,7 @@ namespace GameServer
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
         const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
-        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, AdCoins = 100, DailyAds = 5;
+        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, RandBuffGameMoney = 100, AdCoins = 100, DailyAds = 5;
 
         // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
@@ -91,6 +91,7 @@ namespace GameServer
                 { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => { r["a06"] = u.MaxStamina += 1; r["b09"] = u.Stamina; }) },
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
+                { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, null); } },
                 { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; r["a39"] = 0; r["a40"] = id; r["a05"] = 0; return Spend(u, LevUpGameMoney, 0, r, null); } },
                 { "RepairEquip", (u, q, r) => { r["a49"] = Int(q, "a49"); return Spend(u, RepairGameMoney, 0, r, null); } },
                 { "BuyGacha", BuyGacha },
@@ -119,7 +120,7 @@ namespace GameServer
                 { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
                 { "GetRoulette", GetRoulette }, { "StartRoulette", StartRoulette },
                 { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
-                { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend },
+                { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend }, { "LevUpSocialPet", LevUpSocialPet },
                 { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
                 { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
@@ -276,8 +277,19 @@ namespace GameServer
         {
             if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
             if (!to.ReceiveStamina) return DeniedReceiveStamina;
-            if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp++; }
+            if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp += BoastPetExp; }
             r["b17"] = u.GiftPoint; r["b16"] = u.PetExp;
+            return Successed;
+        }
+
+        // The social pet levels up on the experience its level needs ((level + 1) x 10, as Resources/SocialPet.txt holds) up to its top level; each new level pays coins (b31 1: game money, b13 the new total).
+        int LevUpSocialPet(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            if (u.PetLevel >= PetMaxLevel) return AlreadyMaxLev;
+            int need = (u.PetLevel + 1) * 10;
+            if (u.PetExp < need) return LackExp;
+            u.PetExp -= need; u.PetLevel++; u.GameMoney += PetLevelCoins * u.PetLevel;
+            r["a86"] = u.PetLevel; r["a88"] = u.PetExp; r["b31"] = 1; r["b13"] = u.GameMoney;
             return Successed;
         }
 
@@ -419,10 +431,18 @@ namespace GameServer
         {
             r["CashShopInfo"] = ShopCatalog.Select(s => (object)new Dictionary<string, object> { { "ShopID", s[0] }, { "ShopType", s[1] }, { "ShopIndex", s[0] }, { "ProductID", s[3] }, { "Icon", s[3] },
                 { "Type", s[4] }, { "Item", 0 }, { "GiveAmount", s[5] }, { "Rank", 0 }, { "Userlevel", 1 }, { "OverSellTime", 0 }, { "PayType", s[6] }, { "PayAmount_Game", s[7] },
-                { "PayAmount_Type", "USD" }, { "PayAmount_Cash", s[8] }, { "ShopName", s[3] }, { "ShopDesc", "" } }).ToList();
+                { "PayAmount_Type", "USD" }, { "PayAmount_Cash", s[8] }, { "ShopName", s[3] }, { "ShopDesc", "" }, { "GiftBoxInfo", ShopChest((int)s[5]) } }).ToList();
             r["OfferShopInfo"] = OfferCatalog.Select(o => { u.OfferBought.TryGetValue((int)o[0], out int b); return (object)new Dictionary<string, object> { { "OfferID", o[0] }, { "Type", o[1] }, { "GradeRate", 0 },
                 { "Item", 0 }, { "Icon", "offer_" + o[0] }, { "GiveAmount", o[2] }, { "OverSellTime", 86400 }, { "PayType", o[3] }, { "PayAmount_Game", o[4] }, { "PayAmount_GameTotal", o[4] }, { "SellAmount", o[5] }, { "BuyAmount", b } }; }).ToList();
             return Successed;
+        }
+
+        // What a chest sold in the shop holds, as the lobby's chests of that quality.
+        static Dictionary<string, object> ShopChest(int q)
+        {
+            return new Dictionary<string, object> { { "Module", "supply_" + q }, { "Name", "box_name_" + q }, { "Grade", q }, { "CoinMinimumAmount", 100 * q }, { "CharItemMinimumAmount", 10 * q },
+                { "EquipMinimumAmount", q >= 2 ? 1 : 0 }, { "ItemIcon_1", "ICON_coin" }, { "ItemIcon_2", "ICON_card" }, { "ItemIcon_3", "ICON_equip" }, { "ItemAmount_1", 100 * q }, { "ItemAmount_2", 10 * q },
+                { "ItemAmount_3", q >= 2 ? 1 : 0 }, { "OpenID", q } };
         }
 
         // ShopInfoType 1: a cash shop row, 2: a hot deal; store-money rows go through BuyCashShopOrder instead.
@@ -485,7 +505,7 @@ namespace GameServer
         int BuyConsumeItem(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int id = Int(q, "a79");
-            return Spend(u, ItemPriceGameMoney, 0, r, () => { u.Items.TryGetValue(id, out int n); u.Items[id] = n + 1; r["a79"] = id; r["a57"] = n + 1; });
+            return Spend(u, ItemPriceGameMoney, 0, r, () => { u.Items.TryGetValue(id, out int n); u.Items[id] = n + 1; r["a79"] = r["a56"] = id; r["a57"] = n + 1; r["c10"] = u.ShopCoin; });
         }
 
         // Stamina goes to a friend who takes it; the sender earns gift points.

@@ -10,10 +10,11 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyServicesTests : GameTestBase
 {
-	// A fresh CSApi per test: its reply cache is timed on the engine clock, which every test restarts at zero.
+	// Fresh table managers (their tables are read on first use) and a fresh CSApi: its reply cache is timed on the engine clock, which every test restarts at zero.
 	public LobbyServicesTests()
 	{
-		typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (var t in new[] { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager), typeof(RandomBuffManager) })
+			t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
 	}
 
@@ -139,6 +140,34 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal("item_gold", result.state_Label.text);
 	}
 
+	[Fact]
+	public void SocialPet_LevellingUpOnBoastExperiencePaysCoinsUpToTheEncryptedCharacterTable()
+	{
+		UiRoot(); Cles();
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		string friend = LogIn(); LogIn();
+		Dictionary<string, object> rep = null;
+		for (int i = 0; i < 5; i++) rep = Call(cb => CSApi.Instance.BoastToFriend(friend, cb));
+		SocialPetInfoManager.Instance.SetSocialPet(0, Convert.ToInt32(rep["b16"]));
+		AccountManager.Instance.SetGameMoney(1000, false);
+		var pet = Panel<UIPopupPanelSocialPet>();
+		var info = Panel<UIPopupPanelSocialPetInfo>();
+		info.uiPopupPanelLevelUp = Panel<UIPopupPanelSocialPetLevelUp>();
+		pet.uiPopupPanelSocialPetInfo = info;
+		pet.In();
+		Click(pet.btnSocialPetInfo);
+		Assert.Equal("0", info.labelLevel.text);
+		Assert.Equal(1f, info.spriteExpBar.fillAmount);
+		Assert.True(info.btnLevel.GetComponent<BoxCollider>().enabled);
+
+		Click(info.btnLevel);
+
+		Until(() => SocialPetInfoManager.Instance.GetSocialPetLevel() == 1);
+		Assert.Equal(0, SocialPetInfoManager.Instance.GetSocialPetExp());
+		Assert.Equal(1100, AccountManager.Instance.GameMoney);
+		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
+	}
+
 	[Theory]
 	[InlineData(250, "50", "2", 0.5f)]
 	[InlineData(99, "99", "0", 0.99f)]
@@ -154,16 +183,27 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal(fill, pet.spriteGiftPoint.fillAmount, 3);
 	}
 
-	[Fact]
-	public void Job20_Options_TurningMusicOffMutesItAndSavesTheSetting()
+	static UIPopupPanelOption Options()
 	{
-		var clip = new AudioClip();
-		OptionManager.Instance.SetBgm(true);
-		AudioManager.Instance.PlayBGAClip(clip, true);
 		var option = Panel<UIPopupPanelOption>();
 		foreach (var box in new[] { option.checkboxBGMOn, option.checkboxBGMOff, option.checkboxEffectOn, option.checkboxEffectOff, option.checkboxPushOn, option.checkboxPushOff })
 			box.AddComponent<UIToggle>();
-		option.In();
+		return option;
+	}
+
+	[Fact]
+	public void Job20_Options_TurningMusicOffMutesItAndSavesTheSetting()
+	{
+		UiRoot();
+		var clip = new AudioClip();
+		OptionManager.Instance.SetBgm(true);
+		AudioManager.Instance.PlayBGAClip(clip, true);
+		var navi = Panel<UIPopupPanelNavi>();
+		var option = Options();
+		navi.uiPopupPanelOption = option;
+		navi.In();
+		Click(navi.btnOption);
+		Assert.True(option.gameObject.activeSelf);
 		Assert.True(option.checkboxBGMOn.GetComponent<UIToggle>().isChecked);
 
 		Click(option.checkboxBGMOff);
@@ -174,6 +214,53 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
 	}
 
+	[Fact]
+	public void Options_PushOffIsSavedAndTheTogglesRedrawOnTheServersAnswer()
+	{
+		LogIn();
+		OptionManager.Instance.SetPush(true);
+		var option = Options();
+		option.In();
+		Assert.True(option.checkboxPushOn.GetComponent<UIToggle>().isChecked);
+
+		Click(option.checkboxPushOff);
+
+		Assert.False(OptionManager.Instance.IsPush);
+		Until(() => option.checkboxPushOff.GetComponent<UIToggle>().isChecked);
+		Assert.False(option.checkboxPushOn.GetComponent<UIToggle>().isChecked);
+	}
+
+	[Fact]
+	public void Profile_OpensOnTheRankingReplyWithTheLevelBonusAndAHistoryRowPerSport()
+	{
+		string uid = LogIn();
+		var panels = new GameObject("GamePanelManager").AddComponent<GamePanelManager>();
+		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "5", true } });
+		CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus { balloonBonus = 5, boxBonus = 3, timeBonus = 2 }, new CSApi.UserBonus { balloonBonus = 8 } }));
+		var skills = Enumerable.Range(0, 4).Select(i => new CSApi.CharacterSkill(i == 0 ? 7 : -1, "", "", 1, 0)).ToArray();
+		CSApi.Instance.SetCurrentCharacter(10, new CSApi.Character { id = 3, name = "char_3", rank = 0, isUnlocked = true, skills = new Dictionary<int, CSApi.CharacterSkill[]> { { 0, skills } } });
+		CSApi.Instance.SetCurrentInfo(10, new CSApi.Equipment { id = 5, quality = 2, sportType = 10, minAttack = 10, maxAttack = 1200 });
+		var profile = Panel<PopPanel_Profile>();
+		profile.Skill_Sprite = Enumerable.Range(0, 4).Select(i => new GameObject("skill" + i).AddComponent<UISprite>()).ToArray();
+		profile.EquipSkill_Sprite = Enumerable.Range(0, 2).Select(i => new GameObject("equipSkill" + i).AddComponent<UISprite>()).ToArray();
+		profile.mPlayerControl = Fill(new GameObject("player").AddComponent<SimplePlayerControl>());
+		profile.mEquip = Fill(new GameObject("equip").AddComponent<ChestEquipControl>());
+		Fill(profile.history_Obj.AddComponent<HistoryControl>()).transform.SetParent(profile.ui_Grid.transform);
+
+		panels.PlayPopup(profile);
+
+		Until(() => profile.IsIn);
+		Assert.Equal(uid, profile.UserName_Label.text);
+		Assert.Equal("LV 1", profile.Lv_Label.text);
+		Assert.Equal("+5%", profile.skillEffect_1_Label.text);
+		Assert.Equal("-2 s", profile.skillEffect_3_Label.text);
+		Assert.True(profile.Skill_Sprite[0].gameObject.activeSelf);
+		Assert.False(profile.Skill_Sprite[1].gameObject.activeSelf);
+		Assert.Equal("10 ~ " + 1200.ToString("N0"), profile.AtkNum_Label.text);
+		Assert.Equal(3, profile.ui_Grid.transform.childCount);
+	}
+
 	[Theory]
 	[InlineData("btn_Bind", "switch_error")]
 	[InlineData("btn_Transfer", "transfer_error")]
@@ -182,9 +269,7 @@ public class LobbyServicesTests : GameTestBase
 	{
 		UiRoot();
 		var box = MessageBox();
-		var option = Panel<UIPopupPanelOption>();
-		foreach (var b in new[] { option.checkboxBGMOn, option.checkboxBGMOff, option.checkboxEffectOn, option.checkboxEffectOff, option.checkboxPushOn, option.checkboxPushOff })
-			b.AddComponent<UIToggle>();
+		var option = Options();
 		option.In();
 
 		Click((GameObject)typeof(UIPopupPanelOption).GetField(button).GetValue(option));
@@ -194,22 +279,40 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal(SceneManager.Scene.Initialize, SceneManager.Instance.CurrentScene);
 	}
 
-	[Fact]
-	public void Job21_Share_BoastingToAFriendEarnsGiftPointsAndPetExperience()
+	static GameFriendInfo Friend(string uid, string name, bool takesStamina, float weeklyBest)
 	{
-		string friend = LogIn(); LogIn();
-		FriendManager.Instance.AddGameFriend(friend, new GameFriendInfo(friend, "", "Kim", "", "KR", true, 3, 500f, 400f, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
-		var share = Panel<UIPopupPanelShareOne>();
-		share.shareOneFriendOne = Fill(new GameObject("friend").AddComponent<ShareOneFriendOne>());
-		share.In();
-		share.SetInfo(friend, "look at my score", 2);
-		Assert.Equal("Kim", share.shareOneFriendOne.labelName.text);
+		return new GameFriendInfo(uid, "", name, "", "KR", takesStamina, 3, weeklyBest, weeklyBest, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0);
+	}
 
-		Click(share.btnSend);
+	[Fact]
+	public void Job21_Share_BoastingToAFriendFromTheListEarnsGiftPointsAndPetExperience()
+	{
+		UiRoot();
+		string kim = LogIn(), park = LogIn(); LogIn();
+		FriendManager.Instance.ClearAll();
+		FriendManager.Instance.AddGameFriend(kim, Friend(kim, "Kim", true, 400f));
+		FriendManager.Instance.AddGameFriend(park, Friend(park, "Park", false, 900f));
+		RankManager.Instance.UpdateTotalRank();
+		var one = Panel<UIPopupPanelShareOne>();
+		one.shareOneFriendOne = Fill(new GameObject("friend").AddComponent<ShareOneFriendOne>());
+		var share = Panel<UIPopupPanelShare>();
+		var slot = Fill(share.oneSlotOriginalObject.AddComponent<ShareFriendOne>());
+		slot.uiPopupPanelShareOne = one;
+		share.oneSlotOriginalObject.SetActive(false);
+		share.SetInfo("look at my score");
+		UIPopupPanelManager.PlayPopup(share);
+		Assert.Equal(1, share.uiGrid.transform.childCount);
+		var kimSlot = share.uiGrid.transform.GetChild(0).GetComponent<ShareFriendOne>();
+		Assert.Equal("Kim", kimSlot.labelName.text);
+		Assert.Equal("2", kimSlot.labelRank.text);
 
-		Until(() => share.IsShareEnd);
+		Click(kimSlot.btnShare);
+		Assert.Equal("Kim", one.shareOneFriendOne.labelName.text);
+		Click(one.btnSend);
+
+		Until(() => one.IsShareEnd);
 		Assert.Equal(10, AccountManager.Instance.GiftPoint);
-		Assert.Equal(1, SocialPetInfoManager.Instance.GetSocialPetExp());
+		Assert.Equal(2, SocialPetInfoManager.Instance.GetSocialPetExp());
 	}
 
 	[Fact]
@@ -220,7 +323,7 @@ public class LobbyServicesTests : GameTestBase
 		LogIn();
 		UiRoot();
 		var box = MessageBox();
-		FriendManager.Instance.AddGameFriend(friend, new GameFriendInfo(friend, "", "Lee", "", "KR", false, 3, 0f, 0f, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
+		FriendManager.Instance.AddGameFriend(friend, Friend(friend, "Lee", false, 0f));
 		var share = Panel<UIPopupPanelShareOne>();
 		share.shareOneFriendOne = Fill(new GameObject("friend").AddComponent<ShareOneFriendOne>());
 		share.In();
@@ -233,21 +336,101 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal("MessageBox_Error_eErrorCode_Failed_DeniedReceiveStamina", box.labelText.text);
 	}
 
+	// The encrypted tables a sport pick reads, present as downloaded.
+	static void Tables(params string[] names)
+	{
+		foreach (var n in names) File.WriteAllBytes(Path.Combine(Application.persistentDataPath, n), new byte[] { 7, 1, 2, 3 });
+	}
+
+	// The main menu awake (its panels wired) but not started, as far as a test can carry the Mainmenu scene.
+	static Mainmenu MainMenu(UIPopupPanel sports = null)
+	{
+		var menu = Panel<Mainmenu>();
+		menu.uiPopupPanelSportSelect = sports;
+		menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
+		menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
+		menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
+		menu.bgaPlayer = new GameObject("bga").AddComponent<BGAPlayer>();
+		menu.gameObject.SetActive(true);
+		menu.enabled = false;
+		return menu;
+	}
+
+	static void Slots(Component panel)
+	{
+		foreach (var f in panel.GetType().GetFields().Where(f => f.FieldType == typeof(SportLeagueSlotInfo)))
+			f.SetValue(panel, Fill(new GameObject(f.Name).AddComponent<SportLeagueSlotInfo>()));
+	}
+
+	// The sports menu of three sports, Golf's weekly score known, with its carousel and league panels.
+	static UIPopupPanelSportSelect SportsMenu()
+	{
+		LogIn();
+		AccountManager.Instance.SetTutorial(100);
+		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "12", true }, { "5", true } });
+		var rank = new SelfRankingInfo();
+		rank.score = 4321;
+		RankManager.Instance.UpdateSelfGlobalRankingInfo("10", rank);
+		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
+		Mainmenu.m_menuType = Mainmenu.MenuType.Sports;
+		var select = Panel<UIPopupPanelSportSelect>();
+		var menu = select.mainMenu = MainMenu(select);
+		Slots(menu.uiPopupPanelSportLeague);
+		Slots(menu.uiPopupPanelSportLeague.uiPopupPanelSportLeagueLock = Panel<UIPopupPanelSportLeagueLock>());
+		select.play_Background.AddComponent<UISprite>();
+		Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
+		select.sport_Obj.AddComponent<Animation>();
+		new GameObject("Icon").transform.SetParent(select.sport_Obj.transform);
+		return select;
+	}
+
 	[Fact]
-	public void Job22_SportSelect_ChoosingASportStopsAtTheEncryptedLeagueTable()
+	public void Job22_SportSelect_PickingASportAndItsOpenLeagueSetsUpTheGame()
 	{
 		UiRoot();
-		AccountManager.Instance.SetTutorial(100);
-		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
-		var menu = Panel<Mainmenu>();
-		var league = menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
-		foreach (var f in typeof(UIPopupPanelSportLeague).GetFields().Where(f => f.FieldType == typeof(SportLeagueSlotInfo)))
-			f.SetValue(league, Fill(new GameObject(f.Name).AddComponent<SportLeagueSlotInfo>()));
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		GameData.Instance.CurrentGame = CommonDefine.Game.Tennis;
+		GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.AllStar);
+		var select = SportsMenu();
+		var league = select.mainMenu.uiPopupPanelSportLeague;
 
-		var ex = Assert.Throws<NotSupportedException>(() => menu.PlaySport(CommonDefine.Game.Golf));
-
-		Assert.Contains("encrypted", ex.Message);
+		UIPopupPanelManager.PlayPopup(select);
+		Until(() => select.score_Label.text == "4321");
+		Assert.Equal(3, select.sport_Grid.transform.childCount);
+		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
+		select.OnPress(select.btn_Play, false);
 		Assert.True(league.gameObject.activeSelf);
+		Assert.False(league.sportBeginner.lock_Obj.activeSelf);
+		Assert.True(league.sportAmature.lock_Obj.activeSelf);
+		Assert.True(league.sportPro.close_Obj.activeSelf);
+		Assert.Equal("1", league.sportBeginner.labelStamina.text);
+		Click(league.sportAmature.gameObject);
+		Assert.True(league.uiPopupPanelSportLeagueLock.lockAmateur.activeSelf);
+
+		Click(league.sportBeginner.gameObject);
+
+		Assert.Equal(CommonDefine.Game.Golf, GameData.Instance.CurrentGame);
+		Assert.Equal(CommonDefine.GameSportLeague.Beginner, GameData.Instance.CurrentSportLeague);
+		Until(() => !league.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Quit_TheBackKeyOnTheSportsMenuAsksFirstAndQuitsOnOk()
+	{
+		UiRoot();
+		var box = MessageBox();
+		var menu = SportsMenu().mainMenu;
+		menu.GameStartBackGround.AddComponent<UISprite>();
+		menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
+		menu.StartPanel(Mainmenu.MenuType.Sports);
+		Assert.True(menu.uiPopupPanelSportSelect.gameObject.activeSelf);
+
+		menu.StartBackPanel();
+		Assert.True(box.gameObject.activeSelf);
+		Assert.False(Engine.QuitRequested);
+		Click(box.btnOk);
+
+		Assert.True(Engine.QuitRequested);
 	}
 
 	// Brings a fresh user to the item screen of a Golf beginner game, nothing selected.
@@ -270,6 +453,82 @@ public class LobbyServicesTests : GameTestBase
 
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal(9, AccountManager.Instance.CurrentStaminaCount);
+	}
+
+	[Fact]
+	public void GameReady_EachBoosterPickedAddsItsCoinCostToTheTotal()
+	{
+		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		var lobby = Panel<MainLobby>();
+		lobby.PopTutorial = Panel<PopPanel_Tutorial>();
+		lobby.gameObject.SetActive(true);
+		lobby.enabled = false;
+		CSApi.Instance.TutorialList.Add(400);
+		var ready = Panel<RightPanel_GameReady>();
+		ready.Item_obj = Enumerable.Range(0, 5).Select(i => Fill(new GameObject("item" + i).AddComponent<ItemControl>()).gameObject).ToArray();
+		foreach (var item in ready.Item_obj) item.GetComponent<ItemControl>().mGameReady = ready;
+		ready.In();
+		Engine.Tick();
+		var timeUp = ready.Item_obj[1].GetComponent<ItemControl>();
+		var feverStart = ready.Item_obj[3].GetComponent<ItemControl>();
+		Assert.Equal("match_item_Golf", ready.Item_obj[0].GetComponent<ItemControl>().ItemKind_Sprite.spriteName);
+		Assert.Equal(100.ToString("N0"), timeUp.Price_Label.text);
+		Assert.Empty(ConsumeItemManager.Instance.GetSelected());
+
+		Click(timeUp.ItemSelect_Btn);
+		Click(feverStart.ItemSelect_Btn);
+		Assert.Equal("200", ready.Coin_Label.text);
+		Click(timeUp.ItemSelect_Btn);
+
+		Assert.Equal(100, ready.TotalCoin);
+		Assert.Equal(new[] { ((int)CommonDefine.StoreConsumeItemID.FeverStart).ToString() }, ConsumeItemManager.Instance.GetSelected());
+	}
+
+	[Fact]
+	public void GameReady_BuyingABoosterOnTheItemScreenPaysItsCoinsAndAddsOne()
+	{
+		LogIn();
+		AccountManager.Instance.SetTutorial(100);
+		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
+		var info = Panel<ItemSelectItemInfo>();
+		foreach (var f in typeof(ItemSelectItemInfo).GetFields().Where(f => f.FieldType == typeof(ItemSelectItemSlot)))
+			f.SetValue(info, Fill(new GameObject(f.Name).AddComponent<ItemSelectItemSlot>()));
+		info.superItemInfo = Fill(new GameObject("super").AddComponent<ItemSelectSuperItemInfo>());
+		info.superItemInfo.itemSelectSuperItemNoItem = Fill(new GameObject("none").AddComponent<ItemSelectSuperItemNoItem>());
+		info.gameObject.SetActive(true);
+		var items = Panel<UIPopupPanelItemSelect>();
+		items.itemSelectItemInfo = info;
+		items.itemSelectNoSelect = Fill(new GameObject("noSelect").AddComponent<ItemSelectNoSelect>());
+		items.In();
+
+		Click(info.timeUp.gameObject);
+		Assert.True(items.btnBuy.activeSelf);
+		Assert.Equal(100.ToString("N0"), items.labelPrice.text);
+		Click(items.btnBuy);
+
+		Until(() => ConsumeItemManager.Instance.GetItemCount(ConsumeItemManager.ConsumeItemType.TimeUp) == 1);
+		Assert.Equal(900, AccountManager.Instance.GameMoney);
+		Assert.Equal("1", info.timeUp.labelItemCnt.text);
+	}
+
+	[Fact]
+	public void GameReady_BuyingTheOfferedBuffPaysItsPriceAndStartsItsSport()
+	{
+		UiRoot();
+		LogIn();
+		RandomBuffManager.Instance.BuyRandomBuff(CommonDefine.Game.Dart, 1);
+		var buff = Panel<UIPopupPanelBuff>();
+		var started = CommonDefine.Game.None;
+		buff.SetStartFunc(g => started = g);
+		UIPopupPanelManager.PlayPopup(buff);
+		Assert.True(buff.btnBuyGameMoney.activeSelf);
+		Assert.False(buff.btnBuyCash.activeSelf);
+
+		Click(buff.btnBuyGameMoney);
+
+		Until(() => started == CommonDefine.Game.Dart);
+		Assert.Equal(900, AccountManager.Instance.GameMoney);
+		Assert.Equal(1, RandomBuffManager.Instance.CurMakeRandomBuffId);
 	}
 
 	[Fact]
@@ -392,6 +651,23 @@ public class LobbyServicesTests : GameTestBase
 		Assert.Equal("buy_first_desc", panels.message_Panel.content_Label.text);
 	}
 
+	[Fact]
+	public void WebView_TheNewsPageShowsWithNoBrowserHereAndCloseHidesIt()
+	{
+		UiRoot();
+		var menu = MainMenu();
+		var web = Panel<UIPopupPanelWebView>();
+		web.webViewObject = new GameObject("webView").AddComponent<WebViewObject>();
+		menu.uiPopupPanelWebView = web;
+
+		menu.ShowNews();
+
+		Until(() => web.webViewObject.GetVisibility());
+		Assert.True(web.gameObject.activeSelf);
+		Click(web.btn_Close);
+		Assert.False(web.webViewObject.GetVisibility());
+	}
+
 	// A user in the lobby with the app running; the background service sits on a kept object.
 	BackGroundService InLobby()
 	{
@@ -432,16 +708,23 @@ public class LobbyServicesTests : GameTestBase
 	}
 
 	[Fact]
-	public void Background_WithPushOnSchedulesTheFullPetStorage()
+	public void Background_WithPushOnSchedulesStaminaSaveGoldAndTournamentRemindersEarliestFirst()
 	{
 		var service = InLobby();
+		CommonDefine.ContentsDefine.i32StaminaRecoverySec = 600;
+		CommonDefine.ContentsDefine.i32GainSaveGameMoneyMax = 1000;
+		AccountManager.Instance.SetStamina(8, 100f);
+		SocialPetInfoManager.Instance.SetSocialPet(1, 0);
 		OptionManager.Instance.SetPush(true);
 		GalleTecSDK.LocalNotifications.Clear();
 
 		service.gameObject.SendMessage("OnApplicationPause", true);
 
-		// The level 0 pet saves 10 a minute: (1000 / 10 + 1) * 60 s.
-		Assert.Contains(GalleTecSDK.LocalNotifications, n => n.Value == 6060);
+		var delays = GalleTecSDK.LocalNotifications.Select(n => n.Value).ToArray();
+		Assert.Equal(3, delays.Length);
+		Assert.Equal((10 - 9) * 600 + 100, delays[0]);
+		Assert.Equal((1000 / 20 + 1) * 60, delays[1]);
+		Assert.InRange(delays[2], 28800, 32400 + (int)AccountManager.Instance.TournamentRemainTime);
 	}
 
 	[Theory]
