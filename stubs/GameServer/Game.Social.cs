@@ -191,10 +191,11 @@ namespace GameServer
         #endregion
 
         #region Rooms: friend matches and tournaments
+        // Once scores come in the players are listed by rank: the client shows the first as the winner and gives the i-th the i-th gift.
         string RoomJson(Room room, bool tournament)
         {
             var ranked = room.Users.OrderByDescending(id => room.Scores.TryGetValue(id, out int sc) ? sc : -1).ToList();
-            var users = room.Users.Select(id => { var x = m_users[id]; room.Scores.TryGetValue(id, out int sc); return (object)new Dictionary<string, object> {
+            var users = (room.Scores.Count > 0 ? ranked : room.Users).Select(id => { var x = m_users[id]; room.Scores.TryGetValue(id, out int sc); return (object)new Dictionary<string, object> {
                 { "UID", id }, { "Name", x.Name }, { "ProfileURL", x.ProfileURL }, { "LanguageCode", x.Country }, { "Score", sc }, { "avatar_id", 0 },
                 { "Rank", room.Scores.Count > 0 ? ranked.IndexOf(id) + 1 : 0 }, { "module_id", 0 }, { "quality", 0 }, { "RoomHost", id == room.Users[0] } }; }).ToList();
             var d = new Dictionary<string, object> { { "endsec", Math.Max(0, (int)(room.End - DateTime.UtcNow).TotalSeconds) }, { "SportType", room.Sport }, { "gameid", room.ID },
