@@ -11,7 +11,7 @@ namespace GameServer
         const int NotExistsChallenge = 38;
         // GameSportLeague values the client sends in b83; ChallengeType values in b62.
         const int LeagueTournament = 5, LeagueFriend = 7, ChallengeNew = 1, ChallengeRe = 2, ChallengeAccept = 3;
-        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1;
+        const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1, RankRows = 50, TournamentPoints = 10;
 
         sealed class Social
         {
@@ -20,6 +20,7 @@ namespace GameServer
             public readonly HashSet<int> Taken = new HashSet<int>();
             public int Grade;
             public Room Room, Tournament;
+            public readonly Dictionary<int, int> WeekBest = new Dictionary<int, int>();
         }
 
         sealed class Room
@@ -56,19 +57,19 @@ namespace GameServer
             m_handlers["DailyTasksInfo"] = (u, q, r) => DailyTasks(u, r);
             m_handlers["MissionGiveBonus"] = MissionGiveBonus;
             m_handlers["RankingInfo"] = RankingInfo;
+            m_handlers["FriendsLastWBScore"] = FriendsLastWBScore;
             m_handlers["FriendlyMatchStart"] = FriendlyMatchStart;
             m_handlers["FriendlyMatchSearch"] = FriendlyMatchSearch;
             m_handlers["FriendlyMatchJoin"] = FriendlyMatchJoin;
             m_handlers["FriendlyMatchGet"] = FriendlyMatchGet;
-            m_handlers["FriendlyMatchInvite"] = (u, q, r) => List(q, "x01").All(id => m_users.ContainsKey(Convert.ToString(id))) ? Successed : NotExistsTargetUser;
             m_handlers["FriendlyMatchCancel"] = FriendlyMatchCancel;
-            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 4; r["s1"] = 1; return Successed; };
+            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 3; room.End = DateTime.UtcNow.AddSeconds(10); r["s1"] = 1; return Successed; };
             m_handlers["FriendlyMatchFinish"] = FriendlyMatchFinish;
             m_handlers["TournamentStart"] = TournamentStart;
             m_handlers["TournamentGet"] = (u, q, r) => { var t = S(u).Tournament; if (t != null) r["s2"] = RoomJson(t, true); return Successed; };
             m_handlers["TournamentCancel"] = TournamentCancel;
             m_handlers["TournamentFinish"] = TournamentFinish;
-            m_handlers["TournamentGrade"] = (u, q, r) => { r["GradeLevel"] = S(u).Grade; return Successed; };
+            m_handlers["TournamentGrade"] = (u, q, r) => { r["TournamentGrade"] = JsonSerializer.Serialize(new Dictionary<string, int> { { "GradeLevel", S(u).Grade } }); return Successed; };
             m_handlers["GetChallengeInfo"] = GetChallengeInfo;
             m_handlers["ChallengeList"] = ChallengeList;
         }
@@ -78,8 +79,14 @@ namespace GameServer
         {
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
             var s = S(u);
-            if (league == LeagueTournament && s.Tournament != null) { s.Tournament.Scores[u.UID] = score; Count(u, "tournament"); }
-            if (league == LeagueFriend && s.Room != null) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); }
+            s.WeekBest[Week(0)] = Math.Max(score, s.WeekBest.TryGetValue(Week(0), out int best) ? best : 0);
+            if (league == LeagueTournament && s.Tournament != null && s.Tournament.Status == 4)
+            {
+                var t = s.Tournament;
+                t.Scores[u.UID] = score; Count(u, "tournament");
+                if (t.Users.All(t.Scores.ContainsKey)) { t.Status = 6; S(m_users[t.Users.OrderByDescending(id => t.Scores[id]).First()]).Grade++; }
+            }
+            if (league == LeagueFriend && s.Room != null && s.Room.Status != 6) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); if (s.Room.Users.All(s.Room.Scores.ContainsKey)) EndRoom(s.Room); }
             if (kind == ChallengeNew || kind == ChallengeRe)
             {
                 m_challenges.Add(new Challenge { ID = m_nextChallenge++, Source = u.UID, Target = Str(q, "b63"), Game = Int(q, "a39"), SourceScore = score, End = DateTime.UtcNow.AddDays(1) });
@@ -159,29 +166,42 @@ namespace GameServer
                 { "v33", x == self }, { "EquipQuality", 0 }, { "module_id", 0 }, { "SportType", -1 } };
         }
 
-        // Everyone by best score (x39), and the player with the friends it names (x41).
+        // Everyone by best score, from the top (x38) and around the player (x39); the same for the player with the friends it names (x40, x41).
         int RankingInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var all = m_users.Values.OrderByDescending(x => x.Score).ToList();
             var friendIds = new HashSet<string>(List(q, "x01").Select(Convert.ToString)) { u.UID };
             var friends = all.Where(x => friendIds.Contains(x.UID)).ToList();
             r["c46"] = u.Level; r["c47"] = all.Count; r["c48"] = friends.Count;
-            r["x39"] = all.Select((x, i) => (object)RankRow(x, i + 1, u)).ToList();
-            r["x41"] = friends.Select((x, i) => (object)RankRow(x, i + 1, u)).ToList();
+            Func<List<User>, int, List<object>> rows = (list, from) => list.Select((x, i) => (object)RankRow(x, i + 1, u)).Skip(from).Take(RankRows).ToList();
+            r["x38"] = rows(all, 0); r["x40"] = rows(friends, 0);
+            r["x39"] = rows(all, Math.Max(0, all.IndexOf(u) - RankRows / 2)); r["x41"] = rows(friends, Math.Max(0, friends.IndexOf(u) - RankRows / 2));
+            return Successed;
+        }
+
+        static int Week(int ago) { return (int)((DateTime.UtcNow.AddDays(-7 * ago) - DateTime.UnixEpoch).TotalDays / 7); }
+
+        // The player and the friends it names with their best score of last week.
+        int FriendsLastWBScore(User u, Dictionary<string, object> q, Dictionary<string, object> r)
+        {
+            var ids = List(q, "x01").Select(Convert.ToString).Where(m_users.ContainsKey).Append(u.UID).Distinct();
+            r["x02"] = ids.Select(id => (object)new Dictionary<string, object> { { "UID", id }, { "a40", 0 }, { "a14", S(m_users[id]).WeekBest.TryGetValue(Week(1), out int best) ? best : 0 } }).ToList();
             return Successed;
         }
         #endregion
 
         #region Rooms: friend matches and tournaments
+        // Once scores come in the players are listed by rank: the client shows the first as the winner and gives the i-th the i-th gift.
         string RoomJson(Room room, bool tournament)
         {
             var ranked = room.Users.OrderByDescending(id => room.Scores.TryGetValue(id, out int sc) ? sc : -1).ToList();
-            var users = room.Users.Select(id => { var x = m_users[id]; room.Scores.TryGetValue(id, out int sc); return (object)new Dictionary<string, object> {
+            var users = (room.Scores.Count > 0 ? ranked : room.Users).Select(id => { var x = m_users[id]; room.Scores.TryGetValue(id, out int sc); return (object)new Dictionary<string, object> {
                 { "UID", id }, { "Name", x.Name }, { "ProfileURL", x.ProfileURL }, { "LanguageCode", x.Country }, { "Score", sc }, { "avatar_id", 0 },
                 { "Rank", room.Scores.Count > 0 ? ranked.IndexOf(id) + 1 : 0 }, { "module_id", 0 }, { "quality", 0 }, { "RoomHost", id == room.Users[0] } }; }).ToList();
             var d = new Dictionary<string, object> { { "endsec", Math.Max(0, (int)(room.End - DateTime.UtcNow).TotalSeconds) }, { "SportType", room.Sport }, { "gameid", room.ID },
                 { "NumberofPlayer", room.Max }, { "status", room.Status }, { "Users", users }, { "BettingType", room.Type }, { "Betting", room.Betting }, { "SportsRand", room.Rand }, { "Grade", room.Grade } };
-            if (tournament) d["Gifts"] = new List<object>();
+            if (tournament) d["Gifts"] = Enumerable.Range(1, room.Max).Select(rank => (object)new Dictionary<string, object> {
+                { "GiftName", "" }, { "Module", "" }, { "Rank", rank }, { "GiftID", "" }, { "RankScore", (room.Max - rank) * TournamentPoints }, { "Grade", room.Grade } }).ToList();
             return JsonSerializer.Serialize(d);
         }
 
@@ -244,20 +264,22 @@ namespace GameServer
             return Successed;
         }
 
-        // When every player has a score, the best one takes nine tenths of the stakes.
+        // When every player has a score the room ends (status 6) and the best one takes nine tenths of the stakes.
+        void EndRoom(Room room)
+        {
+            room.Status = 6;
+            var winner = m_users[room.Users.OrderByDescending(id => room.Scores[id]).First()];
+            int prize = (int)Math.Round(room.Betting * 0.9 * room.Users.Count);
+            if (room.Type == 1) winner.GameMoney += prize;
+            if (room.Type == 2) winner.Cash += prize;
+        }
+
         int FriendlyMatchFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var room = S(u).Room;
-            if (room == null) { r["FinishResult"] = -1; return Successed; }
-            if (room.Status != 6 && room.Users.All(room.Scores.ContainsKey))
-            {
-                room.Status = 6;
-                var winner = m_users[room.Users.OrderByDescending(id => room.Scores[id]).First()];
-                int prize = (int)Math.Round(room.Betting * 0.9 * room.Users.Count);
-                if (room.Type == 1) winner.GameMoney += prize;
-                if (room.Type == 2) winner.Cash += prize;
-            }
+            if (room == null || room.Status != 6) { r["FinishResult"] = -1; return Successed; }
             S(u).Room = null;
+            if (room.Users.All(id => S(m_users[id]).Room != room)) m_rooms.Remove(room.ID);
             r["FinishResult"] = 1;
             return Successed;
         }
@@ -287,26 +309,23 @@ namespace GameServer
             return Successed;
         }
 
-        // The player leaves the finished tournament; first place raises the grade.
+        // The player leaves a tournament that has ended (first place has already raised its grade when the last score came in).
         int TournamentFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var s = S(u);
-            var t = s.Tournament;
-            if (t == null || t.Status == 1) { r["FinishResult"] = 1; return Successed; }
+            if (s.Tournament == null || s.Tournament.Status == 1) { r["FinishResult"] = 1; return Successed; }
             s.Tournament = null;
-            int mine = t.Scores.TryGetValue(u.UID, out int sc) ? sc : -1;
-            if (mine >= 0 && t.Scores.Values.All(v => v <= mine)) s.Grade++;
-            r["FinishResult"] = 0; r["GradeLevel"] = s.Grade;
+            r["FinishResult"] = 0;
             return Successed;
         }
         #endregion
 
         #region Challenges
-        // The opponent is the other player with the best score; the reply carries the player's own counts too.
+        // The opponent is the other player whose best score is nearest the player's; the reply carries the player's own counts too.
         int GetChallengeInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             r["ChallengeGameCount"] = Progress(u, "challenge"); r["GradeLevel"] = S(u).Grade; r["TournamentScore"] = u.Score;
-            var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderByDescending(x => x.Score).FirstOrDefault();
+            var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderBy(x => Math.Abs((long)x.Score - u.Score)).FirstOrDefault();
             if (other == null) return NotExistsChallenge;
             r["OtherUID"] = other.UID; r["OtherName"] = other.Name; r["OtherCountry"] = other.Country; r["OtherProfileURL"] = other.ProfileURL;
             r["OtherBScore"] = other.Score; r["OtherUseCharID"] = 0; r["OtherUseEquipID"] = 0; r["OtherQuality"] = 0; r["OtherModuleID"] = 0;
