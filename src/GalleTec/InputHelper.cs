@@ -19,15 +19,14 @@ public static class InputHelper
 	}
 
 	/// <summary>
-	/// Screen position of the first touch, or of the mouse.
+	/// Position of the first touch, or of the mouse, as a share of the screen (0..1).
 	/// </summary>
 	public static Vector3 TouchPos01
 	{
 		get
 		{
-			if (Input.touchCount > 0)
-				return Input.GetTouch(0).position;
-			return Input.mousePosition;
+			Vector3 pos = (Input.touchCount > 0) ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
+			return new Vector3(pos.x / Screen.width, pos.y / Screen.height, pos.z);
 		}
 	}
 

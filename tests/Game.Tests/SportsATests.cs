@@ -161,4 +161,75 @@ public class SportsATests : GameTestBase
         Assert.Equal(1, sys.Combo);
         Assert.True(ball.IsProcessed);
     }
+
+    static void Swipe(float x, float y0, float y1, int frames)
+    {
+        Input.SetMouse(0, true, new Vector3(x, y0, 0));
+        Tick();
+        for (int i = 1; i <= frames; i++) { Input.SetMouse(0, true, new Vector3(x, y0 + (y1 - y0) * i / frames, 0)); Tick(); }
+        Input.SetMouse(0, false, new Vector3(x, y1, 0));
+        Tick(2);
+    }
+
+    [Fact]
+    public void Job26_AFootball_AnUpwardSwipeKicksTheBallAndAHitOnThePointTargetScoresItsGoal()
+    {
+        InGameScene.Prepare(CommonDefine.Game.AFootball);
+        var (main, sys) = InGameScene.Build<AFootballMainGame, AFootballGameSystem>("AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
+        var ball = main.aFootball;
+        Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.ballObject.activeSelf, 200, 1f / 60f));
+        Tick(2);
+
+        Swipe(360, 100, 740, 15);
+
+        Assert.False(ball.IsGoalAndMiss);
+        var v = ball.GetComponent<Rigidbody>().velocity;
+        Assert.True(v.z > 10f && v.y > 0f && v.x == 0f, v.ToString());
+        Assert.Equal(0.5f * v.z, v.y, 2);
+
+        main.aFootballBackGroundManager.pointTarget.Hit(false, LuckySystem.LuckyType.None);
+
+        Assert.Equal(1973f, sys.Score);
+        Assert.Equal(1, sys.Combo);
+        Assert.True(sys.IsGoal && sys.IsHitTarget);
+    }
+
+    [Fact]
+    public void Job29_Bowling_AThrowFromTheArmRollsTheBallAndSevenFallenPinsScoreSevenHundred()
+    {
+        InGameScene.Prepare(CommonDefine.Game.Bowling);
+        var (main, sys) = InGameScene.Build<BowlingMainGame, BowlingGameSystem>("Bowling", (m, s) =>
+        {
+            At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
+            var arm = At(m, "arm", Vector3.zero).gameObject.AddComponent<BowlingBallCatchArm>();
+            arm.uiCamera = m.bowlingCamera.gameObject.AddComponent<Camera>();
+            m.bowlingBall.transform.SetParent(arm.transform);
+            m.bowlingBall.gameObject.AddComponent<Rigidbody>();
+            m.bowlingBall.gameObject.AddComponent<BowlingEquipment>();
+            m.bowlingBall.bowingBallLuckyA = new GameObject("luckyA");
+            m.bowlingBall.bowingBallLuckyB = new GameObject("luckyB");
+            m.bowlingBackground.feverAnimations = new string[4];
+            m.pins = Enumerable.Range(0, 10).Select(i => At(m, "pin" + i, new Vector3(0, 0, -18 - i * 0.3f))).ToArray();
+            m.itemManager.itemBox = m.bowlingItemBox = At(m, "box", Vector3.zero).gameObject.AddComponent<TempItemBox>();
+        });
+        var ball = main.bowlingBall;
+        Assert.True(Engine.RunUntil(() => main.IsPlaying, 200, 1f / 60f));
+        Tick(2);
+
+        Swipe(360, 300, 900, 10);
+
+        Assert.True(ball.IsStart);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.z < 0f);
+        for (int i = 0; i < 7; i++) main.pins[i].rotation = Quaternion.Euler(90, 0, 0);
+        var pinHit = new GameObject("pinHit") { tag = "pin" }.AddComponent<BoxCollider>();
+        ball.SendMessage("OnCollisionEnter", new Collision { collider = pinHit });
+        Assert.True(ball.IsProcessed);
+        Assert.Equal(0f, sys.Score);
+
+        Assert.True(Engine.RunUntil(() => sys.Score > 0f, 200, 1f / 60f));
+        Assert.Equal(700f, sys.Score);
+        Assert.False(sys.IsLastRoundStrike);
+        Assert.Equal(0, sys.Combo);
+        Assert.Equal(Quaternion.identity, main.pins[0].rotation);
+    }
 }
