@@ -1,72 +1,22 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Cash shop tab selling game money for cash, one row per row of the shop table.
-/// Each row is a pooled copy of original_Obj with the children "Count", "Price", "Icon" and
-/// "BtnBuy"; a row's buy button buys that row.
+/// Cash shop tab selling game money for cash.
 /// </summary>
-public class CashShopGameMoney : MonoBehaviour
+public class CashShopGameMoney : CashShopTab
 {
-	public UIPopupPanelCashShop	uiPopupPanelCashShop;
-	public GameObject			original_Obj;
-	public UIGrid				uiGrid;
-
-	private const string		poolKey = "CashShopGameMoney";
-	private List<GameObject>	m_slotObjects = new List<GameObject>();
-
-	public void MakeInfo()
+	protected override CommonDefine.CashShopType ShopType
 	{
-		Reset();
-
-		int count = CashShopInfoManager.Instance.GetShopInfoCnt(CommonDefine.CashShopType.GameMoney);
-		for (int i = 0; i < count; i++)
-		{
-			MakeItem(i);
-		}
-
-		uiGrid.Reposition();
+		get { return CommonDefine.CashShopType.GameMoney; }
 	}
 
-	public void Reset()
+	protected override string IconSpriteName
 	{
-		foreach (GameObject obj in m_slotObjects)
-		{
-			UIEventListener.Get(obj.transform.FindChild("BtnBuy").gameObject).onClick -= OnClickFunction;
-			PoolManager.Instance.Despawn(poolKey, obj);
-		}
-
-		m_slotObjects.Clear();
+		get { return "Shop_ItemGold"; }
 	}
 
-	void MakeItem(int index)
+	protected override void Buy(string productId, int index)
 	{
-		GameObject obj = PoolManager.Instance.Spawn(poolKey, original_Obj);
-		obj.transform.parent = uiGrid.transform;
-		// Named by the shop index, so the click finds its row again.
-		obj.name = index.ToString();
-		obj.transform.localPosition = original_Obj.transform.localPosition;
-		obj.transform.localScale = original_Obj.transform.localScale;
-		obj.transform.localRotation = original_Obj.transform.localRotation;
-		obj.SetActive(true);
-
-		CommonDefine.CashShopType type = CommonDefine.CashShopType.GameMoney;
-		obj.transform.FindChild("Count").GetComponent<UILabel>().text = GalleTec.Localization.GetString("Original", "Number", CashShopInfoManager.Instance.GetShopItemCnt(type, index));
-		obj.transform.FindChild("Price").GetComponent<UILabel>().text = GalleTec.Localization.GetString("Original", "Number", CashShopInfoManager.Instance.GetShopPrice(type, index));
-
-		UISprite icon = obj.transform.FindChild("Icon").GetComponent<UISprite>();
-		icon.spriteName = string.Format("{0}{1}", "Shop_ItemGold", CashShopInfoManager.Instance.GetShopIconIndex(type, index));
-		icon.MakePixelPerfect();
-
-		UIEventListener.Get(obj.transform.FindChild("BtnBuy").gameObject).onClick += OnClickFunction;
-
-		m_slotObjects.Add(obj);
-	}
-
-	void OnClickFunction(GameObject go)
-	{
-		int index = System.Convert.ToInt32(go.transform.parent.name);
-		string productId = CashShopInfoManager.Instance.GetShopProductId(CommonDefine.CashShopType.GameMoney, index);
 		uiPopupPanelCashShop.BuyGameMoney(productId);
 	}
 }

@@ -21,7 +21,7 @@ public class ChallengeResultPlayerInfo : MonoBehaviour
 		labelScoreBonus.gameObject.SetActive(scoreBonus01 > 0f);
 		labelScoreBonus.text = Mathf.RoundToInt(scoreBonus01 * 100f) + "%";
 
-		LoadProfile(profileUrl);
+		ProfilePhoto.Load(texPhoto, profileUrl);
 	}
 
 	public void PlayFriend(string name, int charID, int equipID, int score, string profileUrl, bool isShowScore)
@@ -29,7 +29,7 @@ public class ChallengeResultPlayerInfo : MonoBehaviour
 		SetPlayer(name, charID, equipID, score, isShowScore);
 		labelScoreBonus.gameObject.SetActive(false);
 
-		LoadProfile(profileUrl);
+		ProfilePhoto.Load(texPhoto, profileUrl);
 	}
 
 	public void PlayNpc(string npcName, int charID, int equipID, int score)
@@ -37,7 +37,7 @@ public class ChallengeResultPlayerInfo : MonoBehaviour
 		SetPlayer(GalleTec.Localization.GetString("CharName", npcName), charID, equipID, score, true);
 		labelScoreBonus.gameObject.SetActive(false);
 
-		LoadProfile(string.Empty);
+		ProfilePhoto.Load(texPhoto, string.Empty);
 	}
 
 	void SetPlayer(string name, int charID, int equipID, int score, bool isShowScore)
@@ -61,23 +61,5 @@ public class ChallengeResultPlayerInfo : MonoBehaviour
 		{
 			texEquipment.mainTexture = EquipmentResources.Instance.GetImageTexture(equipInfo.AssetID);
 		}
-	}
-
-	void LoadProfile(string profileUrl)
-	{
-		texPhoto.gameObject.SetActive(false);
-		if (!string.IsNullOrEmpty(profileUrl))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileUrl, ProfileLoadComplete);
-		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
 	}
 }

@@ -35,11 +35,7 @@ public class FinalFeverStaminaSlot : MonoBehaviour
 		labelName.text	= name;
 		labelRank.text	= rank.ToString();
 
-		texPhoto.gameObject.SetActive(false);
-		if (!string.IsNullOrEmpty(profileUrl))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileUrl, ProfileLoadComplete);
-		}
+		ProfilePhoto.Load(texPhoto, profileUrl);
 
 		UpdateSendButton();
 	}
@@ -62,15 +58,6 @@ public class FinalFeverStaminaSlot : MonoBehaviour
 		{
 			labelRemainTime.text = GalleTec.Localization.GetString("Original", "TimeMinSec", remain / 60, remain % 60);
 		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
 	}
 
 	void OnClickFunction(GameObject go)

@@ -31,20 +31,7 @@ public class ShareFriendOne : MonoBehaviour
 		labelName.text	= name;
 		labelRank.text	= rank.ToString();
 
-		texPhoto.gameObject.SetActive(false);
-		if (!string.IsNullOrEmpty(profileUrl))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileUrl, ProfileLoadComplete);
-		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
+		ProfilePhoto.Load(texPhoto, profileUrl);
 	}
 
 	void OnClickFunction(GameObject go)

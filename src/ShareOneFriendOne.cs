@@ -16,19 +16,6 @@ public class ShareOneFriendOne : MonoBehaviour
 		labelRank.text	= rank.ToString();
 		labelScore.text	= GalleTec.Localization.GetString("Original", "Number", Mathf.Max(0, score));
 
-		texPhoto.gameObject.SetActive(false);
-		if (!string.IsNullOrEmpty(profileUrl))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileUrl, ProfileLoadComplete);
-		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
+		ProfilePhoto.Load(texPhoto, profileUrl);
 	}
 }

@@ -34,19 +34,6 @@ public class SportRankSlot : MonoBehaviour
 
 		StartCoroutine(AssetBundleManager.Instance.LoadFlag(texCountry, country));
 
-		texPhoto.gameObject.SetActive(false);
-		if (!string.IsNullOrEmpty(profileUrl))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileUrl, ProfileLoadComplete);
-		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
+		ProfilePhoto.Load(texPhoto, profileUrl);
 	}
 }
