@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using UnityEngine;
 
@@ -7,14 +6,12 @@ using UnityEngine;
 /// </summary>
 public static class Utility
 {
-	static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
 	/// <summary>
 	/// Seconds since 1970-01-01 UTC.
 	/// </summary>
 	public static int CurrentUtcTime()
 	{
-		return (int)(DateTime.UtcNow - UNIX_EPOCH).TotalSeconds;
+		return (int)GalleTec.Utilities.GetUtcTimestamp();
 	}
 
 	public static byte[] ToByteArray(string text)
