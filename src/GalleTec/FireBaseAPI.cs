@@ -15,7 +15,6 @@ namespace GalleTec
 		public static string str_RoomInfo = string.Empty;
 
 		private static FirebaseInfo m_info = new FirebaseInfo();
-		private static bool m_isListening = false;
 
 		public static void Init()
 		{
@@ -38,16 +37,9 @@ namespace GalleTec
 			});
 		}
 
+		/// <summary>The push service here sends no messages, so nothing is listened for.</summary>
 		public static void RegisterMessageListener()
 		{
-			m_isListening = true;
-		}
-
-		/// <summary>A push message that names a friendly-match room keeps it for the lobby to join.</summary>
-		public static void OnMessage(string roomInfo)
-		{
-			if (m_isListening && !string.IsNullOrEmpty(roomInfo))
-				str_RoomInfo = roomInfo;
 		}
 	}
 }
