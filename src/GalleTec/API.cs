@@ -51,7 +51,6 @@ namespace GalleTec
 		#endregion
 
 		#region Fields
-		private static int m_sdkLanguage = 3;
 		private static UserInfo m_userInfo = new UserInfo();
 		private static ProductInfo m_productInfo = new ProductInfo();
 		private static PurchaseInfo m_purchaseInfo = new PurchaseInfo();
@@ -72,9 +71,9 @@ namespace GalleTec
 			return string.IsNullOrEmpty(name) ? "en-US" : name;
 		}
 
+		/// <summary>The SDK stand-in shows no screens of its own, so it has no language to set.</summary>
 		public static void SetSDKLanguage(int language)
 		{
-			m_sdkLanguage = language;
 		}
 
 		/// <summary>Signs in the device's guest account.</summary>
