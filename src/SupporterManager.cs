@@ -70,7 +70,7 @@ public class SupporterManager
 
 	public void SetCurrentSupporter(CommonDefine.Game game, string uid, string name, string profileURL, int characterID, int characterLevel, int equipID, int equipLevel, CommonDefine.SupporterType supporterType)
 	{
-		m_dictCurrentSupporter[game] = new SupporterInfo( uid, name, profileURL, characterID, characterLevel, equipID, equipLevel, supporterType );
+		m_dictCurrentSupporter[game] = new SupporterInfo( uid, characterID, supporterType );
 	}
 
 	/// <summary>
