@@ -75,7 +75,7 @@ public class SupporterManager
 
 	/// <summary>
 	/// The bonus a supporter lends: its character's bonus at its level plus its equipment's at its level.
-	/// Special supporters count the same way; their levels come from the table.
+	/// Special supporters count the same way.
 	/// </summary>
 	public static float GetScoreBonus01(int charID, int charLevel, int equipID, int equipLevel, bool isSpecial)
 	{
