@@ -10,9 +10,7 @@ public class SkiJumpDragHelper : DragHelper
 	/// </summary>
 	public static Vector3 Bezier3(Vector3 start, Vector3 control, Vector3 end, float t)
 	{
-		float u = 1.0f - t;
-
-		return u * u * start + 2.0f * u * t * control + t * t * end;
+		return AFootballHelper.Bezier3(start, control, end, t);
 	}
 
 	public static float easeInQuint(float start, float end, float value)
