@@ -23,10 +23,12 @@ public class CharacterReadySupportInfo : MonoBehaviourObject
 		empty_Obj.SetActive(!hasSupporter);
 		labelName.gameObject.SetActive(hasSupporter && !string.IsNullOrEmpty(special_name));
 		texCountry.gameObject.SetActive(hasSupporter && !string.IsNullOrEmpty(country));
-		texPhoto.gameObject.SetActive(false);
 
 		if (!hasSupporter)
+		{
+			texPhoto.gameObject.SetActive(false);
 			return;
+		}
 
 		labelName.text = GalleTec.Localization.GetString("CharName", special_name);
 
@@ -35,18 +37,6 @@ public class CharacterReadySupportInfo : MonoBehaviourObject
 			StartCoroutine(AssetBundleManager.Instance.LoadFlag(texCountry, country));
 		}
 
-		if (!string.IsNullOrEmpty(profileURL))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileURL, ProfileLoadComplete);
-		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
+		ProfilePhoto.Load(texPhoto, profileURL);
 	}
 }

@@ -25,18 +25,9 @@ public class IngameChallengeFrined : MonoBehaviour
 
 		GameFriendInfo friendInfo = FriendManager.Instance.GetGameFriend(challengeInfo.PlayerUID);
 		labelName.text = (friendInfo != null) ? friendInfo.Name : string.Empty;
-		if (friendInfo != null && !string.IsNullOrEmpty(friendInfo.ProfileURL))
+		if (friendInfo != null)
 		{
-			WWWManager.Instance.LoadWWWAsync(friendInfo.ProfileURL, ProfileLoadComplete);
+			ProfilePhoto.Load(texPhoto, friendInfo.ProfileURL);
 		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
 	}
 }
