@@ -22,11 +22,7 @@ public class CharacterReadyChallengeInfo : MonoBehaviourObject
 		texCountry.gameObject.SetActive(true);
 		StartCoroutine(AssetBundleManager.Instance.LoadFlag(texCountry, country));
 
-		texPhoto.gameObject.SetActive(false);
-		if (!string.IsNullOrEmpty(profileURL))
-		{
-			WWWManager.Instance.LoadWWWAsync(profileURL, ProfileLoadComplete);
-		}
+		ProfilePhoto.Load(texPhoto, profileURL);
 	}
 
 	public void PlayMission(string npcName, int charID)
@@ -42,14 +38,5 @@ public class CharacterReadyChallengeInfo : MonoBehaviourObject
 		{
 			texCharacter.mainTexture = GameCharacterResources.Instance.GetMiniSizeTexture(info.AssetID);
 		}
-	}
-
-	void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
-	{
-		if (false == WWWManager.IsSuccessWWWObject(wwwObject))
-			return;
-
-		texPhoto.gameObject.SetActive(true);
-		texPhoto.mainTexture = wwwObject.Texture;
 	}
 }
