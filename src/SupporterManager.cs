@@ -70,12 +70,12 @@ public class SupporterManager
 
 	public void SetCurrentSupporter(CommonDefine.Game game, string uid, string name, string profileURL, int characterID, int characterLevel, int equipID, int equipLevel, CommonDefine.SupporterType supporterType)
 	{
-		m_dictCurrentSupporter[game] = new SupporterInfo( uid, name, profileURL, characterID, characterLevel, equipID, equipLevel, supporterType );
+		m_dictCurrentSupporter[game] = new SupporterInfo( uid, characterID, supporterType );
 	}
 
 	/// <summary>
 	/// The bonus a supporter lends: its character's bonus at its level plus its equipment's at its level.
-	/// Special supporters count the same way; their levels come from the table.
+	/// Special supporters count the same way.
 	/// </summary>
 	public static float GetScoreBonus01(int charID, int charLevel, int equipID, int equipLevel, bool isSpecial)
 	{
