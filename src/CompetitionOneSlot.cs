@@ -225,7 +225,7 @@ public class CompetitionOneSlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Accept wins over any state. A state other than None or ChallengeEnd leaves btnType as it
+    /// Accept wins over any state. A state other than ChallengeProgress or ChallengeEnd leaves btnType as it
     /// was.
     /// </summary>
     public void ChangeButtonStatus()
