@@ -297,7 +297,7 @@ public class SupporterSlot : MonoBehaviour
     
 #region 친구슬롯
     /// <summary>
-    /// isFriend picks Friend or Recommend, which decides which cooldown UpdateFriendButton reads:
+    /// isFriend picks Friend or OtherUser, which decides which cooldown UpdateFriendButton reads:
     /// per uid for friends, per game for others.
     /// </summary>
     public void PlayFriendSlot(string uid, string name, string profileURL, string country, int charID, int charLevel,
@@ -311,7 +311,7 @@ public class SupporterSlot : MonoBehaviour
         this.gameObject.SetActive(true);
         background_Sprite.spriteName = "partner-bg-bg";
 
-        m_supporterType = isFriend ? CommonDefine.SupporterType.Friend : CommonDefine.SupporterType.Recommend;
+        m_supporterType = isFriend ? CommonDefine.SupporterType.Friend : CommonDefine.SupporterType.OtherUser;
 
         m_uid = uid;
         m_name = name;
