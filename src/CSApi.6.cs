@@ -877,7 +877,6 @@ public partial class CSApi {
 
         public enum GIFT_TYPE {
             COIN = 1,
-            GEM = 2,
         }
     }
 
