@@ -60,17 +60,8 @@ namespace GameServer
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
         {
             { "BannerInfo", new Dictionary<string, object> { { "Banner", new List<object>() } } },
-            { "DailyTasksInfo", new Dictionary<string, object> { { "CompleteCount", 0 }, { "TotalCount", 0 }, { "DailyTasksArray", new List<object>() } } },
-            { "MissionGiveBonus", new Dictionary<string, object> { { "CompleteCount", 0 }, { "TotalCount", 0 }, { "DailyTasksArray", new List<object>() } } },
-            { "CallAdvertisement", new Dictionary<string, object> { { "ADType", 0 }, { "BonusType", 0 }, { "Item", 0 }, { "BonusIcon", "" }, { "GiveAmount", 0 }, { "ADBonusName", "" }, { "ADBonusDesc", "" }, { "GetBonusCount", 0 }, { "TodayBonusCount", 0 } } },
-            { "CallAdvertisementBonus", new Dictionary<string, object> { { "GetBonusCount", 0 }, { "TodayBonusCount", 0 } } },
             { "MonthCardInfo", new Dictionary<string, object> { { "BonusBox", 0 }, { "TodayUsingBox", false }, { "BonusType_1", 0 }, { "Item_1", 0 }, { "GiveAmount_1", 0 }, { "BonusType_2", 0 }, { "Item_2", 0 }, { "GiveAmount_2", 0 }, { "Timeleft", 0 }, { "Using", false } } },
-            { "GetRoulette", new Dictionary<string, object> { { "ShowRoulette", false }, { "RouletteInfo", new List<object>() } } },
             { "GetChallengeBonus", new Dictionary<string, object> { { "Item", 0 } } },
-            { "TournamentGrade", new Dictionary<string, object> { { "GradeLevel", 0 } } },
-            { "GetLoginBonus", new Dictionary<string, object> { { "BonusType", 0 }, { "ItemID", 0 }, { "GiveAmount", 0 } } },
-            { "BuyShopMerge", new Dictionary<string, object> { { "Type", 0 } } },
-            { "RankingInfo", new Dictionary<string, object> { { "c49", 0 }, { "c50", 0 } } },
             { "BoastReward", new Dictionary<string, object> { { "b34", 0 } } },
         };
 
@@ -114,15 +105,12 @@ namespace GameServer
                 { "EquipSell", EquipSell },
                 { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
                 { "Equiplock", Equiplock },
-                { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
-                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
+                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["Item"] = 0; r["BonusIcon"] = "ICON_coin"; r["ADBonusName"] = r["ADBonusDesc"] = ""; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
                 { "CallAdvertisementBonus", (u, q, r) => { if (u.Ads >= DailyAds) return Fail; u.Ads++; u.GameMoney += AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
-                { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
                 { "GetRoulette", GetRoulette }, { "StartRoulette", StartRoulette },
                 { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
                 { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend }, { "LevUpSocialPet", LevUpSocialPet },
                 { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
-                { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
             AddSocialEndpoints();
         }
