@@ -22,6 +22,7 @@ namespace GameServer
             public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
+            public readonly Dictionary<int, int> CharLevels = new Dictionary<int, int>();
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
             public readonly Dictionary<int, Avatar> Avatars = new Dictionary<int, Avatar>();
             public readonly List<Chest> Chests = new List<Chest>();
@@ -83,7 +84,7 @@ namespace GameServer
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
                 { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, null); } },
-                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; r["a39"] = 0; r["a40"] = id; r["a05"] = 0; return Spend(u, LevUpGameMoney, 0, r, null); } },
+                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = 0; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "RepairEquip", (u, q, r) => { r["a49"] = Int(q, "a49"); return Spend(u, RepairGameMoney, 0, r, null); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
