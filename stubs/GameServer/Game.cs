@@ -176,14 +176,14 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["a87"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
             int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
-            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w46", "w48", "w49", "a09", "a10", "a18", "a19", "a20", "a22", "a26", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b50", "b51", "b52", "b71", "b84", "b38", "b39", "b40" })
+            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a18", "a19", "a20", "a26", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b50", "b51", "b52", "b71", "b84", "b38", "b39", "b40" })
                 r[k] = 0;
             r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
