@@ -22,6 +22,7 @@ namespace GameServer
             public int LoginBonusDays; public DateTime LoginBonusDate, FreeRouletteDate;
             public readonly HashSet<int> Chars = new HashSet<int>();
             public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
+            public readonly Dictionary<int, int> CharLevels = new Dictionary<int, int>();
             public readonly List<Dictionary<string, object>> Equips = new List<Dictionary<string, object>>();
             public readonly Dictionary<int, Avatar> Avatars = new Dictionary<int, Avatar>();
             public readonly List<Chest> Chests = new List<Chest>();
@@ -60,17 +61,8 @@ namespace GameServer
         static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
         {
             { "BannerInfo", new Dictionary<string, object> { { "Banner", new List<object>() } } },
-            { "DailyTasksInfo", new Dictionary<string, object> { { "CompleteCount", 0 }, { "TotalCount", 0 }, { "DailyTasksArray", new List<object>() } } },
-            { "MissionGiveBonus", new Dictionary<string, object> { { "CompleteCount", 0 }, { "TotalCount", 0 }, { "DailyTasksArray", new List<object>() } } },
-            { "CallAdvertisement", new Dictionary<string, object> { { "ADType", 0 }, { "BonusType", 0 }, { "Item", 0 }, { "BonusIcon", "" }, { "GiveAmount", 0 }, { "ADBonusName", "" }, { "ADBonusDesc", "" }, { "GetBonusCount", 0 }, { "TodayBonusCount", 0 } } },
-            { "CallAdvertisementBonus", new Dictionary<string, object> { { "GetBonusCount", 0 }, { "TodayBonusCount", 0 } } },
             { "MonthCardInfo", new Dictionary<string, object> { { "BonusBox", 0 }, { "TodayUsingBox", false }, { "BonusType_1", 0 }, { "Item_1", 0 }, { "GiveAmount_1", 0 }, { "BonusType_2", 0 }, { "Item_2", 0 }, { "GiveAmount_2", 0 }, { "Timeleft", 0 }, { "Using", false } } },
-            { "GetRoulette", new Dictionary<string, object> { { "ShowRoulette", false }, { "RouletteInfo", new List<object>() } } },
             { "GetChallengeBonus", new Dictionary<string, object> { { "Item", 0 } } },
-            { "TournamentGrade", new Dictionary<string, object> { { "GradeLevel", 0 } } },
-            { "GetLoginBonus", new Dictionary<string, object> { { "BonusType", 0 }, { "ItemID", 0 }, { "GiveAmount", 0 } } },
-            { "BuyShopMerge", new Dictionary<string, object> { { "Type", 0 } } },
-            { "RankingInfo", new Dictionary<string, object> { { "c49", 0 }, { "c50", 0 } } },
             { "BoastReward", new Dictionary<string, object> { { "b34", 0 } } },
         };
 
@@ -92,7 +84,7 @@ namespace GameServer
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
                 { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, null); } },
-                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; r["a39"] = 0; r["a40"] = id; r["a05"] = 0; return Spend(u, LevUpGameMoney, 0, r, null); } },
+                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = 0; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "RepairEquip", (u, q, r) => { r["a49"] = Int(q, "a49"); return Spend(u, RepairGameMoney, 0, r, null); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
@@ -114,15 +106,12 @@ namespace GameServer
                 { "EquipSell", EquipSell },
                 { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
                 { "Equiplock", Equiplock },
-                { "RankingInfo", (u, q, r) => { r["c46"] = u.Level; r["c47"] = m_users.Count; return Successed; } },
-                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
+                { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["Item"] = 0; r["BonusIcon"] = "ICON_coin"; r["ADBonusName"] = r["ADBonusDesc"] = ""; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
                 { "CallAdvertisementBonus", (u, q, r) => { if (u.Ads >= DailyAds) return Fail; u.Ads++; u.GameMoney += AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
-                { "DailyTasksInfo", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
                 { "GetRoulette", GetRoulette }, { "StartRoulette", StartRoulette },
                 { "GetLoginBonusUserLog", (u, q, r) => { LoginBonusLog(u, r); return Successed; } }, { "GetLoginBonus", GetLoginBonus },
                 { "GiftPointBoxList", GiftPointBoxList }, { "SelectGiftPointBox", SelectGiftPointBox }, { "BoastToFriend", BoastToFriend }, { "LevUpSocialPet", LevUpSocialPet },
                 { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
-                { "MissionGiveBonus", (u, q, r) => { r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds; return Successed; } },
             };
             AddSocialEndpoints();
         }
@@ -187,14 +176,14 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a87"] = 0.0; r["a12"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["a87"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
             int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
-            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w46", "w48", "w49", "a09", "a10", "a18", "a19", "a20", "a22", "a26", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b50", "b51", "b52", "b71", "b84", "b38", "b39", "b40" })
+            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a18", "a19", "a20", "a26", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b50", "b51", "b52", "b71", "b84", "b38", "b39", "b40" })
                 r[k] = 0;
             r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
