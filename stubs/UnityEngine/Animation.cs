@@ -31,8 +31,6 @@ namespace UnityEngine
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { get { return enabled ? (Time.time - m_startTime) * speed : 0f; } set { m_startTime = Time.time - (speed != 0f ? value / speed : 0f); } }
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-        public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
         internal bool Finished { get { return enabled && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && Mathf.Abs(time) >= length; } }
     }
 
@@ -49,8 +47,6 @@ namespace UnityEngine
         AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : wrapMode }; m_states.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_states.RemoveAll(s => s.name == newName); Add(c, newName); }
         public void AddClip(AnimationClip c, string newName, int firstFrame, int lastFrame) { AddClip(c, newName); }
-        public void RemoveClip(string name) { m_states.RemoveAll(s => s.name == name); }
-        public void RemoveClip(AnimationClip c) { m_states.RemoveAll(s => s.clip == c); }
 
         AnimationState Start(string name, PlayMode mode)
         {
@@ -76,8 +72,6 @@ namespace UnityEngine
         public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { return PlayQueued(animation, queue, mode); }
         public void Stop() { foreach (var s in m_states) s.enabled = false; m_queue.Clear(); }
         public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
-        public void Rewind() { foreach (var s in m_states) s.m_startTime = Time.time; }
-        public void Rewind(string name) { var s = this[name]; if (s != null) s.m_startTime = Time.time; }
         public bool isPlaying
         {
             get
@@ -151,8 +145,6 @@ namespace UnityEngine
         public float time { get { return m_playedAt < 0f ? 0f : Time.time - m_playedAt; } }
         public bool isPlaying { get { return m_playedAt >= 0f && (loop || Time.time - m_playedAt < duration + startLifetime); } }
         public bool isStopped { get { return !isPlaying; } }
-        public bool IsAlive() { return isPlaying; }
-        public bool IsAlive(bool withChildren) { return isPlaying; }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_playedAt = Time.time; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.m_playedAt = Time.time; }
         public void Stop() { Stop(true); }

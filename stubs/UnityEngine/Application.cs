@@ -38,8 +38,6 @@ namespace UnityEngine
         public static string LastOpenedURL { get; private set; }
         public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL " + url); }
         public static void Quit() { Engine.Quit(); }
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
     }
 
     public static partial class Screen
@@ -49,7 +47,6 @@ namespace UnityEngine
         public static float dpi { get; set; } = 320f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
-
 
     public static partial class SystemInfo
     {

@@ -39,8 +39,6 @@ namespace UnityEngine
         public void Stop() { m_startedAt = -1f; m_paused = false; }
         public void Pause() { m_paused = true; }
         public void UnPause() { m_paused = false; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
     }
 
     public partial class AudioListener : Behaviour

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, string text) { }
-        public static string TextField(Rect position, string text) { return text; }
     }
     public static partial class GUILayout
     {
@@ -25,7 +24,6 @@ namespace UnityEngine
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void Space(float pixels) { }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }

@@ -49,10 +49,6 @@ namespace UnityEngine
             o.name = name;
             return o;
         }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 

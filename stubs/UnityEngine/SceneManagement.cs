@@ -64,7 +64,6 @@ namespace UnityEngine.Events
         UnityAction m_calls;
         public void AddListener(UnityAction call) { m_calls += call; }
         public void RemoveListener(UnityAction call) { m_calls -= call; }
-        public void RemoveAllListeners() { m_calls = null; }
         public void Invoke() { m_calls?.Invoke(); }
     }
     public class UnityEvent<T0>
@@ -72,7 +71,6 @@ namespace UnityEngine.Events
         UnityAction<T0> m_calls;
         public void AddListener(UnityAction<T0> call) { m_calls += call; }
         public void RemoveListener(UnityAction<T0> call) { m_calls -= call; }
-        public void RemoveAllListeners() { m_calls = null; }
         public void Invoke(T0 arg0) { m_calls?.Invoke(arg0); }
     }
 }

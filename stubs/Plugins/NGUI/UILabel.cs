@@ -10,14 +10,12 @@ public class UILabel : UIWidget
 	public enum Effect
 	{
 		None,
-		Shadow,
 		Outline,
 	}
 
 	public enum Overflow
 	{
 		ShrinkContent,
-		ClampContent,
 		ResizeFreely,
 		ResizeHeight,
 	}
