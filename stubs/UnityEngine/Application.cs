@@ -25,18 +25,11 @@ namespace UnityEngine
             }
         }
         public static string persistentDataPath { get { string p = Path.Combine(DataRoot, "persistent"); Directory.CreateDirectory(p); return p; } }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0.0";
-        public static string bundleIdentifier { get; set; } = "com.game.sports";
-        public static string identifier { get { return bundleIdentifier; } }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-        /// <summary>Stand-in: the last URL the game asked to open; nothing is opened.</summary>
-        public static string LastOpenedURL { get; private set; }
-        public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static void Quit() { Engine.Quit(); }
     }
 

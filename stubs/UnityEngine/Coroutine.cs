@@ -25,7 +25,6 @@ namespace UnityEngine
             switch (cur)
             {
                 case WaitForSeconds w: m_wait = Engine.Wait.Seconds; m_until = Time.time + w.m_Seconds; break;
-                case WaitForSecondsRealtime r: m_wait = Engine.Wait.Realtime; m_until = Time.realtimeSinceStartup + r.waitTime; break;
                 case WaitForEndOfFrame _: m_wait = Engine.Wait.EndOfFrame; break;
                 case WaitForFixedUpdate _: m_wait = Engine.Wait.FixedUpdate; break;
                 case Coroutine _: m_wait = Engine.Wait.Routine; break;
@@ -40,7 +39,6 @@ namespace UnityEngine
                 case Engine.Wait.EndOfFrame: return phase == Engine.Wait.EndOfFrame;
                 case Engine.Wait.FixedUpdate: return phase == Engine.Wait.FixedUpdate;
                 case Engine.Wait.Seconds: return phase == Engine.Wait.Frame && Time.time >= m_until;
-                case Engine.Wait.Realtime: return phase == Engine.Wait.Frame && Time.realtimeSinceStartup >= m_until;
                 case Engine.Wait.Routine: return phase == Engine.Wait.Frame && ((Coroutine)m_on).Done;
                 case Engine.Wait.Condition:
                     if (phase != Engine.Wait.Frame) return false;
@@ -51,12 +49,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
@@ -66,18 +58,6 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return m_predicate(); } }
     }
 
     public partial class AsyncOperation : YieldInstruction

@@ -267,7 +267,7 @@ namespace UnityEngine
         #endregion
 
         #region coroutines and invoke
-        internal enum Wait { Frame, EndOfFrame, FixedUpdate, Seconds, Realtime, Routine, Condition }
+        internal enum Wait { Frame, EndOfFrame, FixedUpdate, Seconds, Routine, Condition }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -316,7 +316,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) { s_invokes.Add(new InvokeEntry { Owner = mb, Method = method, Due = Time.time + time, Repeat = repeat }); }
         internal static void CancelInvoke(MonoBehaviour mb, string method) { s_invokes.RemoveAll(i => ReferenceEquals(i.Owner, mb) && (method == null || i.Method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return s_invokes.Any(i => ReferenceEquals(i.Owner, mb) && (method == null || i.Method == method)); }
         static void RunInvokes()
         {
             foreach (var inv in s_invokes.OrderBy(i => i.Due).ToArray())

@@ -19,8 +19,6 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public partial class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
-
     public static partial class Resources
     {
         static readonly string[] s_textExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };

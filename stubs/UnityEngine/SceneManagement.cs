@@ -28,14 +28,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int index) { LoadScene(index < BuildScenes.Count ? BuildScenes[index] : "Scene" + index, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(() => Load(sceneName, mode)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            bool done = false;
-            Engine.LoadScene(() => { Load(sceneName, mode); done = true; });
-            return new AsyncOperation { m_isDone = () => done };
-        }
-        public static AsyncOperation LoadSceneAsync(int index) { return LoadSceneAsync(index < BuildScenes.Count ? BuildScenes[index] : "Scene" + index); }
 
         static void Load(string sceneName, LoadSceneMode mode)
         {
