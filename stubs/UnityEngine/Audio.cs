@@ -21,8 +21,6 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float time { get { return m_startedAt < 0f ? 0f : Time.time - m_startedAt; } set { m_startedAt = Time.time - value; } }
         public int priority { get; set; } = 128;
-        /// <summary>Stand-in only: the last clip handed to PlayOneShot.</summary>
-        public AudioClip LastOneShot { get; private set; }
         public bool isPlaying
         {
             get
@@ -34,8 +32,7 @@ namespace UnityEngine
         }
         public void Play() { m_startedAt = Time.time; m_paused = false; }
         public void Play(ulong delay) { Play(); }
-        public void PlayOneShot(AudioClip c) { LastOneShot = c; }
-        public void PlayOneShot(AudioClip c, float volumeScale) { LastOneShot = c; }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { m_startedAt = -1f; m_paused = false; }
         public void Pause() { m_paused = true; }
         public void UnPause() { m_paused = false; }

@@ -26,7 +26,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds w: m_wait = Engine.Wait.Seconds; m_until = Time.time + w.m_Seconds; break;
                 case WaitForEndOfFrame _: m_wait = Engine.Wait.EndOfFrame; break;
-                case WaitForFixedUpdate _: m_wait = Engine.Wait.FixedUpdate; break;
                 case Coroutine _: m_wait = Engine.Wait.Routine; break;
                 case CustomYieldInstruction _: case AsyncOperation _: m_wait = Engine.Wait.Condition; break;
                 default: m_wait = Engine.Wait.Frame; break;
@@ -37,7 +36,6 @@ namespace UnityEngine
             switch (m_wait)
             {
                 case Engine.Wait.EndOfFrame: return phase == Engine.Wait.EndOfFrame;
-                case Engine.Wait.FixedUpdate: return phase == Engine.Wait.FixedUpdate;
                 case Engine.Wait.Seconds: return phase == Engine.Wait.Frame && Time.time >= m_until;
                 case Engine.Wait.Routine: return phase == Engine.Wait.Frame && ((Coroutine)m_on).Done;
                 case Engine.Wait.Condition:
@@ -50,7 +48,6 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {

@@ -27,14 +27,14 @@ namespace UnityEngine
         internal static void Register(GameObject go) { s_objects.Add(go); }
         internal static IEnumerable<GameObject> AllGameObjects() { return s_objects.Where(g => !g.m_destroyed).ToArray(); }
 
-        /// <summary>Runs one frame of dt seconds (scaled by Time.timeScale).</summary>
+        /// <summary>Runs one frame of dt seconds.</summary>
         public static void Tick(float dt = 1f / 60f)
         {
             PendingSceneLoad?.Invoke();
             Time.Advance(dt);
             s_fixedAccumulator += Time.deltaTime;
             int fixedSteps = 0;
-            while (s_fixedAccumulator >= Time.fixedDeltaTime && fixedSteps < 5) { s_fixedAccumulator -= Time.fixedDeltaTime; fixedSteps++; ForEachBehaviour("FixedUpdate"); StepCoroutines(Wait.FixedUpdate); }
+            while (s_fixedAccumulator >= Time.fixedDeltaTime && fixedSteps < 5) { s_fixedAccumulator -= Time.fixedDeltaTime; fixedSteps++; ForEachBehaviour("FixedUpdate"); }
             foreach (var mb in Behaviours().ToArray()) if (!mb.m_started && Alive(mb)) { mb.m_started = true; Call(mb, "Start"); }
             ForEachBehaviour("Update");
             StepCoroutines(Wait.Frame);
@@ -267,7 +267,7 @@ namespace UnityEngine
         #endregion
 
         #region coroutines and invoke
-        internal enum Wait { Frame, EndOfFrame, FixedUpdate, Seconds, Routine, Condition }
+        internal enum Wait { Frame, EndOfFrame, Seconds, Routine, Condition }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {

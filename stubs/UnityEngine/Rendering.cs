@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public partial class Shader : Object
     {
@@ -40,8 +40,6 @@ namespace UnityEngine
         }
     }
 
-    public partial class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
-
     public partial class Material : Object
     {
         readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
@@ -63,17 +61,6 @@ namespace UnityEngine
         public void SetTexture(string n, Texture t) { m_props[n] = t; }
     }
 
-    public partial class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-    }
-    public partial class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
-
     public partial class Renderer : Component
     {
         Material[] m_materials = { new Material((Shader)null) };
@@ -84,7 +71,7 @@ namespace UnityEngine
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public partial class MeshRenderer : Renderer { }
-    public partial class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } public Transform[] bones { get; set; } = new Transform[0]; public Transform rootBone { get; set; } }
+    public partial class SkinnedMeshRenderer : Renderer { }
     public partial class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
@@ -155,8 +142,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
         public void Render() { }
     }
-
-    public partial class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; public float range { get; set; } = 10f; }
 
     public partial class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
 }

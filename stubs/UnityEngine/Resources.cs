@@ -58,12 +58,10 @@ namespace UnityEngine
         public Object LoadAsset(string name) { return null; }
         public Object LoadAsset(string name, Type type) { return Resources.Placeholder(type, name); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = LoadAsset(name) }; }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type) }; }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(name) }; }
         public string[] GetAllAssetNames() { return new string[0]; }
         public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
     }
-    public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets { get { return asset != null ? new[] { asset } : new Object[0]; } } }
+    public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
     public partial class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
 }

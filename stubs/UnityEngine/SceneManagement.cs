@@ -51,18 +51,4 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    public class UnityEvent
-    {
-        UnityAction m_calls;
-        public void AddListener(UnityAction call) { m_calls += call; }
-        public void RemoveListener(UnityAction call) { m_calls -= call; }
-        public void Invoke() { m_calls?.Invoke(); }
-    }
-    public class UnityEvent<T0>
-    {
-        UnityAction<T0> m_calls;
-        public void AddListener(UnityAction<T0> call) { m_calls += call; }
-        public void RemoveListener(UnityAction<T0> call) { m_calls -= call; }
-        public void Invoke(T0 arg0) { m_calls?.Invoke(arg0); }
-    }
 }

@@ -10,8 +10,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float timeScale { get; set; } = 1f;
+        const float k_MaximumDeltaTime = 0.3333333f;
         public static int frameCount { get; private set; }
         static float s_levelLoadTime;
 
@@ -19,12 +18,12 @@ namespace UnityEngine
         {
             unscaledDeltaTime = dt;
             unscaledTime += dt;
-            deltaTime = Mathf.Min(dt, maximumDeltaTime) * timeScale;
+            deltaTime = Mathf.Min(dt, k_MaximumDeltaTime);
             smoothDeltaTime = frameCount == 0 ? deltaTime : smoothDeltaTime * 0.8f + deltaTime * 0.2f;
             time += deltaTime;
             frameCount++;
         }
         internal static void LevelLoaded() { s_levelLoadTime = time; }
-        internal static void ResetClock() { deltaTime = unscaledDeltaTime = smoothDeltaTime = time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; s_levelLoadTime = 0f; }
+        internal static void ResetClock() { deltaTime = unscaledDeltaTime = smoothDeltaTime = time = unscaledTime = 0f; frameCount = 0; s_levelLoadTime = 0f; }
     }
 }

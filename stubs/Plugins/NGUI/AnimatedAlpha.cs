@@ -4,7 +4,7 @@ using UnityEngine;
 /// Hands its alpha, which an animation or the game moves, to the widget or panel on its object.
 public class AnimatedAlpha : MonoBehaviour
 {
-	[Range(0f, 1f)] public float alpha = 1f;
+	public float alpha = 1f;
 
 	void OnEnable()
 	{

@@ -5,7 +5,7 @@ using UnityEngine;
 public class UIPlaySound : MonoBehaviour
 {
 	public AudioClip audioClip;
-	[Range(0f, 1f)] public float volume = 1f;
+	public float volume = 1f;
 
 	public void Play()
 	{
