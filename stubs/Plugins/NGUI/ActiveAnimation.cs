@@ -4,16 +4,13 @@ using AnimationOrTween;
 using UnityEngine;
 
 /// Plays an Animation's clip forward or backward in unscaled time (so it also runs while the
-/// game is paused) and raises onFinished when the clip reaches its end or its start.
+/// game is paused), stopping when the clip reaches its end or its start.
 public class ActiveAnimation : MonoBehaviour
 {
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
-
 	Animation mAnim;
 	Direction mLastDirection = Direction.Toggle;
 	readonly Dictionary<AnimationState, float> mTimes = new Dictionary<AnimationState, float>();
 	readonly List<AnimationState> mPlaying = new List<AnimationState>();
-	bool mNotify;
 
 	public bool isPlaying
 	{
@@ -41,7 +38,6 @@ public class ActiveAnimation : MonoBehaviour
 		if (aa == null) aa = anim.gameObject.AddComponent<ActiveAnimation>();
 		if (aa.mAnim != anim) aa.mTimes.Clear();
 		aa.mAnim = anim;
-		aa.onFinished.Clear();
 		aa.Play(clipName, playDirection);
 		return aa;
 	}
@@ -71,7 +67,6 @@ public class ActiveAnimation : MonoBehaviour
 			mPlaying.Add(state);
 		}
 		mLastDirection = playDirection;
-		mNotify = true;
 		enabled = true;
 	}
 
@@ -90,10 +85,5 @@ public class ActiveAnimation : MonoBehaviour
 		if (isPlaying) return;
 
 		enabled = false;
-		if (mNotify)
-		{
-			mNotify = false;
-			EventDelegate.Execute(onFinished);
-		}
 	}
 }

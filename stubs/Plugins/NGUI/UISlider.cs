@@ -1,13 +1,10 @@
 // Stand-in for NGUI's UISlider (replacement of the NGUI plug-in, written from the game's callers).
-using System.Collections.Generic;
 using UnityEngine;
 
-/// Keeps a value from 0 to 1, shows it as the fill of its foreground sprite or texture and
-/// raises onChange whenever it changes.
+/// Keeps a value from 0 to 1 and shows it as the fill of its foreground sprite or texture.
 public class UISlider : MonoBehaviour
 {
 	public UIWidget foregroundWidget;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] float mValue = 1f;
 
@@ -20,7 +17,6 @@ public class UISlider : MonoBehaviour
 			if (mValue == v) return;
 			mValue = v;
 			ForceUpdate();
-			EventDelegate.Execute(onChange);
 		}
 	}
 

@@ -4,14 +4,11 @@ using UnityEngine;
 
 /// A check box: a click flips it; toggles sharing a group number other than 0 act as one
 /// choice, so checking one unchecks the rest and a checked one stays checked when clicked.
-/// Its check mark's alpha follows the state, and onChange is raised on every change.
 public class UIToggle : MonoBehaviour
 {
 	static readonly List<UIToggle> s_list = new List<UIToggle>();
 
 	public int group = 0;
-	public UIWidget activeSprite;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] bool mIsActive = false;
 
@@ -54,7 +51,5 @@ public class UIToggle : MonoBehaviour
 				if (other != this && other.group == group) other.Set(false);
 		}
 		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
-		EventDelegate.Execute(onChange);
 	}
 }
