@@ -161,7 +161,7 @@ namespace GalleTec
 			QueryProductInfo(productIDs, string.Empty, delegate(bool isSuccess, object data) { if (callback != null) callback(isSuccess, userData); });
 		}
 
-		/// <summary>A store purchase; billing answers unpaid unless the SDK's BillingPaid is set.</summary>
+		/// <summary>A store purchase; billing answers unpaid.</summary>
 		public static void Purchase(string productID, string purchaseToken, string billingIdentity, string uid, string publicKey, OnCallback callback, object userData = null)
 		{
 			GalleTecSDK.Post(delegate()

@@ -1,5 +1,5 @@
 // Stand-in for the maker's native platform SDK (account sign-in, store billing, rewarded video ads, Facebook, Firebase push):
-// guest sign-in works; billing answers unpaid unless a test sets BillingPaid; ads, Facebook and push are not available here.
+// guest sign-in works; billing answers unpaid; ads, Facebook and push are not available here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,9 +8,6 @@ namespace GalleTec.SDK
 {
 	public static class GalleTecSDK
 	{
-		/// <summary>Billing answers unpaid; only a test's own call may set this to true.</summary>
-		public static bool BillingPaid = false;
-
 		/// <summary>The guest account of this device, made once and kept in PlayerPrefs.</summary>
 		public static string GuestUID()
 		{
@@ -26,10 +23,10 @@ namespace GalleTec.SDK
 
 		public static string SessionToken(string uid) { return uid + "_" + DateTime.UtcNow.Ticks.ToString("x"); }
 
-		/// <summary>A store purchase: a receipt when paid, else null.</summary>
+		/// <summary>A store purchase: no store takes payment here, so there is no receipt.</summary>
 		public static string Purchase(string productID)
 		{
-			return BillingPaid ? "receipt_" + productID + "_" + Guid.NewGuid().ToString("N") : null;
+			return null;
 		}
 
 		public static bool ShowVideoAd(string adUnitID) { return false; }
