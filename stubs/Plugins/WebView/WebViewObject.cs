@@ -1,29 +1,19 @@
-// Stands in for the unity-webview plug-in's WebViewObject: no browser here; it keeps the URL, margins and visibility, and a page load answers through the error callback.
+// Stands in for the unity-webview plug-in's WebViewObject: no browser here; it keeps the visibility, and a page load answers through the error callback.
 using System;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	Action<string> m_onJS;
 	Action<string> m_onError;
-	Action<string> m_onLoaded;
-	string m_url;
 	bool m_visibility;
-	int m_left, m_top, m_right, m_bottom;
 
 	public void Init(Action<string> cb = null, bool transparent = false, string ua = "", Action<string> err = null, Action<string> ld = null, bool enableWKWebView = false)
 	{
-		m_onJS = cb;
 		m_onError = err;
-		m_onLoaded = ld;
 	}
 
 	public void SetMargins(int left, int top, int right, int bottom)
 	{
-		m_left = left;
-		m_top = top;
-		m_right = right;
-		m_bottom = bottom;
 	}
 
 	public void SetVisibility(bool v)
@@ -41,7 +31,6 @@ public class WebViewObject : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(url))
 			return;
-		m_url = url;
 		if (m_onError != null)
 			m_onError("no web view here: " + url + " was not loaded");
 	}
