@@ -7,14 +7,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
     public partial class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
     }
 
     public partial class AnimationState
@@ -26,26 +24,23 @@ namespace UnityEngine
         public float weight { get; set; }
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
-        public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { get { return enabled ? (Time.time - m_startTime) * speed : 0f; } set { m_startTime = Time.time - (speed != 0f ? value / speed : 0f); } }
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-        internal bool Finished { get { return enabled && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && Mathf.Abs(time) >= length; } }
+        internal bool Finished { get { return enabled && Mathf.Abs(time) >= length; } }
     }
 
     public partial class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
         readonly Queue<string> m_queue = new Queue<string>();
-        protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode, layer = s.layer }).ToList()); return a; }
+        protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, layer = s.layer }).ToList()); return a; }
         public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
         public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name) ?? (clip != null && clip.name == name ? Add(clip, name) : null); } }
 
-        AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : wrapMode }; m_states.Add(s); return s; }
+        AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c }; m_states.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_states.RemoveAll(s => s.name == newName); Add(c, newName); }
-        public void AddClip(AnimationClip c, string newName, int firstFrame, int lastFrame) { AddClip(c, newName); }
 
         AnimationState Start(string name, PlayMode mode)
         {
@@ -56,7 +51,6 @@ namespace UnityEngine
             return st;
         }
         public bool Play() { return Play(clip != null ? clip.name : m_states.Count > 0 ? m_states[0].name : null, PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode) { return Play(clip != null ? clip.name : null, mode); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode) { m_queue.Clear(); return animation != null && Start(animation, mode) != null; }
         public void CrossFade(string animation) { Play(animation); }
