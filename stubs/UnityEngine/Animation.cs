@@ -132,7 +132,6 @@ namespace UnityEngine
         public void Stop(bool withChildren) { m_playedAt = -1f; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.m_playedAt = -1f; }
         public void Pause() { }
         public void Clear() { }
-        public void Clear(bool withChildren) { }
     }
 
     public partial struct ClothSphereColliderPair

@@ -15,18 +15,16 @@ namespace UnityEngine
         bool m_paused;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get { return m_startedAt < 0f ? 0f : Time.time - m_startedAt; } set { m_startedAt = Time.time - value; } }
-        public int priority { get; set; } = 128;
         public bool isPlaying
         {
             get
             {
                 if (m_startedAt < 0f || m_paused || clip == null) return false;
-                if (!loop && Time.time - m_startedAt >= clip.length / Mathf.Max(0.01f, Mathf.Abs(pitch))) { m_startedAt = -1f; return false; }
+                if (!loop && Time.time - m_startedAt >= clip.length) { m_startedAt = -1f; return false; }
                 return true;
             }
         }
@@ -40,7 +38,5 @@ namespace UnityEngine
 
     public partial class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

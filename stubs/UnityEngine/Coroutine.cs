@@ -61,7 +61,5 @@ namespace UnityEngine
     {
         internal Func<bool> m_isDone = () => true;
         public bool isDone { get { return m_isDone(); } }
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
         public static int touchCount { get { return s_touches.Count; } }
-        public static Touch[] touches { get { return s_touches.ToArray(); } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
 
         static void Expire()
@@ -45,7 +44,6 @@ namespace UnityEngine
         internal static void Reset() { s_keysDown.Clear(); s_keysHeld.Clear(); s_touches.Clear(); for (int i = 0; i < 3; i++) s_mouseDown[i] = s_mouseHeld[i] = s_mouseUp[i] = false; s_stateFrame = -1; }
 
         public static bool GetKeyDown(KeyCode key) { Expire(); return s_keysDown.Contains(key); }
-        public static bool GetKeyDown(string name) { return false; }
         public static bool GetMouseButtonDown(int button) { Expire(); return s_mouseDown[button]; }
         public static bool GetMouseButton(int button) { return s_mouseHeld[button]; }
     }
