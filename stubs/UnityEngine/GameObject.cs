@@ -25,7 +25,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy { get { return !m_destroyed && m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool CompareTag(string t) { return tag == t; }
 
         internal void Attach(Component c)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { ARGB32 = 5 }
 
     public partial class Shader : Object
     {
@@ -20,15 +20,12 @@ namespace UnityEngine
 
     public partial class Texture2D : Texture
     {
-        Color[] m_pixels;
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D() : this(2, 2) { }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; m_pixels = new Color[Math.Max(0, width * height)]; }
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; return true; }
+        public bool Resize(int w, int h) { width = w; height = h; return true; }
         /// <summary>Reads the size from a PNG header; the picture itself is not decoded.</summary>
         public bool LoadImage(byte[] data)
         {
@@ -65,7 +62,6 @@ namespace UnityEngine
     {
         Material[] m_materials = { new Material((Shader)null) };
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
         public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -90,7 +86,6 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
         public void SetPositions(Vector3[] positions) { m_positions = (Vector3[])positions.Clone(); }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
@@ -101,7 +96,6 @@ namespace UnityEngine
         static readonly List<Camera> s_all = new List<Camera>();
         public Camera() { s_all.Add(this); }
         public static Camera main { get { foreach (var c in s_all) if (c && c.isActiveAndEnabled && c.tag == "MainCamera") return c; return null; } }
-        public static Camera current { get { return main; } }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;

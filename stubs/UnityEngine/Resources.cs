@@ -52,8 +52,7 @@ namespace UnityEngine
 
     public partial class AssetBundle : Object
     {
-        public string path { get; private set; }
-        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { path = path, name = Path.GetFileName(path) } : null; }
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
         public Object LoadAsset(string name) { return null; }
         public Object LoadAsset(string name, Type type) { return Resources.Placeholder(type, name); }
