@@ -196,7 +196,7 @@ namespace UnityEngine
         #endregion
 
         #region instantiate
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original)
         {
             if (ReferenceEquals(original, null) || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -205,16 +205,7 @@ namespace UnityEngine
             GameObject clone = CloneTree(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
             Transform t = clone.transform, src = srcGo.transform;
-            if (parent != null)
-            {
-                if (worldSpace) { t.position = src.position; t.rotation = src.rotation; }
-                t.m_parent = parent; parent.m_children.Add(t);
-                if (worldSpace) { t.position = src.position; t.rotation = src.rotation; }
-                else { t.localPosition = src.localPosition; t.localRotation = src.localRotation; }
-            }
-            else { t.localPosition = src.position; t.localRotation = src.rotation; }
-            if (pos.HasValue) t.position = pos.Value;
-            if (rot.HasValue) t.rotation = rot.Value;
+            t.localPosition = src.position; t.localRotation = src.rotation;
             foreach (var copy in map.Values.OfType<Component>().ToArray()) Remap(copy, map);
             AwakenTree(clone);
             return map[original];

@@ -33,7 +33,7 @@ namespace UnityEngine
         protected virtual Object CloneObject() { return (Object)MemberwiseClone(); }
         internal Object ShallowCopy() { var c = CloneObject(); c.m_destroyed = false; c.m_id = ++s_nextId; return c; }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null, null); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
