@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.Application, Screen and SystemInfo (Unity engine stand-in).
+// Stand-in for UnityEngine.Application and Screen (Unity engine stand-in).
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     public static partial class Application
     {
@@ -41,7 +41,4 @@ namespace UnityEngine
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
 
-    public static partial class SystemInfo
-    {
-    }
 }
