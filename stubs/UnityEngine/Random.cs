@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public static partial class Random
     {
-        private static int s_Seed = Environment.TickCount;
-        private static System.Random s_Rng = new System.Random(s_Seed);
+        private static System.Random s_Rng = new System.Random();
 
         private static float Next01() => s_Rng.Next(0, 16777217) / 16777216f;
 

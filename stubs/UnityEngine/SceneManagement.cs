@@ -29,7 +29,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single) Engine.DestroySceneObjects();
             s_active = new Scene { m_name = sceneName };
             LoadedHistory.Add(sceneName);
-            Time.LevelLoaded();
             Debug.Log("Loaded scene " + sceneName);
             sceneLoaded?.Invoke(s_active, mode);
         }

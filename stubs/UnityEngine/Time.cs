@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         const float k_MaximumDeltaTime = 0.3333333f;
         public static int frameCount { get; private set; }
-        static float s_levelLoadTime;
 
         internal static void Advance(float dt)
         {
@@ -23,7 +22,6 @@ namespace UnityEngine
             time += deltaTime;
             frameCount++;
         }
-        internal static void LevelLoaded() { s_levelLoadTime = time; }
-        internal static void ResetClock() { deltaTime = unscaledDeltaTime = smoothDeltaTime = time = unscaledTime = 0f; frameCount = 0; s_levelLoadTime = 0f; }
+        internal static void ResetClock() { deltaTime = unscaledDeltaTime = smoothDeltaTime = time = unscaledTime = 0f; frameCount = 0; }
     }
 }
