@@ -7,15 +7,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
     public partial class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public partial class AnimationState
@@ -27,30 +24,23 @@ namespace UnityEngine
         public float weight { get; set; }
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
-        public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { get { return enabled ? (Time.time - m_startTime) * speed : 0f; } set { m_startTime = Time.time - (speed != 0f ? value / speed : 0f); } }
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-        public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
-        internal bool Finished { get { return enabled && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever && Mathf.Abs(time) >= length; } }
+        internal bool Finished { get { return enabled && Mathf.Abs(time) >= length; } }
     }
 
     public partial class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
         readonly Queue<string> m_queue = new Queue<string>();
-        protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode, layer = s.layer }).ToList()); return a; }
+        protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, layer = s.layer }).ToList()); return a; }
         public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
         public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name) ?? (clip != null && clip.name == name ? Add(clip, name) : null); } }
 
-        AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : wrapMode }; m_states.Add(s); return s; }
+        AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c }; m_states.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_states.RemoveAll(s => s.name == newName); Add(c, newName); }
-        public void AddClip(AnimationClip c, string newName, int firstFrame, int lastFrame) { AddClip(c, newName); }
-        public void RemoveClip(string name) { m_states.RemoveAll(s => s.name == name); }
-        public void RemoveClip(AnimationClip c) { m_states.RemoveAll(s => s.clip == c); }
 
         AnimationState Start(string name, PlayMode mode)
         {
@@ -61,7 +51,6 @@ namespace UnityEngine
             return st;
         }
         public bool Play() { return Play(clip != null ? clip.name : m_states.Count > 0 ? m_states[0].name : null, PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode) { return Play(clip != null ? clip.name : null, mode); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode) { m_queue.Clear(); return animation != null && Start(animation, mode) != null; }
         public void CrossFade(string animation) { Play(animation); }
@@ -76,8 +65,6 @@ namespace UnityEngine
         public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { return PlayQueued(animation, queue, mode); }
         public void Stop() { foreach (var s in m_states) s.enabled = false; m_queue.Clear(); }
         public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
-        public void Rewind() { foreach (var s in m_states) s.m_startTime = Time.time; }
-        public void Rewind(string name) { var s = this[name]; if (s != null) s.m_startTime = Time.time; }
         public bool isPlaying
         {
             get
@@ -94,8 +81,6 @@ namespace UnityEngine
     public partial struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     [Serializable]
@@ -103,11 +88,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve() { keys = new Keyframe[0]; }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length { get { return keys.Length; } }
-        public Keyframe this[int index] { get { return keys[index]; } }
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-        public int AddKey(Keyframe key) { var l = keys.ToList(); l.Add(key); keys = l.OrderBy(k => k.time).ToArray(); return Array.IndexOf(keys, key); }
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0f;
@@ -122,11 +102,6 @@ namespace UnityEngine
                 return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
             }
             return keys[keys.Length - 1].value;
-        }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
     }
 
@@ -151,15 +126,12 @@ namespace UnityEngine
         public float time { get { return m_playedAt < 0f ? 0f : Time.time - m_playedAt; } }
         public bool isPlaying { get { return m_playedAt >= 0f && (loop || Time.time - m_playedAt < duration + startLifetime); } }
         public bool isStopped { get { return !isPlaying; } }
-        public bool IsAlive() { return isPlaying; }
-        public bool IsAlive(bool withChildren) { return isPlaying; }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_playedAt = Time.time; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.m_playedAt = Time.time; }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { m_playedAt = -1f; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.m_playedAt = -1f; }
         public void Pause() { }
         public void Clear() { }
-        public void Clear(bool withChildren) { }
     }
 
     public partial struct ClothSphereColliderPair

@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.Application, Screen and SystemInfo (Unity engine stand-in).
+// Stand-in for UnityEngine.Application and Screen (Unity engine stand-in).
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     public static partial class Application
     {
@@ -25,21 +25,12 @@ namespace UnityEngine
             }
         }
         public static string persistentDataPath { get { string p = Path.Combine(DataRoot, "persistent"); Directory.CreateDirectory(p); return p; } }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0.0";
-        public static string bundleIdentifier { get; set; } = "com.game.sports";
-        public static string identifier { get { return bundleIdentifier; } }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-        /// <summary>Stand-in: the last URL the game asked to open; nothing is opened.</summary>
-        public static string LastOpenedURL { get; private set; }
-        public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static void Quit() { Engine.Quit(); }
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
     }
 
     public static partial class Screen
@@ -50,8 +41,4 @@ namespace UnityEngine
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
 
-
-    public static partial class SystemInfo
-    {
-    }
 }

@@ -27,14 +27,14 @@ namespace UnityEngine
         internal static void Register(GameObject go) { s_objects.Add(go); }
         internal static IEnumerable<GameObject> AllGameObjects() { return s_objects.Where(g => !g.m_destroyed).ToArray(); }
 
-        /// <summary>Runs one frame of dt seconds (scaled by Time.timeScale).</summary>
+        /// <summary>Runs one frame of dt seconds.</summary>
         public static void Tick(float dt = 1f / 60f)
         {
             PendingSceneLoad?.Invoke();
             Time.Advance(dt);
             s_fixedAccumulator += Time.deltaTime;
             int fixedSteps = 0;
-            while (s_fixedAccumulator >= Time.fixedDeltaTime && fixedSteps < 5) { s_fixedAccumulator -= Time.fixedDeltaTime; fixedSteps++; ForEachBehaviour("FixedUpdate"); StepCoroutines(Wait.FixedUpdate); }
+            while (s_fixedAccumulator >= Time.fixedDeltaTime && fixedSteps < 5) { s_fixedAccumulator -= Time.fixedDeltaTime; fixedSteps++; ForEachBehaviour("FixedUpdate"); }
             foreach (var mb in Behaviours().ToArray()) if (!mb.m_started && Alive(mb)) { mb.m_started = true; Call(mb, "Start"); }
             ForEachBehaviour("Update");
             StepCoroutines(Wait.Frame);
@@ -196,7 +196,7 @@ namespace UnityEngine
         #endregion
 
         #region instantiate
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original)
         {
             if (ReferenceEquals(original, null) || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -205,16 +205,7 @@ namespace UnityEngine
             GameObject clone = CloneTree(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
             Transform t = clone.transform, src = srcGo.transform;
-            if (parent != null)
-            {
-                if (worldSpace) { t.position = src.position; t.rotation = src.rotation; }
-                t.m_parent = parent; parent.m_children.Add(t);
-                if (worldSpace) { t.position = src.position; t.rotation = src.rotation; }
-                else { t.localPosition = src.localPosition; t.localRotation = src.localRotation; }
-            }
-            else { t.localPosition = src.position; t.localRotation = src.rotation; }
-            if (pos.HasValue) t.position = pos.Value;
-            if (rot.HasValue) t.rotation = rot.Value;
+            t.localPosition = src.position; t.localRotation = src.rotation;
             foreach (var copy in map.Values.OfType<Component>().ToArray()) Remap(copy, map);
             AwakenTree(clone);
             return map[original];
@@ -267,7 +258,7 @@ namespace UnityEngine
         #endregion
 
         #region coroutines and invoke
-        internal enum Wait { Frame, EndOfFrame, FixedUpdate, Seconds, Realtime, Routine, Condition }
+        internal enum Wait { Frame, EndOfFrame, Seconds, Routine, Condition }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -316,7 +307,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) { s_invokes.Add(new InvokeEntry { Owner = mb, Method = method, Due = Time.time + time, Repeat = repeat }); }
         internal static void CancelInvoke(MonoBehaviour mb, string method) { s_invokes.RemoveAll(i => ReferenceEquals(i.Owner, mb) && (method == null || i.Method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return s_invokes.Any(i => ReferenceEquals(i.Owner, mb) && (method == null || i.Method == method)); }
         static void RunInvokes()
         {
             foreach (var inv in s_invokes.OrderBy(i => i.Due).ToArray())

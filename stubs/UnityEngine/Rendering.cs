@@ -5,8 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureFormat { ARGB32 = 5 }
 
     public partial class Shader : Object
     {
@@ -17,20 +16,16 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public partial class Texture2D : Texture
     {
-        Color[] m_pixels;
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D() : this(2, 2) { }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; m_pixels = new Color[Math.Max(0, width * height)]; }
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; return true; }
+        public bool Resize(int w, int h) { width = w; height = h; return true; }
         /// <summary>Reads the size from a PNG header; the picture itself is not decoded.</summary>
         public bool LoadImage(byte[] data)
         {
@@ -41,8 +36,6 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public partial class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
 
     public partial class Material : Object
     {
@@ -65,29 +58,16 @@ namespace UnityEngine
         public void SetTexture(string n, Texture t) { m_props[n] = t; }
     }
 
-    public partial class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-    }
-    public partial class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
-
     public partial class Renderer : Component
     {
         Material[] m_materials = { new Material((Shader)null) };
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public partial class MeshRenderer : Renderer { }
-    public partial class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } public Transform[] bones { get; set; } = new Transform[0]; public Transform rootBone { get; set; } }
+    public partial class SkinnedMeshRenderer : Renderer { }
     public partial class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
@@ -106,7 +86,6 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
         public void SetPositions(Vector3[] positions) { m_positions = (Vector3[])positions.Clone(); }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
@@ -117,7 +96,6 @@ namespace UnityEngine
         static readonly List<Camera> s_all = new List<Camera>();
         public Camera() { s_all.Add(this); }
         public static Camera main { get { foreach (var c in s_all) if (c && c.isActiveAndEnabled && c.tag == "MainCamera") return c; return null; } }
-        public static Camera current { get { return main; } }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -158,8 +136,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
         public void Render() { }
     }
-
-    public partial class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; public float range { get; set; } = 10f; }
 
     public partial class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public partial class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
-
     public static partial class Resources
     {
         static readonly string[] s_textExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
@@ -49,27 +47,20 @@ namespace UnityEngine
             o.name = name;
             return o;
         }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
     public partial class AssetBundle : Object
     {
-        public string path { get; private set; }
-        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { path = path, name = Path.GetFileName(path) } : null; }
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
         public Object LoadAsset(string name) { return null; }
         public Object LoadAsset(string name, Type type) { return Resources.Placeholder(type, name); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = LoadAsset(name) }; }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type) }; }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(name) }; }
         public string[] GetAllAssetNames() { return new string[0]; }
         public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
     }
-    public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets { get { return asset != null ? new[] { asset } : new Object[0]; } } }
+    public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
     public partial class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
 }
