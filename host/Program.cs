@@ -1,7 +1,6 @@
 // The start: does Unity's part and no more. It starts the game server stand-in, creates the first
 // scene's object (Initialize) and runs frames until the game quits or the frame limit runs out.
 using System;
-using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -12,10 +11,7 @@ public static class Program
         using (var server = new GameServer.Server().Start())
         {
             Console.WriteLine("Game server stand-in on " + server.Address);
-            Type initialize = Type.GetType("Initialize, Game");
-            var go = new GameObject("Initialize");
-            if (initialize != null) go.AddComponent(initialize);
-            else Console.WriteLine("Initialize is not in the build yet.");
+            new GameObject("Initialize").AddComponent<Initialize>();
             for (int i = 0; i < frames && !Engine.QuitRequested; i++)
             {
                 Engine.Tick(1f / 60f);

@@ -296,7 +296,7 @@ public class ContentsSelectCharacterSlot : MonoBehaviourObject
 				CommonDefine.CostType costType = GetCostType();
 				int cost = GetCost();
 
-				// A cost type that is neither Point nor Cash leaves the button in its previous
+				// A cost type that is neither GameMoney nor Cash leaves the button in its previous
 				// state.
 				if( costType == CommonDefine.CostType.GameMoney )
 				{

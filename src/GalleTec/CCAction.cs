@@ -7,11 +7,6 @@ public abstract class CCAction
 {
 	protected GameObject m_Target;
 
-	public GameObject Target
-	{
-		get { return m_Target; }
-	}
-
 	public abstract bool IsDone { get; }
 
 	public virtual void StartWithTarget(GameObject target)

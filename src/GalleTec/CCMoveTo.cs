@@ -18,11 +18,6 @@ public class CCMoveTo : CCActionInterval
 		return Create(null, duration, position, coordinate);
 	}
 
-	public static CCMoveTo Create(float duration, Vector2 position, CCCoordinate coordinate = CCCoordinate.Local)
-	{
-		return Create(null, duration, position, coordinate);
-	}
-
 	public static CCMoveTo Create(GameObject obj, float duration, Vector3 position, CCCoordinate coordinate = CCCoordinate.Local)
 	{
 		return Init(new CCMoveTo(), obj, duration, position, false, coordinate);

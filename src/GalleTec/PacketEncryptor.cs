@@ -1,4 +1,4 @@
-// The maker's packet encoding of the MSG field and of the reply body, shared by the client (CSApi) and the game server stand-in.
+// This project's packet encoding (Base64 of UTF-8) of the MSG field and of the reply body, shared by the client (CSApi) and the game server stand-in.
 using System;
 using System.Text;
 
