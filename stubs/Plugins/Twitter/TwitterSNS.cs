@@ -40,10 +40,12 @@ public class TwitterSNS
 
 	public void PostScreenShot(string description)
 	{
+		TwitterSNSAgent.RaiseFailedToPostMessage(NOT_AVAILABLE);
 	}
 
 	public void PostImage(byte[] imageBytes, string description)
 	{
+		TwitterSNSAgent.RaiseFailedToPostMessage(NOT_AVAILABLE);
 	}
 
 	public void FollowUser(string userScreenName)
