@@ -29,6 +29,7 @@ namespace GameServer
             public int Type, Betting, Sport, Rand, Status = 1, Max, Grade;
             public DateTime End;
             public readonly List<string> Users = new List<string>();
+            public readonly HashSet<string> Invited = new HashSet<string>();
             public readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
         }
 
@@ -84,7 +85,7 @@ namespace GameServer
             {
                 var t = s.Tournament;
                 t.Scores[u.UID] = score; Count(u, "tournament");
-                if (t.Users.All(t.Scores.ContainsKey)) { t.Status = 6; S(m_users[t.Users.OrderByDescending(id => t.Scores[id]).First()]).Grade++; }
+                if (t.Users.All(t.Scores.ContainsKey)) { t.Status = 6; var order = t.Users.OrderByDescending(id => t.Scores[id]).ToList(); S(m_users[order[0]]).Grade++; for (int i = 0; i < 3 && i < order.Count; i++) L(m_users[order[i]]).Medals[i]++; }
             }
             if (league == LeagueFriend && s.Room != null && s.Room.Status != 6) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); if (s.Room.Users.All(s.Room.Scores.ContainsKey)) EndRoom(s.Room); }
             if (kind == ChallengeNew || kind == ChallengeRe)
@@ -108,7 +109,7 @@ namespace GameServer
         {
             if (!m_users.TryGetValue(Str(q, "a70"), out var to) || to == u) return NotExistsTargetUser;
             if (!to.ReceiveStamina) return DeniedReceiveStamina;
-            S(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a59", (double)MailSeconds } });
+            S(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a58", 0 }, { "a59", (double)MailSeconds } });
             u.GiftPoint += GiftPointSendStamina;
             Count(u, "gift");
             r["a70"] = to.UID;
@@ -160,10 +161,11 @@ namespace GameServer
         #endregion
 
         #region Rankings
-        Dictionary<string, object> RankRow(User x, int rank, User self)
+        Dictionary<string, object> RankRow(User x, int rank, User self, int score = -1, int sport = -1)
         {
-            return new Dictionary<string, object> { { "c61", rank }, { "c62", x.Name }, { "c63", x.ProfileURL }, { "c64", x.Country }, { "c65", x.Score }, { "c66", 0 }, { "c67", 0 },
-                { "v33", x == self }, { "EquipQuality", 0 }, { "module_id", 0 }, { "SportType", -1 } };
+            int s = sport < 0 ? L(x).Sport : sport;
+            return new Dictionary<string, object> { { "c61", rank }, { "c62", x.Name }, { "c63", x.ProfileURL }, { "c64", x.Country }, { "c65", score < 0 ? x.Score : score }, { "c66", CurrentChar(x, s) }, { "c67", EquipField(x, s, "EquipID") },
+                { "v33", x == self }, { "EquipQuality", EquipField(x, s, "EquipQuality") }, { "module_id", EquipField(x, s, "module_id") }, { "SportType", sport } };
         }
 
         // Everyone by best score, from the top (x38) and around the player (x39); the same for the player with the friends it names (x40, x41).
@@ -175,6 +177,7 @@ namespace GameServer
             r["c46"] = u.Level; r["c47"] = all.Count; r["c48"] = friends.Count;
             Func<List<User>, int, List<object>> rows = (list, from) => list.Select((x, i) => (object)RankRow(x, i + 1, u)).Skip(from).Take(RankRows).ToList();
             r["x38"] = rows(all, 0); r["x40"] = rows(friends, 0);
+            r["x42"] = HallOfFame(u, all, friends);
             r["x39"] = rows(all, Math.Max(0, all.IndexOf(u) - RankRows / 2)); r["x41"] = rows(friends, Math.Max(0, friends.IndexOf(u) - RankRows / 2));
             return Successed;
         }
@@ -324,11 +327,12 @@ namespace GameServer
         // The opponent is the other player whose best score is nearest the player's; the reply carries the player's own counts too.
         int GetChallengeInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            r["ChallengeGameCount"] = Progress(u, "challenge"); r["GradeLevel"] = S(u).Grade; r["TournamentScore"] = u.Score;
+            r["ChallengeGameCount"] = Progress(u, "challenge") - L(u).ChallengeBonusTaken; r["GradeLevel"] = S(u).Grade; r["TournamentScore"] = u.Score;
             var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderBy(x => Math.Abs((long)x.Score - u.Score)).FirstOrDefault();
             if (other == null) return NotExistsChallenge;
             r["OtherUID"] = other.UID; r["OtherName"] = other.Name; r["OtherCountry"] = other.Country; r["OtherProfileURL"] = other.ProfileURL;
-            r["OtherBScore"] = other.Score; r["OtherUseCharID"] = 0; r["OtherUseEquipID"] = 0; r["OtherQuality"] = 0; r["OtherModuleID"] = 0;
+            int s = L(other).Sport;
+            r["OtherBScore"] = other.Score; r["OtherUseCharID"] = CurrentChar(other, s); r["OtherUseEquipID"] = EquipField(other, s, "EquipID"); r["OtherQuality"] = EquipField(other, s, "EquipQuality"); r["OtherModuleID"] = EquipField(other, s, "module_id");
             return Successed;
         }
 

@@ -54,17 +54,8 @@ namespace GameServer
 
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
-        const int CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
+        const int FinalItemCoin = 1000, FinalItemCash = 10, CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
         const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, RandBuffGameMoney = 100, AdCoins = 100, DailyAds = 5;
-
-        // Reply fields the client's callbacks read without a check, for endpoints answered with no state of their own here.
-        static readonly Dictionary<string, Dictionary<string, object>> Shapes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "BannerInfo", new Dictionary<string, object> { { "Banner", new List<object>() } } },
-            { "MonthCardInfo", new Dictionary<string, object> { { "BonusBox", 0 }, { "TodayUsingBox", false }, { "BonusType_1", 0 }, { "Item_1", 0 }, { "GiveAmount_1", 0 }, { "BonusType_2", 0 }, { "Item_2", 0 }, { "GiveAmount_2", 0 }, { "Timeleft", 0 }, { "Using", false } } },
-            { "GetChallengeBonus", new Dictionary<string, object> { { "Item", 0 } } },
-            { "BoastReward", new Dictionary<string, object> { { "b34", 0 } } },
-        };
 
         readonly Dictionary<string, User> m_users = new Dictionary<string, User>();
         readonly Dictionary<string, Handler> m_handlers;
@@ -77,15 +68,14 @@ namespace GameServer
             m_handlers = new Dictionary<string, Handler>(StringComparer.OrdinalIgnoreCase)
             {
                 { "VersionCheck", VersionCheck }, { "ResourceVersionCheck", ResourceVersionCheck }, { "Login", Login },
-                { "LoginFacebook", (u, q, r) => { r["x07"] = new List<object>(); return Successed; } },
+                { "LoginFacebook", (u, q, r) => { L(u).FbID = Str(q, "a54"); r["x07"] = S(u).Mails.Cast<object>().ToList(); return Successed; } },
                 { "StartGame", StartGame }, { "FinishGame", FinishGame },
                 { "BuyStamina", (u, q, r) => Spend(u, 0, StaminaPriceCash, r, () => r["b09"] = u.Stamina += StaminaPack) },
                 { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => { r["a06"] = u.MaxStamina += 1; r["b09"] = u.Stamina; }) },
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
                 { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, null); } },
-                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = 0; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
-                { "RepairEquip", (u, q, r) => { r["a49"] = Int(q, "a49"); return Spend(u, RepairGameMoney, 0, r, null); } },
+                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
                 { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a)) return NotExistsChar; u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
@@ -104,7 +94,7 @@ namespace GameServer
                 { "AvatarConsumeInfo", (u, q, r) => { r["AvatarConsume"] = Roster.Where(a => !u.Items.ContainsKey(a)).Select(a => new KeyValuePair<int, int>(a, 0)).Concat(u.Items).Select(i => (object)new Dictionary<string, object> { { "ItemID", i.Key }, { "Amount", i.Value } }).ToList(); return Successed; } },
                 { "EquipInfo", (u, q, r) => { r["EquipInfo"] = u.Equips.Cast<object>().ToList(); return Successed; } },
                 { "EquipSell", EquipSell },
-                { "SendStamina", SendStamina }, { "LoadFriendInfo", LoadFriendInfo },
+                { "SendStamina", SendStamina },
                 { "Equiplock", Equiplock },
                 { "CallAdvertisement", (u, q, r) => { r["ADID"] = Int(q, "ADID"); r["ADToken"] = Guid.NewGuid().ToString("N"); r["ADType"] = 4; r["BonusType"] = 1; r["Item"] = 0; r["BonusIcon"] = "ICON_coin"; r["ADBonusName"] = r["ADBonusDesc"] = ""; r["GiveAmount"] = AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
                 { "CallAdvertisementBonus", (u, q, r) => { if (u.Ads >= DailyAds) return Fail; u.Ads++; u.GameMoney += AdCoins; r["GetBonusCount"] = DailyAds; r["TodayBonusCount"] = u.Ads; return Successed; } },
@@ -114,6 +104,7 @@ namespace GameServer
                 { "CheckReceiveStaminaOnOff", (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v04"] = to.ReceiveStamina ? 1 : 0; return Successed; } },
             };
             AddSocialEndpoints();
+            AddLobbyEndpoints();
         }
 
         /// <summary>One request: path names the endpoint ("Login.aspx"), body carries MSG, the client's encoded JSON.</summary>
@@ -127,15 +118,14 @@ namespace GameServer
             {
                 User user = null;
                 string uid = Str(req, "UID");
-                bool needsUser = !(name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("ResourceVersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("Login", StringComparison.OrdinalIgnoreCase) || name.Equals("CheckReceiveStaminaOnOff", StringComparison.OrdinalIgnoreCase));
+                bool needsUser = !(name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("ResourceVersionCheck", StringComparison.OrdinalIgnoreCase) || name.Equals("Login", StringComparison.OrdinalIgnoreCase) || name.Equals("CheckReceiveStaminaOnOff", StringComparison.OrdinalIgnoreCase) || name.Equals("CheckReceiveChallengeOnOff", StringComparison.OrdinalIgnoreCase) || name.Equals("RecommendMercenary", StringComparison.OrdinalIgnoreCase));
                 int err;
                 if (needsUser && (uid.Length == 0 || !m_users.TryGetValue(uid, out user))) err = NotExistsUser;
                 else if (needsUser && req.ContainsKey("TOK") && Int(req, "TOK") != user.Token) err = InvalidToken;
                 else
                 {
                     if (name.Equals("VersionCheck", StringComparison.OrdinalIgnoreCase)) rep["a64"] = "http://" + address + "/";
-                    if (Shapes.TryGetValue(name, out var shape)) foreach (var f in shape) rep[f.Key] = f.Value;
-                    err = m_handlers.TryGetValue(name, out var h) ? h(user, req, rep) : Successed;
+                    err = m_handlers.TryGetValue(name, out var h) ? h(user, req, rep) : Fail;
                 }
                 if (user == null && err == Successed) m_users.TryGetValue(uid, out user);
                 if (user != null) Balances(user, rep);
@@ -176,20 +166,21 @@ namespace GameServer
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
-            r["a87"] = 0.0; r["a13"] = 0.0; r["a90"] = 0.0; r["b07"] = 0.0; r["w04"] = 0.0;
+            r["b07"] = 0.0; r["w04"] = 0.0;
             r["a85"] = u.Level;
+            LoginLobby(u, r, first);
             // Game rules the client takes from the server: stamina recovery seconds, limits and costs.
-            int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, 1000, 10 };
+            int[] rules = { StaminaRecoverySec, 3600, 1, 1, 100, RepairGameMoney, MaxStaminaPriceCash, 10, 10, 10, 10, 5, 5, 5, 5, 100, 5, 1, 5, 5, 10, 10, 10, 10, 100, 3600, 10, 99, FinalItemCoin, FinalItemCash };
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
-            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a18", "a19", "a20", "a26", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b50", "b51", "b52", "b71", "b84", "b38", "b39", "b40" })
+            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b52", "b71", "b38", "b39", "b40" })
                 r[k] = 0;
             r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
-            foreach (var k in new[] { "v07", "v08", "v09", "v11", "v13", "v16", "v26" }) r[k] = false;
+            foreach (var k in new[] { "v07", "v08", "v13", "v16", "v26" }) r[k] = false;
             // AccountManager.Login takes these by position: a09 game money, a10 cash, a22 gift points, a12 best score, b81 gem purchases.
             r["a09"] = u.GameMoney; r["a10"] = u.Cash; r["a22"] = u.GiftPoint; r["a12"] = (double)u.Score; r["b81"] = u.BuyCashCount;
-            foreach (var k in new[] { "x03", "x04", "x06", "x07", "x08", "x18", "x19", "x20" }) r[k] = new List<object>();
+            foreach (var k in new[] { "x06", "x07", "x08", "x19", "x20" }) r.TryAdd(k, new List<object>());
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
             LoginBonusLog(u, r);
             // Experience each level needs, as FinishGame counts it: 100 x level.
@@ -266,8 +257,9 @@ namespace GameServer
         // A boast to a friend who takes stamina earns gift points and social pet experience, a few times a day.
         int BoastToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
-            if (!to.ReceiveStamina) return DeniedReceiveStamina;
+            if (Str(q, "a70").Length == 0) { int[] g = ShareReward(L(u).ShareIndex); if (g[0] == 13) u.Cash += g[1]; else u.GameMoney += g[1]; L(u).ShareIndex = L(u).ShareIndex % ShareRewards + 1; }
+            else if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
+            else if (!to.ReceiveStamina) return DeniedReceiveStamina;
             if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp += BoastPetExp; }
             r["b17"] = u.GiftPoint; r["b16"] = u.PetExp;
             return Successed;
@@ -288,15 +280,15 @@ namespace GameServer
         {
             int id = Int(q, "a40");
             if (u.Chars.Contains(id)) return AlreadyHave;
-            r["a39"] = 0; r["a40"] = id; r["a05"] = 1;
-            return Spend(u, CharPriceGameMoney, 0, r, () => u.Chars.Add(id));
+            r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = 1;
+            return Spend(u, CharPriceGameMoney, 0, r, () => { u.Chars.Add(id); L(u).CharSport[id] = L(u).Sport; });
         }
 
         int BuyEquip(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int id = Int(q, "a49");
-            r["a39"] = 0; r["a49"] = id; r["a05"] = 100; r["a50"] = 0;
-            return Spend(u, EquipPriceGameMoney, 0, r, () => NewEquip(u, id, -1, 1));
+            r["a39"] = L(u).Sport; r["a49"] = id; r["a05"] = MaxDurability; r["a50"] = 1;
+            return Spend(u, EquipPriceGameMoney, 0, r, () => NewEquip(u, id, L(u).Sport, 1));
         }
 
         Dictionary<string, object> NewEquip(User u, int id, int sport, int quality)
@@ -304,7 +296,7 @@ namespace GameServer
             var e = new Dictionary<string, object> {
                 { "EquipUID", m_nextEquipUID++ }, { "EquipID", id }, { "EquipSportsType", sport }, { "EquipQuality", quality }, { "EquipBaseScore", 5 * quality }, { "EquipMaxAttack", 20 * quality }, { "EquipMinAttack", 10 * quality },
                 { "module_id", id }, { "sell_price", EquipPriceGameMoney / 2 * quality }, { "equip_get_time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
-                { "Using", u.Equips.Any(x => (int)x["EquipSportsType"] == sport) ? 0 : 1 }, { "equip_lock", 0 } };
+                { "Using", u.Equips.Any(x => (int)x["EquipSportsType"] == sport) ? 0 : 1 }, { "equip_lock", 0 }, { "Level", 1 }, { "Durability", MaxDurability } };
             u.Equips.Add(e);
             return e;
         }
@@ -312,7 +304,7 @@ namespace GameServer
         // The equipment the client names becomes the one used for its sport.
         int ChooseEquip(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var equip = u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == Int(q, "EquipUID"));
+            var equip = q.ContainsKey("EquipUID") ? u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == Int(q, "EquipUID")) : FindEquip(u, Int(q, "a49"));
             if (equip == null) return NotExistsEquip;
             foreach (var e in u.Equips.Where(e => Equals(e["EquipSportsType"], equip["EquipSportsType"]))) e["Using"] = 0;
             equip["Using"] = 1;
@@ -451,7 +443,7 @@ namespace GameServer
             int err = Spend(u, payType == 1 ? price : 0, payType == 2 ? price : 0, r, () =>
             {
                 if (type == 1) u.GameMoney += give; else if (type == 2) u.Cash += give;
-                else if (type == 5) { var c = new Chest { Id = u.NextChestID++, Slot = slot, Quality = give, OpenSeconds = 3600 * give }; u.Chests.Add(c); r["GiftBoxUid"] = c.Id; }
+                else if (type == 5) { var c = new Chest { Id = u.NextChestID++, Slot = slot, Quality = give, OpenSeconds = 3600 * give, OpensAt = DateTime.UtcNow }; u.Chests.Add(c); r["GiftBoxUid"] = c.Id; }
                 if (offer) u.OfferBought[(int)row[0]] = bought + 1;
             });
             r["Type"] = type; r["ItemID"] = 0; r["RemainCash"] = u.Cash; r["RemainGameMoney"] = u.GameMoney;
@@ -504,24 +496,16 @@ namespace GameServer
         {
             if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
             if (!to.ReceiveStamina) return DeniedReceiveStamina;
-            to.Stamina += 1; u.GiftPoint += GiftPointSendStamina;
-            r["a70"] = to.UID;
+            to.Stamina += 1; u.GiftPoint += GiftPointSendStamina; u.PetExp += BoastPetExp;
+            r["a70"] = to.UID; r["b16"] = u.PetExp; r["b17"] = u.GiftPoint;
             return Successed;
         }
 
-        // The friends the client names who play here, with their public state.
+        // The friends the client names (by user or social id) who play here, with their public state.
         int LoadFriendInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var list = new List<object>();
-            foreach (var id in List(q, "x01"))
-            {
-                if (!m_users.TryGetValue(Convert.ToString(id), out var f)) continue;
-                var d = new Dictionary<string, object> { { "UID", f.UID }, { "a05", f.Level }, { "a12", 0.0 }, { "a13", 0.0 }, { "v04", f.ReceiveStamina }, { "v11", false }, { "v14", true },
-                    { "a02", f.Country }, { "a54", "" }, { "GradeLevel", 0 }, { "Score", f.Score }, { "x03", new List<object>() } };
-                foreach (var k in new[] { "a18", "a19", "a20", "a40", "a95", "b50", "b51", "b52" }) d[k] = 0;
-                list.Add(d);
-            }
-            r["x02"] = list;
+            var ids = new HashSet<string>(List(q, "x01").Select(Convert.ToString));
+            r["x02"] = m_users.Values.Where(f => f != u && (ids.Contains(f.UID) || ids.Contains(L(f).FbID))).Select(f => (object)FriendRow(f)).ToList();
             return Successed;
         }
 
@@ -602,15 +586,20 @@ namespace GameServer
             return Successed;
         }
 
-        // Gems are given once for an order this server issued; the in-app flow also brings the store's receipt.
+        // Gems are given once for an order this server issued, and only with the store's receipt (billing answers unpaid, so none comes).
         int BuyCashFinal(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            string token = Str(q, "OrderID").Length > 0 ? Str(q, "OrderID") : Str(q, "PurchaseToken");
-            if (!u.Orders.Remove(token)) return NotExistsPurchaseToken;
-            if (q.ContainsKey("OrderID") && Str(q, "Receipt").Length == 0) return VerifyPurchase;
+            int err = Paid(u, Str(q, "OrderID").Length > 0 ? Str(q, "OrderID") : Str(q, "PurchaseToken"), q);
+            if (err != Successed) return err;
             u.Cash += CashPack; u.BuyCashCount++;
             r["b81"] = u.BuyCashCount; r["GiveAmount"] = CashPack;
             return Successed;
+        }
+
+        int Paid(User u, string token, Dictionary<string, object> q)
+        {
+            if (!u.Orders.Remove(token)) return NotExistsPurchaseToken;
+            return Str(q, "Receipt").Length == 0 ? VerifyPurchase : Successed;
         }
         #endregion
 
