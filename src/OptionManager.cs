@@ -167,7 +167,7 @@ public class OptionManager
 			// plus 5 zeros, and entries past 17 are dropped.
 			for( int i = 0; i < tutorial_game_count; i++ ){
 				if( i < len ){
-					m_vTutorialPlayCount.Add( (int)list[i] );
+					m_vTutorialPlayCount.Add( System.Convert.ToInt32(list[i]) );
 				}else{
 					m_vTutorialPlayCount.Add( 0 );
 				}
