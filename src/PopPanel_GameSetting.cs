@@ -53,6 +53,8 @@ public class PopPanel_GameSetting : GamePanel{
 	public override void In(UnityEngine.Events.UnityAction action = null) {
         
         InitialText();
+        // Shows the stored setting; pressing the side already stored stores nothing.
+        OnClickFunction(OptionManager.Instance.IsPush ? ToggleOpen_btn : ToggleClose_btn);
 
         base.In(action);
 
@@ -100,13 +102,14 @@ public class PopPanel_GameSetting : GamePanel{
     }
 
     public void OnClickFunction(GameObject btn){
-        // The notification toggle only swaps the sprites here and stores no setting.
         if(btn == ToggleOpen_btn){
             Open_Sprite.spriteName = "Menu_set_ON";
             Close_Sprite.spriteName = "Menu_set_OFF";
+            SetPush(true);
         }else if(btn == ToggleClose_btn){
             Open_Sprite.spriteName = "Menu_set_OFF";
             Close_Sprite.spriteName = "Menu_set_ON";
+            SetPush(false);
         }else if(Close_btn == btn){
            
             GamePanelManager.Instance.ClosePopup(this);
@@ -115,6 +118,17 @@ public class PopPanel_GameSetting : GamePanel{
             MainLobby.Instance.ShowSelectCountry();
 
         }
+    }
+
+    /// <summary>
+    /// Stored as the options pop-up stores it: kept by OptionManager, and the push token sent to the
+    /// server when on (if the device has one), an empty token when off.
+    /// </summary>
+    void SetPush(bool isOn){
+        if(OptionManager.Instance.IsPush == isOn) return;
+        OptionManager.Instance.SetPush(isOn);
+        string token = isOn ? FireBaseAPI.GetFirebaseInfo().token : string.Empty;
+        if(!isOn || !string.IsNullOrEmpty(token)) CSApi.Instance.Firebase(token, null);
     }
 
 }
