@@ -218,6 +218,26 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.True(option.checkboxBGMOff.GetComponent<UIToggle>().isChecked);
 		Assert.True(AudioManager.Instance.FindAudioSource(clip).mute);
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
+		typeof(OptionManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Assert.False(OptionManager.Instance.IsBgm);
+	}
+
+	[Fact]
+	public void Options_TheLobbysNotificationSwitchShowsAndStoresPushAsTheOptionsDo()
+	{
+		LogIn();
+		OptionManager.Instance.SetPush(false);
+		var setting = Panel<PopPanel_GameSetting>();
+		setting.In();
+		Engine.Tick();
+		Assert.Equal("Menu_set_ON", setting.Close_Sprite.spriteName);
+
+		Click(setting.ToggleOpen_btn);
+
+		Assert.True(OptionManager.Instance.IsPush);
+		Assert.Equal("Menu_set_ON", setting.Open_Sprite.spriteName);
+		Click(setting.ToggleClose_btn);
+		Assert.False(OptionManager.Instance.IsPush);
 	}
 
 	[Fact]
