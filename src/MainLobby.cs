@@ -77,6 +77,8 @@ public class MainLobby : MonoBehaviour {
 		public LeftPanel_FriendWar		mLeftPanel_FriendWar;
 
 		public PopPanel_LevelUpShow		mPopLevelup;
+		public UIPopupPanelSportRankUp	PopSportRankUp;
+		public UIPopupPanelSportUnlock	PopSportUnlock;
 		public PopPanel_Mission			mPopMission;
 		public PopPanel_LoseTip			mPopLoseTip;
 
@@ -130,6 +132,8 @@ public class MainLobby : MonoBehaviour {
 				CSApi.Instance.MergeShopInfo(new CSApi.OnCallback(OnMergeShopInfo));
 
 				GamePanelManager.Instance.Reset ();
+				// Back from a finished game (the result leads through the EndGame scene).
+				if (SceneManager.Instance.PrevScene == SceneManager.Scene.EndGame) ShowGameEnd();
 
 				foreach (CSApi.Character chr in CSApi.Instance.GetCharacterInfo().characters)
 				{
@@ -289,6 +293,23 @@ public class MainLobby : MonoBehaviour {
 		public void		showlevelup()
 		{
 				GamePanelManager.Instance.PlayPopup(mPopLevelup);
+		}
+		/// <summary>
+		/// What the finished game changed: the rise in the sport's rank, the sports unlocked at the new level
+		/// and the level-up.
+		/// </summary>
+		void			ShowGameEnd()
+		{
+				if (RankManager.Instance.LastUpdateSportRankUp > 0)
+						UIPopupPanelManager.PlayPopup(PopSportRankUp);
+				if (!AccountManager.Instance.IsLastGameLevelUp)
+						return;
+				foreach (Game game in GameSportManager.Instance.GetUnlcokGame(AccountManager.Instance.Level))
+				{
+						PopSportUnlock.InitPopup(game, AccountManager.Instance.Level);
+						UIPopupPanelManager.PlayPopup(PopSportUnlock);
+				}
+				showlevelup();
 		}
 		public void		ShowShop(int type)
 		{

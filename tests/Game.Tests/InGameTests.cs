@@ -12,9 +12,9 @@ static class InGameScene
     static string s_prefix;
 
     /// <summary>Signs a fresh user in on the server stand-in, starts a game there and prepares the sport.</summary>
-    public static void SignInAndStart(CommonDefine.Game game)
+    public static void SignInAndStart(CommonDefine.Game game, params CSApi.CharacterSkill[] skills)
     {
-        Prepare(game);
+        Prepare(game, 10, 10, skills);
         CSApi.Instance.SetBaseUrl("http://" + Environment.GetEnvironmentVariable("GAME_SERVER_HOST") + "/");
         string uid = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
         bool done = false;

@@ -106,6 +106,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     {
         SignedIn();
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
+        Engine.Exceptions.Clear();
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
         lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
@@ -186,6 +187,42 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal(AccountManager.Instance.GameMoney.ToString("N0"), lobby.mTopPanel.Money_Label.text);
         Assert.Equal(AccountManager.Instance.Cash.ToString("N0"), lobby.mTopPanel.Dimon_Label.text);
         Assert.Equal(AccountManager.Instance.Level.ToString(), lobby.mTopPanel.LV_Label.text);
+    }
+
+    [Fact]
+    public void LobbyAfterAGame_ALevelUpRankUpAndUnlockedSportShowTheirPopUps()
+    {
+        // An experience skill of -91% leaves 1080 of the game's 12000: the server's 100-a-level curve takes level 1 to 5, where Archery unlocks.
+        InGameScene.SignInAndStart(CommonDefine.Game.BasketBall, new CSApi.CharacterSkill(2, "exp", "", -91, 0));
+        FriendManager.Instance.AddGameFriend("f1", new GameFriendInfo("f1", "", "Lee", "", "KR", true, 3, 10, 10, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
+        FriendManager.Instance.SetGameFriendSportScore(CommonDefine.Game.BasketBall, "f1", 10, 10);
+        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
+        Engine.Tick();
+        var ball = new GameObject("ball") { tag = "ball" };
+        ball.AddComponent<Rigidbody>();
+        ball.AddComponent<BasketBall>();
+        foreach (var line in new[] { "goalline1", "goalline2" })
+            ball.SendMessage("OnCollisionEnter", new Collision { collider = new GameObject(line) { tag = line }.AddComponent<BoxCollider>() });
+        new GameObject("detector").AddComponent<BasketBallGoalDetector>().SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
+        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1), Why());
+        main.mPopPanel_GameResult.OnClickFunction(main.mPopPanel_GameResult.Confirm_btn);
+        Assert.Equal(SceneManager.Scene.EndGame, SceneManager.Instance.CurrentScene);
+        SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
+        Engine.Tick();
+        var camera = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
+        camera.AddComponent<Camera>().orthographic = true;
+        camera.AddComponent<UICamera>();
+        Engine.Exceptions.Clear();
+        var lobby = Build<MainLobby>(3);
+        lobby.mPopLevelup.Center1.AddComponent<Animation>();
+        Engine.Tick();
+
+        Assert.Equal("LV 5", lobby.mPopLevelup.Lv_Label.text);
+        Assert.True(lobby.PopSportUnlock.gameObject.activeSelf);
+        Assert.Equal("5", lobby.PopSportUnlock.labelLevel.text);
+        Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.PopSportUnlock.spriteSport.spriteName);
+        Assert.Equal("1", lobby.PopSportRankUp.rankUpSlot.labelRank.text);
+        Assert.Equal("Lee", lobby.PopSportRankUp.friendRankUpSlot.labelName.text);
     }
 
     [Fact]
