@@ -77,6 +77,7 @@ public class Mainmenu : MonoBehaviour
 	public UIPopupPanelWebView uiPopupPanelWebView;     //  公示
 	public UIPopupPanelWorldCompetition uiPopupPanelWorldCompetition;     //   試合ランキングWeb 
 	public UIPopupPanel uiPopupPanelSocialPetInfo;
+	public UIPopupPanelBuff uiPopupPanelBuff;
 
 	public BGAPlayer bgaPlayer;
 	
@@ -143,6 +144,7 @@ public class Mainmenu : MonoBehaviour
 		uiPopupPanelRank.SetStartFunc(StartChallengeGame);
         uiPopupPanelNewMission.SetGoChallengeAdminFunc(GoChallengeAdmin);
         uiPopupPanelSportLeague.SetStartFunc(StartSportLeague);
+        uiPopupPanelBuff.SetStartFunc(StartDefaultGame);
         
         InitPanelSet();
         
@@ -388,6 +390,11 @@ public class Mainmenu : MonoBehaviour
 	/// </summary>
 	private void PlayBuffPopup()
 	{
+		// The buff drawn after the last game is offered once; buying it starts its sport.
+		if(RandomBuffManager.Instance.TakeOffer())
+		{
+			UIPopupPanelManager.PlayPopup(uiPopupPanelBuff);
+		}
 	}
 	
 	/// <summary>
@@ -459,6 +466,7 @@ public class Mainmenu : MonoBehaviour
     private void PlayMainMenuPopup()
     {
         PlayDailyReward();
+        PlayBuffPopup();
 
         // 1回だけ実行
         if(m_isFirstPopup == false)

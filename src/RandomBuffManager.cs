@@ -36,6 +36,7 @@ public class RandomBuffManager
 
 	private CommonDefine.Game	m_buffGame				= CommonDefine.Game.None;
 	private int					m_curMakeRandomBuffId	= -1;
+	private bool				m_isOffer				= false;
 	#endregion
 
 	public static RandomBuffManager Instance
@@ -121,6 +122,17 @@ public class RandomBuffManager
 
 		m_curMakeRandomBuffId	= ids[UnityEngine.Random.Range( 0, ids.Count )];
 		m_buffGame				= (CommonDefine.Game)UnityEngine.Random.Range( (int)CommonDefine.Game.BasketBall, (int)CommonDefine.Game.All );
+		m_isOffer				= true;
+	}
+
+	/// <summary>
+	/// True once after a draw: the drawn buff is offered one time.
+	/// </summary>
+	public bool TakeOffer()
+	{
+		bool isOffer	= m_isOffer;
+		m_isOffer		= false;
+		return isOffer;
 	}
 
 	/// <summary>

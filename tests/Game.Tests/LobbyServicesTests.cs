@@ -376,6 +376,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
 		menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
 		menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
+		menu.uiPopupPanelBuff = Panel<UIPopupPanelBuff>();
 		menu.bgaPlayer = new GameObject("bga").AddComponent<BGAPlayer>();
 		menu.gameObject.SetActive(true);
 		menu.enabled = false;
@@ -438,6 +439,21 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(CommonDefine.Game.Golf, GameData.Instance.CurrentGame);
 		Assert.Equal(CommonDefine.GameSportLeague.Beginner, GameData.Instance.CurrentSportLeague);
 		Until(() => !league.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SportSelect_TheBuffDrawnAfterAGameIsOfferedOnceBackInTheMenu()
+	{
+		UiRoot(); Cles();
+		var menu = SportsMenu().mainMenu;
+		menu.GameStartBackGround.AddComponent<UISprite>();
+		menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
+		menu.uiPopupPanelWebView = Panel<UIPopupPanelWebView>();
+		RandomBuffManager.Instance.MakeRandomBuff();
+		menu.enabled = true;
+
+		Until(() => menu.uiPopupPanelBuff.gameObject.activeSelf);
+		Assert.False(RandomBuffManager.Instance.TakeOffer());
 	}
 
 	[Fact]
