@@ -442,6 +442,22 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	}
 
 	[Fact]
+	public void SportSelect_TheArrowTurnsTheCarouselToTheNextSportAndItsScore()
+	{
+		UiRoot();
+		var select = SportsMenu();
+		var rank = new SelfRankingInfo();
+		rank.score = 77;
+		RankManager.Instance.UpdateSelfGlobalRankingInfo("12", rank);
+		UIPopupPanelManager.PlayPopup(select);
+		Until(() => select.score_Label.text == "4321");
+
+		select.OnPress(select.btn_Left, false);
+
+		Until(() => select.score_Label.text == "77");
+	}
+
+	[Fact]
 	public void SportSelect_TheBuffDrawnAfterAGameIsOfferedOnceBackInTheMenu()
 	{
 		UiRoot(); Cles();
