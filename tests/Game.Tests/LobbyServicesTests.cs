@@ -218,6 +218,26 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.True(option.checkboxBGMOff.GetComponent<UIToggle>().isChecked);
 		Assert.True(AudioManager.Instance.FindAudioSource(clip).mute);
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
+		typeof(OptionManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Assert.False(OptionManager.Instance.IsBgm);
+	}
+
+	[Fact]
+	public void Options_TheLobbysNotificationSwitchShowsAndStoresPushAsTheOptionsDo()
+	{
+		LogIn();
+		OptionManager.Instance.SetPush(false);
+		var setting = Panel<PopPanel_GameSetting>();
+		setting.In();
+		Engine.Tick();
+		Assert.Equal("Menu_set_ON", setting.Close_Sprite.spriteName);
+
+		Click(setting.ToggleOpen_btn);
+
+		Assert.True(OptionManager.Instance.IsPush);
+		Assert.Equal("Menu_set_ON", setting.Open_Sprite.spriteName);
+		Click(setting.ToggleClose_btn);
+		Assert.False(OptionManager.Instance.IsPush);
 	}
 
 	[Fact]
@@ -356,6 +376,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
 		menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
 		menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
+		menu.uiPopupPanelBuff = Panel<UIPopupPanelBuff>();
 		menu.bgaPlayer = new GameObject("bga").AddComponent<BGAPlayer>();
 		menu.gameObject.SetActive(true);
 		menu.enabled = false;
@@ -418,6 +439,37 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(CommonDefine.Game.Golf, GameData.Instance.CurrentGame);
 		Assert.Equal(CommonDefine.GameSportLeague.Beginner, GameData.Instance.CurrentSportLeague);
 		Until(() => !league.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SportSelect_TheArrowTurnsTheCarouselToTheNextSportAndItsScore()
+	{
+		UiRoot();
+		var select = SportsMenu();
+		var rank = new SelfRankingInfo();
+		rank.score = 77;
+		RankManager.Instance.UpdateSelfGlobalRankingInfo("12", rank);
+		UIPopupPanelManager.PlayPopup(select);
+		Until(() => select.score_Label.text == "4321");
+
+		select.OnPress(select.btn_Left, false);
+
+		Until(() => select.score_Label.text == "77");
+	}
+
+	[Fact]
+	public void SportSelect_TheBuffDrawnAfterAGameIsOfferedOnceBackInTheMenu()
+	{
+		UiRoot(); Cles();
+		var menu = SportsMenu().mainMenu;
+		menu.GameStartBackGround.AddComponent<UISprite>();
+		menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
+		menu.uiPopupPanelWebView = Panel<UIPopupPanelWebView>();
+		RandomBuffManager.Instance.MakeRandomBuff();
+		menu.enabled = true;
+
+		Until(() => menu.uiPopupPanelBuff.gameObject.activeSelf);
+		Assert.False(RandomBuffManager.Instance.TakeOffer());
 	}
 
 	[Fact]
