@@ -19,6 +19,8 @@ namespace GameServer
             public DateTime AttendanceDate, PetCollected = DateTime.UtcNow, MissionDate;
             public string FbID = "";
             public List<int[]> Wheel;
+            public List<(int id, int sport, int grade, int score, int coins)> Missions;
+            public readonly HashSet<int> WheelSpins = new HashSet<int>();
             public (Dictionary<string, object> equip, int level) LostLevel;
             public readonly int[] Medals = new int[3];
             public readonly HashSet<int> Tutorials = new HashSet<int>(), MissionsDone = new HashSet<int>();
@@ -53,7 +55,7 @@ namespace GameServer
             m_handlers["BoastReward"] = (u, q, r) => { r["b34"] = L(u).ShareIndex; return Successed; };
             m_handlers["GetChallengeBonus"] = GetChallengeBonus;
             m_handlers["SportRanking"] = SportRanking;
-            m_handlers["CheckGiftRouletteOnOff"] = (u, q, r) => { bool on = u.GameToken != 0 && Int(q, "b33") == u.GameToken && L(u).WheelToken != u.GameToken; r["v21"] = on; bool free = L(u).WheelFree = Int(q, "a56") != 0; r["c03"] = free ? 0 : WheelCoin; r["c04"] = free ? 0 : WheelGems; r["v23"] = u.Ads < DailyAds; return Successed; };
+            m_handlers["CheckGiftRouletteOnOff"] = (u, q, r) => { bool on = u.GameToken != 0 && Int(q, "b33") == u.GameToken && L(u).WheelToken != u.GameToken; r["v21"] = on; bool free = L(u).WheelFree = Int(q, "a56") != 0; r["c03"] = free ? 0 : WheelGems; r["c04"] = free ? 0 : WheelCoin; r["v23"] = u.Ads < DailyAds; return Successed; };
             m_handlers["RenewGiftRouletteReward"] = RenewWheel;
             m_handlers["GainGiftRouletteReward"] = SpinWheel;
             m_handlers["ChooseChar"] = ChooseChar;
@@ -125,12 +127,13 @@ namespace GameServer
             r["x19"] = Enumerable.Range(1, AttendanceDays).Select(d => (object)new Dictionary<string, object> { { "b39", d }, { "b41", d == AttendanceDays ? 2 : 0 }, { "a57", d == AttendanceDays ? 10 : 100 * d } }).ToList();
         }
 
-        // Today's three NPC missions, one a grade: the NPC's score follows the player's best in the sport.
+        // Today's three NPC missions, one a grade, set at the day's first ask: the NPC's score follows the player's best in the sport then.
         List<(int id, int sport, int grade, int score, int coins)> MissionList(User u)
         {
             int day = (int)(DateTime.UtcNow - DateTime.UnixEpoch).TotalDays;
-            if (L(u).MissionDate != DateTime.UtcNow.Date) { L(u).MissionDate = DateTime.UtcNow.Date; L(u).MissionsDone.Clear(); }
-            return Enumerable.Range(0, 3).Select(g => { int s = (day + 5 * g) % SportCount == 9 ? 10 : (day + 5 * g) % SportCount;
+            if (L(u).MissionDate == DateTime.UtcNow.Date) return L(u).Missions;
+            L(u).MissionDate = DateTime.UtcNow.Date; L(u).MissionsDone.Clear();
+            return L(u).Missions = Enumerable.Range(0, 3).Select(g => { int s = (day + 5 * g) % SportCount == 9 ? 10 : (day + 5 * g) % SportCount;
                 return (day * 3 + g, s, g, (int)(Math.Max(100, Best(u, s)) * MissionFactor[g]), 100 * (3 - g)); }).ToList();
         }
 
@@ -307,7 +310,7 @@ namespace GameServer
             var l = L(u);
             if (u.GameToken == 0 || Int(q, "b33") != u.GameToken) return InvalidToken;
             bool again = l.Wheel != null && l.WheelRenews == u.GameToken;
-            int err = Spend(u, 0, again ? WheelGems : 0, r, () =>
+            int err = Spend(u, 0, again && !l.WheelFree ? WheelGems : 0, r, () =>
             {
                 l.WheelRenews = u.GameToken;
                 l.Wheel = Enumerable.Range(0, WheelSlots).Select(i => { int t = 14 + m_random.Next(4); return new[] { i + 1, t, t == 17 ? 1 : 10 * (1 + m_random.Next(10)) }; }).ToList();
@@ -317,17 +320,17 @@ namespace GameServer
             return Successed;
         }
 
-        // One spin a game (a78 0 pays coins unless a wheel booster was used; 2 and 3, after an invite or an ad, are free): the prize is applied now (the score bonus the client adds to the game it finishes).
+        // A game's first spin is free, a78 0 spins after it cost coins (c04, none with a wheel booster), 2 and 3 (after an invite or an ad) come once each;
+        // the prize is the percent bonus the client adds to the score, coins or experience of the game it then finishes (or its final fever).
         int SpinWheel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var l = L(u);
-            if (u.GameToken == 0 || Int(q, "b33") != u.GameToken || l.WheelRenews != u.GameToken || l.WheelToken == u.GameToken) return NoPermission;
+            int kind = Int(q, "a78");
+            if (u.GameToken == 0 || Int(q, "b33") != u.GameToken || l.WheelRenews != u.GameToken) return NoPermission;
+            if (l.WheelToken != u.GameToken) { l.WheelToken = u.GameToken; l.WheelSpins.Clear(); }
+            if (kind != 0 && l.WheelSpins.Contains(kind)) return NoPermission;
             var w = l.Wheel[m_random.Next(l.Wheel.Count)];
-            int err = Spend(u, Int(q, "a78") == 0 && !l.WheelFree ? WheelCoin : 0, 0, r, () =>
-            {
-                l.WheelToken = u.GameToken;
-                if (w[1] == 16) u.GameMoney += w[2]; else if (w[1] == 15) u.Exp += w[2]; else if (w[1] == 17) { u.Items.TryGetValue(6, out int n); u.Items[6] = n + 1; }
-            });
+            int err = Spend(u, kind == 0 && l.WheelSpins.Contains(0) && !l.WheelFree ? WheelCoin : 0, 0, r, () => l.WheelSpins.Add(kind));
             r["b32"] = w[0];
             return err;
         }

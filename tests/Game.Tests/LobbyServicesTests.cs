@@ -752,4 +752,47 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		NotificationManager.Instance().gameObject.SendMessage("OnApplicationFocus", true);
 		Assert.Empty(GalleTecSDK.LocalNotifications);
 	}
+
+	[Fact]
+	public void SpinWheel_TheGamesFirstSpinIsFreeAndStopsOnAPrizeOfTheServersWheel()
+	{
+		UiRoot(); Cles();
+		LogIn();
+		AccountManager.Instance.AddShareReward(new AccountManager.ShareReward(AccountManager.Instance.CurrentShareReward, 1, 100));
+		var start = Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Golf, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, cb));
+		GameData.Instance.PlayGame(Convert.ToInt32(start["b33"]));
+		var wheel = Panel<UIPopupPanelSpinWheel>();
+		wheel.spinWheel = wheel.spinWheel ?? new GameObject("Wheel").AddComponent<SpinWheel>();
+		wheel.item_Transforms = Enumerable.Range(0, 8).Select(i => new GameObject("slot" + i).transform).ToArray();
+		foreach (var slot in wheel.item_Transforms)
+			foreach (var kind in new[] { "Score", "EXP", "Coin", "Fever" })
+			{
+				var k = new GameObject(kind); k.transform.SetParent(slot);
+				new GameObject("Icon").AddComponent<UISprite>().transform.SetParent(k.transform);
+			}
+		UIPopupPanelManager.PlayPopup(wheel);
+		Until(() => wheel.item_Transforms.All(t => t.gameObject.activeSelf));
+		int money = AccountManager.Instance.GameMoney;
+
+		UIEventListener.Get(wheel.btn_Spin).OnPress(false);
+		Until(() => wheel.currentReward != null);
+		Assert.Equal(money, AccountManager.Instance.GameMoney);
+		Assert.Contains(wheel.item_Transforms, t => t.name == wheel.currentReward.name);
+		Assert.InRange(wheel.currentReward.amount, 1, 100);
+	}
+
+	[Fact]
+	public void FinalFeverStamina_SendingAFriendStaminaKeepsTheGiftPointsAndPetExperienceTheServerCounted()
+	{
+		UiRoot();
+		string friend = LogIn(); LogIn();
+		var popup = Panel<UIPopupPanelFinalFeverStamina>();
+
+		popup.SendStamina(friend);
+
+		Until(() => popup.m_isStaminaSuccess);
+		Assert.Equal(10, AccountManager.Instance.GiftPoint);
+		Assert.Equal(2, SocialPetInfoManager.Instance.GetSocialPetExp());
+		Assert.NotEqual(0, RequestFriendTime.Instance.GetNextStaminaSendTime(friend));
+	}
 }
