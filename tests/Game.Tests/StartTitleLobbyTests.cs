@@ -293,4 +293,44 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal(max + 1, AccountManager.Instance.MaxStaminaCount);
         Assert.Equal(cash - CommonDefine.ContentsDefine.i32CashShop_IncrementMaxStaminaCashCost, AccountManager.Instance.Cash);
     }
+
+    [Fact]
+    public void Missions_TheLoginBringsTheDaysThreeMissionsAndAWonMissionIsPaidOnce()
+    {
+        FieldInfo challenges = typeof(ChallengeManager).GetField("m_instace", BindingFlags.NonPublic | BindingFlags.Static);
+        challenges.SetValue(null, null);
+        SignedIn();
+        var missions = ChallengeManager.Instance.GetChallengeMissionlsit();
+        Assert.Equal(new[] { CommonDefine.ChallengeMissionGrade.MissionGrade_1, CommonDefine.ChallengeMissionGrade.MissionGrade_2, CommonDefine.ChallengeMissionGrade.MissionGrade_3 }, missions.Select(m => m.MissionGrade));
+        var mission = missions[1];
+        Assert.Equal(CommonDefine.ChallengeMissionState.Ing, mission.MissionState);
+        int money = AccountManager.Instance.GameMoney;
+
+        for (int i = 0; i < 2; i++)
+        {
+            string done = null;
+            CSApi.Instance.StartGame(mission.SportType, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, (ok, e, d) =>
+                CSApi.Instance.FinishGameChallenge(Convert.ToInt32(((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(d))["b33"]), mission.SportType, mission.Score + 1, 0, 0, new string[0], false, "", 0,
+                    CommonDefine.ChallengeType.Mission, mission.ID, "", (ok2, e2, d2) => done = d2));
+            Assert.True(RunUntil(() => done != null), Why());
+        }
+        challenges.SetValue(null, null);
+        SignedIn();
+        Assert.Equal(money + mission.RewardAmount, AccountManager.Instance.GameMoney);
+        Assert.Equal(CommonDefine.ChallengeMissionState.Completed, ChallengeManager.Instance.GetChallengeMissionlsit()[1].MissionState);
+    }
+
+    [Fact]
+    public void Marquee_TheLobbysTickerShowsASportsTopPlayerOnceSomeoneHasScored()
+    {
+        var lobby = Lobby();
+        string done = null;
+        CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, (ok, e, d) =>
+            CSApi.Instance.FinishGame(Convert.ToInt32(((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(d))["b33"]), CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, 500, 0, 0, new string[0], false, "", 0, (ok2, e2, d2) => done = d2));
+        Assert.True(RunUntil(() => done != null && lobby.mTopPanel.IsIn, 300), Why());
+        Engine.Tick(301f);
+        Assert.True(RunUntil(() => lobby.mTopPanel.marquee_Label.text.Length > 0, 300), Why());
+        Assert.StartsWith("marquee_scoreno1", lobby.mTopPanel.marquee_Label.text);
+        Assert.True(lobby.mTopPanel.marquee_Label.gameObject.activeSelf);
+    }
 }
