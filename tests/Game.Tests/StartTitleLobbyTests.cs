@@ -168,9 +168,17 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     {
         var lobby = Lobby();
         var confirm = (PopPanel_ConfirmCountry)lobby.PopConfirmCountry;
+        var picker = Panel<PopPanel_SelectCountry>();
+        lobby.PopSelectCountry = picker;
+        var row = Add<CountryControl>(picker.Country_obj);
+        row.mConfirmCountry = confirm;
+        row.CountryName_Label.transform.SetParent(row.transform);
         Engine.Tick();
-        confirm.SetData("JP", "Japan");
-        lobby.ShowConfirmCountry();
+        lobby.ShowSelectCountry();
+        Engine.Tick();
+        var rows = picker.CountryList_Grid.GetComponentsInChildren<CountryControl>();
+        Assert.Equal(new[] { "China", "Japan", "Korea", "Taiwan", "United States" }, rows.Select(r => r.CountryName_Label.text));
+        Click(rows[1].gameObject);
         Engine.Tick();
         Click(confirm.Confirm_btn);
         Assert.False(confirm.IsIn);
