@@ -500,6 +500,7 @@ public class LeftPanel_Equipment : GamePanel
 			mStatus = EquipStatus.Normal;
 			SellCount = 0;
 			SellTotalPrice = 0;
+			SellList.Clear();
 			SetBtnStatus(mStatus);
 			foreach (int x in EquipList.Keys)
 			{

@@ -210,6 +210,19 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         return panel;
     }
 
+    // A new player's equipment list, opened with the piece from the silver chest in it.
+    static LeftPanel_Equipment EquipmentList(out CSApi.Equipment item)
+    {
+        LogIn();
+        Lobby();
+        item = OpenSilverChest();
+        var panel = EquipmentPanel();
+        panel.In();
+        Assert.True(Wait(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16));
+        Engine.Tick();
+        return panel;
+    }
+
     static GameObject Slot(LeftPanel_Equipment panel, int uid)
     {
         return Get<Dictionary<int, GameObject>>(panel, "EquipList").Values.First(g => Get<CSApi.Equipment>(g.GetComponent<EquipmentControl>(), "mEquipInfo")?.uid == uid);
@@ -409,14 +422,8 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
     [Fact]
     public void Job8_Equipment_SellingASelectedPieceFromTheListAddsItsPrice()
     {
-        LogIn();
-        Lobby();
-        var item = OpenSilverChest();
+        var panel = EquipmentList(out var item);
         int coins = AccountManager.Instance.GameMoney;
-        var panel = EquipmentPanel();
-        panel.In();
-        Assert.True(Wait(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16));
-        Engine.Tick();
         int price = CSApi.Instance.GetEquipmentInfo().equipments[-1].Single(e => e.uid == item.uid).price;
 
         Click(panel.Sell_btn);
@@ -429,6 +436,25 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.True(Wait(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid)));
         Assert.Empty(panel.SellList);
         Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
+    }
+
+    [Fact]
+    public void Equipment_CancellingTheSellSelectionDropsItSoTheNextSaleSellsOnlyTheNewPick()
+    {
+        var panel = EquipmentList(out var item);
+        int coins = AccountManager.Instance.GameMoney;
+
+        Click(panel.Sell_btn);
+        Click(Slot(panel, item.uid));
+        Click(panel.CancelSell_btn);
+        Click(panel.Sell_btn);
+        Click(Slot(panel, item.uid));
+        Assert.Equal(new[] { item.uid }, panel.SellList);
+        int shown = panel.SellTotalPrice;
+        Click(panel.ConfirmSell_btn);
+
+        Assert.True(Wait(() => AccountManager.Instance.GameMoney != coins));
+        Assert.Equal(coins + shown, AccountManager.Instance.GameMoney);
     }
 
     [Fact]
