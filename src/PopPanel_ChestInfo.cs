@@ -242,8 +242,8 @@ public class PopPanel_ChestInfo : GamePanel
                 return;
             }
             // Set before the request so that repeated taps, and the close button, are ignored
-            // while the purchase is in progress. It is cleared again when the purchase fails and
-            // when the panel opens (OnIn).
+            // while the purchase is in progress. It is cleared again when the purchase or its opening
+            // fails and when the panel opens (OnIn).
             isBuying = true;
 
             CSApi.Instance.BuyShopMerge(
@@ -360,7 +360,7 @@ public class PopPanel_ChestInfo : GamePanel
         }
         else
         {
-
+            isBuying = false;
         }
     }
     private void OnGiftBoxTimeBack(bool isSuccess, object mobj)

@@ -569,6 +569,27 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.True(Wait(() => Get<int>(chests.mChest[1], "m_state") == 1));
     }
 
+    [Fact]
+    public void ChestInfo_AfterBuyingAShopChestThePopupClosesWhateverTheOpeningAnswered()
+    {
+        LogIn();
+        var lobby = Lobby();
+        ChestSlots(lobby);
+        var info = lobby.PopChestInfo;
+        info.mPopPanel_ChestOpen = lobby.PopBoxShow;
+        Call(cb => CSApi.Instance.MergeShopInfo(cb));
+        var gold = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).Single(s => s.productID == "chest_gold");
+        lobby.ShowShopChestInfo(gold.chestInfo, 1, gold);
+        Engine.Tick();
+        int cash = AccountManager.Instance.Cash;
+
+        Click(info.buyButton_Obj);
+        Assert.True(Wait(() => AccountManager.Instance.Cash == cash - gold.payAmount));
+        Settle();
+        Click(info.Close_btn);
+        Assert.False(info.IsIn);
+    }
+
     [Theory]
     [InlineData(0, 0.35f, 0.5f, 0.6f, 0.5f)]
     [InlineData(1, 1f, 1f, 0.91f, 1f)]
