@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// First character choice of a new player, shown during the first tutorial: one card per
 /// character of the server's list. Touching a card selects it and deselects the others, records
-/// the choice and moves the tutorial on. CanTouch lets the tutorial lock the cards.
+/// the choice and moves the tutorial on, which sets it on the server. CanTouch lets the tutorial
+/// lock the cards.
 /// </summary>
 public class LeftPanel_FirstSelect : GamePanel
 {
@@ -19,9 +20,27 @@ public class LeftPanel_FirstSelect : GamePanel
 		}
 	}
 
+	/// <summary>
+	/// The first tutorial's one step is the pick: when it is done the picked character is set on
+	/// the server, and its reply brings the lobby home.
+	/// </summary>
 	protected override void OnIn()
 	{
+		MainLobby.Instance.SetTutorialObj(200, new TutorialObj[] { new TutorialObj(null, () => CSApi.Instance.AvatarSet(AccountManager.Instance.CharacterSelection, OnAvatarSet)) });
 		Reset();
+	}
+
+	void OnAvatarSet(bool isSuccess, object userData)
+	{
+		if (isSuccess)
+		{
+			MainLobby.Instance.ShowHome();
+		}
+		else
+		{
+			Reset();
+			MainLobby.Instance.ShowTutorial(200);
+		}
 	}
 
 	/// <summary>

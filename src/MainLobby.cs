@@ -147,6 +147,7 @@ public class MainLobby : MonoBehaviour {
 				if (!haveChara)
 				{
 						GalleTec.API.EventLog ("MISSION", new string[] { "0", "0", "200" });
+						ShowFirstSelect ();
 						ShowTutorial (200);
 				}
 				else

@@ -197,6 +197,28 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     }
 
     [Fact]
+    public void FirstSelect_ANewPlayersPickIsSetOnTheServerAndTheLobbyOpens()
+    {
+        SignedIn();
+        var skills = new System.Collections.Generic.Dictionary<int, CSApi.CharacterSkill[]> { { 1, new[] { new CSApi.CharacterSkill() } } };
+        CSApi.Instance.GetCharacterInfo().characters = new[] { 1001, 1002 }.Select(id => new CSApi.Character { id = id, skills = skills }).ToArray();
+        var lobby = Build<MainLobby>(3);
+        lobby.mTopPanel.type = PanelType.Top;
+        lobby.LobbyPanelManager.gamePanels = new GamePanel[] { lobby.mTopPanel };
+        var first = lobby.PanelFirstSelect;
+        first.selections = new[] { Build<CharacterSelection>(), Build<CharacterSelection>() };
+        lobby.FirstSelectPanelManager.gamePanels = new GamePanel[] { first };
+        Engine.Tick();
+        Assert.True(first.IsIn && lobby.PopTutorial.IsTeaching);
+        Engine.Tick();
+
+        Click(first.selections[0].gameObject);
+        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 600), Why());
+        Assert.Equal(1001, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
+        Assert.False(lobby.PopTutorial.IsTeaching);
+    }
+
+    [Fact]
     public void Job5_LoginReward_ClaimingTodaysStampAddsTheDaysGold()
     {
         var lobby = Lobby();
