@@ -1615,9 +1615,10 @@ public class Title : MonoBehaviour
                             character.sportSkills.Add(type, sportSkill);
                             
                             // avatarUsing 2 marks the last used character, which is also current
-                            // for that sport. 1 marks current only.
+                            // for that sport, the lobby's current game. 1 marks current only.
                             if( avatarUsing == 2 ) {
                                 CSApi.Instance.GetCurrentInfo().lastUsedChar = character;
+                                GameData.Instance.CurrentGame = (CommonDefine.Game)type;
                             }
                             
                             if( avatarUsing == 1 || avatarUsing == 2 ) {
