@@ -184,6 +184,7 @@ public class UIPopupPanelMailBox : UIPopupPanel
                 {
                     contentStr = GalleTec.Utilities.LoadString(giftItemDic["content"], string.Empty);
                 }
+                GiftItemManager.Instance.AddGiftItem(giftItemId, fromUid, (int)itemId, amount, deleteType, expiresTime, content, contentStr, giftBox);
             }
         }
 
