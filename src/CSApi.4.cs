@@ -629,8 +629,8 @@ public partial class CSApi
                 {
                     var infoDict = (Dictionary<string, object>)info[i];
                     // A category with c49 equal to 1 is the global hall of fame; anything else
-                    // counts as friends. The same 1-or-other rule applies one level down for self
-                    // versus history.
+                    // counts as friends. The same 1-or-other rule applies one level down for the top
+                    // versus the self view.
                     var type = GalleTec.Utilities.LoadInt(infoDict["c49"], 0) == 1 ? RankingType.GlobalHof : RankingType.FriendHof;
                     if (infoDict.ContainsKey("x42"))
                     {
@@ -647,7 +647,7 @@ public partial class CSApi
                                 for (int k = 0; k < hofInfoData.Count; k++)
                                 {
                                     var hofRankInfoDict = (Dictionary<string, object>)hofInfoData[k];
-                                    var hofType = GalleTec.Utilities.LoadInt(hofRankInfoDict["c49"], 0) == 1 ? RankingType.Self : RankingType.SelfHistoryHof;
+                                    var hofType = GalleTec.Utilities.LoadInt(hofRankInfoDict["c49"], 0) == 1 ? RankingType.Top : RankingType.Self;
                                     if (hofRankInfoDict.ContainsKey("x42"))
                                     {
                                         var hofRank = (List<object>)hofRankInfoDict["x42"];
@@ -655,10 +655,10 @@ public partial class CSApi
                                         for (int l = 0; l < hofRank.Count; l++)
                                         {
                                             // Only the player's own entry from the global
-                                            // hall-of-fame self list is recorded as the self rank
+                                            // hall-of-fame top list is recorded as the self rank
                                             // per sport. A second self entry for the same sport
                                             // makes Add throw.
-                                            if (type == RankingType.GlobalHof && hofType == RankingType.Self)
+                                            if (type == RankingType.GlobalHof && hofType == RankingType.Top)
                                             {
                                                 var rankInfo = PopulateRankInfo(hofRank[l]);
                                                 if (rankInfo.isSelf)
