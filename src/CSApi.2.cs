@@ -516,6 +516,16 @@ public partial class CSApi
         Request(ApiType.CheckRecommendToFriend, dictionary, responseCallback);
     }
 
+    public void RecommendToFriend(int count, ResponseCallback responseCallback)
+    {
+        Dictionary<string, object> dictionary = new Dictionary<string, object>();
+        dictionary.Add("TOK", AccountManager.Instance.TOKEN);
+        dictionary.Add("UID", AccountManager.Instance.UID);
+        dictionary.Add("a26", count);
+
+        Request(ApiType.RecommendToFriend, dictionary, responseCallback);
+    }
+
     public void GlobalRanking(int type, ResponseCallback responseCallback)
     {
         Dictionary<string, object> dictionary = new Dictionary<string, object>();

@@ -180,6 +180,7 @@ public class UIPopupPanelInvite : UIPopupPanel
                 if (nSelectedCnt > 0)
                 {
                     NetworkLoading.Play();
+                    CSApi.Instance.RecommendToFriend(nSelectedCnt, InviteFriendCallback);
                 }
             }
         }
