@@ -48,7 +48,7 @@ public class CharacterControl : MonoBehaviour {
 		PlayerName_Label.text = AccountManager.Instance.Name;
 		ScoreTitle_Label.text = GalleTec.Localization.GetString("GameMode", "vs_result");
 		if(data!=null)
-			Playing_Label.text = data.targetScore.ToString();
+			Playing_Label.text = data.myScore.ToString();
 		else
 			Playing_Label.text = GalleTec.Localization.GetString("GameMode", "vs_progress");
 	}

@@ -355,8 +355,7 @@ public class CompetitionOneSlot : MonoBehaviour
         ChallengeManager.Instance.SetChallengeInfo(m_Uid, CommonDefine.ChallengeType.Accept, challengeId, m_ChallengeGame);
         GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Friend);
 
-        // NowSelectSprot here is this slot's own public field, which SetInfo does not set.
-        GameData.Instance.CurrentGame = (CommonDefine.Game)NowSelectSprot;
+        GameData.Instance.CurrentGame = m_ChallengeGame;
         MainLobby.Instance.ShowCompetitionReady();
     }
 

@@ -62,9 +62,7 @@ public class PopPanel_ChallengeInfo : GamePanel
 				SetMyselfInfo();
 				break;
 			case InfoType.result:
-				// Arguments are passed as (targetScore, myScore) into parameters named (myScore,
-				// enemyScore), so "Winner" on the left means targetScore is higher.
-				CheckWinLose(Result.targetScore, Result.myScore);
+				CheckWinLose(Result.myScore, Result.targetScore);
 				MyCharacter.SetMyData(Result);
 				GetEnemyResultData();
 				Return_btn.SetActive(false);
@@ -128,8 +126,7 @@ public class PopPanel_ChallengeInfo : GamePanel
 		minfo.equipSpriteID = spinfo.equipSpriteID;
 		minfo.name = gfinfo.Name;
 		minfo.profileURL = gfinfo.ProfileURL;
-		// The enemy card is given the player's own score here, not targetScore.
-		minfo.score = Result.myScore;
+		minfo.score = Result.targetScore;
 		minfo.uid = gfinfo.UID;
 		SetChallengeInfo (minfo);
 	}
