@@ -169,9 +169,17 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     {
         var lobby = Lobby();
         var confirm = (PopPanel_ConfirmCountry)lobby.PopConfirmCountry;
+        var picker = Panel<PopPanel_SelectCountry>();
+        lobby.PopSelectCountry = picker;
+        var row = Add<CountryControl>(picker.Country_obj);
+        row.mConfirmCountry = confirm;
+        row.CountryName_Label.transform.SetParent(row.transform);
         Engine.Tick();
-        confirm.SetData("JP", "Japan");
-        lobby.ShowConfirmCountry();
+        lobby.ShowSelectCountry();
+        Engine.Tick();
+        var rows = picker.CountryList_Grid.GetComponentsInChildren<CountryControl>();
+        Assert.Equal(new[] { "China", "Japan", "Korea", "Taiwan", "United States" }, rows.Select(r => r.CountryName_Label.text));
+        Click(rows[1].gameObject);
         Engine.Tick();
         Click(confirm.Confirm_btn);
         Assert.False(confirm.IsIn);
@@ -223,6 +231,28 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.PopSportUnlock.spriteSport.spriteName);
         Assert.Equal("1", lobby.PopSportRankUp.rankUpSlot.labelRank.text);
         Assert.Equal("Lee", lobby.PopSportRankUp.friendRankUpSlot.labelName.text);
+    }
+
+    [Fact]
+    public void FirstSelect_ANewPlayersPickIsSetOnTheServerAndTheLobbyOpens()
+    {
+        SignedIn();
+        var skills = new System.Collections.Generic.Dictionary<int, CSApi.CharacterSkill[]> { { 1, new[] { new CSApi.CharacterSkill() } } };
+        CSApi.Instance.GetCharacterInfo().characters = new[] { 1001, 1002 }.Select(id => new CSApi.Character { id = id, skills = skills }).ToArray();
+        var lobby = Build<MainLobby>(3);
+        lobby.mTopPanel.type = PanelType.Top;
+        lobby.LobbyPanelManager.gamePanels = new GamePanel[] { lobby.mTopPanel };
+        var first = lobby.PanelFirstSelect;
+        first.selections = new[] { Build<CharacterSelection>(), Build<CharacterSelection>() };
+        lobby.FirstSelectPanelManager.gamePanels = new GamePanel[] { first };
+        Engine.Tick();
+        Assert.True(first.IsIn && lobby.PopTutorial.IsTeaching);
+        Engine.Tick();
+
+        Click(first.selections[0].gameObject);
+        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 600), Why());
+        Assert.Equal(1001, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
+        Assert.False(lobby.PopTutorial.IsTeaching);
     }
 
     [Fact]
