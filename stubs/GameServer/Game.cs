@@ -153,11 +153,11 @@ namespace GameServer
             return Successed;
         }
 
-        // The client's resources are taken as current: the same version back and no files to patch.
+        // A client below the patch's version gets the patch's version and every file to download; one at it gets no files.
         int ResourceVersionCheck(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            r["a65"] = Int(q, "a62");
-            r["x09"] = new List<object>();
+            r["a65"] = Patch.Version;
+            r["x09"] = Int(q, "a62") < Patch.Version ? Patch.Files().Select(f => (object)(Patch.Url + f)).ToList() : new List<object>();
             return Successed;
         }
 

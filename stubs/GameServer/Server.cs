@@ -1,4 +1,4 @@
-// Plain stand-in for the game server, on 127.0.0.1: an HttpListener that answers the game's endpoints.
+// Plain stand-in for the game server, on 127.0.0.1: an HttpListener that answers the game's endpoints and serves the resource patch's files (patch/<file>).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,7 @@ namespace GameServer
         {
             m_listener.Start();
             Environment.SetEnvironmentVariable("GAME_SERVER_HOST", Address);
+            Patch.Url = "http://" + Address + "/patch/";
             Task.Run(Loop);
             return this;
         }
@@ -40,9 +41,10 @@ namespace GameServer
                 try
                 {
                     string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    string reply = Handle(ctx.Request.Url.AbsolutePath.Trim('/'), body);
-                    byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
-                    ctx.Response.StatusCode = reply == null ? 404 : 200;
+                    string path = ctx.Request.Url.AbsolutePath.Trim('/');
+                    byte[] bytes = path.StartsWith("patch/") ? Patch.Read(path.Substring(6)) : Handle(path, body) is string reply ? Encoding.UTF8.GetBytes(reply) : null;
+                    ctx.Response.StatusCode = bytes == null ? 404 : 200;
+                    bytes = bytes ?? new byte[0];
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 }
                 catch (Exception ex) { ctx.Response.StatusCode = 500; Console.WriteLine("GameServer: " + ex); }

@@ -25,6 +25,7 @@ namespace UnityEngine
         class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Due; public float Repeat; }
 
         internal static void Register(GameObject go) { s_objects.Add(go); }
+        internal static void Unregister(GameObject go) { s_objects.Remove(go); }
         internal static IEnumerable<GameObject> AllGameObjects() { return s_objects.Where(g => !g.m_destroyed).ToArray(); }
 
         /// <summary>Runs one frame of dt seconds.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources, TextAsset and AssetBundle (Unity engine stand-in).
-// Resources.Load reads the files the project ships under a Resources folder beside the program;
-// art that is not shipped comes back as a blank placeholder, prefabs and missing text as null.
+// Resources.Load reads the files the project ships under a Resources folder beside the program: text, and prefabs
+// as placeholder files (<name>.prefab, see PlaceholderAsset); art that is not shipped comes back as a blank
+// placeholder, other prefabs and missing text as null. An asset bundle file is a placeholder file too.
 using System;
 using System.IO;
 using System.Linq;
@@ -36,6 +37,8 @@ namespace UnityEngine
         {
             string file = FindFile(path);
             if (file != null && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file), Path.GetFileName(path));
+            string prefab = Path.Combine(Root, path + ".prefab");
+            if (File.Exists(prefab) && (type == typeof(Object) || type == typeof(GameObject))) return new PlaceholderAsset(File.ReadAllText(prefab)).Load(Path.GetFileName(path));
             if (type == typeof(Object) || type == typeof(TextAsset) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return null;
             return Placeholder(type, Path.GetFileName(path));
         }
@@ -52,13 +55,18 @@ namespace UnityEngine
 
     public partial class AssetBundle : Object
     {
-        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
+        PlaceholderAsset m_contents = new PlaceholderAsset("");
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path), m_contents = new PlaceholderAsset(File.ReadAllText(path)) } : null; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
-        public Object LoadAsset(string name) { return null; }
-        public Object LoadAsset(string name, Type type) { return Resources.Placeholder(type, name); }
+        public Object LoadAsset(string name) { return m_contents.Load(name); }
+        public Object LoadAsset(string name, Type type)
+        {
+            var asset = LoadAsset(name);
+            return type.IsInstanceOfType(asset) ? asset : asset is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
+        }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(name) }; }
-        public string[] GetAllAssetNames() { return new string[0]; }
+        public string[] GetAllAssetNames() { return m_contents.Names.Select(n => n.ToLowerInvariant()).ToArray(); }
         public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
     }
     public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }

@@ -18,5 +18,12 @@ public abstract class GameTestBase
     /// <summary>Ticks frames (1/60 s of game time, 1 ms of real time each) until the condition holds.</summary>
     protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return Engine.RunUntil(condition, maxFrames, 1f / 60f, 1); }
 
+    /// <summary>Empties the data folder and forgets the downloaded resource version, as on a new device.</summary>
+    protected static void FreshDataFolder()
+    {
+        foreach (var file in System.IO.Directory.GetFiles(Application.persistentDataPath)) System.IO.File.Delete(file);
+        PlayerPrefs.DeleteKey("ResourceVersion");
+    }
+
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
 }

@@ -8,8 +8,6 @@ using History = UnityEngine.SceneManagement.SceneManager;
 [Collection("Engine")]
 public class StartTitleLobbyTests : GameTestBase, IDisposable
 {
-    static readonly string[] Downloads = { EquipmentInfoManager.levelinfo_filename, "CountryFlags.ab" };
-
     public StartTitleLobbyTests()
     {
         typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -19,10 +17,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         GalleTec.Localization.SetLanguage("en-US");
     }
 
-    public void Dispose()
-    {
-        foreach (var file in Downloads) System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, file));
-    }
+    public void Dispose() { FreshDataFolder(); }
 
     #region Scene objects
     // Builds the component on an inactive object and gives each empty public object field a new object, as a scene would.
@@ -70,11 +65,10 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
 
     static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
 
-    // Runs the title's start button until the login reply meets the encrypted equipment table (downloaded files stand in as blanks).
+    // From a fresh data folder, runs the title's start button through the resource download until the login reply meets the encrypted equipment table.
     static Title LogIn()
     {
-        foreach (var file in Downloads)
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, file), new byte[16]);
+        FreshDataFolder();
         var title = Build<Title>();
         Engine.Tick();
         Click(title.start_Button);
@@ -150,6 +144,8 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void Job2_Title_StartButtonLogsTheGuestInUpToTheEncryptedTables()
     {
         var title = LogIn();
+        Assert.True(ResourceManager.Instance.ResourceVersion > 0);
+        Assert.Contains("ball BasketBallEquipment", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "equip1.ab")));
         var error = Assert.Single(Engine.Exceptions);
         Assert.IsType<NotSupportedException>(error);
         Assert.Contains("encrypted", error.Message);
