@@ -25,5 +25,18 @@ public abstract class GameTestBase
         PlayerPrefs.DeleteKey("ResourceVersion");
     }
 
+    /// <summary>A fresh data folder filled as the title fills it: the server's resource check, its file list through ResourceManager's patch.</summary>
+    protected static void Download()
+    {
+        FreshDataFolder();
+        CSApi.Instance.SetBaseUrl("http://" + Environment.GetEnvironmentVariable("GAME_SERVER_HOST") + "/");
+        CSApi.Instance.ResourceVersionCheck(0, (ok, err, data) =>
+        {
+            var reply = (System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
+            ResourceManager.Instance.ProcessPatch(Convert.ToInt32(reply["a65"]), ((System.Collections.Generic.List<object>)reply["x09"]).ConvertAll(Convert.ToString).ToArray());
+        });
+        if (!RunUntil(() => ResourceManager.Instance.ResourceVersion > 0)) throw new TimeoutException("resource download");
+    }
+
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
 }
