@@ -69,25 +69,10 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		cam.AddComponent<UICamera>();
 	}
 
-	// The guide robot prefab (Cles): its tutorial panel, pet and collider.
+	// The guide robot, from its shipped prefab as the game loads it.
 	static ClesScript Cles()
 	{
-		var root = new GameObject("Cles");
-		var panel = new GameObject("PanelTutorial");
-		panel.transform.SetParent(root.transform);
-		panel.SetActive(false);
-		var pet = new GameObject("PetRoot");
-		pet.transform.SetParent(panel.transform);
-		var col = new GameObject("Cles");
-		col.transform.SetParent(pet.transform);
-		col.AddComponent<BoxCollider>();
-		new GameObject("Camera").transform.SetParent(root.transform);
-		var cles = Fill(panel.AddComponent<ClesScript>());
-		cles.dialog_Transform.gameObject.AddComponent<UIWidget>();
-		cles.robot_Anim = Fill(new GameObject("Robot").AddComponent<RobotAnimation>());
-		panel.SetActive(true);
-		TutorialManagerCles._instance = root.AddComponent<TutorialManagerCles>();
-		return cles;
+		return TutorialManagerCles.Instance().transform.Find("PanelTutorial").GetComponent<ClesScript>();
 	}
 
 	static void Until(Func<bool> condition, int frames = 3000)
