@@ -51,27 +51,47 @@ public class GamePanel : MonoBehaviourObject
 
 	#region In / Out
 	/// <summary>
-	/// Shows the panel, lets it fill itself in, then runs action.
+	/// Seconds the panel's in or out transition (its tween) takes.
+	/// </summary>
+	const float TransitionTime = 0.25f;
+
+	/// <summary>
+	/// Shows the panel and lets it fill itself in; runs action once its in transition has played.
 	/// </summary>
 	public virtual void In(UnityAction action = null)
 	{
 		_gameObject.SetActive(true);
 		m_IsIn = true;
 		OnIn();
-		if (action != null)
-			action();
+		Transition(action);
 	}
 
 	/// <summary>
-	/// Lets the panel clear itself, hides it, releases the textures no visible panel still uses, then runs action.
+	/// Plays the out transition; then lets the panel clear itself, hides it (unless it came in again meanwhile),
+	/// releases the textures no visible panel still uses and runs action.
 	/// </summary>
 	public virtual void Out(UnityAction action = null)
 	{
 		m_IsIn = false;
-		OnOut();
-		_gameObject.SetActive(false);
-		ReleaseMaterials();
-		if (action != null)
+		Transition(() =>
+		{
+			OnOut();
+			if (!m_IsIn)
+				_gameObject.SetActive(false);
+			ReleaseMaterials();
+			if (action != null)
+				action();
+		});
+	}
+
+	/// <summary>
+	/// Runs action when the transition (the panel's tween) has played; at once for a panel that is not on screen to play it.
+	/// </summary>
+	void Transition(UnityAction action)
+	{
+		if (_gameObject.activeInHierarchy)
+			StartCoroutine(WaitAnimation(TransitionTime, action));
+		else if (action != null)
 			action();
 	}
 

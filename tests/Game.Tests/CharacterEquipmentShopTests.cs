@@ -321,12 +321,13 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Train(popup, CommonDefine.Game.Bowling);
         Assert.True(Wait(() => popup.mSportUpShow.IsIn));
         popup.mSportUpShow.ClosePopup();
+        Engine.RunFrames(30);
         Assert.False(gradeUp.IsIn);
         Train(popup, CommonDefine.Game.Golf);
         Assert.True(Wait(() => popup.mSportUpShow.IsIn));
         popup.mSportUpShow.ClosePopup();
 
-        Assert.True(gradeUp.IsIn);
+        Assert.True(Wait(() => gradeUp.IsIn));
         Assert.Equal(2, Avatar(1001).rank);
         Assert.Equal("CharacterGrade_1", gradeUp.mGrade_Sprite.spriteName);
         gradeUp.SetNewGrade();

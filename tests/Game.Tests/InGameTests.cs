@@ -70,8 +70,20 @@ static class InGameScene
         sys.luckySystem.luckyInfo = new LuckySystem.LuckyInfo[0];
         main.mPopPanel_GameResult.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
         beforeActive?.Invoke(main, sys);
+        UiRoot();
         root.SetActive(true);
         return (main, sys);
+    }
+
+    /// <summary>Runs the first frames until the ready pop-up has played out and the round plays.</summary>
+    public static void Play(GameBase main) { Assert.True(Engine.RunUntil(() => main.CurrentGameState == GameBase.GameState.Play, 60), string.Join("\n", Engine.Exceptions)); }
+
+    /// <summary>The scene's NGUI camera, under which the pop-up manager hangs its levels.</summary>
+    public static void UiRoot()
+    {
+        var ui = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
+        ui.AddComponent<Camera>().orthographic = true;
+        ui.AddComponent<UICamera>();
     }
 
     public static T Get<T>() where T : Component { return (T)s_made.First(c => c is T); }
@@ -135,7 +147,7 @@ public class InGameTests : GameTestBase
     {
         InGameScene.SignInAndStart(CommonDefine.Game.ClayShooting);
         var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
-        Tick();
+        InGameScene.Play(main);
         Assert.Equal(GameBase.GameState.Play, main.CurrentGameState);
         Assert.Equal(60f, main.LimitTime);
 
@@ -238,7 +250,7 @@ public class InGameTests : GameTestBase
         InGameScene.Prepare(CommonDefine.Game.Dart);
         GameData.Instance.ChangeGameMode(mode);
         var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
-        Tick();
+        InGameScene.Play(main);
         sys.PauseGame();
         Assert.Equal(after, main.CurrentGameState);
         sys.PauseGame();
@@ -250,7 +262,7 @@ public class InGameTests : GameTestBase
     {
         InGameScene.Prepare(CommonDefine.Game.Dart);
         var (main, sys) = InGameScene.Build<TempMainGame, TempGameSystem>("Temp");
-        Tick();
+        InGameScene.Play(main);
         main.tempItemBox.Play(main.CurrentTime);
         main.tempItemBox.SetItemType(CommonDefine.ItemType.AddTimeLimit);
         var ball = new GameObject("ball") { tag = "ball" }.AddComponent<SphereCollider>();

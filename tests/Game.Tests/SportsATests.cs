@@ -71,8 +71,7 @@ public class SportsATests : GameTestBase
         var board = main.dartTargets[0];
         board.scoreCenterTransform = At(board, "center", new Vector3(0, 2, 10));
         board.scoreCenterUpTransform = At(board, "up", new Vector3(0, 3, 10));
-        Tick(2);
-        Assert.True(main.IsPlaying);
+        InGameScene.Play(main);
 
         var dart = At(main, "thrown", new Vector3(0, 2.27f, 10)).gameObject;
         dart.SetActive(false);
@@ -91,8 +90,7 @@ public class SportsATests : GameTestBase
     {
         InGameScene.Prepare(CommonDefine.Game.Archery);
         var (main, sys) = InGameScene.Build<ArcheryMainGame, ArcheryGameSystem>("Archery");
-        Tick(2);
-        Assert.True(main.IsPlaying);
+        InGameScene.Play(main);
         Assert.False(sys.IsPerfectGoldZone);
         main.archeryTarget.transform.position = new Vector3(0, 1, 30);
 
@@ -140,8 +138,8 @@ public class SportsATests : GameTestBase
     {
         InGameScene.Prepare(CommonDefine.Game.BasketBall);
         var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
-        Tick(2);
-        Assert.True(main.IsPlaying);
+        InGameScene.Play(main);
+        Assert.True(main.basketBallPicker.gameObject.activeSelf);
 
         var b = At(main, "ball", new Vector3(0, 3, 5)).gameObject;
         b.tag = "ball";

@@ -129,8 +129,10 @@ public class SportsBTests : GameTestBase, IDisposable
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
+        InGameScene.UiRoot();
         m_root.SetActive(true);
         Engine.Tick();
+        Engine.RunUntil(() => m_made.OfType<GameBase>().All(g => g.CurrentGameState != GameBase.GameState.Ready), 30);
         Clean(sport);
     }
 
