@@ -8,7 +8,7 @@ namespace GameServer
     public sealed partial class Game
     {
         const int MaxDurability = 100, EquipMaxLevel = 10, RestoreCash = 10, ChallengeBonusGames = 10, AttendanceDays = 7, ShareRewards = 10, WheelSlots = 8, WheelCoin = 100, WheelGems = 5, MercenaryCooldown = 3600, SupporterCoin = 100, MaxPetSavings = 1000;
-        // Point a ranking place earns (rank breakpoint, points); mission grades: NPC score factor and coins.
+        // Points a ranking place earns (up to this rank, points); mission grades: NPC score factor and coins.
         static readonly int[][] RankPoints = { new[] { 1, 100 }, new[] { 2, 50 }, new[] { 3, 30 }, new[] { 10, 10 }, new[] { 50, 5 } };
         static readonly double[] MissionFactor = { 1.5, 1.0, 0.6 };
 
@@ -212,12 +212,12 @@ namespace GameServer
         #endregion
 
         #region Rankings by sport
-        // One board: the player's place among those the filter keeps, with the top rows; b34 is the player's index in x31.
+        // One board of the players the filter keeps who have a score, with the top rows (b34 the player's index in x31); the player's place is 0 without a score.
         Dictionary<string, object> Board(User u, int sport, Func<User, bool> who, int week, List<User> players)
         {
-            var ranked = players.Where(x => who(x) && (x == u || Best(x, sport, week) > 0)).OrderByDescending(x => Best(x, sport, week)).ToList();
+            var ranked = players.Where(x => who(x) && Best(x, sport, week) > 0).OrderByDescending(x => Best(x, sport, week)).ToList();
             int me = ranked.IndexOf(u) + 1;
-            return new Dictionary<string, object> { { "b26", me }, { "b93", 100.0 * me / ranked.Count }, { "b94", ranked.Count }, { "a12", Best(u, sport, week) },
+            return new Dictionary<string, object> { { "b26", me }, { "b93", me == 0 ? 100.0 : 100.0 * me / ranked.Count }, { "b94", ranked.Count }, { "a12", Best(u, sport, week) },
                 { "x27", ranked.Take(RankRows).Select((x, i) => (object)new Dictionary<string, object> { { "b34", players.IndexOf(x) }, { "b26", i + 1 }, { "a12", Best(x, sport, week) }, { "v20", x == u } }).ToList() } };
         }
 
@@ -228,13 +228,13 @@ namespace GameServer
             var players = m_users.Values.ToList();
             r["b10"] = r["b11"] = WeekEndSeconds();
             r["x31"] = players.Select((x, i) => (object)new Dictionary<string, object> { { "b34", i }, { "a67", x.Name }, { "a66", x.ProfileURL }, { "a02", x.Country } }).ToList();
-            r["x29"] = RankPoints.Select(p => (object)new Dictionary<string, object> { { "b34", p[0] }, { "a80", p[1] } }).ToList();
+            r["x29"] = Enumerable.Range(1, RankRows).Select(rank => (object)new Dictionary<string, object> { { "b34", rank }, { "a80", RankPoints.First(p => rank <= p[0])[1] } }).ToList();
             r["x03"] = Sports.Select(s =>
             {
                 var d = new Dictionary<string, object> { { "a34", s } };
                 if ((kinds & 8) != 0) d["b98"] = Board(u, s, x => true, week, players);
                 if ((kinds & 16) != 0) d["b99"] = Board(u, s, x => x.Country == u.Country, week, players);
-                if ((kinds & 32) != 0) d["b97"] = new Dictionary<string, object> { { "x27", players.GroupBy(x => x.Country).Select(g => (c: g.Key, sum: g.Sum(x => Best(x, s, week)))).OrderByDescending(c => c.sum)
+                if ((kinds & 32) != 0) d["b97"] = new Dictionary<string, object> { { "x27", players.GroupBy(x => x.Country).Select(g => (c: g.Key, sum: (int)Math.Min(int.MaxValue, g.Sum(x => (long)Best(x, s, week))))).Where(c => c.sum > 0).OrderByDescending(c => c.sum)
                     .Select((c, i) => (object)new Dictionary<string, object> { { "a02", c.c }, { "b26", i + 1 }, { "a12", c.sum }, { "v20", c.c == u.Country } }).ToList() } };
                 return (object)d;
             }).ToList();
