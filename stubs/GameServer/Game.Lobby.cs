@@ -26,8 +26,9 @@ namespace GameServer
             public readonly HashSet<int> Tutorials = new HashSet<int>(), MissionsDone = new HashSet<int>();
             public readonly Dictionary<int, int> Best = new Dictionary<int, int>(), Char = new Dictionary<int, int>(), CharSport = new Dictionary<int, int>();
             public readonly Dictionary<(int week, int sport), int> WeekBest = new Dictionary<(int, int), int>();
-            public readonly Dictionary<int, (int type, string uid, int ch, int equip, DateTime until)> Supporters = new Dictionary<int, (int, string, int, int, DateTime)>();
+            public readonly Dictionary<int, (int type, string uid, int ch, int equip)> Supporters = new Dictionary<int, (int, string, int, int)>();
             public readonly Dictionary<string, DateTime> FriendCooldown = new Dictionary<string, DateTime>();
+            public readonly Dictionary<int, DateTime> SportCooldown = new Dictionary<int, DateTime>();
         }
 
         readonly Dictionary<string, Lobby> m_lobby = new Dictionary<string, Lobby>();
@@ -44,7 +45,7 @@ namespace GameServer
         void AddLobbyEndpoints()
         {
             Handler start = m_handlers["StartGame"], finish = m_handlers["FinishGame"];
-            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); return err; };
+            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) UseSupporter(u, L(u).Sport, r); return err; };
             m_handlers["FinishGame"] = (u, q, r) => { int err = finish(u, q, r); if (err == Successed) LobbyFinished(u, q); return err; };
             m_handlers["FriendsInfo"] = LoadFriendInfo;
             m_handlers["MarqueeInfo"] = Marquee;
@@ -97,9 +98,9 @@ namespace GameServer
         // One entry a sport as LoadSports reads it: best, week's best, character and equipment in use, supporter and its cooldown.
         List<object> SportsReply(User u)
         {
-            return Sports.Select(s => { var sup = L(u).Supporters.TryGetValue(s, out var x) && x.until > DateTime.UtcNow ? x : (255, "", 0, 0, DateTime.MinValue);
+            return Sports.Select(s => { var sup = L(u).Supporters.TryGetValue(s, out var x) ? x : (255, "", 0, 0);
                 return (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(u, s) }, { "a13", (double)Best(u, s, Week(0)) }, { "a37", CurrentChar(u, s) }, { "a38", EquipField(u, s, "EquipID") },
-                    { "b82", 0 }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(sup.Item5) } }; }).ToList();
+                    { "b82", 0 }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(L(u).SportCooldown.GetValueOrDefault(s)) } }; }).ToList();
         }
 
         // A friend's public state, per sport too; a54 is the social id the client knows the friend by.
@@ -278,17 +279,23 @@ namespace GameServer
             return Successed;
         }
 
-        // A supporter for the sport: a friend is free once an hour each, another player costs coins, a special one its table price (Resources/SpecialSupporter.txt: 100 coins).
+        // A supporter for the sport's next game: a friend (0) or another player (1) is free, but not while the friend or the sport rests; a special one (2) costs its table price (Resources/SpecialSupporter.txt: 100 coins).
         int SummonMercenary(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int type = Int(q, "a98"), s = Int(q, "a39"); string uid = Str(q, "a97");
             if (type != 2 && !m_users.ContainsKey(uid)) return NotExistsTargetUser;
-            if (type == 0 && L(u).FriendCooldown.TryGetValue(uid, out var until) && until > DateTime.UtcNow) return NoPermission;
-            return Spend(u, type == 0 ? 0 : SupporterCoin, 0, r, () =>
-            {
-                L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49"), DateTime.UtcNow.AddSeconds(MercenaryCooldown));
-                if (type == 0) L(u).FriendCooldown[uid] = DateTime.UtcNow.AddSeconds(MercenaryCooldown);
-            });
+            if (Seconds(type == 0 ? L(u).FriendCooldown.GetValueOrDefault(uid) : type == 1 ? L(u).SportCooldown.GetValueOrDefault(s) : default) > 0) return NoPermission;
+            return Spend(u, type == 2 ? SupporterCoin : 0, 0, r, () => L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49")));
+        }
+
+        // A game uses up the sport's supporter (a98 its type, a97 the player, 255 none); the sport and a friend who supported rest an hour (a35 the sport's rest).
+        void UseSupporter(User u, int s, Dictionary<string, object> r)
+        {
+            var l = L(u);
+            bool used = l.Supporters.Remove(s, out var sup);
+            if (used) l.SportCooldown[s] = DateTime.UtcNow.AddSeconds(MercenaryCooldown);
+            if (used && sup.type == 0) l.FriendCooldown[sup.uid] = l.SportCooldown[s];
+            r["a98"] = used ? sup.type : 255; r["a97"] = used ? sup.uid : ""; r["a35"] = (int)Seconds(l.SportCooldown.GetValueOrDefault(s));
         }
 
         // The host's room keeps the friends it invited.

@@ -210,8 +210,8 @@ namespace GameServer
             r["b33"] = u.GameToken;
             r["a07"] = u.Stamina;
             r["x08"] = left;
-            r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0; r["a35"] = 60;
-            r["a98"] = 2; r["a97"] = ""; r["b49"] = 0; r["b48"] = 0;
+            r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0;
+            r["b49"] = 0; r["b48"] = 0;
             return Successed;
         }
 

@@ -847,4 +847,24 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(2, SocialPetInfoManager.Instance.GetSocialPetExp());
 		Assert.NotEqual(0, RequestFriendTime.Instance.GetNextStaminaSendTime(friend));
 	}
+	[Fact]
+	public void Supporter_ARecommendedPlayerHelpsForFreeAndTheSportsNextGameUsesHimUpAndRestsTheSport()
+	{
+		string other = LogIn();
+		var menu = ReadyToPlay();
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		var slot = Panel<SupporterSlot>();
+		slot.mCharacterReadySupportInfo = Make<CharacterReadySupportInfo>();
+		// The slot holds the player before it reads the encrypted character table (the accepted stop).
+		Assert.Throws<NotSupportedException>(() => slot.PlayFriendSlot(other, other, "", "US", 1001, 1, 0, 0, false));
+
+		Click(slot.button_Obj);
+
+		Until(() => SupporterManager.Instance.GetCurrentSupporter(CommonDefine.Game.Golf)?.UID == other);
+		Assert.Equal(1000, AccountManager.Instance.GameMoney);
+		menu.PlayGame();
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
+		Assert.Equal(other, SupporterManager.Instance.CurrentGameSupporter.UID);
+		Assert.InRange(SupporterManager.Instance.GetCooltime(CommonDefine.Game.Golf) - TimeHelper.realtimeSinceStartup, 3590, 3600);
+	}
 }
