@@ -178,13 +178,13 @@ namespace GameServer
         static int[] ShareReward(int i) { return i % 5 == 0 ? new[] { 13, 5 } : new[] { 1, 100 * i }; }
         static readonly int[][] InviteRewards = { new[] { 1, 500, 0 }, new[] { 5, 0, 10 }, new[] { 10, 2000, 20 } };
 
-        // Invites sent through the platform count up; each reward row reached is paid once.
+        // Invites sent through the platform count up; each reward row reached is paid once. The reply carries what the invite pop-up reads (a26/b84 the count, b16 pet experience, b17 gift points).
         int RecommendToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var l = L(u);
             l.Recommends += Math.Max(0, Int(q, "a26"));
             for (; l.InvitesRewarded < InviteRewards.Length && l.Recommends >= InviteRewards[l.InvitesRewarded][0]; l.InvitesRewarded++) { u.GameMoney += InviteRewards[l.InvitesRewarded][1]; u.Cash += InviteRewards[l.InvitesRewarded][2]; }
-            r["RecommendCnt"] = l.Recommends;
+            r["RecommendCnt"] = r["a26"] = r["b84"] = l.Recommends; r["b16"] = u.PetExp; r["b17"] = u.GiftPoint;
             return Successed;
         }
 

@@ -867,4 +867,22 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(other, SupporterManager.Instance.CurrentGameSupporter.UID);
 		Assert.InRange(SupporterManager.Instance.GetCooltime(CommonDefine.Game.Golf) - TimeHelper.realtimeSinceStartup, 3590, 3600);
 	}
+	[Fact]
+	public void Invite_FriendsInvitedAddUpInTheInvitePopupAndEachRewardRowReachedPaysOnce()
+	{
+		LogIn();
+		var popup = Panel<UIPopupPanelInvite>();
+		popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
+		bool? sent = null;
+		CSApi.Instance.RecommendToFriend(3, (ok, d) => sent = ok);
+		Until(() => sent == true);
+		sent = null;
+		CSApi.Instance.RecommendToFriend(2, (ok, d) => sent = ok);
+		Until(() => sent == true);
+
+		popup.In();
+
+		Assert.Equal("5", popup.labelInviteNum.text);
+		Assert.Equal(50 + 10, Convert.ToInt32(Call(cb => CSApi.Instance.CheckRecommendToFriend(cb))["a75"]));
+	}
 }
