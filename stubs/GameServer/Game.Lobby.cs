@@ -298,12 +298,13 @@ namespace GameServer
             r["a98"] = used ? sup.type : 255; r["a97"] = used ? sup.uid : ""; r["a35"] = (int)Seconds(l.SportCooldown.GetValueOrDefault(s));
         }
 
-        // The host's room keeps the friends it invited.
+        // A waiting room keeps the friends its players invite from their friend list (named by user or social id).
         int FriendlyMatchInvite(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var room = S(u).Room;
-            if (room == null || room.Users[0] != u.UID || room.Status != 1) return NoPermission;
-            var ids = List(q, "x01").Select(Convert.ToString).Where(m_users.ContainsKey).ToList();
+            if (room == null || room.Status != 1) return NoPermission;
+            var named = new HashSet<string>(List(q, "x01").Select(Convert.ToString));
+            var ids = m_users.Values.Where(f => f != u && (named.Contains(f.UID) || named.Contains(L(f).FbID))).Select(f => f.UID).ToList();
             if (ids.Count == 0) return NotExistsTargetUser;
             room.Invited.UnionWith(ids);
             return Successed;
