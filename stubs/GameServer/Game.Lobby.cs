@@ -19,6 +19,7 @@ namespace GameServer
             public DateTime AttendanceDate, PetCollected = DateTime.UtcNow, MissionDate;
             public string FbID = "";
             public List<int[]> Wheel;
+            public (int game, int id) Buff = (-1, -1);
             public List<(int id, int sport, int grade, int score, int coins)> Missions;
             public readonly HashSet<int> WheelSpins = new HashSet<int>();
             public (Dictionary<string, object> equip, int level) LostLevel;
@@ -45,7 +46,7 @@ namespace GameServer
         void AddLobbyEndpoints()
         {
             Handler start = m_handlers["StartGame"], finish = m_handlers["FinishGame"];
-            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) UseSupporter(u, L(u).Sport, r); return err; };
+            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) { UseSupporter(u, L(u).Sport, r); UseBuff(u, r); } return err; };
             m_handlers["FinishGame"] = (u, q, r) => { int err = finish(u, q, r); if (err == Successed) LobbyFinished(u, q); return err; };
             m_handlers["FriendsInfo"] = LoadFriendInfo;
             m_handlers["MarqueeInfo"] = Marquee;
@@ -141,7 +142,7 @@ namespace GameServer
         void LoginLobby(User u, Dictionary<string, object> r, bool first)
         {
             var l = L(u);
-            r["a87"] = (double)u.Exp; r["a13"] = (double)Best(u, -1, Week(0)); r["a90"] = PetMinutes(u); r["a26"] = r["b84"] = l.Recommends; r["b50"] = l.Wins; r["b51"] = l.Losses;
+            r["a87"] = (double)u.Exp; r["a13"] = (double)Best(u, -1, Week(0)); r["a90"] = PetMinutes(u); r["a26"] = r["b84"] = l.Recommends; r["b48"] = l.Buff.game; r["b49"] = l.Buff.id; r["b50"] = l.Wins; r["b51"] = l.Losses;
             for (int i = 0; i < 3; i++) r["a" + (18 + i)] = l.Medals[i];
             r["v11"] = u.ReceiveChallenge;
             r["x03"] = SportsReply(u);
@@ -286,6 +287,13 @@ namespace GameServer
             if (type != 2 && !m_users.ContainsKey(uid)) return NotExistsTargetUser;
             if (Seconds(type == 0 ? L(u).FriendCooldown.GetValueOrDefault(uid) : type == 1 ? L(u).SportCooldown.GetValueOrDefault(s) : default) > 0) return NoPermission;
             return Spend(u, type == 2 ? SupporterCoin : 0, 0, r, () => L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49")));
+        }
+
+        // The random buff held (b48 its sport, b49 its id, -1 none) is answered at the start of a game; a game of its sport uses it up.
+        void UseBuff(User u, Dictionary<string, object> r)
+        {
+            r["b48"] = L(u).Buff.game; r["b49"] = L(u).Buff.id;
+            if (L(u).Buff.game == L(u).Sport) L(u).Buff = (-1, -1);
         }
 
         // A game uses up the sport's supporter (a98 its type, a97 the player, 255 none); the sport and a friend who supported rest an hour (a35 the sport's rest).

@@ -55,7 +55,7 @@ namespace GameServer
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
         const int FinalItemCoin = 1000, FinalItemCash = 10, CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
-        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, RandBuffGameMoney = 100, AdCoins = 100, DailyAds = 5;
+        const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, RandBuffGameMoney = 100, BuffGames = 3, AdCoins = 100, DailyAds = 5;
 
         readonly Dictionary<string, User> m_users = new Dictionary<string, User>();
         readonly Dictionary<string, Handler> m_handlers;
@@ -74,7 +74,7 @@ namespace GameServer
                 { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => { r["a06"] = u.MaxStamina += 1; r["b09"] = u.Stamina; }) },
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
-                { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, null); } },
+                { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, () => L(u).Buff = (Int(q, "a39"), Int(q, "b49"))); } },
                 { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
@@ -174,7 +174,7 @@ namespace GameServer
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
-            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b48", "b49", "b52", "b71", "b38", "b39", "b40" })
+            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b52", "b71", "b38", "b39", "b40" })
                 r[k] = 0;
             r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v13", "v16", "v26" }) r[k] = false;
@@ -211,7 +211,6 @@ namespace GameServer
             r["a07"] = u.Stamina;
             r["x08"] = left;
             r["b06"] = 0; r["b07"] = 0.0; r["a38"] = 0; r["a50"] = 0;
-            r["b49"] = 0; r["b48"] = 0;
             return Successed;
         }
 
@@ -223,10 +222,10 @@ namespace GameServer
             int coin = Math.Max(0, Int(q, "a09")), exp = Math.Max(0, Int(q, "a04")), score = Int(q, "a13");
             u.GameMoney += coin; u.Exp += exp; u.Score = Math.Max(u.Score, score);
             while (u.Exp >= u.Level * 100) { u.Exp -= u.Level * 100; u.Level++; }
-            // The client reads a04 as the total experience, a05 as the level, a74 as the game money, b06/b07 as the bonus buff, b82 as the play count.
+            // The client reads a04 as the total experience, a05 as the level, a74 as the game money, b06/b07 as the bonus buff, b82 as the play count; every third game offers a random buff (v10).
             r["a04"] = (double)u.Exp; r["a05"] = u.Level; r["a74"] = u.GameMoney;
             r["b06"] = 0; r["b07"] = 0.0;
-            r["b71"] = 0; r["b82"] = ++u.PlayCount; r["PkCount"] = 0; r["v10"] = false; r["b64"] = 0; r["v17"] = false;
+            r["b71"] = 0; r["b82"] = ++u.PlayCount; r["PkCount"] = 0; r["v10"] = u.PlayCount % BuffGames == 0; r["b64"] = 0; r["v17"] = false;
             return Successed;
         }
 

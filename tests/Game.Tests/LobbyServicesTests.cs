@@ -885,4 +885,23 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal("5", popup.labelInviteNum.text);
 		Assert.Equal(50 + 10, Convert.ToInt32(Call(cb => CSApi.Instance.CheckRecommendToFriend(cb))["a75"]));
 	}
+	[Fact]
+	public void RandomBuff_TheBuffBoughtIsKeptByTheServerAndComesWithEachStartUntilAGameOfItsSport()
+	{
+		UiRoot();
+		var menu = ReadyToPlay();
+		RandomBuffManager.Instance.BuyRandomBuff(CommonDefine.Game.Dart, 2);
+		var buff = Panel<UIPopupPanelBuff>();
+		UIPopupPanelManager.PlayPopup(buff);
+		Click(buff.btnBuyGameMoney);
+		Until(() => AccountManager.Instance.GameMoney == 900);
+		typeof(RandomBuffManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+		menu.PlayGame();
+
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
+		Assert.Equal((CommonDefine.Game.Dart, 2), (RandomBuffManager.Instance.BuffGame, RandomBuffManager.Instance.CurMakeRandomBuffId));
+		Assert.Equal(2L, Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb))["b49"]);
+		Assert.Equal(-1L, Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb))["b49"]);
+	}
 }
