@@ -871,6 +871,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	public void Invite_FriendsInvitedAddUpInTheInvitePopupAndEachRewardRowReachedPaysOnce()
 	{
 		LogIn();
+		AccountManager.Instance.SetTutorial(500);
 		var popup = Panel<UIPopupPanelInvite>();
 		popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
 		bool? sent = null;
