@@ -8,7 +8,7 @@ namespace GameServer
     public sealed partial class Game
     {
         const int MaxDurability = 100, EquipMaxLevel = 10, RestoreCash = 10, ChallengeBonusGames = 10, AttendanceDays = 7, ShareRewards = 10, WheelSlots = 8, WheelCoin = 100, WheelGems = 5, MercenaryCooldown = 3600, SupporterCoin = 100, MaxPetSavings = 1000;
-        // Point a ranking place earns (rank breakpoint, points); mission grades: NPC score factor and coins.
+        // Points a ranking place earns (up to this rank, points); mission grades: NPC score factor and coins.
         static readonly int[][] RankPoints = { new[] { 1, 100 }, new[] { 2, 50 }, new[] { 3, 30 }, new[] { 10, 10 }, new[] { 50, 5 } };
         static readonly double[] MissionFactor = { 1.5, 1.0, 0.6 };
 
@@ -19,6 +19,7 @@ namespace GameServer
             public DateTime AttendanceDate, PetCollected = DateTime.UtcNow, MissionDate;
             public string FbID = "";
             public List<int[]> Wheel;
+            public (int game, int id) Buff = (-1, -1);
             public List<(int id, int sport, int grade, int score, int coins)> Missions;
             public readonly HashSet<int> WheelSpins = new HashSet<int>();
             public (Dictionary<string, object> equip, int level) LostLevel;
@@ -26,8 +27,9 @@ namespace GameServer
             public readonly HashSet<int> Tutorials = new HashSet<int>(), MissionsDone = new HashSet<int>();
             public readonly Dictionary<int, int> Best = new Dictionary<int, int>(), Char = new Dictionary<int, int>(), CharSport = new Dictionary<int, int>();
             public readonly Dictionary<(int week, int sport), int> WeekBest = new Dictionary<(int, int), int>();
-            public readonly Dictionary<int, (int type, string uid, int ch, int equip, DateTime until)> Supporters = new Dictionary<int, (int, string, int, int, DateTime)>();
+            public readonly Dictionary<int, (int type, string uid, int ch, int equip)> Supporters = new Dictionary<int, (int, string, int, int)>();
             public readonly Dictionary<string, DateTime> FriendCooldown = new Dictionary<string, DateTime>();
+            public readonly Dictionary<int, DateTime> SportCooldown = new Dictionary<int, DateTime>();
         }
 
         readonly Dictionary<string, Lobby> m_lobby = new Dictionary<string, Lobby>();
@@ -44,7 +46,7 @@ namespace GameServer
         void AddLobbyEndpoints()
         {
             Handler start = m_handlers["StartGame"], finish = m_handlers["FinishGame"];
-            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); return err; };
+            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) { UseSupporter(u, L(u).Sport, r); UseBuff(u, r); } return err; };
             m_handlers["FinishGame"] = (u, q, r) => { int err = finish(u, q, r); if (err == Successed) LobbyFinished(u, q); return err; };
             m_handlers["FriendsInfo"] = LoadFriendInfo;
             m_handlers["MarqueeInfo"] = Marquee;
@@ -97,9 +99,9 @@ namespace GameServer
         // One entry a sport as LoadSports reads it: best, week's best, character and equipment in use, supporter and its cooldown.
         List<object> SportsReply(User u)
         {
-            return Sports.Select(s => { var sup = L(u).Supporters.TryGetValue(s, out var x) && x.until > DateTime.UtcNow ? x : (255, "", 0, 0, DateTime.MinValue);
+            return Sports.Select(s => { var sup = L(u).Supporters.TryGetValue(s, out var x) ? x : (255, "", 0, 0);
                 return (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(u, s) }, { "a13", (double)Best(u, s, Week(0)) }, { "a37", CurrentChar(u, s) }, { "a38", EquipField(u, s, "EquipID") },
-                    { "b82", 0 }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(sup.Item5) } }; }).ToList();
+                    { "b82", 0 }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(L(u).SportCooldown.GetValueOrDefault(s)) } }; }).ToList();
         }
 
         // A friend's public state, per sport too; a54 is the social id the client knows the friend by.
@@ -140,7 +142,7 @@ namespace GameServer
         void LoginLobby(User u, Dictionary<string, object> r, bool first)
         {
             var l = L(u);
-            r["a87"] = (double)u.Exp; r["a13"] = (double)Best(u, -1, Week(0)); r["a90"] = PetMinutes(u); r["a26"] = r["b84"] = l.Recommends; r["b50"] = l.Wins; r["b51"] = l.Losses;
+            r["a87"] = (double)u.Exp; r["a13"] = (double)Best(u, -1, Week(0)); r["a90"] = PetMinutes(u); r["a26"] = r["b84"] = l.Recommends; r["b48"] = l.Buff.game; r["b49"] = l.Buff.id; r["b50"] = l.Wins; r["b51"] = l.Losses;
             for (int i = 0; i < 3; i++) r["a" + (18 + i)] = l.Medals[i];
             r["v11"] = u.ReceiveChallenge;
             r["x03"] = SportsReply(u);
@@ -177,13 +179,13 @@ namespace GameServer
         static int[] ShareReward(int i) { return i % 5 == 0 ? new[] { 13, 5 } : new[] { 1, 100 * i }; }
         static readonly int[][] InviteRewards = { new[] { 1, 500, 0 }, new[] { 5, 0, 10 }, new[] { 10, 2000, 20 } };
 
-        // Invites sent through the platform count up; each reward row reached is paid once.
+        // Invites sent through the platform count up; each reward row reached is paid once. The reply carries what the invite pop-up reads (a26/b84 the count, b16 pet experience, b17 gift points).
         int RecommendToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var l = L(u);
             l.Recommends += Math.Max(0, Int(q, "a26"));
             for (; l.InvitesRewarded < InviteRewards.Length && l.Recommends >= InviteRewards[l.InvitesRewarded][0]; l.InvitesRewarded++) { u.GameMoney += InviteRewards[l.InvitesRewarded][1]; u.Cash += InviteRewards[l.InvitesRewarded][2]; }
-            r["RecommendCnt"] = l.Recommends;
+            r["RecommendCnt"] = r["a26"] = r["b84"] = l.Recommends; r["b16"] = u.PetExp; r["b17"] = u.GiftPoint;
             return Successed;
         }
 
@@ -212,12 +214,12 @@ namespace GameServer
         #endregion
 
         #region Rankings by sport
-        // One board: the player's place among those the filter keeps, with the top rows; b34 is the player's index in x31.
+        // One board of the players the filter keeps who have a score, with the top rows (b34 the player's index in x31); the player's place is 0 without a score.
         Dictionary<string, object> Board(User u, int sport, Func<User, bool> who, int week, List<User> players)
         {
-            var ranked = players.Where(x => who(x) && (x == u || Best(x, sport, week) > 0)).OrderByDescending(x => Best(x, sport, week)).ToList();
+            var ranked = players.Where(x => who(x) && Best(x, sport, week) > 0).OrderByDescending(x => Best(x, sport, week)).ToList();
             int me = ranked.IndexOf(u) + 1;
-            return new Dictionary<string, object> { { "b26", me }, { "b93", 100.0 * me / ranked.Count }, { "b94", ranked.Count }, { "a12", Best(u, sport, week) },
+            return new Dictionary<string, object> { { "b26", me }, { "b93", me == 0 ? 100.0 : 100.0 * me / ranked.Count }, { "b94", ranked.Count }, { "a12", Best(u, sport, week) },
                 { "x27", ranked.Take(RankRows).Select((x, i) => (object)new Dictionary<string, object> { { "b34", players.IndexOf(x) }, { "b26", i + 1 }, { "a12", Best(x, sport, week) }, { "v20", x == u } }).ToList() } };
         }
 
@@ -228,13 +230,13 @@ namespace GameServer
             var players = m_users.Values.ToList();
             r["b10"] = r["b11"] = WeekEndSeconds();
             r["x31"] = players.Select((x, i) => (object)new Dictionary<string, object> { { "b34", i }, { "a67", x.Name }, { "a66", x.ProfileURL }, { "a02", x.Country } }).ToList();
-            r["x29"] = RankPoints.Select(p => (object)new Dictionary<string, object> { { "b34", p[0] }, { "a80", p[1] } }).ToList();
+            r["x29"] = Enumerable.Range(1, RankRows).Select(rank => (object)new Dictionary<string, object> { { "b34", rank }, { "a80", RankPoints.First(p => rank <= p[0])[1] } }).ToList();
             r["x03"] = Sports.Select(s =>
             {
                 var d = new Dictionary<string, object> { { "a34", s } };
                 if ((kinds & 8) != 0) d["b98"] = Board(u, s, x => true, week, players);
                 if ((kinds & 16) != 0) d["b99"] = Board(u, s, x => x.Country == u.Country, week, players);
-                if ((kinds & 32) != 0) d["b97"] = new Dictionary<string, object> { { "x27", players.GroupBy(x => x.Country).Select(g => (c: g.Key, sum: g.Sum(x => Best(x, s, week)))).OrderByDescending(c => c.sum)
+                if ((kinds & 32) != 0) d["b97"] = new Dictionary<string, object> { { "x27", players.GroupBy(x => x.Country).Select(g => (c: g.Key, sum: (int)Math.Min(int.MaxValue, g.Sum(x => (long)Best(x, s, week))))).Where(c => c.sum > 0).OrderByDescending(c => c.sum)
                     .Select((c, i) => (object)new Dictionary<string, object> { { "a02", c.c }, { "b26", i + 1 }, { "a12", c.sum }, { "v20", c.c == u.Country } }).ToList() } };
                 return (object)d;
             }).ToList();
@@ -278,25 +280,39 @@ namespace GameServer
             return Successed;
         }
 
-        // A supporter for the sport: a friend is free once an hour each, another player costs coins, a special one its table price (Resources/SpecialSupporter.txt: 100 coins).
+        // A supporter for the sport's next game: a friend (0) or another player (1) is free, but not while the friend or the sport rests; a special one (2) costs its table price (Resources/SpecialSupporter.txt: 100 coins).
         int SummonMercenary(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int type = Int(q, "a98"), s = Int(q, "a39"); string uid = Str(q, "a97");
             if (type != 2 && !m_users.ContainsKey(uid)) return NotExistsTargetUser;
-            if (type == 0 && L(u).FriendCooldown.TryGetValue(uid, out var until) && until > DateTime.UtcNow) return NoPermission;
-            return Spend(u, type == 0 ? 0 : SupporterCoin, 0, r, () =>
-            {
-                L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49"), DateTime.UtcNow.AddSeconds(MercenaryCooldown));
-                if (type == 0) L(u).FriendCooldown[uid] = DateTime.UtcNow.AddSeconds(MercenaryCooldown);
-            });
+            if (Seconds(type == 0 ? L(u).FriendCooldown.GetValueOrDefault(uid) : type == 1 ? L(u).SportCooldown.GetValueOrDefault(s) : default) > 0) return NoPermission;
+            return Spend(u, type == 2 ? SupporterCoin : 0, 0, r, () => L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49")));
         }
 
-        // The host's room keeps the friends it invited.
+        // The random buff held (b48 its sport, b49 its id, -1 none) is answered at the start of a game; a game of its sport uses it up.
+        void UseBuff(User u, Dictionary<string, object> r)
+        {
+            r["b48"] = L(u).Buff.game; r["b49"] = L(u).Buff.id;
+            if (L(u).Buff.game == L(u).Sport) L(u).Buff = (-1, -1);
+        }
+
+        // A game uses up the sport's supporter (a98 its type, a97 the player, 255 none); the sport and a friend who supported rest an hour (a35 the sport's rest).
+        void UseSupporter(User u, int s, Dictionary<string, object> r)
+        {
+            var l = L(u);
+            bool used = l.Supporters.Remove(s, out var sup);
+            if (used) l.SportCooldown[s] = DateTime.UtcNow.AddSeconds(MercenaryCooldown);
+            if (used && sup.type == 0) l.FriendCooldown[sup.uid] = l.SportCooldown[s];
+            r["a98"] = used ? sup.type : 255; r["a97"] = used ? sup.uid : ""; r["a35"] = (int)Seconds(l.SportCooldown.GetValueOrDefault(s));
+        }
+
+        // A waiting room keeps the friends its players invite from their friend list (named by user or social id).
         int FriendlyMatchInvite(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var room = S(u).Room;
-            if (room == null || room.Users[0] != u.UID || room.Status != 1) return NoPermission;
-            var ids = List(q, "x01").Select(Convert.ToString).Where(m_users.ContainsKey).ToList();
+            if (room == null || room.Status != 1) return NoPermission;
+            var named = new HashSet<string>(List(q, "x01").Select(Convert.ToString));
+            var ids = m_users.Values.Where(f => f != u && (named.Contains(f.UID) || named.Contains(L(f).FbID))).Select(f => f.UID).ToList();
             if (ids.Count == 0) return NotExistsTargetUser;
             room.Invited.UnionWith(ids);
             return Successed;

@@ -832,4 +832,62 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(2, SocialPetInfoManager.Instance.GetSocialPetExp());
 		Assert.NotEqual(0, RequestFriendTime.Instance.GetNextStaminaSendTime(friend));
 	}
+	[Fact]
+	public void Supporter_ARecommendedPlayerHelpsForFreeAndTheSportsNextGameUsesHimUpAndRestsTheSport()
+	{
+		string other = LogIn();
+		var menu = ReadyToPlay();
+		Tables(GameCharacterInfoManager.commoninfo_filename);
+		var slot = Panel<SupporterSlot>();
+		slot.mCharacterReadySupportInfo = Make<CharacterReadySupportInfo>();
+		// The slot holds the player before it reads the encrypted character table (the accepted stop).
+		Assert.Throws<NotSupportedException>(() => slot.PlayFriendSlot(other, other, "", "US", 1001, 1, 0, 0, false));
+
+		Click(slot.button_Obj);
+
+		Until(() => SupporterManager.Instance.GetCurrentSupporter(CommonDefine.Game.Golf)?.UID == other);
+		Assert.Equal(1000, AccountManager.Instance.GameMoney);
+		menu.PlayGame();
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
+		Assert.Equal(other, SupporterManager.Instance.CurrentGameSupporter.UID);
+		Assert.InRange(SupporterManager.Instance.GetCooltime(CommonDefine.Game.Golf) - TimeHelper.realtimeSinceStartup, 3590, 3600);
+	}
+	[Fact]
+	public void Invite_FriendsInvitedAddUpInTheInvitePopupAndEachRewardRowReachedPaysOnce()
+	{
+		LogIn();
+		AccountManager.Instance.SetTutorial(500);
+		var popup = Panel<UIPopupPanelInvite>();
+		popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
+		bool? sent = null;
+		CSApi.Instance.RecommendToFriend(3, (ok, d) => sent = ok);
+		Until(() => sent == true);
+		sent = null;
+		CSApi.Instance.RecommendToFriend(2, (ok, d) => sent = ok);
+		Until(() => sent == true);
+
+		popup.In();
+
+		Assert.Equal("5", popup.labelInviteNum.text);
+		Assert.Equal(50 + 10, Convert.ToInt32(Call(cb => CSApi.Instance.CheckRecommendToFriend(cb))["a75"]));
+	}
+	[Fact]
+	public void RandomBuff_TheBuffBoughtIsKeptByTheServerAndComesWithEachStartUntilAGameOfItsSport()
+	{
+		UiRoot();
+		var menu = ReadyToPlay();
+		RandomBuffManager.Instance.BuyRandomBuff(CommonDefine.Game.Dart, 2);
+		var buff = Panel<UIPopupPanelBuff>();
+		UIPopupPanelManager.PlayPopup(buff);
+		Click(buff.btnBuyGameMoney);
+		Until(() => AccountManager.Instance.GameMoney == 900);
+		typeof(RandomBuffManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+		menu.PlayGame();
+
+		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
+		Assert.Equal((CommonDefine.Game.Dart, 2), (RandomBuffManager.Instance.BuffGame, RandomBuffManager.Instance.CurMakeRandomBuffId));
+		Assert.Equal(2L, Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb))["b49"]);
+		Assert.Equal(-1L, Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb))["b49"]);
+	}
 }
