@@ -186,8 +186,8 @@ public class Curling_stone : MonoBehaviourObject
 		cameras.GetStateType = CurlingCamera.CameraStateType.Move;
 		curlingstone.IsGoShooter = true;
 		IsCurrentTouch = false;
-		// The rotation is reset and the stone reference cleared, so one stone can only be thrown
-		// once.
+		// The rotation is reset and the stone reference cleared until the stone comes back after
+		// scoring (stoneBall), so a thrown stone is not thrown again.
 		_transform.rotation = m_awakeRatate;
 		StopReady();
 	}

@@ -285,7 +285,7 @@ public class GolfBall : MonoBehaviourObject
 			m_runs.add_golfscore(bonus,false);
 		}
 		StartCoroutine(initialize(true));
-		
+		m_runs.ready_golfball(true);
 	}
     /// <summary>
     /// Scores a ball at rest once; m_sleepbegin guards re-entry from repeated collision callbacks.

@@ -10,10 +10,12 @@ public class stoneBall : MonoBehaviourObject
 	public float minMoveTime = 0.5f;		// 던진 직후 멈춤 판정을 하지 않는 시간
 
 	public AudioClip hitAudio;
+	public Curling_stone thrower;			// 멈춘 스톤을 다음 투구에 돌려받는 자리
 
 	private bool m_isGoShooter;
 	private bool m_isShot;
 	private float m_moveTime;
+	private Vector3 m_readyPosition;
 	private LuckySystem.LuckyType m_luckyType = LuckySystem.LuckyType.None;
 
 	/// <summary>
@@ -37,6 +39,7 @@ public class stoneBall : MonoBehaviourObject
 
 		m_isShot = true;
 		m_moveTime = 0.0f;
+		m_readyPosition = _position;
 	}
 
 	void FixedUpdate()
@@ -56,6 +59,11 @@ public class stoneBall : MonoBehaviourObject
 		offset.y = 0.0f;
 
 		CurlingGameSystem.Instance.StoneStop(offset.magnitude, m_luckyType);
+
+		// 점수를 낸 스톤은 던지는 자리로 돌아가 다음 투구를 기다린다
+		_position = m_readyPosition;
+		thrower.curlingstone = this;
+		thrower.cameras.GetStateType = CurlingCamera.CameraStateType.Ready;
 	}
 
 	void OnCollisionEnter(Collision collision)

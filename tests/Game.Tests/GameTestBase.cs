@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using Xunit;
 
 /// <summary>Each test starts from an empty engine; the game server stand-in runs once for the whole test run.</summary>
 public abstract class GameTestBase
@@ -19,4 +21,23 @@ public abstract class GameTestBase
     protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return Engine.RunUntil(condition, maxFrames, 1f / 60f, 1); }
 
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
+
+    /// <summary>Presses at (x, y0), drags up to (x, y1) over the frames and lets go.</summary>
+    protected static void Swipe(float x, float y0, float y1, int frames)
+    {
+        Input.SetMouse(0, true, new Vector3(x, y0, 0));
+        Engine.Tick();
+        for (int i = 1; i <= frames; i++) { Input.SetMouse(0, true, new Vector3(x, y0 + (y1 - y0) * i / frames, 0)); Engine.Tick(); }
+        Input.SetMouse(0, false, new Vector3(x, y1, 0));
+        Engine.RunFrames(2);
+    }
+
+    /// <summary>Plays the round on to time up and the result screen; the server stand-in's reply to the finish pays the round's coins.</summary>
+    protected static void PlayToResult(GameBase main, GameSystemBase sys)
+    {
+        int money = AccountManager.Instance.GameMoney;
+        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 3000, 0.1f, 1), string.Join("\n", Engine.Exceptions.Take(3)));
+        Assert.Equal(GameBase.GameState.Finish, main.CurrentGameState);
+        Assert.Equal(money + sys.TotalGameMoney, AccountManager.Instance.GameMoney);
+    }
 }

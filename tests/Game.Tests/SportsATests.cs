@@ -162,15 +162,6 @@ public class SportsATests : GameTestBase
         Assert.True(ball.IsProcessed);
     }
 
-    static void Swipe(float x, float y0, float y1, int frames)
-    {
-        Input.SetMouse(0, true, new Vector3(x, y0, 0));
-        Tick();
-        for (int i = 1; i <= frames; i++) { Input.SetMouse(0, true, new Vector3(x, y0 + (y1 - y0) * i / frames, 0)); Tick(); }
-        Input.SetMouse(0, false, new Vector3(x, y1, 0));
-        Tick(2);
-    }
-
     [Fact]
     public void Job26_AFootball_AnUpwardSwipeKicksTheBallAndAHitOnThePointTargetScoresItsGoal()
     {

@@ -94,20 +94,10 @@ public class SportsBTests : GameTestBase, IDisposable
 
     GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.SetParent(m_root.transform); return g; }); }
 
-    /// <summary>Sets the player's data for the sport, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
+    /// <summary>Signs a player in and starts the sport on the server stand-in, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
     TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
     {
-        GameData.Instance.CurrentGame = game;
-        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
-        GameData.Instance.PlayTestGame();
-        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
-        var info = CSApi.Instance.GetCurrentInfo();
-        var character = new CSApi.Character { rank = 0 };
-        character.skills[0] = new CSApi.CharacterSkill[0];
-        character.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
-        info.currentChar[(int)game] = character;
-        info.currentEquip[(int)game] = new CSApi.Equipment();
-        while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+        InGameScene.SignInAndStart(game);
 
         m_root = new GameObject("Scene");
         m_root.SetActive(false);
@@ -129,6 +119,9 @@ public class SportsBTests : GameTestBase, IDisposable
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
+        var result = (PopPanel_Result)m_made.First(c => c is PopPanel_Result);
+        result.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
+        Child(result.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
         m_root.SetActive(true);
         Engine.Tick();
         Clean(sport);
@@ -520,28 +513,38 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     [Fact]
-    public void Job38_Soccer_AGoalInATargetScoresItsPointsAndShowsTheGoalInAndAGoalBesideBreaksTheCombo()
+    public void Job38_Soccer_ASwipeKicksTheBallIntoATargetRingThenOneGoesWideAndTheRoundFinishes()
     {
         MainCamera();
         var system = Begin<SoccerGameSystem>(CommonDefine.Game.Soccer);
-        var goalin = Put<SoccerUIGoalin>();
-        goalin.Target = Objects(3, "target");
+        var target = Put<SoccerTarget>();
+        var ui = Put<SoccerUI>();
+        var ball = Put<SoccerBall>();
+        ball.gameObject.AddComponent<Rigidbody>();
+        ball.transform.position = new Vector3(0, 0, -20);
         Put<TempItemBox>();
-        Fill(Put<SoccerMainGame>(), 6);
+        var game = Put<SoccerMainGame>();
         Open("Soccer");
+        Assert.True(RunUntil(() => game.IsPlaying, 300));
 
-        system.Goal(SoccerDefine.GoalType.Target1, LuckySystem.LuckyType.None);
+        Swipe(360, 100, 740, 15);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.z > 0f);
+        ball.transform.position = target.transform.position + new Vector3(0.2f, 0.1f, 0);
+        ball.SendMessage("OnTriggerEnter", Tagged("soccer_target2"));
         Assert.Equal(3000f, system.Score);
         Assert.Equal(1, system.Combo);
+        Assert.True(target.TargetHit[0].activeSelf);
         Engine.Tick();
-        Assert.True(goalin.Target[0].activeSelf);
-        Assert.False(goalin.Target[1].activeSelf);
-        Assert.False(system.GoginGudgment);
+        Assert.True(ui.uiIngameGoalin.Target[0].activeSelf);
 
-        system.Goal(SoccerDefine.GoalType.Default, LuckySystem.LuckyType.None);
-        Assert.Equal(4000f, system.Score);
+        Assert.True(RunUntil(() => ball.transform.position.z == -20f && !target.TargetHit[0].activeSelf, 120));
+        Swipe(360, 100, 740, 15);
+        ball.SendMessage("OnTriggerEnter", Tagged("balldeadline"));
         Assert.Equal(0, system.Combo);
-        Assert.Equal(1, system.MaxCombo);
+        Assert.True(ui.uiIngameMiss.gameObject.activeSelf);
+        PlayToResult(game, system);
         Clean("Soccer");
     }
+
+    static Collider Tagged(string tag) { var c = new GameObject(tag).AddComponent<BoxCollider>(); c.tag = tag; return c; }
 }
