@@ -87,25 +87,6 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job25_Archery_ArrowNearTheCentreIsAPerfectGoldHitWorthAHundred()
-    {
-        InGameScene.Prepare(CommonDefine.Game.Archery);
-        var (main, sys) = InGameScene.Build<ArcheryMainGame, ArcheryGameSystem>("Archery");
-        Tick(2);
-        Assert.True(main.IsPlaying);
-        Assert.False(sys.IsPerfectGoldZone);
-        main.archeryTarget.transform.position = new Vector3(0, 1, 30);
-
-        var go = At(main, "arrow", new Vector3(0.05f, 1.05f, 30));
-        go.gameObject.SetActive(false);
-        var zone = main.archeryTarget.Hit(go.gameObject.AddComponent<ArcheryArrow>());
-
-        Assert.Equal(ArcheryTarget.ZoneType.PerfectGoldZone, zone);
-        Assert.Equal(100f, sys.Score);
-        Assert.Equal(1f / 9f, sys.FeverGauge, 3);
-    }
-
-    [Fact]
     public void Job27_Baseball_PitchMetAtThePlateIsAHomerunOf125Metres()
     {
         InGameScene.Prepare(CommonDefine.Game.Baseball, 20, 21);

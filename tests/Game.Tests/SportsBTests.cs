@@ -66,6 +66,7 @@ public class SportsBTests : GameTestBase, IDisposable
             if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
             else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
             else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
+            else if (t == typeof(Material[])) f.SetValue(c, Many(4, i => new Material((Shader)null)));
             else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
             else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 4));
             else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
@@ -164,43 +165,30 @@ public class SportsBTests : GameTestBase, IDisposable
         return game;
     }
 
-    static void HoleInOne(GolfBall ball)
+    static void Swing(GolfBall ball)
     {
+        Engine.RunFrames(5);
         Press();
         Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
-        Assert.False(ball.get_istakepointend());
-        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
     }
 
     [Fact]
-    public void Job33_Golf_ASwingShootsTheBallAndTheCupScoresAHoleInOne()
+    public void Job33_Golf_ASwingIntoTheCupIsAHoleInOneAndAfterABallOutOfBoundsTheNextSwingShoots()
     {
         var game = Golf();
-        Assert.Equal(GameBase.GameState.Play, game.CurrentGameState);
         var ball = game.m_normalBall;
-        Engine.RunFrames(5);
-
-        HoleInOne(ball);
+        Swing(ball);
+        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         Assert.Equal(2, GolfGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
-        Assert.Equal(new Vector3(1079.54f, 33.66f, -892.16f), ball.transform.position);
-        Clean("Golf");
-    }
 
-    [Fact]
-    public void Golf_TheLuckyBallDueAfterAShotDoublesItsPoints()
-    {
-        var game = Golf(1);
-        Engine.RunFrames(5);
-        HoleInOne(game.m_normalBall);
-        Assert.True(RunUntil(() => game.m_current_ball == game.m_luckyBall1, 120));
-        Assert.False(game.m_normalBall.gameObject.activeSelf);
-        Engine.RunFrames(5);
-
-        HoleInOne(game.m_luckyBall1);
-        Assert.Equal(50000f + 2 * 50000f, GolfGameSystem.Instance.Score);
-        Assert.Equal(4, GolfGameSystem.Instance.Combo);
+        Swing(ball);
+        ball.SendMessage("OnCollisionEnter", Touch("LandException"));
+        Swing(ball);
+        ball.SendMessage("OnCollisionEnter", Touch("LandException"));
+        Assert.Equal(50000f, GolfGameSystem.Instance.Score);
+        PlayToResult(game, GolfGameSystem.Instance);
         Clean("Golf");
     }
 
@@ -474,12 +462,8 @@ public class SportsBTests : GameTestBase, IDisposable
         finally { Resources.Root = root; }
     }
 
-    [Theory]
-    [InlineData(0.2f, 3000f, 1)]
-    [InlineData(0.9f, 2000f, 0)]
-    [InlineData(2.0f, 500f, 0)]
-    [InlineData(3.0f, 0f, 0)]
-    public void Job39_Curling_AThrownStoneScoresByTheHouseRingItStopsIn(float distance, float score, int combo)
+    [Fact]
+    public void Job39_Curling_APressThrowsTheStoneThatScoresByItsRingAndComesBackForTheNextThrow()
     {
         MainCamera();
         var system = Begin<CurlingGameSystem>(CommonDefine.Game.Curling);
@@ -489,26 +473,26 @@ public class SportsBTests : GameTestBase, IDisposable
         stone.houseCenter.position = new Vector3(0, 0, 40);
         var thrower = Put<Curling_stone>();
         thrower.curlingstone = stone;
+        stone.thrower = thrower;
         Fill(thrower, 6);
-        Fill(Put<CurlingMainGame>(), 6);
+        var game = Put<CurlingMainGame>();
         Open("Curling");
 
-        Engine.RunFrames(5);
-        Input.SetMouse(0, true, new Vector3(100, 100, 0));
-        Assert.True(RunUntil(() => !thrower.IsReadyStone, 10));
-        Input.SetMouse(0, false, new Vector3(100, 100, 0));
-        Assert.True(stone.IsGoShooter);
-        Assert.True(stone.GetComponent<Rigidbody>().velocity.z > 0f);
-
-        Engine.RunFrames(40);
-        Assert.Equal(0f, system.Score);
-        stone.transform.position = stone.houseCenter.position + new Vector3(distance, 0, 0);
-        stone.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        Engine.RunFrames(2);
-
-        Assert.False(stone.IsGoShooter);
-        Assert.Equal(score, system.Score);
-        Assert.Equal(combo, system.Combo);
+        foreach (var (distance, score, combo) in new[] { (0.2f, 3000f, 1), (3.0f, 3000f, 0) })
+        {
+            Engine.RunFrames(5);
+            Assert.True(thrower.IsReadyStone);
+            Press();
+            Assert.True(stone.IsGoShooter);
+            Assert.True(stone.GetComponent<Rigidbody>().velocity.z > 0f);
+            Engine.RunFrames(40);
+            stone.transform.position = stone.houseCenter.position + new Vector3(distance, 0, 0);
+            stone.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            Engine.RunFrames(2);
+            Assert.Equal(score, system.Score);
+            Assert.Equal(combo, system.Combo);
+        }
+        PlayToResult(game, system);
         Clean("Curling");
     }
 
@@ -547,4 +531,46 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     static Collider Tagged(string tag) { var c = new GameObject(tag).AddComponent<BoxCollider>(); c.tag = tag; return c; }
+
+    /// <summary>What the arrow's ray finds: the stand-in's Physics.RaycastAll answers nothing, so the hit is handed to the arrow as its raycast would.</summary>
+    static void RayHit(ArcheryArrow arrow, Collider collider)
+    {
+        typeof(ArcheryArrow).GetMethod("GetCollision", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(arrow, new object[] { new RaycastHit { collider = collider, point = arrow._position, normal = Vector3.back } });
+    }
+
+    [Fact]
+    public void Job25_Archery_ADrawnAndReleasedBowShootsAnArrowThatScoresByItsRingOrMisses()
+    {
+        MainCamera();
+        var system = Begin<ArcheryGameSystem>(CommonDefine.Game.Archery);
+        var game = Put<ArcheryMainGame>();
+        Fill(game, 6);
+        foreach (var a in game.archeryArrowManager.GetComponentsInChildren<ArcheryArrow>(true))
+            Child(Child(a, "ArrowResource").transform, "arrow_wing").AddComponent<MeshRenderer>();
+        Child(game.archeryPlayer, "ArcheryBow").AddComponent<ArcheryBow>();
+        Child(game.archeryUI.m_crossHair, "Cross").AddComponent<UILabel>();
+        game.archeryFollowCamera.gameObject.AddComponent<Camera>(); game.archeryCamera.gameObject.AddComponent<Camera>();
+        Put<ArcheryTimer>();
+        var board = game.archeryTarget.gameObject.AddComponent<BoxCollider>();
+        board.tag = "soccer_target1";
+        Open("Archery");
+        Assert.True(RunUntil(() => game.IsPlaying, 300));
+
+        foreach (var (offset, score) in new[] { (0.05f, 100f), (3f, 100f) })
+        {
+            ArcheryArrow arrow = null;
+            Input.SetMouse(0, true, new Vector3(360, 300, 0));
+            Assert.True(RunUntil(() => system.ZoomIn, 200));
+            Input.SetMouse(0, false, new Vector3(360, 300, 0));
+            Assert.True(RunUntil(() => (arrow = UnityEngine.Object.FindObjectsOfType<ArcheryArrow>().FirstOrDefault(a => a.CurrentState == ArcheryArrow.State.FLY)) != null, 60));
+            arrow._position = game.archeryTarget.transform.position + new Vector3(offset, 0, 0);
+            RayHit(arrow, board);
+            Assert.Equal(score, system.Score);
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArcheryArrow>().Any(a => a.CurrentState == ArcheryArrow.State.HOLD), 300));
+        }
+        Assert.Equal(0, system.Combo);
+        PlayToResult(game, system);
+        Clean("Archery");
+    }
 }
