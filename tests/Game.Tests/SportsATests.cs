@@ -144,26 +144,31 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job26_AFootball_AnUpwardSwipeKicksTheBallAndAHitOnThePointTargetScoresItsGoal()
+    public void Job26_AFootball_AnUpwardSwipeKicksTheBallOntoThePointTargetAndTheNextOneOverTheDeadLineMisses()
     {
-        InGameScene.Prepare(CommonDefine.Game.AFootball);
+        InGameScene.SignInAndStart(CommonDefine.Game.AFootball);
         var (main, sys) = InGameScene.Build<AFootballMainGame, AFootballGameSystem>("AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
         var ball = main.aFootball;
         Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.ballObject.activeSelf, 200, 1f / 60f));
         Tick(2);
 
         Swipe(360, 100, 740, 15);
-
-        Assert.False(ball.IsGoalAndMiss);
         var v = ball.GetComponent<Rigidbody>().velocity;
         Assert.True(v.z > 10f && v.y > 0f && v.x == 0f, v.ToString());
         Assert.Equal(0.5f * v.z, v.y, 2);
-
-        main.aFootballBackGroundManager.pointTarget.Hit(false, LuckySystem.LuckyType.None);
-
+        // The ball's own ray finds the point target; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
+        main.aFootballBackGroundManager.pointTarget.Hit(false, ball.luckyType);
         Assert.Equal(1973f, sys.Score);
         Assert.Equal(1, sys.Combo);
-        Assert.True(sys.IsGoal && sys.IsHitTarget);
+
+        Assert.True(Engine.RunUntil(() => !sys.IsGoal && ball.ballObject.activeSelf, 300, 1f / 60f));
+        Swipe(360, 100, 740, 15);
+        var line = new GameObject("deadline").AddComponent<BoxCollider>();
+        line.tag = "balldeadline";
+        ball.SendMessage("OnTriggerEnter", line);
+        Assert.True(sys.IsMiss);
+        Assert.Equal(0, sys.Combo);
+        PlayToResult(main, sys);
     }
 
     [Fact]
