@@ -20,6 +20,26 @@ public abstract class GameTestBase
     /// <summary>Ticks frames (1/60 s of game time, 1 ms of real time each) until the condition holds.</summary>
     protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return Engine.RunUntil(condition, maxFrames, 1f / 60f, 1); }
 
+    /// <summary>Empties the data folder and forgets the downloaded resource version, as on a new device.</summary>
+    protected static void FreshDataFolder()
+    {
+        foreach (var file in System.IO.Directory.GetFiles(Application.persistentDataPath)) System.IO.File.Delete(file);
+        PlayerPrefs.DeleteKey("ResourceVersion");
+    }
+
+    /// <summary>A fresh data folder filled as the title fills it: the server's resource check, its file list through ResourceManager's patch.</summary>
+    protected static void Download()
+    {
+        FreshDataFolder();
+        CSApi.Instance.SetBaseUrl("http://" + Environment.GetEnvironmentVariable("GAME_SERVER_HOST") + "/");
+        CSApi.Instance.ResourceVersionCheck(0, (ok, err, data) =>
+        {
+            var reply = (System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
+            ResourceManager.Instance.ProcessPatch(Convert.ToInt32(reply["a65"]), ((System.Collections.Generic.List<object>)reply["x09"]).ConvertAll(Convert.ToString).ToArray());
+        });
+        if (!RunUntil(() => ResourceManager.Instance.ResourceVersion > 0)) throw new TimeoutException("resource download");
+    }
+
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
 
     /// <summary>Presses at (x, y0), drags up to (x, y1) over the frames and lets go.</summary>
