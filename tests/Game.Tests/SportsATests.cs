@@ -15,9 +15,10 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job30_ClayShooting_TargetHitAfterThreeQuartersOfASecondScoresDoubleAttack()
+    public void Job30_ClayShooting_ATapOnTheFlyingTargetHitsItAndATapBesideBreaksTheCombo()
     {
-        InGameScene.Prepare(CommonDefine.Game.ClayShooting, 10, 11);
+        Download();
+        InGameScene.SignInAndStart(CommonDefine.Game.ClayShooting);
         var (main, sys) = InGameScene.Build<ClayMaingame, ClayGameSystem>("Clay", (m, s) =>
         {
             s.difficultyTimes = new[] { 0f };
@@ -49,12 +50,25 @@ public class SportsATests : GameTestBase
         Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f));
         Tick(45);
 
-        target.Hit();
-
+        var fire = main.clayTargetManager.clayFire;
+        Tap(fire.gameCamera.WorldToScreenPoint(target._position));
+        Assert.False(target.IsPlaying, fire.gameCamera.WorldToScreenPoint(target._position) + " " + fire.gameCamera.name + " " + sys.IsFireLock + " " + typeof(ClayFire).GetField("m_clayGun", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fire) + string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct().Take(3)));
         Assert.Equal(2f, sys.LastQuickShotBonus);
         Assert.Equal(20f, sys.Score);
         Assert.Equal(1, sys.Combo);
-        Assert.False(target.IsPlaying);
+        Tick(30);
+        Tap(new Vector3(5, 5, 0));
+        Assert.Equal(0, sys.Combo);
+        PlayToResult(main, sys);
+    }
+
+    static void Tap(Vector3 at)
+    {
+        at.z = 0;
+        Input.SetMouse(0, true, at);
+        Tick();
+        Input.SetMouse(0, false, at);
+        Tick();
     }
 
     [Fact]
