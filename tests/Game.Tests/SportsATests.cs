@@ -19,6 +19,7 @@ public class SportsATests : GameTestBase
     {
         Download();
         InGameScene.SignInAndStart(CommonDefine.Game.ClayShooting);
+        EquipBundle(CommonDefine.Game.ClayShooting);
         var (main, sys) = InGameScene.Build<ClayMaingame, ClayGameSystem>("Clay", (m, s) =>
         {
             s.difficultyTimes = new[] { 0f };
@@ -51,8 +52,9 @@ public class SportsATests : GameTestBase
         Tick(45);
 
         var fire = main.clayTargetManager.clayFire;
+        fire.gameCamera.transform.position = new Vector3(0, 0, -30);
         Tap(fire.gameCamera.WorldToScreenPoint(target._position));
-        Assert.False(target.IsPlaying, fire.gameCamera.WorldToScreenPoint(target._position) + " " + fire.gameCamera.name + " " + sys.IsFireLock + " " + typeof(ClayFire).GetField("m_clayGun", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fire) + string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct().Take(3)));
+        Assert.False(target.IsPlaying);
         Assert.Equal(2f, sys.LastQuickShotBonus);
         Assert.Equal(20f, sys.Score);
         Assert.Equal(1, sys.Combo);
@@ -60,6 +62,13 @@ public class SportsATests : GameTestBase
         Tap(new Vector3(5, 5, 0));
         Assert.Equal(0, sys.Combo);
         PlayToResult(main, sys);
+    }
+
+    /// <summary>The patch delivers each sport's default equipment bundle; the player's own equipment loads the same placeholder under its sprite's name.</summary>
+    static void EquipBundle(CommonDefine.Game game)
+    {
+        var res = EquipmentResources.Instance;
+        System.IO.File.Copy(res.GetDefaultAssetFullPath(game), res.GetAssetFullPath(CSApi.Instance.GetCurrentInfo().currentEquip[(int)game].spriteID), true);
     }
 
     static void Tap(Vector3 at)
