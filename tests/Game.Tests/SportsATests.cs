@@ -81,12 +81,14 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job31_Dart_DartInTheTripleRingScoresThreeTimesTheLine()
+    public void Job31_Dart_ASwipeThrowsTheDartAndLandingInTheTripleRingScoresThreeTimesTheLine()
     {
-        InGameScene.Prepare(CommonDefine.Game.Dart);
+        Download();
+        InGameScene.SignInAndStart(CommonDefine.Game.Dart);
         var (main, sys) = InGameScene.Build<DartMaingame, DartGameSystem>("Dart", (m, s) =>
         {
-            At(m.dartPlayer.dartPinManager, "pin", Vector3.zero).gameObject.AddComponent<DartPin>().gameObject.AddComponent<Rigidbody>();
+            var pin = At(m.dartPlayer.dartPinManager, "pin", Vector3.zero).gameObject;
+            pin.AddComponent<DartPin>(); pin.AddComponent<Rigidbody>(); pin.AddComponent<BoxCollider>();
             var b = At(m, "board", Vector3.zero).gameObject;
             b.AddComponent<AnimationTimeLine>();
             m.dartTargets = new[] { b.AddComponent<DartTarget>() };
@@ -94,19 +96,19 @@ public class SportsATests : GameTestBase
         var board = main.dartTargets[0];
         board.scoreCenterTransform = At(board, "center", new Vector3(0, 2, 10));
         board.scoreCenterUpTransform = At(board, "up", new Vector3(0, 3, 10));
+        Assert.True(Engine.RunUntil(() => main.IsPlaying, 200, 1f / 60f));
         Tick(2);
-        Assert.True(main.IsPlaying);
 
-        var dart = At(main, "thrown", new Vector3(0, 2.27f, 10)).gameObject;
-        dart.SetActive(false);
-        var pin = dart.AddComponent<DartPin>();
-        var col = dart.AddComponent<BoxCollider>();
-        board.SendMessage("OnTriggerEnter", col);
+        var dart = main.dartPlayer.CurrentArrow;
+        Swipe(360, 300, 900, 10);
+        Assert.True(dart.GetComponent<Rigidbody>().velocity.z > 0f);
+        dart.transform.position = new Vector3(0, 2.27f, 10);
+        board.SendMessage("OnTriggerEnter", dart.GetComponent<Collider>());
 
         Assert.Equal(6000f, sys.Score);
         Assert.Equal(1, sys.Combo);
         Assert.Equal(3f, sys.LastScoreBonus);
-        Assert.False(col.enabled);
+        PlayToResult(main, sys);
     }
 
     [Fact]
