@@ -112,9 +112,11 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job27_Baseball_PitchMetAtThePlateIsAHomerunOf125Metres()
+    public void Job27_Baseball_ASwingThatMeetsThePitchAtThePlateIsAHomerunOf125Metres()
     {
-        InGameScene.Prepare(CommonDefine.Game.Baseball, 20, 21);
+        Download();
+        InGameScene.SignInAndStart(CommonDefine.Game.Baseball);
+        EquipBundle(CommonDefine.Game.Baseball);
         var (main, sys) = InGameScene.Build<BaseballMaingame, BaseballGameSystem>("Baseball", (m, s) =>
         {
             var bm = m.baseballBallManager;
@@ -131,14 +133,20 @@ public class SportsATests : GameTestBase
         });
         Tick();
         Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall != null && main.baseballBallManager.CurrentBall.IsPitching
-            && main.baseballBallManager.CurrentBall._position.z <= 0.6f, 200, 1f / 60f));
+            && main.baseballBallManager.CurrentBall._position.z > 10f, 200, 1f / 60f));
+        Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall._position.z <= 0.9f, 200, 1f / 60f));
 
+        Input.SetMouse(0, true, new Vector3(360, 640, 0));
+        Tick();
+        // The swing's ray finds the ball at the plate; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
         main.baseballBallManager.CurrentBall.Hit();
+        Input.SetMouse(0, false, new Vector3(360, 640, 0));
 
         Assert.True(sys.IsLastHitHomerun);
         Assert.Equal(125f, sys.LastHitMeter, 2);
-        Assert.Equal(250f, sys.Score, 1);
+        Assert.Equal(125f, sys.Score, 1);
         Assert.Equal(1, sys.Combo);
+        PlayToResult(main, sys);
     }
 
     [Fact]
