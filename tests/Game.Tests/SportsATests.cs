@@ -207,7 +207,9 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job29_Bowling_AThrowFromTheArmRollsTheBallAndSevenFallenPinsScoreSevenHundred()
     {
-        InGameScene.Prepare(CommonDefine.Game.Bowling);
+        Download();
+        InGameScene.SignInAndStart(CommonDefine.Game.Bowling);
+        EquipBundle(CommonDefine.Game.Bowling);
         var (main, sys) = InGameScene.Build<BowlingMainGame, BowlingGameSystem>("Bowling", (m, s) =>
         {
             At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
@@ -215,7 +217,6 @@ public class SportsATests : GameTestBase
             arm.uiCamera = m.bowlingCamera.gameObject.AddComponent<Camera>();
             m.bowlingBall.transform.SetParent(arm.transform);
             m.bowlingBall.gameObject.AddComponent<Rigidbody>();
-            m.bowlingBall.gameObject.AddComponent<BowlingEquipment>();
             m.bowlingBall.bowingBallLuckyA = new GameObject("luckyA");
             m.bowlingBall.bowingBallLuckyB = new GameObject("luckyB");
             m.bowlingBackground.feverAnimations = new string[4];
@@ -241,5 +242,6 @@ public class SportsATests : GameTestBase
         Assert.False(sys.IsLastRoundStrike);
         Assert.Equal(0, sys.Combo);
         Assert.Equal(Quaternion.identity, main.pins[0].rotation);
+        PlayToResult(main, sys);
     }
 }
