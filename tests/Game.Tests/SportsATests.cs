@@ -179,10 +179,11 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job26_AFootball_AnUpwardSwipeKicksTheBallOntoThePointTargetAndTheNextOneOverTheDeadLineMisses()
     {
+        Download();
         InGameScene.SignInAndStart(CommonDefine.Game.AFootball);
         var (main, sys) = InGameScene.Build<AFootballMainGame, AFootballGameSystem>("AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
         var ball = main.aFootball;
-        Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.ballObject.activeSelf, 200, 1f / 60f));
+        Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.shadowObject.activeSelf, 200, 1f / 60f));
         Tick(2);
 
         Swipe(360, 100, 740, 15);
@@ -194,7 +195,7 @@ public class SportsATests : GameTestBase
         Assert.Equal(1973f, sys.Score);
         Assert.Equal(1, sys.Combo);
 
-        Assert.True(Engine.RunUntil(() => !sys.IsGoal && ball.ballObject.activeSelf, 300, 1f / 60f));
+        Assert.True(Engine.RunUntil(() => !sys.IsGoal && ball.shadowObject.activeSelf, 300, 1f / 60f));
         Swipe(360, 100, 740, 15);
         var line = new GameObject("deadline").AddComponent<BoxCollider>();
         line.tag = "balldeadline";

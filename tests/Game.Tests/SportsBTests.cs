@@ -95,9 +95,10 @@ public class SportsBTests : GameTestBase, IDisposable
 
     GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.SetParent(m_root.transform); return g; }); }
 
-    /// <summary>Signs a player in and starts the sport on the server stand-in, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
+    /// <summary>Fills a fresh data folder as the title's download does, signs a player in and starts the sport on the server stand-in, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
     TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
     {
+        Download();
         InGameScene.SignInAndStart(game);
 
         m_root = new GameObject("Scene");
@@ -160,6 +161,7 @@ public class SportsBTests : GameTestBase, IDisposable
         game.m_holeTarget_light = Objects(4, "light");
         game.m_baseland = Objects(2, "land"); game.m_collider_holecup = Objects(2, "cup"); game.m_collider_green = Objects(2, "green"); foreach (var g in game.m_collider_green) g.AddComponent<BoxCollider>();
         game.m_collider_land = Objects(3, "landCollider"); foreach (var b in game.m_collider_land) b.AddComponent<BoxCollider>();
+        Child(game, "GolfClub");
         Fill(game, 6);
         Open("Golf");
         return game;
@@ -275,6 +277,7 @@ public class SportsBTests : GameTestBase, IDisposable
         Fill(ball, 6);
         var game = Put<TennisMainGame>();
         game.m_colider_score = zones; game.m_eplayer = enemy; game.m_luckyball = Objects(2, "lucky");
+        Child(game, "Player");
         Fill(game, 6);
         Open("Tennis");
 
