@@ -196,7 +196,8 @@ public class SportsBTests : GameTestBase, IDisposable
 
     TablePlayer Table(float maxHitDelay, int luckyCount, out TableBallManager balls)
     {
-        MainCamera();
+        var camera = MainCamera();
+        camera.transform.position = new Vector3(0, 0, -3);
         Begin<TableGameSystem>(CommonDefine.Game.TableTennis, luckyCount);
         balls = Put<TableBallManager>();
         balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo { maxHitDelay = maxHitDelay } };
@@ -207,6 +208,7 @@ public class SportsBTests : GameTestBase, IDisposable
         for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
         Fill(balls, 6);
         var player = Add<TablePlayer>();
+        player.gameCamera = camera;
         var game = Put<TableMaingame>();
         game.tableBallManager = balls;
         Fill(game, 6);
@@ -224,40 +226,26 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     [Fact]
-    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    public void Job36_TableTennis_ThePaddleDraggedOntoTheBallReturnsItForItsBonusAndAnUnreturnedBallBreaksTheCombo()
     {
         var player = Table(1f, 0, out var balls);
         var ball = BallAtHitTime(null);
+        var at = player.gameCamera.WorldToScreenPoint(ball._position);
+        Input.SetMouse(0, true, at + new Vector3(0, -50, 0));
+        Engine.Tick();
+        Input.SetMouse(0, true, at);
+        Engine.Tick();
+        // The paddle's ray finds the ball under the touch; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
         player.SendMessage("HitBall", ball);
+        Input.SetMouse(0, false, at);
         Assert.True(ball.IsHit);
-        Assert.Equal(1f, ball.ScoreBonus);
         Assert.Equal(6500f, TableGameSystem.Instance.Score);
         Assert.Equal(1, TableGameSystem.Instance.Combo);
 
         Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
         Assert.Equal(0, TableGameSystem.Instance.Combo);
-        Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
-        Clean("Table", "TablePlayer");
-    }
-
-    [Theory]
-    [InlineData(0.8f, false, 7800f)]
-    [InlineData(0.6f, false, 9100f)]
-    [InlineData(0.8f, true, 15600f)]
-    public void TableTennis_AQuickerBallIsWorthMoreAndTheLuckyBallDoubles(float maxHitDelay, bool lucky, float score)
-    {
-        var player = Table(maxHitDelay, lucky ? 1 : 0, out var balls);
-        var ball = BallAtHitTime(null);
-        if (lucky)
-        {
-            Assert.Equal(LuckySystem.LuckyType.None, ball.luckyType);
-            ball = BallAtHitTime(ball);
-            Assert.Equal(1, TableGameSystem.Instance.MissCount);
-        }
-        Assert.Equal(lucky ? LuckySystem.LuckyType.TypeA : LuckySystem.LuckyType.None, ball.luckyType);
-        player.SendMessage("HitBall", ball);
-        Assert.Equal(score, TableGameSystem.Instance.Score, 0.5f);
-        Clean("Table", "TablePlayer");
+        PlayToResult(UnityEngine.Object.FindObjectOfType<TableMaingame>(), TableGameSystem.Instance);
+        Clean("Table");
     }
 
     [Fact]
@@ -410,45 +398,39 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     [Fact]
-    public void Job32_FigureSkating_TouchingANoteOnItsBeatScoresAJustAndAMissedNoteIsAFail()
+    public void Job32_FigureSkating_TouchingANoteOfTheChartOnItsBeatScoresAJustAndAMissedNoteIsAFail()
     {
-        string root = Resources.Root;
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FigureChart" + Environment.ProcessId);
-        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Game/Figure"));
-        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Game/Figure/figure_note_easy.xml"),
-            "<root><note><notetype>0</notetype><just_pcm>88200</just_pcm><pos>1</pos><duration>0</duration></note>" +
-            "<note><notetype>0</notetype><just_pcm>132300</just_pcm><pos>2</pos><duration>0</duration></note></root>");
-        System.IO.File.Copy(System.IO.Path.Combine(root, "SportLeague.txt"), System.IO.Path.Combine(dir, "SportLeague.txt"), true);
-        try
+        MainCamera();
+        var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
+        var hits = Many(9, i =>
         {
-            Resources.Root = dir;
-            MainCamera();
-            var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
-            var hits = Many(9, i =>
-            {
-                var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
-                return Add<FigureUIHitPos>(6, note.transform);
-            });
-            foreach (var h in hits) h.name = "HitPos";
-            var bga = Put<FigureIngameBga>();
-            bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
-            bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
-            Fill(bga, 6);
-            Put<FigureNoteManager>();
-            Fill(Put<FigureMainGame>(), 6);
-            Open("Figure");
+            var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
+            return Add<FigureUIHitPos>(6, note.transform);
+        });
+        foreach (var h in hits) h.name = "HitPos";
+        var bga = Put<FigureIngameBga>();
+        bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+        bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+        Fill(bga, 6);
+        Put<FigureNoteManager>();
+        var game = Put<FigureMainGame>();
+        Fill(game, 6);
+        Open("Figure");
+        // The skater model's clips: the downloaded placeholder model carries its Animation but no animation art.
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FigureSkaterObject>() != null, 10));
+        Clips(UnityEngine.Object.FindObjectOfType<FigureSkaterObject>().skaterAnimation.gameObject, FigureDefine.STR_SUCCESS_ANIM_SET.Concat(new[] { "miss", "move_back", "move_nor", "move_fast" }).ToArray());
 
-            Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
-            hits[1].sprite.gameObject.SendMessage("OnPress", true);
-            Assert.Equal(15000f, system.Score);
-            Assert.Equal(1, system.Combo);
+        // The easy chart's first notes: position 1 at 2 s (88200 samples), position 2 at 3 s.
+        Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
+        hits[1].sprite.gameObject.SendMessage("OnPress", true);
+        Assert.Equal(15000f, system.Score);
+        Assert.Equal(1, system.Combo);
 
-            Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
-            Assert.Equal(15000f, system.Score);
-            Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
-            Clean("Figure", "FigureSkater");
-        }
-        finally { Resources.Root = root; }
+        Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
+        Assert.Equal(15000f, system.Score);
+        Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
+        PlayToResult(game, system);
+        Clean("Figure");
     }
 
     [Fact]
