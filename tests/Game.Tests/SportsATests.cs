@@ -96,8 +96,7 @@ public class SportsATests : GameTestBase
         var board = main.dartTargets[0];
         board.scoreCenterTransform = At(board, "center", new Vector3(0, 2, 10));
         board.scoreCenterUpTransform = At(board, "up", new Vector3(0, 3, 10));
-        Assert.True(Engine.RunUntil(() => main.IsPlaying, 200, 1f / 60f));
-        Tick(2);
+        InGameScene.Play(main);
 
         var dart = main.dartPlayer.CurrentArrow;
         Swipe(360, 300, 900, 10);
@@ -154,8 +153,8 @@ public class SportsATests : GameTestBase
     {
         InGameScene.Prepare(CommonDefine.Game.BasketBall);
         var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
-        Tick(2);
-        Assert.True(main.IsPlaying);
+        InGameScene.Play(main);
+        Assert.True(main.basketBallPicker.gameObject.activeSelf);
 
         var b = At(main, "ball", new Vector3(0, 3, 5)).gameObject;
         b.tag = "ball";

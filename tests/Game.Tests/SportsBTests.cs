@@ -124,8 +124,10 @@ public class SportsBTests : GameTestBase, IDisposable
         var result = (PopPanel_Result)m_made.First(c => c is PopPanel_Result);
         result.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
         Child(result.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
+        InGameScene.UiRoot();
         m_root.SetActive(true);
         Engine.Tick();
+        Engine.RunUntil(() => m_made.OfType<GameBase>().All(g => g.CurrentGameState != GameBase.GameState.Ready), 30);
         Clean(sport);
     }
 
