@@ -149,30 +149,42 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job28_Basketball_BallThroughBothGoalLinesWithoutTheRingIsACleanGoal()
+    public void Job28_Basketball_ABallPickedAndSwipedUpThroughBothGoalLinesWithoutTheRingIsACleanGoal()
     {
-        InGameScene.Prepare(CommonDefine.Game.BasketBall);
-        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
+        Download();
+        InGameScene.SignInAndStart(CommonDefine.Game.BasketBall);
+        EquipBundle(CommonDefine.Game.BasketBall);
+        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall", (m, s) =>
+        {
+            At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
+            for (int i = 0; i < 2; i++)
+            {
+                var b = At(m.basketBallManager, "ball", Vector3.zero).gameObject;
+                b.AddComponent<Rigidbody>(); b.AddComponent<SphereCollider>();
+                b.AddComponent<BasketBall>().tag = "ball";
+            }
+        });
         InGameScene.Play(main);
         Assert.True(main.basketBallPicker.gameObject.activeSelf);
+        Tick(2);
 
-        var b = At(main, "ball", new Vector3(0, 3, 5)).gameObject;
-        b.tag = "ball";
-        b.AddComponent<Rigidbody>();
-        var ball = b.AddComponent<BasketBall>();
+        var ball = main.basketBallManager.NextBasketBall;
+        Swipe(360, 200, 900, 10);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.y > 0f);
         foreach (var line in new[] { "goalline1", "goalline2" })
         {
             var c = At(main, line, Vector3.zero).gameObject.AddComponent<BoxCollider>();
             c.tag = line;
-            b.SendMessage("OnCollisionEnter", new Collision { collider = c });
+            ball.SendMessage("OnCollisionEnter", new Collision { collider = c });
         }
         var detector = At(main, "detector", new Vector3(0, 3, 5)).gameObject.AddComponent<BasketBallGoalDetector>();
-        detector.SendMessage("OnTriggerExit", b.AddComponent<SphereCollider>());
+        detector.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
 
         Assert.Equal(BasketBallDefine.GoalType.Clean, sys.LastGoalType);
         Assert.Equal(30f, sys.Score);
         Assert.Equal(1, sys.Combo);
         Assert.True(ball.IsProcessed);
+        PlayToResult(main, sys);
     }
 
     [Fact]

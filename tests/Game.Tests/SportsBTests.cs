@@ -6,13 +6,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class SportsBTests : GameTestBase, IDisposable
+public class SportsBTests : GameTestBase
 {
-    public void Dispose()
-    {
-        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
-    }
-
     #region scene
     // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
     GameObject m_root;
@@ -132,11 +127,9 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
-    /// <param name="model">A class whose first frame is let pass: it needs the equipment model from an asset bundle, which the stand-in does not load.</param>
-    static void Clean(string sport, string model = null)
+    static void Clean(string sport)
     {
-        var errors = Engine.Exceptions.Where(e => model == null || !e.StackTrace.TrimStart().StartsWith("at " + model + "."))
-            .Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
+        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
         Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
     }
 
@@ -480,6 +473,7 @@ public class SportsBTests : GameTestBase, IDisposable
         ball.gameObject.AddComponent<Rigidbody>();
         ball.transform.position = new Vector3(0, 0, -20);
         Put<TempItemBox>();
+        Put<SoccerDragHelper>();
         var game = Put<SoccerMainGame>();
         Open("Soccer");
         Assert.True(RunUntil(() => game.IsPlaying, 300));
