@@ -17,10 +17,7 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job30_ClayShooting_ATapOnTheFlyingTargetHitsItAndATapBesideBreaksTheCombo()
     {
-        Download();
-        InGameScene.SignInAndStart(CommonDefine.Game.ClayShooting);
-        EquipBundle(CommonDefine.Game.ClayShooting);
-        var (main, sys) = InGameScene.Build<ClayMaingame, ClayGameSystem>("Clay", (m, s) =>
+        var (main, sys) = Start<ClayMaingame, ClayGameSystem>(CommonDefine.Game.ClayShooting, "Clay", (m, s) =>
         {
             s.difficultyTimes = new[] { 0f };
             s.targetMaxCount = new[] { 1 };
@@ -64,6 +61,15 @@ public class SportsATests : GameTestBase
         PlayToResult(main, sys);
     }
 
+    /// <summary>A data folder the title's download filled, a player signed in with the sport started on the server stand-in, and the sport's scene.</summary>
+    static (TMain, TSys) Start<TMain, TSys>(CommonDefine.Game game, string prefix, System.Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
+    {
+        Download();
+        InGameScene.SignInAndStart(game);
+        EquipBundle(game);
+        return InGameScene.Build(prefix, beforeActive);
+    }
+
     /// <summary>The patch delivers each sport's default equipment bundle; the player's own equipment loads the same placeholder under its sprite's name.</summary>
     static void EquipBundle(CommonDefine.Game game)
     {
@@ -83,9 +89,7 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job31_Dart_ASwipeThrowsTheDartAndLandingInTheTripleRingScoresThreeTimesTheLine()
     {
-        Download();
-        InGameScene.SignInAndStart(CommonDefine.Game.Dart);
-        var (main, sys) = InGameScene.Build<DartMaingame, DartGameSystem>("Dart", (m, s) =>
+        var (main, sys) = Start<DartMaingame, DartGameSystem>(CommonDefine.Game.Dart, "Dart", (m, s) =>
         {
             var pin = At(m.dartPlayer.dartPinManager, "pin", Vector3.zero).gameObject;
             pin.AddComponent<DartPin>(); pin.AddComponent<Rigidbody>(); pin.AddComponent<BoxCollider>();
@@ -113,10 +117,7 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job27_Baseball_ASwingThatMeetsThePitchAtThePlateIsAHomerunOf125Metres()
     {
-        Download();
-        InGameScene.SignInAndStart(CommonDefine.Game.Baseball);
-        EquipBundle(CommonDefine.Game.Baseball);
-        var (main, sys) = InGameScene.Build<BaseballMaingame, BaseballGameSystem>("Baseball", (m, s) =>
+        var (main, sys) = Start<BaseballMaingame, BaseballGameSystem>(CommonDefine.Game.Baseball, "Baseball", (m, s) =>
         {
             var bm = m.baseballBallManager;
             bm.startPosition = At(bm, "start", new Vector3(0, 1, 18));
@@ -151,10 +152,7 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job28_Basketball_ABallPickedAndSwipedUpThroughBothGoalLinesWithoutTheRingIsACleanGoal()
     {
-        Download();
-        InGameScene.SignInAndStart(CommonDefine.Game.BasketBall);
-        EquipBundle(CommonDefine.Game.BasketBall);
-        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall", (m, s) =>
+        var (main, sys) = Start<BasketBallMainGame, BasketBallGameSystem>(CommonDefine.Game.BasketBall, "BasketBall", (m, s) =>
         {
             At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
             for (int i = 0; i < 2; i++)
@@ -190,9 +188,7 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job26_AFootball_AnUpwardSwipeKicksTheBallOntoThePointTargetAndTheNextOneOverTheDeadLineMisses()
     {
-        Download();
-        InGameScene.SignInAndStart(CommonDefine.Game.AFootball);
-        var (main, sys) = InGameScene.Build<AFootballMainGame, AFootballGameSystem>("AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
+        var (main, sys) = Start<AFootballMainGame, AFootballGameSystem>(CommonDefine.Game.AFootball, "AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
         var ball = main.aFootball;
         Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.shadowObject.activeSelf, 200, 1f / 60f));
         Tick(2);
@@ -219,10 +215,7 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job29_Bowling_AThrowFromTheArmRollsTheBallAndSevenFallenPinsScoreSevenHundred()
     {
-        Download();
-        InGameScene.SignInAndStart(CommonDefine.Game.Bowling);
-        EquipBundle(CommonDefine.Game.Bowling);
-        var (main, sys) = InGameScene.Build<BowlingMainGame, BowlingGameSystem>("Bowling", (m, s) =>
+        var (main, sys) = Start<BowlingMainGame, BowlingGameSystem>(CommonDefine.Game.Bowling, "Bowling", (m, s) =>
         {
             At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
             var arm = At(m, "arm", Vector3.zero).gameObject.AddComponent<BowlingBallCatchArm>();
