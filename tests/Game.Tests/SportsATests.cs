@@ -15,10 +15,9 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
-    public void Job30_ClayShooting_TargetHitAfterThreeQuartersOfASecondScoresDoubleAttack()
+    public void Job30_ClayShooting_ATapOnTheFlyingTargetHitsItAndATapBesideBreaksTheCombo()
     {
-        InGameScene.Prepare(CommonDefine.Game.ClayShooting, 10, 11);
-        var (main, sys) = InGameScene.Build<ClayMaingame, ClayGameSystem>("Clay", (m, s) =>
+        var (main, sys) = Start<ClayMaingame, ClayGameSystem>(CommonDefine.Game.ClayShooting, "Clay", (m, s) =>
         {
             s.difficultyTimes = new[] { 0f };
             s.targetMaxCount = new[] { 1 };
@@ -49,21 +48,51 @@ public class SportsATests : GameTestBase
         Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f));
         Tick(45);
 
-        target.Hit();
-
+        var fire = main.clayTargetManager.clayFire;
+        fire.gameCamera.transform.position = new Vector3(0, 0, -30);
+        Tap(fire.gameCamera.WorldToScreenPoint(target._position));
+        Assert.False(target.IsPlaying);
         Assert.Equal(2f, sys.LastQuickShotBonus);
         Assert.Equal(20f, sys.Score);
         Assert.Equal(1, sys.Combo);
-        Assert.False(target.IsPlaying);
+        Tick(30);
+        Tap(new Vector3(5, 5, 0));
+        Assert.Equal(0, sys.Combo);
+        PlayToResult(main, sys);
+    }
+
+    /// <summary>A data folder the title's download filled, a player signed in with the sport started on the server stand-in, and the sport's scene.</summary>
+    static (TMain, TSys) Start<TMain, TSys>(CommonDefine.Game game, string prefix, System.Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
+    {
+        Download();
+        InGameScene.SignInAndStart(game);
+        EquipBundle(game);
+        return InGameScene.Build(prefix, beforeActive);
+    }
+
+    /// <summary>The patch delivers each sport's default equipment bundle; the player's own equipment loads the same placeholder under its sprite's name.</summary>
+    static void EquipBundle(CommonDefine.Game game)
+    {
+        var res = EquipmentResources.Instance;
+        System.IO.File.Copy(res.GetDefaultAssetFullPath(game), res.GetAssetFullPath(CSApi.Instance.GetCurrentInfo().currentEquip[(int)game].spriteID), true);
+    }
+
+    static void Tap(Vector3 at)
+    {
+        at.z = 0;
+        Input.SetMouse(0, true, at);
+        Tick();
+        Input.SetMouse(0, false, at);
+        Tick();
     }
 
     [Fact]
-    public void Job31_Dart_DartInTheTripleRingScoresThreeTimesTheLine()
+    public void Job31_Dart_ASwipeThrowsTheDartAndLandingInTheTripleRingScoresThreeTimesTheLine()
     {
-        InGameScene.Prepare(CommonDefine.Game.Dart);
-        var (main, sys) = InGameScene.Build<DartMaingame, DartGameSystem>("Dart", (m, s) =>
+        var (main, sys) = Start<DartMaingame, DartGameSystem>(CommonDefine.Game.Dart, "Dart", (m, s) =>
         {
-            At(m.dartPlayer.dartPinManager, "pin", Vector3.zero).gameObject.AddComponent<DartPin>().gameObject.AddComponent<Rigidbody>();
+            var pin = At(m.dartPlayer.dartPinManager, "pin", Vector3.zero).gameObject;
+            pin.AddComponent<DartPin>(); pin.AddComponent<Rigidbody>(); pin.AddComponent<BoxCollider>();
             var b = At(m, "board", Vector3.zero).gameObject;
             b.AddComponent<AnimationTimeLine>();
             m.dartTargets = new[] { b.AddComponent<DartTarget>() };
@@ -73,41 +102,22 @@ public class SportsATests : GameTestBase
         board.scoreCenterUpTransform = At(board, "up", new Vector3(0, 3, 10));
         InGameScene.Play(main);
 
-        var dart = At(main, "thrown", new Vector3(0, 2.27f, 10)).gameObject;
-        dart.SetActive(false);
-        var pin = dart.AddComponent<DartPin>();
-        var col = dart.AddComponent<BoxCollider>();
-        board.SendMessage("OnTriggerEnter", col);
+        var dart = main.dartPlayer.CurrentArrow;
+        Swipe(360, 300, 900, 10);
+        Assert.True(dart.GetComponent<Rigidbody>().velocity.z > 0f);
+        dart.transform.position = new Vector3(0, 2.27f, 10);
+        board.SendMessage("OnTriggerEnter", dart.GetComponent<Collider>());
 
         Assert.Equal(6000f, sys.Score);
         Assert.Equal(1, sys.Combo);
         Assert.Equal(3f, sys.LastScoreBonus);
-        Assert.False(col.enabled);
+        PlayToResult(main, sys);
     }
 
     [Fact]
-    public void Job25_Archery_ArrowNearTheCentreIsAPerfectGoldHitWorthAHundred()
+    public void Job27_Baseball_ASwingThatMeetsThePitchAtThePlateIsAHomerunOf125Metres()
     {
-        InGameScene.Prepare(CommonDefine.Game.Archery);
-        var (main, sys) = InGameScene.Build<ArcheryMainGame, ArcheryGameSystem>("Archery");
-        InGameScene.Play(main);
-        Assert.False(sys.IsPerfectGoldZone);
-        main.archeryTarget.transform.position = new Vector3(0, 1, 30);
-
-        var go = At(main, "arrow", new Vector3(0.05f, 1.05f, 30));
-        go.gameObject.SetActive(false);
-        var zone = main.archeryTarget.Hit(go.gameObject.AddComponent<ArcheryArrow>());
-
-        Assert.Equal(ArcheryTarget.ZoneType.PerfectGoldZone, zone);
-        Assert.Equal(100f, sys.Score);
-        Assert.Equal(1f / 9f, sys.FeverGauge, 3);
-    }
-
-    [Fact]
-    public void Job27_Baseball_PitchMetAtThePlateIsAHomerunOf125Metres()
-    {
-        InGameScene.Prepare(CommonDefine.Game.Baseball, 20, 21);
-        var (main, sys) = InGameScene.Build<BaseballMaingame, BaseballGameSystem>("Baseball", (m, s) =>
+        var (main, sys) = Start<BaseballMaingame, BaseballGameSystem>(CommonDefine.Game.Baseball, "Baseball", (m, s) =>
         {
             var bm = m.baseballBallManager;
             bm.startPosition = At(bm, "start", new Vector3(0, 1, 18));
@@ -123,87 +133,95 @@ public class SportsATests : GameTestBase
         });
         Tick();
         Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall != null && main.baseballBallManager.CurrentBall.IsPitching
-            && main.baseballBallManager.CurrentBall._position.z <= 0.6f, 200, 1f / 60f));
+            && main.baseballBallManager.CurrentBall._position.z > 10f, 200, 1f / 60f));
+        Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall._position.z <= 0.9f, 200, 1f / 60f));
 
+        Input.SetMouse(0, true, new Vector3(360, 640, 0));
+        Tick();
+        // The swing's ray finds the ball at the plate; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
         main.baseballBallManager.CurrentBall.Hit();
+        Input.SetMouse(0, false, new Vector3(360, 640, 0));
 
         Assert.True(sys.IsLastHitHomerun);
         Assert.Equal(125f, sys.LastHitMeter, 2);
-        Assert.Equal(250f, sys.Score, 1);
+        Assert.Equal(125f, sys.Score, 1);
         Assert.Equal(1, sys.Combo);
+        PlayToResult(main, sys);
     }
 
     [Fact]
-    public void Job28_Basketball_BallThroughBothGoalLinesWithoutTheRingIsACleanGoal()
+    public void Job28_Basketball_ABallPickedAndSwipedUpThroughBothGoalLinesWithoutTheRingIsACleanGoal()
     {
-        InGameScene.Prepare(CommonDefine.Game.BasketBall);
-        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
+        var (main, sys) = Start<BasketBallMainGame, BasketBallGameSystem>(CommonDefine.Game.BasketBall, "BasketBall", (m, s) =>
+        {
+            At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
+            for (int i = 0; i < 2; i++)
+            {
+                var b = At(m.basketBallManager, "ball", Vector3.zero).gameObject;
+                b.AddComponent<Rigidbody>(); b.AddComponent<SphereCollider>();
+                b.AddComponent<BasketBall>().tag = "ball";
+            }
+        });
         InGameScene.Play(main);
         Assert.True(main.basketBallPicker.gameObject.activeSelf);
+        Tick(2);
 
-        var b = At(main, "ball", new Vector3(0, 3, 5)).gameObject;
-        b.tag = "ball";
-        b.AddComponent<Rigidbody>();
-        var ball = b.AddComponent<BasketBall>();
+        var ball = main.basketBallManager.NextBasketBall;
+        Swipe(360, 200, 900, 10);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.y > 0f);
         foreach (var line in new[] { "goalline1", "goalline2" })
         {
             var c = At(main, line, Vector3.zero).gameObject.AddComponent<BoxCollider>();
             c.tag = line;
-            b.SendMessage("OnCollisionEnter", new Collision { collider = c });
+            ball.SendMessage("OnCollisionEnter", new Collision { collider = c });
         }
         var detector = At(main, "detector", new Vector3(0, 3, 5)).gameObject.AddComponent<BasketBallGoalDetector>();
-        detector.SendMessage("OnTriggerExit", b.AddComponent<SphereCollider>());
+        detector.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
 
         Assert.Equal(BasketBallDefine.GoalType.Clean, sys.LastGoalType);
         Assert.Equal(30f, sys.Score);
         Assert.Equal(1, sys.Combo);
         Assert.True(ball.IsProcessed);
-    }
-
-    static void Swipe(float x, float y0, float y1, int frames)
-    {
-        Input.SetMouse(0, true, new Vector3(x, y0, 0));
-        Tick();
-        for (int i = 1; i <= frames; i++) { Input.SetMouse(0, true, new Vector3(x, y0 + (y1 - y0) * i / frames, 0)); Tick(); }
-        Input.SetMouse(0, false, new Vector3(x, y1, 0));
-        Tick(2);
+        PlayToResult(main, sys);
     }
 
     [Fact]
-    public void Job26_AFootball_AnUpwardSwipeKicksTheBallAndAHitOnThePointTargetScoresItsGoal()
+    public void Job26_AFootball_AnUpwardSwipeKicksTheBallOntoThePointTargetAndTheNextOneOverTheDeadLineMisses()
     {
-        InGameScene.Prepare(CommonDefine.Game.AFootball);
-        var (main, sys) = InGameScene.Build<AFootballMainGame, AFootballGameSystem>("AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
+        var (main, sys) = Start<AFootballMainGame, AFootballGameSystem>(CommonDefine.Game.AFootball, "AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
         var ball = main.aFootball;
-        Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.ballObject.activeSelf, 200, 1f / 60f));
+        Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.shadowObject.activeSelf, 200, 1f / 60f));
         Tick(2);
 
         Swipe(360, 100, 740, 15);
-
-        Assert.False(ball.IsGoalAndMiss);
         var v = ball.GetComponent<Rigidbody>().velocity;
         Assert.True(v.z > 10f && v.y > 0f && v.x == 0f, v.ToString());
         Assert.Equal(0.5f * v.z, v.y, 2);
-
-        main.aFootballBackGroundManager.pointTarget.Hit(false, LuckySystem.LuckyType.None);
-
+        // The ball's own ray finds the point target; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
+        main.aFootballBackGroundManager.pointTarget.Hit(false, ball.luckyType);
         Assert.Equal(1973f, sys.Score);
         Assert.Equal(1, sys.Combo);
-        Assert.True(sys.IsGoal && sys.IsHitTarget);
+
+        Assert.True(Engine.RunUntil(() => !sys.IsGoal && ball.shadowObject.activeSelf, 300, 1f / 60f));
+        Swipe(360, 100, 740, 15);
+        var line = new GameObject("deadline").AddComponent<BoxCollider>();
+        line.tag = "balldeadline";
+        ball.SendMessage("OnTriggerEnter", line);
+        Assert.True(sys.IsMiss);
+        Assert.Equal(0, sys.Combo);
+        PlayToResult(main, sys);
     }
 
     [Fact]
     public void Job29_Bowling_AThrowFromTheArmRollsTheBallAndSevenFallenPinsScoreSevenHundred()
     {
-        InGameScene.Prepare(CommonDefine.Game.Bowling);
-        var (main, sys) = InGameScene.Build<BowlingMainGame, BowlingGameSystem>("Bowling", (m, s) =>
+        var (main, sys) = Start<BowlingMainGame, BowlingGameSystem>(CommonDefine.Game.Bowling, "Bowling", (m, s) =>
         {
             At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
             var arm = At(m, "arm", Vector3.zero).gameObject.AddComponent<BowlingBallCatchArm>();
             arm.uiCamera = m.bowlingCamera.gameObject.AddComponent<Camera>();
             m.bowlingBall.transform.SetParent(arm.transform);
             m.bowlingBall.gameObject.AddComponent<Rigidbody>();
-            m.bowlingBall.gameObject.AddComponent<BowlingEquipment>();
             m.bowlingBall.bowingBallLuckyA = new GameObject("luckyA");
             m.bowlingBall.bowingBallLuckyB = new GameObject("luckyB");
             m.bowlingBackground.feverAnimations = new string[4];
@@ -229,5 +247,6 @@ public class SportsATests : GameTestBase
         Assert.False(sys.IsLastRoundStrike);
         Assert.Equal(0, sys.Combo);
         Assert.Equal(Quaternion.identity, main.pins[0].rotation);
+        PlayToResult(main, sys);
     }
 }

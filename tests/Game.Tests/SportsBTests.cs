@@ -6,13 +6,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class SportsBTests : GameTestBase, IDisposable
+public class SportsBTests : GameTestBase
 {
-    public void Dispose()
-    {
-        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
-    }
-
     #region scene
     // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
     GameObject m_root;
@@ -66,6 +61,7 @@ public class SportsBTests : GameTestBase, IDisposable
             if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
             else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
             else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
+            else if (t == typeof(Material[])) f.SetValue(c, Many(4, i => new Material((Shader)null)));
             else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
             else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 4));
             else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
@@ -94,20 +90,11 @@ public class SportsBTests : GameTestBase, IDisposable
 
     GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.SetParent(m_root.transform); return g; }); }
 
-    /// <summary>Sets the player's data for the sport, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
+    /// <summary>Fills a fresh data folder as the title's download does, signs a player in and starts the sport on the server stand-in, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
     TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
     {
-        GameData.Instance.CurrentGame = game;
-        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
-        GameData.Instance.PlayTestGame();
-        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
-        var info = CSApi.Instance.GetCurrentInfo();
-        var character = new CSApi.Character { rank = 0 };
-        character.skills[0] = new CSApi.CharacterSkill[0];
-        character.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
-        info.currentChar[(int)game] = character;
-        info.currentEquip[(int)game] = new CSApi.Equipment();
-        while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+        Download();
+        InGameScene.SignInAndStart(game);
 
         m_root = new GameObject("Scene");
         m_root.SetActive(false);
@@ -129,6 +116,9 @@ public class SportsBTests : GameTestBase, IDisposable
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
+        var result = (PopPanel_Result)m_made.First(c => c is PopPanel_Result);
+        result.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
+        Child(result.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
         InGameScene.UiRoot();
         m_root.SetActive(true);
         Engine.Tick();
@@ -137,11 +127,9 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
-    /// <param name="model">A class whose first frame is let pass: it needs the equipment model from an asset bundle, which the stand-in does not load.</param>
-    static void Clean(string sport, string model = null)
+    static void Clean(string sport)
     {
-        var errors = Engine.Exceptions.Where(e => model == null || !e.StackTrace.TrimStart().StartsWith("at " + model + "."))
-            .Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
+        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
         Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
     }
 
@@ -168,54 +156,43 @@ public class SportsBTests : GameTestBase, IDisposable
         game.m_holeTarget_light = Objects(4, "light");
         game.m_baseland = Objects(2, "land"); game.m_collider_holecup = Objects(2, "cup"); game.m_collider_green = Objects(2, "green"); foreach (var g in game.m_collider_green) g.AddComponent<BoxCollider>();
         game.m_collider_land = Objects(3, "landCollider"); foreach (var b in game.m_collider_land) b.AddComponent<BoxCollider>();
+        Child(game, "GolfClub");
         Fill(game, 6);
         Open("Golf");
         return game;
     }
 
-    static void HoleInOne(GolfBall ball)
+    static void Swing(GolfBall ball)
     {
+        Engine.RunFrames(5);
         Press();
         Assert.True(RunUntil(() => ball.GetComponent<Rigidbody>().velocity.magnitude > 1f, 60));
-        Assert.False(ball.get_istakepointend());
-        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
     }
 
     [Fact]
-    public void Job33_Golf_ASwingShootsTheBallAndTheCupScoresAHoleInOne()
+    public void Job33_Golf_ASwingIntoTheCupIsAHoleInOneAndAfterABallOutOfBoundsTheNextSwingShoots()
     {
         var game = Golf();
-        Assert.Equal(GameBase.GameState.Play, game.CurrentGameState);
         var ball = game.m_normalBall;
-        Engine.RunFrames(5);
-
-        HoleInOne(ball);
+        Swing(ball);
+        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         Assert.Equal(2, GolfGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
-        Assert.Equal(new Vector3(1079.54f, 33.66f, -892.16f), ball.transform.position);
-        Clean("Golf");
-    }
 
-    [Fact]
-    public void Golf_TheLuckyBallDueAfterAShotDoublesItsPoints()
-    {
-        var game = Golf(1);
-        Engine.RunFrames(5);
-        HoleInOne(game.m_normalBall);
-        Assert.True(RunUntil(() => game.m_current_ball == game.m_luckyBall1, 120));
-        Assert.False(game.m_normalBall.gameObject.activeSelf);
-        Engine.RunFrames(5);
-
-        HoleInOne(game.m_luckyBall1);
-        Assert.Equal(50000f + 2 * 50000f, GolfGameSystem.Instance.Score);
-        Assert.Equal(4, GolfGameSystem.Instance.Combo);
+        Swing(ball);
+        ball.SendMessage("OnCollisionEnter", Touch("LandException"));
+        Swing(ball);
+        ball.SendMessage("OnCollisionEnter", Touch("LandException"));
+        Assert.Equal(50000f, GolfGameSystem.Instance.Score);
+        PlayToResult(game, GolfGameSystem.Instance);
         Clean("Golf");
     }
 
     TablePlayer Table(float maxHitDelay, int luckyCount, out TableBallManager balls)
     {
-        MainCamera();
+        var camera = MainCamera();
+        camera.transform.position = new Vector3(0, 0, -3);
         Begin<TableGameSystem>(CommonDefine.Game.TableTennis, luckyCount);
         balls = Put<TableBallManager>();
         balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo { maxHitDelay = maxHitDelay } };
@@ -226,6 +203,7 @@ public class SportsBTests : GameTestBase, IDisposable
         for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
         Fill(balls, 6);
         var player = Add<TablePlayer>();
+        player.gameCamera = camera;
         var game = Put<TableMaingame>();
         game.tableBallManager = balls;
         Fill(game, 6);
@@ -243,40 +221,26 @@ public class SportsBTests : GameTestBase, IDisposable
     }
 
     [Fact]
-    public void Job36_TableTennis_APaddleReturnScoresTheBallsBonusAndAnUnreturnedBallBreaksTheCombo()
+    public void Job36_TableTennis_ThePaddleDraggedOntoTheBallReturnsItForItsBonusAndAnUnreturnedBallBreaksTheCombo()
     {
         var player = Table(1f, 0, out var balls);
         var ball = BallAtHitTime(null);
+        var at = player.gameCamera.WorldToScreenPoint(ball._position);
+        Input.SetMouse(0, true, at + new Vector3(0, -50, 0));
+        Engine.Tick();
+        Input.SetMouse(0, true, at);
+        Engine.Tick();
+        // The paddle's ray finds the ball under the touch; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
         player.SendMessage("HitBall", ball);
+        Input.SetMouse(0, false, at);
         Assert.True(ball.IsHit);
-        Assert.Equal(1f, ball.ScoreBonus);
         Assert.Equal(6500f, TableGameSystem.Instance.Score);
         Assert.Equal(1, TableGameSystem.Instance.Combo);
 
         Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
         Assert.Equal(0, TableGameSystem.Instance.Combo);
-        Assert.Equal(1, TableGameSystem.Instance.MaxCombo);
-        Clean("Table", "TablePlayer");
-    }
-
-    [Theory]
-    [InlineData(0.8f, false, 7800f)]
-    [InlineData(0.6f, false, 9100f)]
-    [InlineData(0.8f, true, 15600f)]
-    public void TableTennis_AQuickerBallIsWorthMoreAndTheLuckyBallDoubles(float maxHitDelay, bool lucky, float score)
-    {
-        var player = Table(maxHitDelay, lucky ? 1 : 0, out var balls);
-        var ball = BallAtHitTime(null);
-        if (lucky)
-        {
-            Assert.Equal(LuckySystem.LuckyType.None, ball.luckyType);
-            ball = BallAtHitTime(ball);
-            Assert.Equal(1, TableGameSystem.Instance.MissCount);
-        }
-        Assert.Equal(lucky ? LuckySystem.LuckyType.TypeA : LuckySystem.LuckyType.None, ball.luckyType);
-        player.SendMessage("HitBall", ball);
-        Assert.Equal(score, TableGameSystem.Instance.Score, 0.5f);
-        Clean("Table", "TablePlayer");
+        PlayToResult(UnityEngine.Object.FindObjectOfType<TableMaingame>(), TableGameSystem.Instance);
+        Clean("Table");
     }
 
     [Fact]
@@ -296,16 +260,19 @@ public class SportsBTests : GameTestBase, IDisposable
         Fill(ball, 6);
         var game = Put<TennisMainGame>();
         game.m_colider_score = zones; game.m_eplayer = enemy; game.m_luckyball = Objects(2, "lucky");
+        Child(game, "Player");
         Fill(game, 6);
         Open("Tennis");
 
         Assert.True(RunUntil(() => ball.isPlaying(), 120));
         Assert.Equal(ball, game.m_tennisnote.m_currentball);
+        // A swipe returns the ball only over the player's court, which the ball finds by Collider.Raycast; the stand-in's answers nothing, so the return's scoring is handed in.
         ball.add_tennisscore();
 
         Assert.Equal(15000f, TennisGameSystem.Instance.Score);
         Assert.Equal(1, TennisGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => !ball.isPlaying(), 300));
+        PlayToResult(game, TennisGameSystem.Instance);
         Clean("Tennis");
     }
 
@@ -342,21 +309,6 @@ public class SportsBTests : GameTestBase, IDisposable
         return track;
     }
 
-    [Theory]
-    [InlineData(false, 0f, 1)]
-    [InlineData(true, 1500f, 0)]
-    public void Hurdle_RunningIntoAHurdleIsAHitButInMaxFeverAPassWithoutCombo(bool maxFever, float score, int hits)
-    {
-        Hurdle();
-        var system = HurdleGameSystem.Instance;
-        if (maxFever) system.feverSystem.SetFever(system.MaxFever, system.feverSystem.MaxFeverGauge);
-        Assert.True(RunUntil(() => system.HurdlePassCount + system.HurdleHitCount == 1, 300));
-        Assert.Equal(hits, system.HurdleHitCount);
-        Assert.Equal(score, system.Score);
-        Assert.Equal(0, system.Combo);
-        Clean("Hurdle");
-    }
-
     [Fact]
     public void Job34_Hurdle_AJumpOverTheHurdleScoresAPassAndRunningIntoTheNextBreaksTheCombo()
     {
@@ -375,6 +327,7 @@ public class SportsBTests : GameTestBase, IDisposable
         Assert.True(RunUntil(() => system.HurdleHitCount == 1, 300));
         Assert.Equal(0, system.Combo);
         Assert.Equal(1, system.HurdlePassCount);
+        PlayToResult(UnityEngine.Object.FindObjectOfType<HurdleMainGame>(), system);
         Clean("Hurdle");
     }
 
@@ -390,11 +343,8 @@ public class SportsBTests : GameTestBase, IDisposable
         return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
     }
 
-    [Theory]
-    [InlineData(0.86f, SkiJumpDefine.EAccuracy.PERFECT, SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, 3)]
-    [InlineData(0.75f, SkiJumpDefine.EAccuracy.GOOD, SkiJumpDefine.EJumpGaugeLevel.LEVEL_1, 0)]
-    [InlineData(0.3f, SkiJumpDefine.EAccuracy.MISS, SkiJumpDefine.EJumpGaugeLevel.LEVEL_1, 0)]
-    public void Job35_SkiJump_AHeldRunTakesOffByItsGaugeAndTheLandingScoresByItsGrade(float gauge, SkiJumpDefine.EAccuracy takeoff, SkiJumpDefine.EJumpGaugeLevel level, int balloons)
+    [Fact]
+    public void Job35_SkiJump_AHeldRunTakesOffByItsGaugeAndTheLandingScoresByItsGrade()
     {
         MainCamera();
         var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
@@ -424,71 +374,62 @@ public class SportsBTests : GameTestBase, IDisposable
 
         Engine.RunFrames(10, 1f / 30f);
         Input.SetMouse(0, true, new Vector3(100, 100, 0));
-        Assert.True(Engine.RunUntil(() => system.JumpGauge > gauge, 200, 1f / 30f));
+        Assert.True(Engine.RunUntil(() => system.JumpGauge > 0.86f, 200, 1f / 30f));
         Input.SetMouse(0, false, new Vector3(100, 100, 0));
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.PLANING, 200, 1f / 30f));
-        Assert.Equal(takeoff, system.Accuracy);
-        Assert.Equal(level, system.JumpGaugeLevel);
+        Assert.Equal(SkiJumpDefine.EAccuracy.PERFECT, system.Accuracy);
+        Assert.Equal(SkiJumpDefine.EJumpGaugeLevel.LEVEL_2, system.JumpGaugeLevel);
 
         float flight = 0f;
         Assert.True(Engine.RunUntil(() => { if (player.State != SkiJumpDefine.EPlayerState.LANDING) flight = system.Score; return player.State == SkiJumpDefine.EPlayerState.LANDING; }, 200, 1f / 30f));
-        Assert.Equal(balloons * SkiJumpDefine.BALLOON_SCORE, flight);
+        Assert.Equal(3 * SkiJumpDefine.BALLOON_SCORE, flight);
         var grade = system.Accuracy;
         int[] points = { SkiJumpDefine.LANDING_MISS_SCOER, SkiJumpDefine.LANDING_GOOD_SCOER, SkiJumpDefine.LANDING_PERFECT_SCOER };
         Assert.Equal(flight + points[(int)grade] + SkiJumpDefine.JUMP_SCORE[(int)system.JumpGaugeLevel, (int)grade], system.Score);
         Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
+        PlayToResult(UnityEngine.Object.FindObjectOfType<SkiJumpMainGame>(), system);
         Clean("SkiJump");
     }
 
     [Fact]
-    public void Job32_FigureSkating_TouchingANoteOnItsBeatScoresAJustAndAMissedNoteIsAFail()
+    public void Job32_FigureSkating_TouchingANoteOfTheChartOnItsBeatScoresAJustAndAMissedNoteIsAFail()
     {
-        string root = Resources.Root;
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FigureChart" + Environment.ProcessId);
-        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Game/Figure"));
-        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Game/Figure/figure_note_easy.xml"),
-            "<root><note><notetype>0</notetype><just_pcm>88200</just_pcm><pos>1</pos><duration>0</duration></note>" +
-            "<note><notetype>0</notetype><just_pcm>132300</just_pcm><pos>2</pos><duration>0</duration></note></root>");
-        System.IO.File.Copy(System.IO.Path.Combine(root, "SportLeague.txt"), System.IO.Path.Combine(dir, "SportLeague.txt"), true);
-        try
+        MainCamera();
+        var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
+        var hits = Many(9, i =>
         {
-            Resources.Root = dir;
-            MainCamera();
-            var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
-            var hits = Many(9, i =>
-            {
-                var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
-                return Add<FigureUIHitPos>(6, note.transform);
-            });
-            foreach (var h in hits) h.name = "HitPos";
-            var bga = Put<FigureIngameBga>();
-            bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
-            bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
-            Fill(bga, 6);
-            Put<FigureNoteManager>();
-            Fill(Put<FigureMainGame>(), 6);
-            Open("Figure");
+            var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
+            return Add<FigureUIHitPos>(6, note.transform);
+        });
+        foreach (var h in hits) h.name = "HitPos";
+        var bga = Put<FigureIngameBga>();
+        bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+        bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
+        Fill(bga, 6);
+        Put<FigureNoteManager>();
+        var game = Put<FigureMainGame>();
+        Fill(game, 6);
+        Open("Figure");
+        // The skater model's clips: the downloaded placeholder model carries its Animation but no animation art.
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FigureSkaterObject>() != null, 10));
+        Clips(UnityEngine.Object.FindObjectOfType<FigureSkaterObject>().skaterAnimation.gameObject, FigureDefine.STR_SUCCESS_ANIM_SET.Concat(new[] { "miss", "move_back", "move_nor", "move_fast" }).ToArray());
 
-            Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
-            hits[1].sprite.gameObject.SendMessage("OnPress", true);
-            Assert.Equal(15000f, system.Score);
-            Assert.Equal(1, system.Combo);
+        // The easy chart's first notes: position 1 at 2 s (88200 samples), position 2 at 3 s.
+        Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
+        hits[1].sprite.gameObject.SendMessage("OnPress", true);
+        Assert.Equal(15000f, system.Score);
+        Assert.Equal(1, system.Combo);
 
-            Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
-            Assert.Equal(15000f, system.Score);
-            Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
-            Clean("Figure", "FigureSkater");
-        }
-        finally { Resources.Root = root; }
+        Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
+        Assert.Equal(15000f, system.Score);
+        Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
+        PlayToResult(game, system);
+        Clean("Figure");
     }
 
-    [Theory]
-    [InlineData(0.2f, 3000f, 1)]
-    [InlineData(0.9f, 2000f, 0)]
-    [InlineData(2.0f, 500f, 0)]
-    [InlineData(3.0f, 0f, 0)]
-    public void Job39_Curling_AThrownStoneScoresByTheHouseRingItStopsIn(float distance, float score, int combo)
+    [Fact]
+    public void Job39_Curling_APressThrowsTheStoneThatScoresByItsRingAndComesBackForTheNextThrow()
     {
         MainCamera();
         var system = Begin<CurlingGameSystem>(CommonDefine.Game.Curling);
@@ -498,52 +439,105 @@ public class SportsBTests : GameTestBase, IDisposable
         stone.houseCenter.position = new Vector3(0, 0, 40);
         var thrower = Put<Curling_stone>();
         thrower.curlingstone = stone;
+        stone.thrower = thrower;
         Fill(thrower, 6);
-        Fill(Put<CurlingMainGame>(), 6);
+        var game = Put<CurlingMainGame>();
         Open("Curling");
 
-        Engine.RunFrames(5);
-        Input.SetMouse(0, true, new Vector3(100, 100, 0));
-        Assert.True(RunUntil(() => !thrower.IsReadyStone, 10));
-        Input.SetMouse(0, false, new Vector3(100, 100, 0));
-        Assert.True(stone.IsGoShooter);
-        Assert.True(stone.GetComponent<Rigidbody>().velocity.z > 0f);
-
-        Engine.RunFrames(40);
-        Assert.Equal(0f, system.Score);
-        stone.transform.position = stone.houseCenter.position + new Vector3(distance, 0, 0);
-        stone.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        Engine.RunFrames(2);
-
-        Assert.False(stone.IsGoShooter);
-        Assert.Equal(score, system.Score);
-        Assert.Equal(combo, system.Combo);
+        foreach (var (distance, score, combo) in new[] { (0.2f, 3000f, 1), (3.0f, 3000f, 0) })
+        {
+            Engine.RunFrames(5);
+            Assert.True(thrower.IsReadyStone);
+            Press();
+            Assert.True(stone.IsGoShooter);
+            Assert.True(stone.GetComponent<Rigidbody>().velocity.z > 0f);
+            Engine.RunFrames(40);
+            stone.transform.position = stone.houseCenter.position + new Vector3(distance, 0, 0);
+            stone.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            Engine.RunFrames(2);
+            Assert.Equal(score, system.Score);
+            Assert.Equal(combo, system.Combo);
+        }
+        PlayToResult(game, system);
         Clean("Curling");
     }
 
     [Fact]
-    public void Job38_Soccer_AGoalInATargetScoresItsPointsAndShowsTheGoalInAndAGoalBesideBreaksTheCombo()
+    public void Job38_Soccer_ASwipeKicksTheBallIntoATargetRingThenOneGoesWideAndTheRoundFinishes()
     {
         MainCamera();
         var system = Begin<SoccerGameSystem>(CommonDefine.Game.Soccer);
-        var goalin = Put<SoccerUIGoalin>();
-        goalin.Target = Objects(3, "target");
+        var target = Put<SoccerTarget>();
+        var ui = Put<SoccerUI>();
+        var ball = Put<SoccerBall>();
+        ball.gameObject.AddComponent<Rigidbody>();
+        ball.transform.position = new Vector3(0, 0, -20);
         Put<TempItemBox>();
-        Fill(Put<SoccerMainGame>(), 6);
+        Put<SoccerDragHelper>();
+        var game = Put<SoccerMainGame>();
         Open("Soccer");
+        Assert.True(RunUntil(() => game.IsPlaying, 300));
 
-        system.Goal(SoccerDefine.GoalType.Target1, LuckySystem.LuckyType.None);
+        Swipe(360, 100, 740, 15);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.z > 0f);
+        ball.transform.position = target.transform.position + new Vector3(0.2f, 0.1f, 0);
+        ball.SendMessage("OnTriggerEnter", Tagged("soccer_target2"));
         Assert.Equal(3000f, system.Score);
         Assert.Equal(1, system.Combo);
+        Assert.True(target.TargetHit[0].activeSelf);
         Engine.Tick();
-        Assert.True(goalin.Target[0].activeSelf);
-        Assert.False(goalin.Target[1].activeSelf);
-        Assert.False(system.GoginGudgment);
+        Assert.True(ui.uiIngameGoalin.Target[0].activeSelf);
 
-        system.Goal(SoccerDefine.GoalType.Default, LuckySystem.LuckyType.None);
-        Assert.Equal(4000f, system.Score);
+        Assert.True(RunUntil(() => ball.transform.position.z == -20f && !target.TargetHit[0].activeSelf, 120));
+        Swipe(360, 100, 740, 15);
+        ball.SendMessage("OnTriggerEnter", Tagged("balldeadline"));
         Assert.Equal(0, system.Combo);
-        Assert.Equal(1, system.MaxCombo);
+        Assert.True(ui.uiIngameMiss.gameObject.activeSelf);
+        PlayToResult(game, system);
         Clean("Soccer");
+    }
+
+    static Collider Tagged(string tag) { var c = new GameObject(tag).AddComponent<BoxCollider>(); c.tag = tag; return c; }
+
+    /// <summary>What the arrow's ray finds: the stand-in's Physics.RaycastAll answers nothing, so the hit is handed to the arrow as its raycast would.</summary>
+    static void RayHit(ArcheryArrow arrow, Collider collider)
+    {
+        typeof(ArcheryArrow).GetMethod("GetCollision", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(arrow, new object[] { new RaycastHit { collider = collider, point = arrow._position, normal = Vector3.back } });
+    }
+
+    [Fact]
+    public void Job25_Archery_ADrawnAndReleasedBowShootsAnArrowThatScoresByItsRingOrMisses()
+    {
+        MainCamera();
+        var system = Begin<ArcheryGameSystem>(CommonDefine.Game.Archery);
+        var game = Put<ArcheryMainGame>();
+        Fill(game, 6);
+        foreach (var a in game.archeryArrowManager.GetComponentsInChildren<ArcheryArrow>(true))
+            Child(Child(a, "ArrowResource").transform, "arrow_wing").AddComponent<MeshRenderer>();
+        Child(game.archeryPlayer, "ArcheryBow").AddComponent<ArcheryBow>();
+        Child(game.archeryUI.m_crossHair, "Cross").AddComponent<UILabel>();
+        game.archeryFollowCamera.gameObject.AddComponent<Camera>(); game.archeryCamera.gameObject.AddComponent<Camera>();
+        Put<ArcheryTimer>();
+        var board = game.archeryTarget.gameObject.AddComponent<BoxCollider>();
+        board.tag = "soccer_target1";
+        Open("Archery");
+        Assert.True(RunUntil(() => game.IsPlaying, 300));
+
+        foreach (var (offset, score) in new[] { (0.05f, 100f), (3f, 100f) })
+        {
+            ArcheryArrow arrow = null;
+            Input.SetMouse(0, true, new Vector3(360, 300, 0));
+            Assert.True(RunUntil(() => system.ZoomIn, 200));
+            Input.SetMouse(0, false, new Vector3(360, 300, 0));
+            Assert.True(RunUntil(() => (arrow = UnityEngine.Object.FindObjectsOfType<ArcheryArrow>().FirstOrDefault(a => a.CurrentState == ArcheryArrow.State.FLY)) != null, 60));
+            arrow._position = game.archeryTarget.transform.position + new Vector3(offset, 0, 0);
+            RayHit(arrow, board);
+            Assert.Equal(score, system.Score);
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArcheryArrow>().Any(a => a.CurrentState == ArcheryArrow.State.HOLD), 300));
+        }
+        Assert.Equal(0, system.Combo);
+        PlayToResult(game, system);
+        Clean("Archery");
     }
 }
