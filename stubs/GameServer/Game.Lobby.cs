@@ -241,17 +241,17 @@ namespace GameServer
             return Successed;
         }
 
-        // Hall of fame (x42): 1 everyone, 2 the friends named; a sport's list holds this week's board (1) and the champions of past weeks (2).
+        // Hall of fame (x42): 1 everyone, 2 the friends named; a sport's list holds this week's board from the top (1, the leaderboard's Top view) and around the player (2, its Self view).
         List<object> HallOfFame(User u, List<User> all, List<User> friends)
         {
             return new[] { 1, 2 }.Select(kind => (object)new Dictionary<string, object> { { "c49", kind }, { "x42", Sports.Select(s =>
             {
                 var pool = kind == 1 ? all : friends;
                 var now = pool.Where(x => Best(x, s, Week(0)) > 0 || x == u).OrderByDescending(x => Best(x, s, Week(0))).ToList();
-                var past = Enumerable.Range(1, 10).Select(w => pool.OrderByDescending(x => Best(x, s, Week(w))).FirstOrDefault(x => Best(x, s, Week(w)) > 0)).ToList();
+                Func<int, List<object>> rows = from => now.Select((x, i) => (object)RankRow(x, i + 1, u, Best(x, s, Week(0)), s)).Skip(from).Take(RankRows).ToList();
                 return (object)new Dictionary<string, object> { { "c49", s }, { "c50", now.Count }, { "x42", new List<object> {
-                    new Dictionary<string, object> { { "c49", 1 }, { "x42", now.Take(RankRows).Select((x, i) => (object)RankRow(x, i + 1, u, Best(x, s, Week(0)), s)).ToList() } },
-                    new Dictionary<string, object> { { "c49", 2 }, { "x42", past.Select((x, w) => x == null ? null : (object)RankRow(x, w + 1, u, Best(x, s, Week(w + 1)), s)).Where(x => x != null).ToList() } } } } };
+                    new Dictionary<string, object> { { "c49", 1 }, { "x42", rows(0) } },
+                    new Dictionary<string, object> { { "c49", 2 }, { "x42", rows(Math.Max(0, now.IndexOf(u) - RankRows / 2)) } } } } };
             }).ToList() } }).ToList();
         }
         #endregion
