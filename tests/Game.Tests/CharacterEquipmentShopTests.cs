@@ -122,6 +122,8 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         CommonDefine.ContentsDefine.gacha_Char_Special_1_CostType = (CommonDefine.CostType)Convert.ToInt32(reply["w46"]);
         CommonDefine.ContentsDefine.i32Gacha_Char_Special_1_Cost = Convert.ToInt32(reply["w47"]);
         AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
+        // The login's equipment by sport, as the title's LoginCallback files it (a chest's equipment joins its sport's list).
+        CSApi.Instance.GetEquipmentInfo().equipments = ((List<object>)reply["EquipInfo"]).Select(e => Convert.ToInt32(((Dictionary<string, object>)e)["EquipSportsType"])).Distinct().ToDictionary(s => s, s => new List<CSApi.Equipment>());
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
         Call(cb => CSApi.Instance.DailyTasksInfo(cb));
         return uid;

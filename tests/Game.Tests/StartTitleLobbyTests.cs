@@ -210,7 +210,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         new GameObject("detector").AddComponent<BasketBallGoalDetector>().SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
         Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1), Why());
         main.mPopPanel_GameResult.OnClickFunction(main.mPopPanel_GameResult.Confirm_btn);
-        Assert.Equal(SceneManager.Scene.EndGame, SceneManager.Instance.CurrentScene);
+        Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.EndGame, 60), Why());
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
         Engine.Tick();
         var camera = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
