@@ -177,13 +177,13 @@ namespace GameServer
         static int[] ShareReward(int i) { return i % 5 == 0 ? new[] { 13, 5 } : new[] { 1, 100 * i }; }
         static readonly int[][] InviteRewards = { new[] { 1, 500, 0 }, new[] { 5, 0, 10 }, new[] { 10, 2000, 20 } };
 
-        // Invites sent through the platform count up; each reward row reached is paid once.
+        // Invites sent through the platform count up; each reward row reached is paid once. The invite pop-up takes the count and the gift points, pet experience and stamina it now holds.
         int RecommendToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var l = L(u);
             l.Recommends += Math.Max(0, Int(q, "a26"));
             for (; l.InvitesRewarded < InviteRewards.Length && l.Recommends >= InviteRewards[l.InvitesRewarded][0]; l.InvitesRewarded++) { u.GameMoney += InviteRewards[l.InvitesRewarded][1]; u.Cash += InviteRewards[l.InvitesRewarded][2]; }
-            r["RecommendCnt"] = l.Recommends;
+            r["RecommendCnt"] = r["a26"] = r["b84"] = l.Recommends; r["b17"] = u.GiftPoint; r["b16"] = u.PetExp; r["b09"] = u.Stamina;
             return Successed;
         }
 
