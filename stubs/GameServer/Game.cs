@@ -162,7 +162,8 @@ namespace GameServer
             u.Token = ++m_nextToken;
             r["TOK"] = u.Token;
             r["a03"] = u.LoginCount++;
-            if (first) { r["b45"] = u.GameMoney; r["b46"] = u.Cash; r["b47"] = 0; for (int s = 0; s < SportCount; s++) NewEquip(u, 1, s, 1); }
+            // A new player's starter in each sport is that sport's module (index + 1), the equip<module>.ab bundle the patch serves for it.
+            if (first) { r["b45"] = u.GameMoney; r["b46"] = u.Cash; r["b47"] = 0; for (int s = 0; s < SportCount; s++) NewEquip(u, s + 1, s, 1); }
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
