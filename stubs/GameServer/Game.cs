@@ -183,6 +183,7 @@ namespace GameServer
             r["a09"] = u.GameMoney; r["a10"] = u.Cash; r["a22"] = u.GiftPoint; r["a12"] = (double)u.Score; r["b81"] = u.BuyCashCount;
             foreach (var k in new[] { "x06", "x07", "x08", "x19", "x20" }) r.TryAdd(k, new List<object>());
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
+            AvatarReply(u, r);
             LoginBonusLog(u, r);
             // Experience each level needs, as FinishGame counts it: 100 x level.
             r["UserLevelEffect"] = new List<object> { Enumerable.Range(1, 99).ToDictionary(l => l.ToString(), l => (object)(l * 100)) };
@@ -315,7 +316,8 @@ namespace GameServer
         #region Characters
         static bool Unlocked(User u, Avatar a) { return u.Level >= a.Unlock || u.Chars.Contains(a.Id); }
 
-        // One entry an avatar and grade: the grade's skills (slot j opens at grade j + 1), the avatar's rank and, on its first entry, its sport skills.
+        // One entry an avatar and grade: the grade's skills (slot j opens at grade j + 1), the avatar's rank and, on its first entry, its sport skills
+        // with AvatarUsing 1 where it is the sport's character, 2 in the sport last played (the lobby's current game).
         int AvatarReply(User u, Dictionary<string, object> r)
         {
             var list = new List<object>();
@@ -329,7 +331,7 @@ namespace GameServer
                     if (g == 1)
                         d["x37"] = Enumerable.Range(0, SportCount).Select(s => { a.Points.TryGetValue(s, out int p); return (object)new Dictionary<string, object> {
                             { "c33", s }, { "SkillType", s % 3 + 1 }, { "c34", p }, { "c35", 2 * p }, { "c36", 2 * (p + 1) }, { "c37", SkillCoin * (p + 1) }, { "c38", SkillTicket * (p + 1) },
-                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id == u.CurrentAvatar ? 1 : 0 } }; }).ToList();
+                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id != CurrentChar(u, s) ? 0 : s == L(u).Sport ? 2 : 1 } }; }).ToList();
                     list.Add(d);
                 }
             r["x36"] = list;

@@ -157,6 +157,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.True(AccountManager.Instance.IsFirstLogin);
         Assert.True(AccountManager.Instance.GameMoney > 0);
         Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
+        Assert.Same(CSApi.Instance.GetCurrentInfo().lastUsedChar, CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame]);
         Assert.Equal(7, CSApi.Instance.GetLoginRewardInfo().rewards.Length);
     }
 
