@@ -78,7 +78,7 @@ namespace GameServer
                 { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
-                { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a)) return NotExistsChar; u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
+                { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a) && u.Chars.Count > 0) return NotExistsChar; if (u.Chars.Count == 0) u.Chars.Add(a.Id); u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
                 { "GiftBoxInfo", (u, q, r) => ChestReply(u, r) }, { "GiftBoxStart", GiftBoxStart }, { "GiftBoxTime", GiftBoxTime }, { "GiftBoxOpen", GiftBoxOpen },
                 { "ChooseEquip", ChooseEquip },
                 { "MergeShopInfo", MergeShopInfo }, { "BuyShopMerge", BuyShopMerge }, { "ShopInfo", RankShopInfo }, { "BuyShopItem", BuyShopItem },
@@ -314,7 +314,8 @@ namespace GameServer
         }
 
         #region Characters
-        static bool Unlocked(User u, Avatar a) { return u.Level >= a.Unlock || u.Chars.Contains(a.Id); }
+        // A new player has no character unlocked (the lobby then shows the first pick, tutorial 200); AvatarSet keeps its first pick, any character offered.
+        static bool Unlocked(User u, Avatar a) { return u.Chars.Count > 0 && u.Level >= a.Unlock || u.Chars.Contains(a.Id); }
 
         // One entry an avatar and grade: the grade's skills (slot j opens at grade j + 1), the avatar's rank and, on its first entry, its sport skills
         // with AvatarUsing 1 where it is the sport's character, 2 in the sport last played (the lobby's current game).

@@ -102,7 +102,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.True(result);
     }
 
-    // Signs a new player in through CSApi.Login, keeps the reply's token and balances and loads the certificates and daily tasks, as the title does.
+    // Signs a new player in through CSApi.Login, keeps the reply's token and balances and loads the certificates and daily tasks, as the title does; picks the first character as tutorial 200 does.
     static string LogIn()
     {
         string uid = "j2-" + Guid.NewGuid().ToString("N");
@@ -126,6 +126,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         CSApi.Instance.GetEquipmentInfo().equipments = ((List<object>)reply["EquipInfo"]).Select(e => Convert.ToInt32(((Dictionary<string, object>)e)["EquipSportsType"])).Distinct().ToDictionary(s => s, s => new List<CSApi.Equipment>());
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
         Call(cb => CSApi.Instance.DailyTasksInfo(cb));
+        Call(cb => CSApi.Instance.AvatarSet(1001, cb));
         return uid;
     }
 

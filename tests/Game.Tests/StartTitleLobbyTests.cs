@@ -234,8 +234,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void FirstSelect_ANewPlayersPickIsSetOnTheServerAndTheLobbyOpens()
     {
         SignedIn();
-        var skills = new System.Collections.Generic.Dictionary<int, CSApi.CharacterSkill[]> { { 1, new[] { new CSApi.CharacterSkill() } } };
-        CSApi.Instance.GetCharacterInfo().characters = new[] { 1001, 1002 }.Select(id => new CSApi.Character { id = id, skills = skills }).ToArray();
         var lobby = Build<MainLobby>(3);
         lobby.mTopPanel.type = PanelType.Top;
         lobby.LobbyPanelManager.gamePanels = new GamePanel[] { lobby.mTopPanel };
@@ -246,9 +244,9 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.True(first.IsIn && lobby.PopTutorial.IsTeaching);
         Engine.Tick();
 
-        Click(first.selections[0].gameObject);
+        Click(first.selections[1].gameObject);
         Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 600), Why());
-        Assert.Equal(1001, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
+        Assert.Equal(1002, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
         Assert.False(lobby.PopTutorial.IsTeaching);
     }
 
