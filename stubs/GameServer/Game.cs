@@ -78,7 +78,7 @@ namespace GameServer
                 { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
-                { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a)) return NotExistsChar; u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
+                { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a) && u.Chars.Count > 0) return NotExistsChar; if (u.Chars.Count == 0) u.Chars.Add(a.Id); u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
                 { "GiftBoxInfo", (u, q, r) => ChestReply(u, r) }, { "GiftBoxStart", GiftBoxStart }, { "GiftBoxTime", GiftBoxTime }, { "GiftBoxOpen", GiftBoxOpen },
                 { "ChooseEquip", ChooseEquip },
                 { "MergeShopInfo", MergeShopInfo }, { "BuyShopMerge", BuyShopMerge }, { "ShopInfo", RankShopInfo }, { "BuyShopItem", BuyShopItem },
@@ -162,7 +162,8 @@ namespace GameServer
             u.Token = ++m_nextToken;
             r["TOK"] = u.Token;
             r["a03"] = u.LoginCount++;
-            if (first) { r["b45"] = u.GameMoney; r["b46"] = u.Cash; r["b47"] = 0; for (int s = 0; s < SportCount; s++) NewEquip(u, 1, s, 1); }
+            // A new player's starter in each sport is that sport's module (index + 1), the equip<module>.ab bundle the patch serves for it.
+            if (first) { r["b45"] = u.GameMoney; r["b46"] = u.Cash; r["b47"] = 0; for (int s = 0; s < SportCount; s++) NewEquip(u, s + 1, s, 1); }
             r["a02"] = u.Country;
             r["v05"] = true;
             r["v04"] = u.ReceiveStamina ? 1 : 0;
@@ -182,6 +183,7 @@ namespace GameServer
             r["a09"] = u.GameMoney; r["a10"] = u.Cash; r["a22"] = u.GiftPoint; r["a12"] = (double)u.Score; r["b81"] = u.BuyCashCount;
             foreach (var k in new[] { "x06", "x07", "x08", "x19", "x20" }) r.TryAdd(k, new List<object>());
             r["EquipInfo"] = u.Equips.Cast<object>().ToList();
+            AvatarReply(u, r);
             LoginBonusLog(u, r);
             // Experience each level needs, as FinishGame counts it: 100 x level.
             r["UserLevelEffect"] = new List<object> { Enumerable.Range(1, 99).ToDictionary(l => l.ToString(), l => (object)(l * 100)) };
@@ -311,9 +313,11 @@ namespace GameServer
         }
 
         #region Characters
-        static bool Unlocked(User u, Avatar a) { return u.Level >= a.Unlock || u.Chars.Contains(a.Id); }
+        // A new player has no character unlocked (the lobby then shows the first pick, tutorial 200); AvatarSet keeps its first pick, any character offered.
+        static bool Unlocked(User u, Avatar a) { return u.Chars.Count > 0 && u.Level >= a.Unlock || u.Chars.Contains(a.Id); }
 
-        // One entry an avatar and grade: the grade's skills (slot j opens at grade j + 1), the avatar's rank and, on its first entry, its sport skills.
+        // One entry an avatar and grade: the grade's skills (slot j opens at grade j + 1), the avatar's rank and, on its first entry, its sport skills
+        // with AvatarUsing 1 where it is the sport's character, 2 in the sport last played (the lobby's current game).
         int AvatarReply(User u, Dictionary<string, object> r)
         {
             var list = new List<object>();
@@ -327,7 +331,7 @@ namespace GameServer
                     if (g == 1)
                         d["x37"] = Enumerable.Range(0, SportCount).Select(s => { a.Points.TryGetValue(s, out int p); return (object)new Dictionary<string, object> {
                             { "c33", s }, { "SkillType", s % 3 + 1 }, { "c34", p }, { "c35", 2 * p }, { "c36", 2 * (p + 1) }, { "c37", SkillCoin * (p + 1) }, { "c38", SkillTicket * (p + 1) },
-                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id == u.CurrentAvatar ? 1 : 0 } }; }).ToList();
+                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id != CurrentChar(u, s) ? 0 : s == L(u).Sport ? 2 : 1 } }; }).ToList();
                     list.Add(d);
                 }
             r["x36"] = list;

@@ -157,6 +157,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.True(AccountManager.Instance.IsFirstLogin);
         Assert.True(AccountManager.Instance.GameMoney > 0);
         Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
+        Assert.Same(CSApi.Instance.GetCurrentInfo().lastUsedChar, CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame]);
         Assert.Equal(7, CSApi.Instance.GetLoginRewardInfo().rewards.Length);
     }
 
@@ -210,7 +211,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         new GameObject("detector").AddComponent<BasketBallGoalDetector>().SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
         Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1), Why());
         main.mPopPanel_GameResult.OnClickFunction(main.mPopPanel_GameResult.Confirm_btn);
-        Assert.Equal(SceneManager.Scene.EndGame, SceneManager.Instance.CurrentScene);
+        Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.EndGame, 60), Why());
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
         Engine.Tick();
         var camera = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
@@ -233,8 +234,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void FirstSelect_ANewPlayersPickIsSetOnTheServerAndTheLobbyOpens()
     {
         SignedIn();
-        var skills = new System.Collections.Generic.Dictionary<int, CSApi.CharacterSkill[]> { { 1, new[] { new CSApi.CharacterSkill() } } };
-        CSApi.Instance.GetCharacterInfo().characters = new[] { 1001, 1002 }.Select(id => new CSApi.Character { id = id, skills = skills }).ToArray();
         var lobby = Build<MainLobby>(3);
         lobby.mTopPanel.type = PanelType.Top;
         lobby.LobbyPanelManager.gamePanels = new GamePanel[] { lobby.mTopPanel };
@@ -245,9 +244,9 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.True(first.IsIn && lobby.PopTutorial.IsTeaching);
         Engine.Tick();
 
-        Click(first.selections[0].gameObject);
+        Click(first.selections[1].gameObject);
         Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 600), Why());
-        Assert.Equal(1001, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
+        Assert.Equal(1002, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
         Assert.False(lobby.PopTutorial.IsTeaching);
     }
 
