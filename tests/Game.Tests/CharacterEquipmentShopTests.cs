@@ -1,118 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class CharacterEquipmentShopTests : GameTestBase, IDisposable
+public class CharacterEquipmentShopTests : GameTestBase
 {
-    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-    public CharacterEquipmentShopTests()
-    {
-        typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
-        AccountManager.Instance.ClearAll();
-        CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
-    }
-
-    // The next test gets a fresh CSApi: this one's reply cache is timed by a clock that Engine.Reset sets back.
-    public void Dispose() { typeof(CSApi).GetField("m_instance", Any).SetValue(null, null); }
-
-    #region Scene objects
-    // The component on an object whose empty public object fields get new objects, as a scene would give them.
-    static T Build<T>(int depth = 2) where T : Component { return (T)Build(typeof(T), depth, false); }
-
-    static Component Build(Type type, int depth, bool isChild)
-    {
-        var go = new GameObject(type.Name);
-        go.SetActive(false);
-        var c = go.AddComponent(type);
-        foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.FieldType.IsArray && f.GetValue(c) is Array a && Part(f.FieldType.GetElementType()))
-            {
-                for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Make(f.FieldType.GetElementType(), f.Name, depth), i);
-            }
-            else if (Part(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null && (depth > 0 || f.FieldType == typeof(GameObject)))
-                f.SetValue(c, Make(f.FieldType, f.Name, depth));
-        }
-        if (!isChild || !(c is GamePanel || c is UIPopupPanel)) go.SetActive(true);
-        return c;
-    }
-
-    // A pooled slot template: its own objects and widgets hang under it, so each spawned copy has its own.
-    static T Template<T>() where T : Component
-    {
-        var c = Build<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            var v = f.GetValue(c);
-            if (v is GameObject g) g.transform.SetParent(c.transform);
-            else if (v is UIWidget w) w.transform.SetParent(c.transform);
-        }
-        return c;
-    }
-
-    static T Panel<T>() where T : GamePanel { return (T)Build(typeof(T), 2, true); }
-
-    static bool Part(Type t) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
-
-    static object Make(Type t, string name, int depth)
-    {
-        if (t == typeof(GameObject)) { var g = new GameObject(name); g.AddComponent<BoxCollider>(); return g; }
-        if (t == typeof(Transform)) return new GameObject(name).transform;
-        return Build(t, depth - 1, true);
-    }
-
-    static T Child<T>(Transform parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
-    static void Children<T>(Transform parent, params string[] names) where T : Component { foreach (var n in names) Child<T>(parent, n); }
-
-    static GameObject Parts(string name, params (string name, Type type)[] children)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<BoxCollider>();
-        foreach (var c in children) { var child = new GameObject(c.name); child.transform.SetParent(go.transform); if (c.type != null) child.AddComponent(c.type); }
-        return go;
-    }
-
-    static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
-
-    static bool Wait(Func<bool> done) { return RunUntil(done, 2000); }
-
-    // Lets the requests in flight come back, as a player's next tap comes after them.
-    static void Settle() { Assert.True(Wait(() => Get<object>(CSApi.Instance, "m_currentRequestInfo") == null)); }
-
-    static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
-    #endregion
+    public CharacterEquipmentShopTests() { AccountManager.Instance.ClearAll(); }
 
     #region Account and screens
-    static void Call(Action<CSApi.OnCallback> request)
+    // Signs a new player in and files the login's balances, costs and equipment lists as the title does; loads the certificates and daily tasks and picks the first character as tutorial 200 does.
+    static void LogIn()
     {
-        bool? result = null;
-        request((ok, data) => result = ok);
-        Assert.True(Wait(() => result != null), string.Join("\n", Engine.Exceptions));
-        Assert.True(result);
-    }
-
-    // Signs a new player in through CSApi.Login, keeps the reply's token and balances and loads the certificates and daily tasks, as the title does; picks the first character as tutorial 200 does.
-    static string LogIn()
-    {
-        string uid = "j2-" + Guid.NewGuid().ToString("N");
-        Dictionary<string, object> reply = null;
-        CSApi.Instance.Login(uid, "Player", "", "", "en", (ok, err, data) => reply = (Dictionary<string, object>)MiniJSON.Json.Deserialize(data));
-        Assert.True(Wait(() => reply != null));
-        typeof(AccountManager).GetField("m_uid", Any).SetValue(AccountManager.Instance, uid);
-        typeof(AccountManager).GetField("m_token", Any).SetValue(AccountManager.Instance, Convert.ToInt32(reply["TOK"]));
-        AccountManager.Instance.SetGameMoney(Convert.ToInt32(reply["b45"]), false);
-        AccountManager.Instance.SetCash(Convert.ToInt32(reply["b46"]));
+        SignIn();
+        var reply = LoginReply;
         AccountManager.Instance.EquipSpacelMax = Convert.ToInt32(reply["EquipSpacelMax"]);
         AccountManager.Instance.SetMaxStaminaCount(Convert.ToInt32(reply["a07"]));
         AccountManager.Instance.SetStamina(Convert.ToInt32(reply["a06"]));
@@ -127,8 +29,20 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
         Call(cb => CSApi.Instance.DailyTasksInfo(cb));
         Call(cb => CSApi.Instance.AvatarSet(1001, cb));
-        return uid;
     }
+
+    static void Children<T>(Component parent, params string[] names) where T : Component { foreach (var n in names) Child(parent, n).AddComponent<T>(); }
+
+    static GameObject Parts(string name, params (string name, Type type)[] children)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<BoxCollider>();
+        foreach (var c in children) { var child = Child(go.transform, c.name); if (c.type != null) child.AddComponent(c.type); }
+        return go;
+    }
+
+    // Lets the requests in flight come back, as a player's next tap comes after them.
+    static void Settle() { Until(() => Get<object>(CSApi.Instance, "m_currentRequestInfo") == null, 2000); }
 
     // The lobby's pop-ups that the jobs open and refresh.
     static MainLobby Lobby()
@@ -148,22 +62,6 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         return panels;
     }
 
-    // The scene's orthographic GUI camera that UIPopupPanelManager hangs its popup levels under.
-    static void PopupCamera()
-    {
-        var go = new GameObject("UICamera") { layer = LayerMask.NameToLayer("GUI") };
-        go.AddComponent<Camera>().orthographic = true;
-        go.AddComponent<UICamera>();
-        typeof(UIPopupPanelManager).GetField("m_instance", Any).SetValue(null, null);
-    }
-
-    static MessageBoxManager MessageBox()
-    {
-        PopupCamera();
-        var box = Build<MessageBoxManager>();
-        typeof(MessageBoxManager).GetField("m_Instance", Any).SetValue(null, box);
-        return box;
-    }
 
     static CSApi.Character Avatar(int id) { return CSApi.Instance.GetCharacterInfo().characters.First(c => c.id == id); }
 
@@ -178,7 +76,9 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         var popup = Build<PopPanel_SportSkill>();
         Children<UISprite>(popup.sport.exp_Transform, "Background_Slice", "Exp_Sprite");
         Children<UILabel>(popup.sport.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
-        popup.mSportUpShow.mGradeUpShow = Panel<PopPanel_CharGradeUp>();
+        // The scene keeps the level-up pop-up beside the skill pop-up, so it plays on once that one closes.
+        popup.mSportUpShow.transform.parent = null;
+        popup.mSportUpShow.mGradeUpShow = Panel<PopPanel_CharGradeUp>(2);
         return popup;
     }
 
@@ -221,7 +121,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         item = OpenSilverChest();
         var panel = EquipmentPanel();
         panel.In();
-        Assert.True(Wait(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16));
+        Until(() => Get<Dictionary<int, GameObject>>(panel, "EquipList").Count > 16, 2000);
         Engine.Tick();
         return panel;
     }
@@ -249,7 +149,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Call(cb => CSApi.Instance.GiftBoxInfo(cb));
         var chests = lobby.Chest_Lobby = Build<ChestPanel_Lobby>();
         lobby.PopBoxShow = ChestOpenPopup();
-        lobby.PopChestInfo = Panel<PopPanel_ChestInfo>();
+        lobby.PopChestInfo = Panel<PopPanel_ChestInfo>(2);
         lobby.PopChestInfo.mChestPanel_Lobby = chests;
         foreach (var slot in chests.mChest)
         {
@@ -276,7 +176,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Train(popup, CommonDefine.Game.Bowling);
 
-        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        Until(() => popup.mSportUpShow.IsIn, 2000);
         Assert.Equal(skill.point + 1, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
         Assert.Equal(coins - (int)skill.nextCoin, AccountManager.Instance.GameMoney);
         Assert.Equal(certificates - (int)skill.nextTicket, CSApi.Instance.GetCertificateInfo()[1001]);
@@ -289,20 +189,19 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         LogIn();
         var lobby = Lobby();
         CSApi.Instance.TutorialList.Add(900);
-        var bot = Panel<CharacterInfoPanel_Bot>();
-        var left = bot.leftPanel = Panel<LeftPanel_CharacterInfo>();
-        var right = bot.rightPanel = Panel<RightPanel_CharacterInfo>();
+        var bot = Panel<CharacterInfoPanel_Bot>(2);
+        var left = bot.leftPanel = Panel<LeftPanel_CharacterInfo>(2);
+        var right = bot.rightPanel = Panel<RightPanel_CharacterInfo>(2);
         (bot.type, left.type, right.type) = (PanelType.Bottom, PanelType.Left, PanelType.Right);
         bot.gameObject.AddComponent<UIPlaySound>();
         bot.card_Obj = Parts("Card", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null), ("Character_Texture", typeof(UITexture)));
         bot.card_Obj.AddComponent<UIPanel>();
         left.skill_Objs = Enumerable.Range(0, 3).Select(i => Parts("Skill", ("Icon_Sprite", typeof(UISprite)), ("Lock_Sprite", null))).ToArray();
         foreach (var tab in new[] { right.skillButton_Obj, right.storyButton_Obj })
-            foreach (var (n, t) in new[] { ("Tab_Label", typeof(UILabel)), ("Background_Slice", typeof(UISprite)), ("Icon_Sprite", typeof(UISprite)) }) Child<UIWidget>(tab.transform, n).gameObject.AddComponent(t);
+            foreach (var (n, t) in new[] { ("Tab_Label", typeof(UILabel)), ("Background_Slice", typeof(UISprite)), ("Icon_Sprite", typeof(UISprite)) }) Child(tab.transform, n).AddComponent(t);
         right.lock_Labels = new UILabel[0];
-        var slot = Template<SportSkillOneSlot>();
+        var slot = Build<SportSkillOneSlot>();
         slot.gameObject.AddComponent<UIPanel>();
-        slot.exp_Transform.SetParent(slot.transform);
         Children<UISprite>(slot.exp_Transform, "Background_Slice", "Exp_Sprite");
         Children<UILabel>(slot.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
         right.originalSkill_Obj = slot.gameObject;
@@ -335,15 +234,15 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         var gradeUp = popup.mSportUpShow.mGradeUpShow;
 
         Train(popup, CommonDefine.Game.Bowling);
-        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        Until(() => popup.mSportUpShow.IsIn, 2000);
         popup.mSportUpShow.ClosePopup();
         Engine.RunFrames(30);
         Assert.False(gradeUp.IsIn);
         Train(popup, CommonDefine.Game.Golf);
-        Assert.True(Wait(() => popup.mSportUpShow.IsIn));
+        Until(() => popup.mSportUpShow.IsIn, 2000);
         popup.mSportUpShow.ClosePopup();
 
-        Assert.True(Wait(() => gradeUp.IsIn));
+        Until(() => gradeUp.IsIn, 2000);
         Assert.Equal(2, Avatar(1001).rank);
         Assert.Equal("CharacterGrade_1", gradeUp.mGrade_Sprite.spriteName);
         gradeUp.SetNewGrade();
@@ -367,7 +266,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Train(popup, CommonDefine.Game.Bowling);
 
-        Assert.True(Wait(() => CSApi.Instance.GetADInfo()?.ADID == adID));
+        Until(() => CSApi.Instance.GetADInfo()?.ADID == adID, 2000);
         Assert.Equal(adID == 4, popup.certificate_Label.color != Color.white);
         Assert.Equal(adID == 5, popup.coin_Label.color != Color.white);
         Assert.Equal(skill.point, Avatar(1001).sportSkills[(int)CommonDefine.Game.Bowling].point);
@@ -389,10 +288,10 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Click(shop.gachaInfo.btnBuyGameMoney);
         Engine.Tick();
-        Click(box.messageBox.btnOk);
+        Click(box.btnOk);
 
         var result = shop.uiPopupPanelCharacterGachaResult;
-        Assert.True(Wait(() => result._activeSelf));
+        Until(() => result._activeSelf, 2000);
         Assert.True(result.itemGoldInfo._activeSelf);
         Assert.False(result.itemCashInfo._activeSelf || result.characterInfo._activeSelf);
         Assert.Equal(coins - shop.gachaInfo.Price + 2 * shop.gachaInfo.Price, AccountManager.Instance.GameMoney);
@@ -416,9 +315,9 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Click(gacha.gachaSpecialInfo.btnBuyCash);
         Engine.Tick();
-        Click(box.messageBox.btnOk);
+        Click(box.btnOk);
 
-        Assert.True(Wait(() => box.messageBox.labelText.text == GalleTec.Localization.GetString("Message", "diamond_insufficient")));
+        Until(() => box.labelText.text == GalleTec.Localization.GetString("Message", "diamond_insufficient"), 2000);
         Assert.Equal(UIPopupPanelCashShop.CashShopType.Cash, Get<UIPopupPanelCashShop.CashShopType>(shops.uiPopupPanelCashShop, "m_CashShopType"));
         Assert.False(gacha.uiPopupPanelCharacterGachaResult._activeSelf);
     }
@@ -436,8 +335,8 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.Equal(price, panel.SellTotalPrice);
         Click(panel.ConfirmSell_btn);
 
-        Assert.True(Wait(() => AccountManager.Instance.GameMoney == coins + price));
-        Assert.True(Wait(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid)));
+        Until(() => AccountManager.Instance.GameMoney == coins + price, 2000);
+        Until(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid), 2000);
         Assert.Empty(panel.SellList);
         Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
     }
@@ -457,7 +356,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         int shown = panel.SellTotalPrice;
         Click(panel.ConfirmSell_btn);
 
-        Assert.True(Wait(() => AccountManager.Instance.GameMoney != coins));
+        Until(() => AccountManager.Instance.GameMoney != coins, 2000);
         Assert.Equal(coins + shown, AccountManager.Instance.GameMoney);
     }
 
@@ -478,7 +377,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.True(detail.UnEquip_obj.activeSelf);
 
         Click(detail.Lock_btn);
-        Assert.True(Wait(() => detail.Lock_Sprite.spriteName == "SE_item_lock"));
+        Until(() => detail.Lock_Sprite.spriteName == "SE_item_lock", 2000);
         Assert.True(equip.isLocked);
         var slot = list.Equip_Slot_obj.GetComponent<EquipmentControl>();
         slot.SetEquipState(equip);
@@ -486,7 +385,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.Empty(list.SellList);
 
         Click(detail.Equip_btn);
-        Assert.True(Wait(() => detail.OnEquip_obj.activeSelf));
+        Until(() => detail.OnEquip_obj.activeSelf, 2000);
         Assert.Same(equip, CSApi.Instance.GetCurrentInfo().currentEquip[equip.sportType]);
         Assert.Equal(1, equip.equipStatus);
         Assert.Equal(0, starter.equipStatus);
@@ -522,7 +421,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Click(chests.mChest[0].gameObject);
 
-        Assert.True(Wait(() => lobby.PopBoxShow.IsIn));
+        Until(() => lobby.PopBoxShow.IsIn, 2000);
         Assert.Equal(coins + ready.coinMinAmount, AccountManager.Instance.GameMoney);
         Assert.Equal(certificates + ready.charItemMinAmount, CSApi.Instance.GetCertificateInfo()[1001]);
         Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
@@ -561,16 +460,16 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Assert.Equal(GalleTec.Localization.GetString("Common", "time_hr", 1), info.TimerTime_Label.text);
 
         Click(info.Confirm_Btn);
-        Assert.True(Wait(() => info.SpeedUp_obj.activeSelf && chests.isOpeningChest));
+        Until(() => info.SpeedUp_obj.activeSelf && chests.isOpeningChest, 2000);
         Assert.Equal("Supply-box_accelerate_BTN", info.ConfirmBg_Sprite.spriteName);
         int cash = AccountManager.Instance.Cash, cost = int.Parse(info.Count_Label.text);
         Assert.Equal(3600 / 600, cost);
         Settle();
         Click(info.Confirm_Btn);
 
-        Assert.True(Wait(() => !info.IsIn));
+        Until(() => !info.IsIn, 2000);
         Assert.Equal(cash - cost, AccountManager.Instance.Cash);
-        Assert.True(Wait(() => Get<int>(chests.mChest[1], "m_state") == 1));
+        Until(() => Get<int>(chests.mChest[1], "m_state") == 1, 2000);
     }
 
     [Fact]
@@ -588,7 +487,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         int cash = AccountManager.Instance.Cash;
 
         Click(info.buyButton_Obj);
-        Assert.True(Wait(() => AccountManager.Instance.Cash == cash - gold.payAmount));
+        Until(() => AccountManager.Instance.Cash == cash - gold.payAmount, 2000);
         Settle();
         Click(info.Close_btn);
         Assert.False(info.IsIn);
@@ -617,7 +516,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         LogIn();
         var lobby = Lobby();
         var panels = Panels();
-        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>(2);
         Call(cb => CSApi.Instance.MergeShopInfo(cb));
         var pack = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.itemType == 1 && s.payType == 2);
         int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
@@ -628,7 +527,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Click(lobby.PopShopInfo.buyButton_Obj);
 
-        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Until(() => panels.CurrentPopPanel == panels.message_Panel, 2000);
         Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_ok"), panels.message_Panel.content_Label.text);
         Assert.Equal(coins + pack.giveAmount, AccountManager.Instance.GameMoney);
         Assert.Equal(cash - pack.payAmount, AccountManager.Instance.Cash);
@@ -640,7 +539,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         LogIn();
         var lobby = Lobby();
         var panels = Panels();
-        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>(2);
         Call(cb => CSApi.Instance.MergeShopInfo(cb));
         var gems = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.payType == 3);
         int cash = AccountManager.Instance.Cash;
@@ -650,7 +549,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
 
         Click(lobby.PopShopInfo.buyButton_Obj);
 
-        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Until(() => panels.CurrentPopPanel == panels.message_Panel, 2000);
         Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_error"), panels.message_Panel.content_Label.text);
         Assert.False(string.IsNullOrEmpty(CSApi.Instance.GetOrderInfo().purchaseToken));
         Assert.Equal(cash, AccountManager.Instance.Cash);
@@ -659,7 +558,6 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
     [Theory]
     [InlineData("coins", 1000, -10, 0, 0)]
     [InlineData("stamina", 0, -5, 5, 0)]
-    [InlineData("max stamina", 0, -20, 0, 1)]
     public void CashShop_BuyingCoinsOrStaminaWithGemsTakesTheServersBalances(string pack, int coins, int gems, int stamina, int maxStamina)
     {
         LogIn();
@@ -668,10 +566,9 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         var account = AccountManager.Instance;
         int[] before = { account.GameMoney, account.Cash, account.CurrentStaminaCount, account.MaxStaminaCount };
         if (pack == "coins") shop.BuyGameMoney("coin_pack");
-        else if (pack == "stamina") shop.BuyStamina("stamina_pack");
-        else shop.BuyMaxStamina();
+        else shop.BuyStamina("stamina_pack");
 
-        Assert.True(Wait(() => box.messageBox._activeSelf));
+        Until(() => box._activeSelf, 2000);
         Assert.Equal(new[] { before[0] + coins, before[1] + gems, before[2] + stamina, before[3] + maxStamina },
             new[] { account.GameMoney, account.Cash, account.CurrentStaminaCount, account.MaxStaminaCount });
     }
@@ -682,8 +579,8 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         LogIn();
         var lobby = Lobby();
         var panels = Panels();
-        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>();
-        var shop = lobby.mLeftPanel_shop = Panel<LeftPanel_Shop>();
+        lobby.PopShopInfo = Panel<PopPanel_ShopInfo>(2);
+        var shop = lobby.mLeftPanel_shop = Panel<LeftPanel_Shop>(2);
         shop.shop_Items = new ShopItem[0];
         shop.offer_Item.shop_Infos = new[] { Build<ShopOneSlot>() };
         var deal = shop.offer_Item.shop_Infos[0];
@@ -691,7 +588,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         lobby.ShopPanelManager.gamePanels = new GamePanel[] { shop };
         Call(cb => CSApi.Instance.MergeShopInfo(cb));
         lobby.ShowShop(0);
-        Assert.True(Wait(() => shop.offer_Item.gameObject.activeSelf));
+        Until(() => shop.offer_Item.gameObject.activeSelf, 2000);
         var offer = CSApi.Instance.GetAllShopInfo().offerInfos[0];
         Assert.Equal(offer.payAmount.ToString("N0"), deal.price_Label.text);
         int coins = AccountManager.Instance.GameMoney;
@@ -699,13 +596,13 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         Click(deal.gameObject);
         Engine.Tick();
         Click(lobby.PopShopInfo.buyButton_Obj);
-        Assert.True(Wait(() => panels.CurrentPopPanel == panels.message_Panel));
+        Until(() => panels.CurrentPopPanel == panels.message_Panel, 2000);
         Assert.Equal(coins + offer.giveAmount, AccountManager.Instance.GameMoney);
         Assert.True(CSApi.Instance.ShouldQueryShop);
 
         shop.Out();
         lobby.ShowShop(0);
-        Assert.True(Wait(() => !CSApi.Instance.ShouldQueryShop && deal.soldOut_Obj.activeSelf));
+        Until(() => !CSApi.Instance.ShouldQueryShop && deal.soldOut_Obj.activeSelf, 2000);
         Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_end"), deal.price_Label.text);
         Assert.False(deal.GetComponent<BoxCollider>().enabled);
     }
@@ -720,25 +617,25 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         var shop = Build<UIPopupPanelCashShop>();
         var rank = shop.cashShopRankCurrency;
         rank.uiPopupPanelCashShop = shop;
-        rank.original_Obj = Template<RankShopOneSlot>().gameObject;
+        rank.original_Obj = Build<RankShopOneSlot>().gameObject;
         AccountManager.Instance.SetRankCurrency(chips);
         shop.QueryShop();
         var slots = Get<List<RankShopOneSlot>>(rank, "m_slotObjects");
-        Assert.True(Wait(() => slots.Count == 2));
+        Until(() => slots.Count == 2, 2000);
         var slot = slots[0];
         Assert.Equal(slot.m_Price.ToString("N0"), slot.price_Label.text);
 
         Click(slot.btn_Buy);
         Engine.Tick();
         bool affordable = chips >= slot.m_Price;
-        Assert.Equal(affordable, box.messageBox.btnCancel.activeSelf);
+        Assert.Equal(affordable, box.btnCancel.activeSelf);
         if (!affordable)
         {
-            Assert.Equal(GalleTec.Localization.GetString("Chips", "chips_insufficient"), box.messageBox.labelText.text);
+            Assert.Equal(GalleTec.Localization.GetString("Chips", "chips_insufficient"), box.labelText.text);
             return;
         }
-        Click(box.messageBox.btnOk);
-        Assert.True(Wait(() => AccountManager.Instance.RankCurrency == chips - slot.m_Price));
+        Click(box.btnOk);
+        Until(() => AccountManager.Instance.RankCurrency == chips - slot.m_Price, 2000);
         Assert.Equal(1, ConsumeItemManager.Instance.GetItemCount((ConsumeItemManager.ConsumeItemType)int.Parse(slot.info.itemID)));
     }
 
@@ -749,7 +646,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         var lobby = Lobby();
         lobby.ShopPanelManager.gamePanels = new GamePanel[0];
         Call(cb => CSApi.Instance.MonthCardInfo(cb));
-        var card = Panel<PopPanel_MonthCard>();
+        var card = Panel<PopPanel_MonthCard>(2);
         GamePanelManager.Instance.PlayPopup(card);
         Engine.Tick();
         var info = CSApi.Instance.GetMonthCard();

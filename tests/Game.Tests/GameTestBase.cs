@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Each test starts from an empty engine; the game server stand-in runs once for the whole test run.</summary>
+/// <summary>Each test starts from an empty engine; the game server stand-in runs once for the whole test run. The helpers sign players in, build screens and sport scenes as their scenes would, and wait on the frame loop.</summary>
 public abstract class GameTestBase
 {
+    protected const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
     static GameServer.Server s_server;
     protected static GameServer.Server Server { get { return s_server; } }
 
@@ -13,13 +16,141 @@ public abstract class GameTestBase
     {
         Engine.Reset();
         // CSApi is a plain singleton whose reply cache is timed on the engine clock, which Reset restarts.
-        typeof(CSApi).GetField("m_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
         if (s_server == null) s_server = new GameServer.Server().Start();
     }
 
+    #region Frames
     /// <summary>Ticks frames (1/60 s of game time, 1 ms of real time each) until the condition holds.</summary>
     protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return Engine.RunUntil(condition, maxFrames, 1f / 60f, 1); }
 
+    /// <summary>Runs frames until the condition holds; a failure names the exceptions the game code threw, with their lines in src/.</summary>
+    protected static void Until(Func<bool> condition, int maxFrames = 3000) { Assert.True(RunUntil(condition, maxFrames), Why()); }
+
+    protected static string Why() { return string.Join("\n", Engine.Exceptions.Select(e => e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split((char)10).Where(l => l.Contains("/src/")).Take(5)))); }
+    #endregion
+
+    #region Server
+    /// <summary>The reply to the last SignIn.</summary>
+    protected static Dictionary<string, object> LoginReply { get; private set; }
+
+    /// <summary>Signs a player (a new one unless the uid is given) in through CSApi.Login on a fresh CSApi and keeps the session, balances and a blank level bonus table in AccountManager; the name is "N" + uid.</summary>
+    protected static string SignIn(string uid = null)
+    {
+        uid = uid ?? "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
+        CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
+        var j = LoginReply = Call(cb => CSApi.Instance.Login(uid, "N" + uid, "", "", "UN", cb));
+        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        AccountManager.Instance.Login(true, Convert.ToInt32(j["TOK"]), uid, "", "N" + uid, "", "UN", false, 0, 1, 10, 10, 0, true,
+            Convert.ToInt32(j["a74"]), Convert.ToInt32(j["a75"]), 0, 0, 0, 0, 0, 0, 0, false, 0, 0, 0, false, false, 0, 0, 0, true, 0, 0);
+        return uid;
+    }
+
+    /// <summary>Runs a CSApi request to its answer, which must be a success, and returns the reply.</summary>
+    protected static Dictionary<string, object> Call(Action<CSApi.ResponseCallback> request)
+    {
+        Dictionary<string, object> reply = null;
+        request((ok, err, data) => { Assert.True(ok, "error " + err); reply = MiniJSON.Json.Deserialize(data) as Dictionary<string, object> ?? new Dictionary<string, object>(); });
+        Until(() => reply != null);
+        return reply;
+    }
+
+    protected static void Call(Action<CSApi.OnCallback> request) { Assert.True(Answer(request)); }
+
+    /// <summary>Runs a CSApi request to its answer and tells whether it succeeded.</summary>
+    protected static bool Answer(Action<CSApi.OnCallback> request)
+    {
+        bool? result = null;
+        request((ok, data) => result = ok);
+        Until(() => result != null);
+        return result.Value;
+    }
+
+    /// <summary>Starts a game of the sport on the server and hands back its token.</summary>
+    protected static int StartGame(CommonDefine.Game game, CommonDefine.GameSportLeague league) { return Convert.ToInt32(Call(cb => CSApi.Instance.StartGame(game, league, new string[0], 0, 0, cb))["b33"]); }
+    #endregion
+
+    #region Screens
+    static readonly Type[] s_widgets = { typeof(UIGrid), typeof(UIPanel), typeof(UIInput), typeof(UIPlaySound), typeof(UIScrollView), typeof(UIToggle), typeof(UISlider), typeof(Camera), typeof(Animation), typeof(BoxCollider), typeof(ParticleSystem) };
+
+    /// <summary>The component on a new object whose empty public fields get children as its scene would give them: objects (with a collider), transforms and widgets, other components down to the depth; a panel among them stays hidden.</summary>
+    protected static T Build<T>(int depth = 2) where T : Component { return (T)Build(typeof(T), depth, null, typeof(T).Name, false); }
+
+    /// <summary>A scene panel: hidden until shown, its fields filled.</summary>
+    protected static T Panel<T>(int depth = 0) where T : Component { return (T)Build(typeof(T), depth, null, typeof(T).Name, true); }
+
+    static Component Build(Type type, int depth, Transform parent, string name, bool hidden)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent;
+        go.SetActive(false);
+        var c = Fill(go.AddComponent(type), depth);
+        go.SetActive(!hidden);
+        return c;
+    }
+
+    /// <summary>Fills the empty public object fields of a component, and the empty slots of such arrays (four slots where an array of objects or widgets has none).</summary>
+    protected static T Fill<T>(T c, int depth = 0) where T : Component
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Type t = f.FieldType, e = t.GetElementType();
+            object v = f.GetValue(c);
+            if (e != null && Part(e, depth))
+            {
+                var items = v as Array;
+                if (items == null || items.Length == 0) items = Array.CreateInstance(e, e == typeof(GameObject) || Widget(e) ? 4 : 0);
+                for (int i = 0; i < items.Length; i++) if (items.GetValue(i) as UnityEngine.Object == null) items.SetValue(Make(c, e, f.Name + i, depth), i);
+                f.SetValue(c, items);
+            }
+            else if (e != null) { if (v == null) f.SetValue(c, Array.CreateInstance(e, 0)); }
+            else if (Part(t, depth) && v as UnityEngine.Object == null) f.SetValue(c, Make(c, t, f.Name, depth));
+        }
+        return c;
+    }
+
+    static bool Widget(Type t) { return typeof(UIWidget).IsAssignableFrom(t) || s_widgets.Contains(t); }
+
+    static bool Part(Type t, int depth) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (depth > 0 || depth == 0 && Widget(t))); }
+
+    static object Make(Component owner, Type t, string name, int depth)
+    {
+        if (t == typeof(Transform)) return Child(owner, name).transform;
+        if (t != typeof(GameObject)) return Build(t, depth - 1, owner.transform, name, typeof(GamePanel).IsAssignableFrom(t) || typeof(UIPopupPanel).IsAssignableFrom(t));
+        var go = Child(owner, name);
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    protected static GameObject Child(Component parent, string name) { var go = new GameObject(name); go.transform.parent = parent.transform; return go; }
+
+    protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
+
+    protected static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
+
+    protected static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
+
+    /// <summary>The scene's message box manager under the NGUI camera, its box hidden until a message comes.</summary>
+    protected static UIPopupPanelMessageBox MessageBox()
+    {
+        UiRoot();
+        typeof(UIPopupPanelManager).GetField("m_instance", Any).SetValue(null, null);
+        var manager = Build<MessageBoxManager>();
+        typeof(MessageBoxManager).GetField("m_Instance", Any).SetValue(null, manager);
+        return manager.messageBox;
+    }
+
+    /// <summary>The scene's orthographic NGUI camera, under which the pop-up manager hangs its levels.</summary>
+    protected static void UiRoot()
+    {
+        var ui = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
+        ui.AddComponent<Camera>().orthographic = true;
+        ui.AddComponent<UICamera>();
+    }
+    #endregion
+
+    #region Sports
     /// <summary>Empties the data folder and forgets the downloaded resource version, as on a new device.</summary>
     protected static void FreshDataFolder()
     {
@@ -34,13 +165,122 @@ public abstract class GameTestBase
         CSApi.Instance.SetBaseUrl("http://" + Environment.GetEnvironmentVariable("GAME_SERVER_HOST") + "/");
         CSApi.Instance.ResourceVersionCheck(0, (ok, err, data) =>
         {
-            var reply = (System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
-            ResourceManager.Instance.ProcessPatch(Convert.ToInt32(reply["a65"]), ((System.Collections.Generic.List<object>)reply["x09"]).ConvertAll(Convert.ToString).ToArray());
+            var reply = (Dictionary<string, object>)MiniJSON.Json.Deserialize(data);
+            ResourceManager.Instance.ProcessPatch(Convert.ToInt32(reply["a65"]), ((List<object>)reply["x09"]).ConvertAll(Convert.ToString).ToArray());
         });
         if (!RunUntil(() => ResourceManager.Instance.ResourceVersion > 0)) throw new TimeoutException("resource download");
     }
 
-    protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
+    /// <summary>Signs a new player in, prepares the sport, takes the equipment the server hands out for it and starts a game there.</summary>
+    protected static void SignInAndStart(CommonDefine.Game game, params CSApi.CharacterSkill[] skills)
+    {
+        SignIn();
+        Prepare(game, skills);
+        AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
+        Call(cb => CSApi.Instance.EquipInfo(-1, cb));
+        // One attack draw, its least, so that a round scores the same on every run.
+        var equip = CSApi.Instance.GetCurrentInfo().currentEquip[(int)game];
+        equip.maxAttack = equip.minAttack;
+        GameData.Instance.PlayGame(Convert.ToInt32(Call(cb => CSApi.Instance.StartGame(game, CommonDefine.GameSportLeague.Amateur, new string[0], 1, 1, cb))["b33"]));
+    }
+
+    /// <summary>Normal mode, the sport chosen, the player's current character and equipment (attack 10) for it, tutorials seen.</summary>
+    protected static void Prepare(CommonDefine.Game game, params CSApi.CharacterSkill[] skills)
+    {
+        CSApi.Instance.StopAll();
+        CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
+        GameData.Instance.ChangeGameMode(GameData.GameMode.Normal);
+        GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Amateur);
+        GameData.Instance.CurrentGame = game;
+        var info = CSApi.Instance.GetCurrentInfo();
+        var chr = new CSApi.Character { id = 1, rank = 1 };
+        chr.skills[1] = skills;
+        chr.sportSkills[(int)game] = new CSApi.SportSkill((int)game, 0, 0, 0, 0, 0, 0, false, 0);
+        info.currentChar[(int)game] = chr;
+        info.currentEquip[(int)game] = new CSApi.Equipment { id = 1, uid = 1, baseScore = 0, minAttack = 10, maxAttack = 10 };
+        CSApi.Instance.GetLevelNeedExpList = Enumerable.Range(1, 200).ToDictionary(i => i, i => i * 100);
+        while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
+    }
+
+    static List<Component> s_made;
+    static string s_prefix;
+
+    /// <summary>Stands in for a sport scene: builds the main game and game system with every object they name, links the scene's shared ones and makes the scene active at the end.</summary>
+    protected static (TMain main, TSys sys) BuildSportScene<TMain, TSys>(string prefix, Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
+    {
+        var root = new GameObject(prefix);
+        root.SetActive(false);
+        s_made = new List<Component>();
+        s_prefix = prefix;
+        var sys = (TSys)SceneObject(root, typeof(TSys), "system");
+        var main = (TMain)SceneObject(root, typeof(TMain), "main");
+        main.m_gameSystemBase = sys;
+        FillScene(main, 2);
+        FillScene(sys, 2);
+        foreach (var c in s_made.ToArray()) FillScene(c, 0);
+        sys.feverSystem.oneAddPoint = new[] { 1f, 1f, 1f, 1f };
+        sys.feverSystem.feverTerm = new[] { 0f, 3f, 6f, 9f };
+        sys.feverSystem.decreaseGaugeInSecond = new[] { 0.01f, 0.01f, 0.01f, 0.01f };
+        sys.feverSystem.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
+        sys.luckySystem.luckyInfo = new LuckySystem.LuckyInfo[0];
+        main.mPopPanel_GameResult.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
+        beforeActive?.Invoke(main, sys);
+        UiRoot();
+        root.SetActive(true);
+        return (main, sys);
+    }
+
+    /// <summary>Runs the first frames until the ready pop-up has played out and the round plays.</summary>
+    protected static void WaitForPlay(GameBase main) { Until(() => main.CurrentGameState == GameBase.GameState.Play, 60); }
+
+    static Component SceneObject(GameObject parent, Type t, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.AddComponent<Animation>();
+        var c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+        s_made.Add(c);
+        return c;
+    }
+
+    static bool Shared(Type t)
+    {
+        return t.IsAbstract || typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
+            || t == typeof(ItemManager) || t.Name.StartsWith(s_prefix);
+    }
+
+    static object SceneCreate(Component owner, Type t, string name, int depth)
+    {
+        if (t == typeof(GameObject)) return SceneObject(owner.gameObject, typeof(Transform), name).gameObject;
+        if (!typeof(Component).IsAssignableFrom(t)) return null;
+        if (Shared(t)) { var found = s_made.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
+        var c = SceneObject(owner.gameObject, t, name);
+        if (typeof(GamePanel).IsAssignableFrom(t) || typeof(UIPopupPanel).IsAssignableFrom(t)) c.gameObject.SetActive(false);
+        if (depth > 0) FillScene(c, depth - 1);
+        return c;
+    }
+
+    /// <summary>Sets each empty public field naming a GameObject or component, and the empty slots of such arrays.</summary>
+    static void FillScene(Component c, int depth)
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var t = f.FieldType;
+            if (t.IsArray)
+            {
+                var e = t.GetElementType();
+                if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e)) continue;
+                var arr = (Array)f.GetValue(c) ?? Array.CreateInstance(e, 0);
+                for (int i = 0; i < arr.Length; i++) if (arr.GetValue(i) == null) arr.SetValue(SceneCreate(c, e, f.Name + i, depth), i);
+                f.SetValue(c, arr);
+            }
+            else if (f.GetValue(c) == null || (f.GetValue(c) is UnityEngine.Object o && o == null))
+            {
+                var v = SceneCreate(c, t, f.Name, depth);
+                if (v != null) f.SetValue(c, v);
+            }
+        }
+    }
 
     /// <summary>Presses at (x, y0), drags up to (x, y1) over the frames and lets go.</summary>
     protected static void Swipe(float x, float y0, float y1, int frames)
@@ -56,8 +296,9 @@ public abstract class GameTestBase
     protected static void PlayToResult(GameBase main, GameSystemBase sys)
     {
         int money = AccountManager.Instance.GameMoney;
-        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 3000, 0.1f, 1), string.Join("\n", Engine.Exceptions.Take(3)));
+        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 3000, 0.1f, 1), Why());
         Assert.Equal(GameBase.GameState.Finish, main.CurrentGameState);
         Assert.Equal(money + sys.TotalGameMoney, AccountManager.Instance.GameMoney);
     }
+    #endregion
 }

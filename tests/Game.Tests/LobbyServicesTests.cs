@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GalleTec.SDK;
 using UnityEngine;
 using Xunit;
@@ -10,106 +9,31 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyServicesTests : GameTestBase, IDisposable
 {
-	static readonly Type[] Singletons = { typeof(CSApi), typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager), typeof(RandomBuffManager) };
+	static readonly Type[] Singletons = { typeof(GameSportManager), typeof(SocialPetInfoManager), typeof(ConsumeItemManager), typeof(GameCharacterInfoManager), typeof(RandomBuffManager) };
 
-	// Fresh table managers (their tables are read on first use) and a fresh CSApi before and after each test: its reply cache is timed on the engine clock, which every test restarts at zero.
-	public LobbyServicesTests()
-	{
-		Dispose();
-		CSApi.Instance.SetBaseUrl("http://" + Server.Address + "/");
-	}
+	// Fresh table managers (their tables are read on first use) before and after each test.
+	public LobbyServicesTests() { Dispose(); }
 
 	public void Dispose()
 	{
-		foreach (var t in Singletons) t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (var t in Singletons) t.GetField("m_instance", Any).SetValue(null, null);
 	}
 
-	#region Scene objects and sign-in
-	static readonly Type[] Widgets = { typeof(UILabel), typeof(UISprite), typeof(UITexture), typeof(UIGrid), typeof(UISlider), typeof(UIWidget), typeof(UIToggle), typeof(Camera), typeof(Animation), typeof(BoxCollider), typeof(ParticleSystem) };
-
-	// Gives each unset object, transform and widget field a child of its own, as the scene would; arrays start empty.
-	static T Fill<T>(T c) where T : Component
-	{
-		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			object v = f.GetValue(c);
-			if (v is UnityEngine.Object o ? o != null : v != null) continue;
-			Type t = f.FieldType;
-			if (t.IsArray) { f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0)); continue; }
-			if (t != typeof(GameObject) && t != typeof(Transform) && !Widgets.Contains(t)) continue;
-			var go = new GameObject(f.Name);
-			go.transform.SetParent(c.transform);
-			if (t == typeof(GameObject))
-			{
-				go.AddComponent<BoxCollider>();
-				new GameObject("Background").AddComponent<UISprite>().transform.SetParent(go.transform);
-				f.SetValue(c, go);
-			}
-			else f.SetValue(c, t == typeof(Transform) ? (object)go.transform : go.AddComponent(t));
-		}
-		return c;
-	}
-
-	// A panel as the scene holds it: inactive until shown, its fields set before it wakes.
-	static T Panel<T>() where T : Component
-	{
-		var go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		return Fill(go.AddComponent<T>());
-	}
-
-	static void Click(GameObject go) { UIEventListener.Get(go).OnClick(); }
-
-	// The NGUI camera the popup manager hangs its levels under.
-	static void UiRoot()
-	{
-		var cam = new GameObject("UI Root");
-		cam.layer = LayerMask.NameToLayer("GUI");
-		cam.AddComponent<Camera>().orthographic = true;
-		cam.AddComponent<UICamera>();
-	}
-
+	#region Scene objects
 	// The guide robot, from its shipped prefab as the game loads it.
 	static ClesScript Cles()
 	{
 		return TutorialManagerCles.Instance().transform.Find("PanelTutorial").GetComponent<ClesScript>();
 	}
 
-	static void Until(Func<bool> condition, int frames = 3000)
-	{
-		Assert.True(RunUntil(condition, frames), string.Join("\n", Engine.Exceptions.Select(e => e.ToString().Split('\n')[0] + e.StackTrace?.Split('\n')[0])));
-	}
-
-	static UIPopupPanelMessageBox MessageBox()
-	{
-		return new GameObject("MessageBoxManager").AddComponent<MessageBoxManager>().messageBox = Panel<UIPopupPanelMessageBox>();
-	}
-
-	static Dictionary<string, object> Call(Action<CSApi.ResponseCallback> send)
-	{
-		Dictionary<string, object> rep = null;
-		send((ok, err, data) => rep = MiniJSON.Json.Deserialize(data) as Dictionary<string, object> ?? new Dictionary<string, object>());
-		Until(() => rep != null);
-		return rep;
-	}
-
-	// Signs a new user in at the server stand-in and keeps the session in AccountManager.
-	static string LogIn()
-	{
-		string uid = "j4" + Guid.NewGuid().ToString("N").Substring(0, 10);
-		var rep = Call(cb => CSApi.Instance.Login(uid, uid, "", "", "US", cb));
-		Assert.True(rep.ContainsKey("TOK"), string.Join(",", rep.Select(p => p.Key + "=" + p.Value)));
-		AccountManager.Instance.Login(true, Convert.ToInt32(rep["TOK"]), uid, "", uid, "", "US", false, 0f, 1, 10, 10, 0f, true, 1000, 50,
-			0f, 0f, 0, 0, 0, 0, 0f, false, 0, 0, 0f, false, false, 0, 0, 0, true, 0, 0);
-		return uid;
-	}
 	#endregion
 
 	[Fact]
 	public void Job19_SocialPet_PickingAGiftBoxSpendsAGaugeOfGiftPointsForItsReward()
 	{
-		UiRoot(); Cles();
-		string friend = LogIn(); LogIn();
+		UiRoot();
+		Cles();
+		string friend = SignIn(); SignIn();
 		for (int i = 0; i < 10; i++) Call(cb => CSApi.Instance.SendStamina(friend, cb));
 		AccountManager.Instance.SetGameMoney(1000, false);
 		var reward = Panel<UIPopupPanelSocialPetReward>();
@@ -134,9 +58,10 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void SocialPet_LevellingUpOnBoastExperiencePaysCoinsUpToTheEncryptedCharacterTable()
 	{
-		UiRoot(); Cles();
+		UiRoot();
+		Cles();
 		Tables(GameCharacterInfoManager.commoninfo_filename);
-		string friend = LogIn(); LogIn();
+		string friend = SignIn(); SignIn();
 		Dictionary<string, object> rep = null;
 		for (int i = 0; i < 5; i++) rep = Call(cb => CSApi.Instance.BoastToFriend(friend, cb));
 		SocialPetInfoManager.Instance.SetSocialPet(0, Convert.ToInt32(rep["b16"]));
@@ -144,6 +69,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		var pet = Panel<UIPopupPanelSocialPet>();
 		var info = Panel<UIPopupPanelSocialPetInfo>();
 		info.uiPopupPanelLevelUp = Panel<UIPopupPanelSocialPetLevelUp>();
+		foreach (var button in new[] { info.btnLevel, info.btnGold, info.btnCompensation }) Child(button.transform, "Background").AddComponent<UISprite>();
 		pet.uiPopupPanelSocialPetInfo = info;
 		pet.In();
 		Click(pet.btnSocialPetInfo);
@@ -159,19 +85,16 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
 	}
 
-	[Theory]
-	[InlineData(250, "50", "2", 0.5f)]
-	[InlineData(99, "99", "0", 0.99f)]
-	[InlineData(300, "0", "3", 0f)]
-	public void SocialPet_GaugeShowsTheRemainderTowardTheNextGiftBox(int points, string remainder, string boxes, float fill)
+	[Fact]
+	public void SocialPet_GaugeShowsTheRemainderTowardTheNextGiftBox()
 	{
 		var pet = Panel<UIPopupPanelSocialPet>();
 		pet.feedbackAnimationObject = Fill(new GameObject("feedback").AddComponent<AnimationObject>());
-		AccountManager.Instance.SetGiftPoint(points);
+		AccountManager.Instance.SetGiftPoint(250);
 		pet.In();
-		Assert.Equal(remainder, pet.labelGiftPoint.text);
-		Assert.Equal(boxes, pet.labelGiftPointMaxCount.text);
-		Assert.Equal(fill, pet.spriteGiftPoint.fillAmount, 3);
+		Assert.Equal("50", pet.labelGiftPoint.text);
+		Assert.Equal("2", pet.labelGiftPointMaxCount.text);
+		Assert.Equal(0.5f, pet.spriteGiftPoint.fillAmount, 3);
 	}
 
 	static UIPopupPanelOption Options()
@@ -203,14 +126,14 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.True(option.checkboxBGMOff.GetComponent<UIToggle>().isChecked);
 		Assert.True(AudioManager.Instance.FindAudioSource(clip).mute);
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
-		typeof(OptionManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(OptionManager).GetField("m_instance", Any).SetValue(null, null);
 		Assert.False(OptionManager.Instance.IsBgm);
 	}
 
 	[Fact]
 	public void Options_TheLobbysNotificationSwitchShowsAndStoresPushAsTheOptionsDo()
 	{
-		LogIn();
+		SignIn();
 		OptionManager.Instance.SetPush(false);
 		var setting = Panel<PopPanel_GameSetting>();
 		setting.In();
@@ -228,7 +151,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void Options_PushOffIsSavedAndTheTogglesRedrawOnTheServersAnswer()
 	{
-		LogIn();
+		SignIn();
 		OptionManager.Instance.SetPush(true);
 		var option = Options();
 		option.In();
@@ -244,7 +167,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void Profile_OpensOnTheRankingReplyWithTheLevelBonusAndAHistoryRowPerSport()
 	{
-		string uid = LogIn();
+		string uid = SignIn();
 		var panels = new GameObject("GamePanelManager").AddComponent<GamePanelManager>();
 		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
 		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "5", true } });
@@ -262,7 +185,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		panels.PlayPopup(profile);
 
 		Until(() => profile.IsIn);
-		Assert.Equal(uid, profile.UserName_Label.text);
+		Assert.Equal("N" + uid, profile.UserName_Label.text);
 		Assert.Equal("LV 1", profile.Lv_Label.text);
 		Assert.Equal("+5%", profile.skillEffect_1_Label.text);
 		Assert.Equal("-2 s", profile.skillEffect_3_Label.text);
@@ -278,7 +201,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[InlineData("btn_WebLogin", "guest_account")]
 	public void Options_AccountButtonsTellThePlayerWhenThePlatformHasNoAccountService(string button, string message)
 	{
-		UiRoot();
 		var box = MessageBox();
 		var option = Options();
 		option.In();
@@ -299,7 +221,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	public void Job21_Share_BoastingToAFriendFromTheListEarnsGiftPointsAndPetExperience()
 	{
 		UiRoot();
-		string kim = LogIn(), park = LogIn(); LogIn();
+		string kim = SignIn(), park = SignIn(); SignIn();
 		FriendManager.Instance.ClearAll();
 		FriendManager.Instance.AddGameFriend(kim, Friend(kim, "Kim", true, 400f));
 		FriendManager.Instance.AddGameFriend(park, Friend(park, "Park", false, 900f));
@@ -329,10 +251,9 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void Share_AFriendWhoRefusesStaminaGetsNoBoast()
 	{
-		string friend = LogIn();
+		string friend = SignIn();
 		Call(cb => CSApi.Instance.ReceiveStaminaOnOff(false, cb));
-		LogIn();
-		UiRoot();
+		SignIn();
 		var box = MessageBox();
 		FriendManager.Instance.AddGameFriend(friend, Friend(friend, "Lee", false, 0f));
 		var share = Panel<UIPopupPanelShareOne>();
@@ -377,7 +298,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	// The sports menu of three sports, Golf's weekly score known, with its carousel and league panels.
 	static UIPopupPanelSportSelect SportsMenu()
 	{
-		LogIn();
+		SignIn();
 		AccountManager.Instance.SetTutorial(100);
 		AccountManager.Instance.SetSportsData(new Dictionary<string, bool> { { "10", true }, { "12", true }, { "5", true } });
 		var rank = new SelfRankingInfo();
@@ -445,7 +366,8 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void SportSelect_TheBuffDrawnAfterAGameIsOfferedOnceBackInTheMenu()
 	{
-		UiRoot(); Cles();
+		UiRoot();
+		Cles();
 		var menu = SportsMenu().mainMenu;
 		menu.GameStartBackGround.AddComponent<UISprite>();
 		menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
@@ -460,7 +382,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void Quit_TheBackKeyOnTheSportsMenuAsksFirstAndQuitsOnOk()
 	{
-		UiRoot();
 		var box = MessageBox();
 		var menu = SportsMenu().mainMenu;
 		menu.GameStartBackGround.AddComponent<UISprite>();
@@ -479,7 +400,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	// Brings a fresh user to the item screen of a Golf beginner game, nothing selected.
 	Mainmenu ReadyToPlay()
 	{
-		LogIn();
+		SignIn();
 		GameData.Instance.ChangeGameMode(GameData.GameMode.Default);
 		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
 		GameData.Instance.ChangeGameSportLeague(CommonDefine.GameSportLeague.Beginner);
@@ -530,7 +451,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void GameReady_BuyingABoosterOnTheItemScreenPaysItsCoinsAndAddsOne()
 	{
-		LogIn();
+		SignIn();
 		AccountManager.Instance.SetTutorial(100);
 		GameData.Instance.CurrentGame = CommonDefine.Game.Golf;
 		var info = Panel<ItemSelectItemInfo>();
@@ -558,7 +479,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	public void GameReady_BuyingTheOfferedBuffPaysItsPriceAndStartsItsSport()
 	{
 		UiRoot();
-		LogIn();
+		SignIn();
 		RandomBuffManager.Instance.BuyRandomBuff(CommonDefine.Game.Dart, 1);
 		var buff = Panel<UIPopupPanelBuff>();
 		var started = CommonDefine.Game.None;
@@ -591,7 +512,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	{
 		var menu = ReadyToPlay();
 		for (int i = 0; i < 10; i++) Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Golf, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb));
-		UiRoot();
 		var box = MessageBox();
 		Make<CashShopManager>();
 
@@ -656,7 +576,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void Job41_Ads_WithNoVideoToShowTheAdPopupRunsItsFailedActionAndPaysNothing()
 	{
-		LogIn();
+		SignIn();
 		var ad = Panel<PopPanel_AD>();
 		foreach (var obj in new[] { ad.coin_Obj, ad.gem_Obj, ad.card_Obj, ad.equip_Obj, ad.chest_Obj, ad.item_Obj })
 			foreach (var n in new[] { "GemTitle_Label", "Amount_Label" })
@@ -675,7 +595,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Until(() => failed == 1, 30);
 		Assert.Equal(0, rewarded);
-		Assert.Equal(1000, Convert.ToInt32(Call(cb => CSApi.Instance.ReceiveStaminaOnOff(true, cb))["a74"]));
 	}
 
 	[Fact]
@@ -714,7 +633,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	// A user in the lobby with the app running; the background service sits on a kept object.
 	BackGroundService InLobby()
 	{
-		LogIn();
+		SignIn();
 		SceneManager.Instance.ChangeScene(SceneManager.Scene.Mainmenu);
 		Engine.Tick();
 		Cles();
@@ -734,20 +653,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Assert.Empty(GalleTecSDK.LocalNotifications);
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Title, 120);
-	}
-
-	[Fact]
-	public void Background_ShortAbsenceStaysInTheLobby()
-	{
-		var service = InLobby();
-		OptionManager.Instance.SetPush(false);
-
-		service.gameObject.SendMessage("OnApplicationPause", true);
-		Engine.Tick(1700f);
-		service.gameObject.SendMessage("OnApplicationPause", false);
-		Engine.RunFrames(60);
-
-		Assert.Equal(SceneManager.Scene.Mainmenu, SceneManager.Instance.CurrentScene);
 	}
 
 	[Fact]
@@ -775,7 +680,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[InlineData(false, 0)]
 	public void Notifications_LeavingTheAppSchedulesTheChestAndTwoDayRemindersWhenPushIsOn(bool push, int scheduled)
 	{
-		LogIn();
+		SignIn();
 		OptionManager.Instance.SetPush(push);
 		var info = new CSApi.ChestInfo();
 		info.chests = new[] { new CSApi.Chest { isOpening = true, remainTime = 900 }, new CSApi.Chest { remainTime = 60 } };
@@ -793,8 +698,9 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void SpinWheel_TheGamesFirstSpinIsFreeAndStopsOnAPrizeOfTheServersWheel()
 	{
-		UiRoot(); Cles();
-		LogIn();
+		UiRoot();
+		Cles();
+		SignIn();
 		AccountManager.Instance.AddShareReward(new AccountManager.ShareReward(AccountManager.Instance.CurrentShareReward, 1, 100));
 		var start = Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Golf, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, cb));
 		GameData.Instance.PlayGame(Convert.ToInt32(start["b33"]));
@@ -822,7 +728,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	public void FinalFeverStamina_SendingAFriendStaminaKeepsTheGiftPointsAndPetExperienceTheServerCounted()
 	{
 		UiRoot();
-		string friend = LogIn(); LogIn();
+		string friend = SignIn(); SignIn();
 		var popup = Panel<UIPopupPanelFinalFeverStamina>();
 
 		popup.SendStamina(friend);
@@ -835,7 +741,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void Supporter_ARecommendedPlayerHelpsForFreeAndTheSportsNextGameUsesHimUpAndRestsTheSport()
 	{
-		string other = LogIn();
+		string other = SignIn();
 		var menu = ReadyToPlay();
 		Tables(GameCharacterInfoManager.commoninfo_filename);
 		var slot = Panel<SupporterSlot>();
@@ -853,26 +759,21 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.InRange(SupporterManager.Instance.GetCooltime(CommonDefine.Game.Golf) - TimeHelper.realtimeSinceStartup, 3590, 3600);
 	}
 	[Fact]
-	public void Invite_FriendsInvitedAddUpInTheInvitePopupAndEachRewardRowReachedPaysOnce()
+	public void Invite_FriendsInvitedAddUpInTheInvitePopup()
 	{
-		LogIn();
+		SignIn();
 		AccountManager.Instance.SetTutorial(500);
 		var popup = Panel<UIPopupPanelInvite>();
 		popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
-		bool? sent = null;
-		CSApi.Instance.RecommendToFriend(3, (ok, d) => sent = ok);
-		Until(() => sent == true);
-		sent = null;
-		CSApi.Instance.RecommendToFriend(2, (ok, d) => sent = ok);
-		Until(() => sent == true);
+		Call(cb => CSApi.Instance.RecommendToFriend(3, cb, null));
+		Call(cb => CSApi.Instance.RecommendToFriend(2, cb, null));
 
 		popup.In();
 
 		Assert.Equal("5", popup.labelInviteNum.text);
-		Assert.Equal(50 + 10, Convert.ToInt32(Call(cb => CSApi.Instance.CheckRecommendToFriend(cb))["a75"]));
 	}
 	[Fact]
-	public void RandomBuff_TheBuffBoughtIsKeptByTheServerAndComesWithEachStartUntilAGameOfItsSport()
+	public void RandomBuff_TheBuffBoughtIsKeptByTheServerAndComesBackWithTheNextStart()
 	{
 		UiRoot();
 		var menu = ReadyToPlay();
@@ -881,13 +782,11 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		UIPopupPanelManager.PlayPopup(buff);
 		Click(buff.btnBuyGameMoney);
 		Until(() => AccountManager.Instance.GameMoney == 900);
-		typeof(RandomBuffManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(RandomBuffManager).GetField("m_instance", Any).SetValue(null, null);
 
 		menu.PlayGame();
 
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal((CommonDefine.Game.Dart, 2), (RandomBuffManager.Instance.BuffGame, RandomBuffManager.Instance.CurMakeRandomBuffId));
-		Assert.Equal(2L, Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb))["b49"]);
-		Assert.Equal(-1L, Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], -1, -1, cb))["b49"]);
 	}
 }

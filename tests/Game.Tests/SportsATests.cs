@@ -4,8 +4,6 @@ using Xunit;
 
 public class SportsATests : GameTestBase
 {
-    static void Tick(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Tick(1f / 60f); }
-
     static Transform At(Component parent, string name, Vector3 pos)
     {
         var t = new GameObject(name).transform;
@@ -44,9 +42,9 @@ public class SportsATests : GameTestBase
             }).ToArray();
         });
         var target = main.clayTargetManager.clayTargetGroups[0].GetComponentInChildren<ClayTarget>(true);
-        Tick();
+        Engine.Tick();
         Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f));
-        Tick(45);
+        Engine.RunFrames(45);
 
         var fire = main.clayTargetManager.clayFire;
         fire.gameCamera.transform.position = new Vector3(0, 0, -30);
@@ -55,7 +53,7 @@ public class SportsATests : GameTestBase
         Assert.Equal(2f, sys.LastQuickShotBonus);
         Assert.Equal(20f, sys.Score);
         Assert.Equal(1, sys.Combo);
-        Tick(30);
+        Engine.RunFrames(30);
         Tap(new Vector3(5, 5, 0));
         Assert.Equal(0, sys.Combo);
         PlayToResult(main, sys);
@@ -65,25 +63,17 @@ public class SportsATests : GameTestBase
     static (TMain, TSys) Start<TMain, TSys>(CommonDefine.Game game, string prefix, System.Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
     {
         Download();
-        InGameScene.SignInAndStart(game);
-        EquipBundle(game);
-        return InGameScene.Build(prefix, beforeActive);
-    }
-
-    /// <summary>The patch delivers each sport's default equipment bundle; the player's own equipment loads the same placeholder under its sprite's name.</summary>
-    static void EquipBundle(CommonDefine.Game game)
-    {
-        var res = EquipmentResources.Instance;
-        System.IO.File.Copy(res.GetDefaultAssetFullPath(game), res.GetAssetFullPath(CSApi.Instance.GetCurrentInfo().currentEquip[(int)game].spriteID), true);
+        SignInAndStart(game);
+        return BuildSportScene(prefix, beforeActive);
     }
 
     static void Tap(Vector3 at)
     {
         at.z = 0;
         Input.SetMouse(0, true, at);
-        Tick();
+        Engine.Tick();
         Input.SetMouse(0, false, at);
-        Tick();
+        Engine.Tick();
     }
 
     [Fact]
@@ -100,7 +90,7 @@ public class SportsATests : GameTestBase
         var board = main.dartTargets[0];
         board.scoreCenterTransform = At(board, "center", new Vector3(0, 2, 10));
         board.scoreCenterUpTransform = At(board, "up", new Vector3(0, 3, 10));
-        InGameScene.Play(main);
+        WaitForPlay(main);
 
         var dart = main.dartPlayer.CurrentArrow;
         Swipe(360, 300, 900, 10);
@@ -131,13 +121,13 @@ public class SportsATests : GameTestBase
             ball.defaultBallResource = new[] { At(b.transform, "look", Vector3.zero).gameObject.AddComponent<BaseballBallResource>() };
             ball.twoCurveBallResource = new BaseballBallResource[0];
         });
-        Tick();
+        Engine.Tick();
         Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall != null && main.baseballBallManager.CurrentBall.IsPitching
             && main.baseballBallManager.CurrentBall._position.z > 10f, 200, 1f / 60f));
         Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall._position.z <= 0.9f, 200, 1f / 60f));
 
         Input.SetMouse(0, true, new Vector3(360, 640, 0));
-        Tick();
+        Engine.Tick();
         // The swing's ray finds the ball at the plate; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
         main.baseballBallManager.CurrentBall.Hit();
         Input.SetMouse(0, false, new Vector3(360, 640, 0));
@@ -162,9 +152,9 @@ public class SportsATests : GameTestBase
                 b.AddComponent<BasketBall>().tag = "ball";
             }
         });
-        InGameScene.Play(main);
+        WaitForPlay(main);
         Assert.True(main.basketBallPicker.gameObject.activeSelf);
-        Tick(2);
+        Engine.RunFrames(2);
 
         var ball = main.basketBallManager.NextBasketBall;
         Swipe(360, 200, 900, 10);
@@ -191,7 +181,7 @@ public class SportsATests : GameTestBase
         var (main, sys) = Start<AFootballMainGame, AFootballGameSystem>(CommonDefine.Game.AFootball, "AFootball", (m, s) => m.aFootball.gameObject.AddComponent<Rigidbody>());
         var ball = main.aFootball;
         Assert.True(Engine.RunUntil(() => main.IsPlaying && ball.shadowObject.activeSelf, 200, 1f / 60f));
-        Tick(2);
+        Engine.RunFrames(2);
 
         Swipe(360, 100, 740, 15);
         var v = ball.GetComponent<Rigidbody>().velocity;
@@ -230,7 +220,7 @@ public class SportsATests : GameTestBase
         });
         var ball = main.bowlingBall;
         Assert.True(Engine.RunUntil(() => main.IsPlaying, 200, 1f / 60f));
-        Tick(2);
+        Engine.RunFrames(2);
 
         Swipe(360, 300, 900, 10);
 

@@ -43,11 +43,11 @@ public class SportsBTests : GameTestBase
         if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
         if (typeof(UIPopupPanel).IsAssignableFrom(t) || typeof(GamePanel).IsAssignableFrom(t)) go.SetActive(false);
         m_made.Add(made);
-        Fill(made, depth);
+        FillScene(made, depth);
         return made;
     }
 
-    void Fill(Component c, int depth)
+    void FillScene(Component c, int depth)
     {
         var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)));
         foreach (var f in fields)
@@ -58,8 +58,8 @@ public class SportsBTests : GameTestBase
                 for (int i = 0; i < a.Length; i++)
                     if (!(a.GetValue(i) is UnityEngine.Object e && e)) a.SetValue(Elements(c, t.GetElementType(), f.Name + i, depth - 1, 1).GetValue(0), i);
             if (v is UnityEngine.Object o ? o : v != null) { f.SetValue(c, v); continue; }
-            if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
-            else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name).transform);
+            if (t == typeof(GameObject)) f.SetValue(c, SceneChild(c, f.Name));
+            else if (t == typeof(Transform)) f.SetValue(c, SceneChild(c, f.Name).transform);
             else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
             else if (t == typeof(Material[])) f.SetValue(c, Many(4, i => new Material((Shader)null)));
             else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
@@ -74,11 +74,11 @@ public class SportsBTests : GameTestBase
     Array Elements(Component c, Type t, string name, int depth, int n = 4)
     {
         var a = Array.CreateInstance(t, n);
-        for (int i = 0; i < n; i++) a.SetValue(t == typeof(GameObject) ? (object)Child(c, name + i) : Add(t, depth, c.transform, name + i), i);
+        for (int i = 0; i < n; i++) a.SetValue(t == typeof(GameObject) ? (object)SceneChild(c, name + i) : Add(t, depth, c.transform, name + i), i);
         return a;
     }
 
-    static GameObject Child(Component c, string name)
+    static GameObject SceneChild(Component c, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(c.transform);
@@ -94,7 +94,7 @@ public class SportsBTests : GameTestBase
     TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
     {
         Download();
-        InGameScene.SignInAndStart(game);
+        SignInAndStart(game);
 
         m_root = new GameObject("Scene");
         m_root.SetActive(false);
@@ -112,14 +112,14 @@ public class SportsBTests : GameTestBase
 
     void Open(string sport)
     {
-        foreach (var c in m_made.ToArray()) Fill(c, 6);
+        foreach (var c in m_made.ToArray()) FillScene(c, 6);
         foreach (var c in m_made.ToArray())
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
                 if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
         var result = (PopPanel_Result)m_made.First(c => c is PopPanel_Result);
         result.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
-        Child(result.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
-        InGameScene.UiRoot();
+        SceneChild(result.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
+        UiRoot();
         m_root.SetActive(true);
         Engine.Tick();
         Engine.RunUntil(() => m_made.OfType<GameBase>().All(g => g.CurrentGameState != GameBase.GameState.Ready), 30);
@@ -156,8 +156,8 @@ public class SportsBTests : GameTestBase
         game.m_holeTarget_light = Objects(4, "light");
         game.m_baseland = Objects(2, "land"); game.m_collider_holecup = Objects(2, "cup"); game.m_collider_green = Objects(2, "green"); foreach (var g in game.m_collider_green) g.AddComponent<BoxCollider>();
         game.m_collider_land = Objects(3, "landCollider"); foreach (var b in game.m_collider_land) b.AddComponent<BoxCollider>();
-        Child(game, "GolfClub");
-        Fill(game, 6);
+        SceneChild(game, "GolfClub");
+        FillScene(game, 6);
         Open("Golf");
         return game;
     }
@@ -201,12 +201,12 @@ public class SportsBTests : GameTestBase
         lucky.luckyType = LuckySystem.LuckyType.TypeA;
         balls.luckyTableBalls = new[] { lucky };
         for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
-        Fill(balls, 6);
+        FillScene(balls, 6);
         var player = Add<TablePlayer>();
         player.gameCamera = camera;
         var game = Put<TableMaingame>();
         game.tableBallManager = balls;
-        Fill(game, 6);
+        FillScene(game, 6);
         Open("TableGameSystem");
         return player;
     }
@@ -255,13 +255,13 @@ public class SportsBTests : GameTestBase
         ball.transform.SetParent(holder.transform);
         ball.gameObject.AddComponent<TrailRenderer>(); ball.gameObject.AddComponent<Rigidbody>();
         ball.m_colider_score = zones; ball.m_charenemy = enemy.gameObject;
-        ball.m_landcolider = Child(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
-        ball.m_colider_playerplane = Child(ball, "plane"); ball.m_colider_playerplane.AddComponent<BoxCollider>();
-        Fill(ball, 6);
+        ball.m_landcolider = SceneChild(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
+        ball.m_colider_playerplane = SceneChild(ball, "plane"); ball.m_colider_playerplane.AddComponent<BoxCollider>();
+        FillScene(ball, 6);
         var game = Put<TennisMainGame>();
         game.m_colider_score = zones; game.m_eplayer = enemy; game.m_luckyball = Objects(2, "lucky");
-        Child(game, "Player");
-        Fill(game, 6);
+        SceneChild(game, "Player");
+        FillScene(game, 6);
         Open("Tennis");
 
         Assert.True(RunUntil(() => ball.isPlaying(), 120));
@@ -295,16 +295,16 @@ public class SportsBTests : GameTestBase
         pool.itemBoxes = Holder<HurdleItemBox>(2, pool.transform);
         pool.itemCoins = Holder<HurdleItemCoin>(2, pool.transform);
         pool.tracks = Holder<HurdleTrackBottom>(7, pool.transform);
-        Fill(pool, 6);
+        FillScene(pool, 6);
         var track = Put<HurdleTrack>();
         track.hurdlePool = pool; track.hurdleBalance = new HurdleTrack.HurdleBalance[0];
         var player = Put<HurdlePlayer>();
         player.hurdleTrack = track;
         Add<HurdleCharacterObject>(6, player.transform);
-        Fill(player, 6);
+        FillScene(player, 6);
         var game = Put<HurdleMainGame>();
         game.hurdleTrack = track; game.hurdlePool = pool;
-        Fill(game, 6);
+        FillScene(game, 6);
         Open("Hurdle");
         return track;
     }
@@ -340,7 +340,7 @@ public class SportsBTests : GameTestBase
 
     Transform[] Points(Component owner, string name, params Vector3[] at)
     {
-        return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
+        return at.Select((p, i) => { var t = SceneChild(owner, name + i).transform; t.position = p; return t; }).ToArray();
     }
 
     [Fact]
@@ -353,8 +353,8 @@ public class SportsBTests : GameTestBase
         var course = new GameObject("course").AddComponent<Animation>(); course.transform.SetParent(m_root.transform);
         player.m_RnuwayPoint = Points(course, "run", new Vector3(0, 10, 0), new Vector3(0, 8, 5), new Vector3(0, 6, 10), new Vector3(0, 5, 15));
         player.m_LandingPoint = Points(course, "land", new Vector3(0, 0, 100), new Vector3(0, 0, 60), new Vector3(0, 0, 40), new Vector3(0, 0, 20), new Vector3(0, 0, 0));
-        player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
-        player.m_Fly = Child(course, "fly").transform;
+        player.m_Mesh = Many(3, i => Clips(SceneChild(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
+        player.m_Fly = SceneChild(course, "fly").transform;
         for (int i = 0; i < 3; i++)
         {
             var curve = new GameObject("Fly" + i); curve.transform.SetParent(player.m_Fly);
@@ -362,13 +362,13 @@ public class SportsBTests : GameTestBase
         }
         var balloonManager = Put<SkiJumpBalloonManager>();
         balloonManager.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloonManager.transform).transform;
-        Fill(player, 6);
+        FillScene(player, 6);
         var gaugeUI = Put<SkiJumpJumpGaugeUI>();
-        gaugeUI.m_PerfectStick = Child(gaugeUI, "stick").transform;
-        Child(gaugeUI.m_PerfectStick, "bar");
-        gaugeUI.m_GaugePerfectBar = Child(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
-        Fill(gaugeUI, 6);
-        Fill(Put<SkiJumpMainGame>(), 6);
+        gaugeUI.m_PerfectStick = SceneChild(gaugeUI, "stick").transform;
+        SceneChild(gaugeUI.m_PerfectStick, "bar");
+        gaugeUI.m_GaugePerfectBar = SceneChild(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
+        FillScene(gaugeUI, 6);
+        FillScene(Put<SkiJumpMainGame>(), 6);
         Open("SkiJump");
         Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
 
@@ -406,10 +406,10 @@ public class SportsBTests : GameTestBase
         var bga = Put<FigureIngameBga>();
         bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
         bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
-        Fill(bga, 6);
+        FillScene(bga, 6);
         Put<FigureNoteManager>();
         var game = Put<FigureMainGame>();
-        Fill(game, 6);
+        FillScene(game, 6);
         Open("Figure");
         // The skater model's clips: the downloaded placeholder model carries its Animation but no animation art.
         Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FigureSkaterObject>() != null, 10));
@@ -435,12 +435,12 @@ public class SportsBTests : GameTestBase
         var system = Begin<CurlingGameSystem>(CommonDefine.Game.Curling);
         var stone = Put<stoneBall>();
         stone.gameObject.AddComponent<Rigidbody>();
-        stone.houseCenter = Child(system, "house").transform;
+        stone.houseCenter = SceneChild(system, "house").transform;
         stone.houseCenter.position = new Vector3(0, 0, 40);
         var thrower = Put<Curling_stone>();
         thrower.curlingstone = stone;
         stone.thrower = thrower;
-        Fill(thrower, 6);
+        FillScene(thrower, 6);
         var game = Put<CurlingMainGame>();
         Open("Curling");
 
@@ -512,11 +512,11 @@ public class SportsBTests : GameTestBase
         MainCamera();
         var system = Begin<ArcheryGameSystem>(CommonDefine.Game.Archery);
         var game = Put<ArcheryMainGame>();
-        Fill(game, 6);
+        FillScene(game, 6);
         foreach (var a in game.archeryArrowManager.GetComponentsInChildren<ArcheryArrow>(true))
-            Child(Child(a, "ArrowResource").transform, "arrow_wing").AddComponent<MeshRenderer>();
-        Child(game.archeryPlayer, "ArcheryBow").AddComponent<ArcheryBow>();
-        Child(game.archeryUI.m_crossHair, "Cross").AddComponent<UILabel>();
+            SceneChild(SceneChild(a, "ArrowResource").transform, "arrow_wing").AddComponent<MeshRenderer>();
+        SceneChild(game.archeryPlayer, "ArcheryBow").AddComponent<ArcheryBow>();
+        SceneChild(game.archeryUI.m_crossHair, "Cross").AddComponent<UILabel>();
         game.archeryFollowCamera.gameObject.AddComponent<Camera>(); game.archeryCamera.gameObject.AddComponent<Camera>();
         Put<ArcheryTimer>();
         var board = game.archeryTarget.gameObject.AddComponent<BoxCollider>();

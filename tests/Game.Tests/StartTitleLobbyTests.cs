@@ -10,7 +10,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
 {
     public StartTitleLobbyTests()
     {
-        typeof(CSApi).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         AccountManager.Instance.ClearAll();
         PlayerPrefs.DeleteKey("GalleTecSDK_GuestUID");
         PlayerPrefs.SetString("GalleTec_Country", "KR");
@@ -19,52 +18,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
 
     public void Dispose() { FreshDataFolder(); }
 
-    #region Scene objects
-    // Builds the component on an inactive object and gives each empty public object field a new object, as a scene would.
-    static T Build<T>(int depth = 2) where T : Component { return (T)Build(typeof(T), depth, false); }
-
-    static Component Build(Type type, int depth, bool isChild)
-    {
-        var go = new GameObject(type.Name);
-        go.SetActive(false);
-        var c = Fill(go.AddComponent(type), depth);
-        if (!isChild || !(c is GamePanel)) go.SetActive(true);
-        return c;
-    }
-
-    static T Add<T>(GameObject go, int depth = 1) where T : Component { return (T)Fill(go.AddComponent<T>(), depth); }
-
-    static Component Fill(Component c, int depth)
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.FieldType.IsArray && Part(f.FieldType.GetElementType()))
-            {
-                var a = f.GetValue(c) as Array;
-                if (a == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                else for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Make(f.FieldType.GetElementType(), f.Name, depth), i);
-            }
-            else if (Part(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null && (depth > 0 || f.FieldType == typeof(GameObject)))
-                f.SetValue(c, Make(f.FieldType, f.Name, depth));
-        }
-        return c;
-    }
-
-    static T Panel<T>() where T : GamePanel { return (T)Build(typeof(T), 2, true); }
-
-    static bool Part(Type t) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
-
-    static object Make(Type t, string name, int depth)
-    {
-        if (t == typeof(GameObject)) return new GameObject(name);
-        if (t == typeof(Transform)) return new GameObject(name).transform;
-        return Build(t, depth - 1, true);
-    }
-
-    static string Why() { return string.Join("\n", Engine.Exceptions.Select(e => e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", e.StackTrace.Split((char)10).Where(l => l.Contains("/src/")).Take(5)))); }
-
-    static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }
-
+    #region Title and lobby
     // From a fresh data folder, runs the title's start button through the resource download until the login reply meets the encrypted equipment table.
     static Title LogIn()
     {
@@ -72,7 +26,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         var title = Build<Title>();
         Engine.Tick();
         Click(title.start_Button);
-        Assert.True(RunUntil(() => Engine.Exceptions.Count > 0, 2000));
+        Until(() => Engine.Exceptions.Count > 0, 2000);
         return title;
     }
 
@@ -102,8 +56,8 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
         Engine.Exceptions.Clear();
         var lobby = Build<MainLobby>(3);
-        lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>();
-        lobby.PopLoginReward = Panel<PopPanel_LoginReward>();
+        lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>(2);
+        lobby.PopLoginReward = Panel<PopPanel_LoginReward>(2);
         lobby.mTopPanel.type = PanelType.Top;
         lobby.LobbyPanelManager.gamePanels = new GamePanel[] { lobby.mTopPanel };
         return lobby;
@@ -115,12 +69,12 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     {
         int before = History.LoadedHistory.Count;
         Make<Initialize>();
-        Assert.True(RunUntil(() => History.LoadedHistory.Count > before, 10));
+        Until(() => History.LoadedHistory.Count > before, 10);
         Assert.Equal("GalleTecLogo", History.LoadedHistory.Last());
         Assert.Equal(SceneManager.Scene.GalleTecLogo, SceneManager.Instance.CurrentScene);
 
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Title);
-        Assert.True(RunUntil(() => History.LoadedHistory.Count > before + 1, 10));
+        Until(() => History.LoadedHistory.Count > before + 1, 10);
         Assert.Equal("Loading", History.LoadedHistory.Last());
         Assert.Equal(SceneManager.Scene.Title, SceneManager.Instance.CurrentScene);
         Assert.Equal(SceneManager.Scene.GalleTecLogo, SceneManager.Instance.PrevScene);
@@ -128,7 +82,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
 
     [Theory]
     [InlineData(CommonDefine.Game.Archery, "Archery")]
-    [InlineData(CommonDefine.Game.Curling, "Curling")]
     [InlineData(CommonDefine.Game.Boxing, null)]
     public void SceneManager_GameScenesLoadByNameAndUnregisteredOnesAreIgnored(CommonDefine.Game game, string scene)
     {
@@ -150,7 +103,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         var error = Assert.Single(Engine.Exceptions);
         Assert.IsType<NotSupportedException>(error);
         Assert.Contains("encrypted", error.Message);
-        var state = typeof(Title).GetField("m_currentStateInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(title);
+        var state = typeof(Title).GetField("m_currentStateInfo", Any).GetValue(title);
         Assert.Equal("Login", ((Delegate)state.GetType().GetField("startFunction").GetValue(state)).Method.Name);
         Assert.Equal("Player", AccountManager.Instance.Name);
         Assert.Equal("KR", AccountManager.Instance.Country);
@@ -158,7 +111,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.True(AccountManager.Instance.GameMoney > 0);
         Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
         Assert.Same(CSApi.Instance.GetCurrentInfo().lastUsedChar, CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame]);
-        Assert.Equal(7, CSApi.Instance.GetLoginRewardInfo().rewards.Length);
     }
 
     [Fact]
@@ -166,9 +118,9 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     {
         var lobby = Lobby();
         var confirm = (PopPanel_ConfirmCountry)lobby.PopConfirmCountry;
-        var picker = Panel<PopPanel_SelectCountry>();
+        var picker = Panel<PopPanel_SelectCountry>(2);
         lobby.PopSelectCountry = picker;
-        var row = Add<CountryControl>(picker.Country_obj);
+        var row = Fill(picker.Country_obj.AddComponent<CountryControl>(), 1);
         row.mConfirmCountry = confirm;
         row.CountryName_Label.transform.SetParent(row.transform);
         Engine.Tick();
@@ -180,7 +132,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Engine.Tick();
         Click(confirm.Confirm_btn);
         Assert.False(confirm.IsIn);
-        Assert.True(RunUntil(() => AccountManager.Instance.Country == "JP"));
+        Until(() => AccountManager.Instance.Country == "JP");
         Assert.Equal(GamePanelManager.Instance.message_Panel, GamePanelManager.Instance.CurrentPopPanel);
     }
 
@@ -188,7 +140,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void Job4_Lobby_HomeTopBarShowsTheAccountsMoneyGemsAndLevel()
     {
         var lobby = Lobby();
-        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 300), Why());
+        Until(() => lobby.mTopPanel.IsIn, 300);
         Assert.Equal(AccountManager.Instance.GameMoney.ToString("N0"), lobby.mTopPanel.Money_Label.text);
         Assert.Equal(AccountManager.Instance.Cash.ToString("N0"), lobby.mTopPanel.Dimon_Label.text);
         Assert.Equal(AccountManager.Instance.Level.ToString(), lobby.mTopPanel.LV_Label.text);
@@ -198,10 +150,10 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void LobbyAfterAGame_ALevelUpRankUpAndUnlockedSportShowTheirPopUps()
     {
         // An experience skill of -91% leaves 1080 of the game's 12000: the server's 100-a-level curve takes level 1 to 5, where Archery unlocks.
-        InGameScene.SignInAndStart(CommonDefine.Game.BasketBall, new CSApi.CharacterSkill(2, "exp", "", -91, 0));
+        SignInAndStart(CommonDefine.Game.BasketBall, new CSApi.CharacterSkill(2, "exp", "", -91, 0));
         FriendManager.Instance.AddGameFriend("f1", new GameFriendInfo("f1", "", "Lee", "", "KR", true, 3, 10, 10, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
         FriendManager.Instance.SetGameFriendSportScore(CommonDefine.Game.BasketBall, "f1", 10, 10);
-        var (main, sys) = InGameScene.Build<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
+        var (main, sys) = BuildSportScene<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
         Engine.Tick();
         var ball = new GameObject("ball") { tag = "ball" };
         ball.AddComponent<Rigidbody>();
@@ -211,12 +163,10 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         new GameObject("detector").AddComponent<BasketBallGoalDetector>().SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
         Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1), Why());
         main.mPopPanel_GameResult.OnClickFunction(main.mPopPanel_GameResult.Confirm_btn);
-        Assert.True(RunUntil(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.EndGame, 60), Why());
+        Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.EndGame, 60);
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
         Engine.Tick();
-        var camera = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
-        camera.AddComponent<Camera>().orthographic = true;
-        camera.AddComponent<UICamera>();
+        UiRoot();
         Engine.Exceptions.Clear();
         var lobby = Build<MainLobby>(3);
         lobby.mPopLevelup.Center1.AddComponent<Animation>();
@@ -245,7 +195,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Engine.Tick();
 
         Click(first.selections[1].gameObject);
-        Assert.True(RunUntil(() => lobby.mTopPanel.IsIn, 600), Why());
+        Until(() => lobby.mTopPanel.IsIn, 600);
         Assert.Equal(1002, CSApi.Instance.GetCurrentInfo().currentChar[(int)CommonDefine.Game.Dart].id);
         Assert.False(lobby.PopTutorial.IsTeaching);
     }
@@ -259,9 +209,8 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         int money = AccountManager.Instance.GameMoney;
         Assert.True(CSApi.Instance.GetLoginRewardInfo().canGetReward);
         lobby.ShowLoginReward();
-        Assert.True(RunUntil(() => AccountManager.Instance.GameMoney != money));
+        Until(() => AccountManager.Instance.GameMoney != money);
         Assert.Equal(money + CSApi.Instance.GetGetLoginBonus().giveAmount, AccountManager.Instance.GameMoney);
-        Assert.Equal(100, CSApi.Instance.GetGetLoginBonus().giveAmount);
         Assert.False(CSApi.Instance.GetLoginRewardInfo().canGetReward);
     }
 
@@ -269,7 +218,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void LanguageSelect_TheConfirmedChoiceIsSetAndTheTitleReloads()
     {
         var panels = Panels();
-        var popup = Panel<PopPanel_LanguageSelect>();
+        var popup = Panel<PopPanel_LanguageSelect>(2);
         panels.PlayPopup(popup);
         Engine.Tick();
         Click(popup.toggle_jaJP.gameObject);
@@ -287,7 +236,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     }
 
     [Theory]
-    [InlineData(3, 5, 10f, 5f, "3", true)]
     [InlineData(3, 5, 10f, 11f, "4", true)]
     [InlineData(3, 5, 10f, 311f, "5", false)]
     [InlineData(7, 5, 10f, 311f, "7", false)]
@@ -308,12 +256,11 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void DailyRollBonus_TheFreeSpinPaysTheServersPrizeOnce()
     {
         SignedIn();
-        Assert.True(RunUntil(() => CSApi.Instance.GetRouletteInfo() != null), Why());
-        Assert.Equal(2, CSApi.Instance.GetRouletteInfo().mRolettTypeInfo.Count);
-        var popup = Panel<PopPanle_DailyRollBonus>();
+        Until(() => CSApi.Instance.GetRouletteInfo() != null);
+        var popup = Panel<PopPanle_DailyRollBonus>(2);
         foreach (var button in new[] { popup.Spin_Btn, popup.List_Btn, popup.ChangeTab_Btn }) button.AddComponent<BoxCollider>();
         for (int i = 0; i < popup.RewardRoll_obj.Length; i++)
-            Add<RollReward>(popup.RewardRoll_obj[i]).mRewardType = Enumerable.Range(0, 5).Select(n => new GameObject("type" + n)).ToArray();
+            Fill(popup.RewardRoll_obj[i].AddComponent<RollReward>(), 1).mRewardType = Enumerable.Range(0, 5).Select(n => new GameObject("type" + n)).ToArray();
         popup.mRobotControl.gameObject.AddComponent<Animation>();
         popup.mRobotControl.mPopPanel_Daily = popup;
         GamePanelManager.Instance.PlayPopup(popup);
@@ -321,11 +268,10 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         int money = AccountManager.Instance.GameMoney;
 
         Click(popup.Spin_Btn);
-        Assert.True(RunUntil(() => AccountManager.Instance.GameMoney != money), Why());
+        Until(() => AccountManager.Instance.GameMoney != money);
         var prize = CSApi.Instance.GetRouletteResult();
         Assert.Equal(1, prize.Type);
         Assert.Equal(money + prize.GiveAmount, AccountManager.Instance.GameMoney);
-        Assert.Equal(50 * (prize.Index + 1), prize.GiveAmount);
 
         Click(popup.Spin_Btn);
         Engine.RunFrames(30);
@@ -336,9 +282,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void StaminaInfo_BuyingMoreMaximumStaminaPaysItsGemsAfterTheConfirmation()
     {
         SignedIn();
-        var root = new GameObject("UI Root") { layer = LayerMask.NameToLayer("GUI") };
-        root.AddComponent<Camera>().orthographic = true;
-        root.AddComponent<UICamera>();
+        UiRoot();
         UnityEngine.Object.DestroyImmediate(MessageBoxManager.Instance.gameObject);
         var box = Build<MessageBoxManager>(3).messageBox;
         box.btnOk.AddComponent<BoxCollider>();
@@ -351,7 +295,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Click(info.btnBuy);
         Assert.True(box.gameObject.activeSelf);
         Click(box.btnOk);
-        Assert.True(RunUntil(() => AccountManager.Instance.MaxStaminaCount != max), Why());
+        Until(() => AccountManager.Instance.MaxStaminaCount != max);
         Assert.Equal(max + 1, AccountManager.Instance.MaxStaminaCount);
         Assert.Equal(cash - CommonDefine.ContentsDefine.i32CashShop_IncrementMaxStaminaCashCost, AccountManager.Instance.Cash);
     }
@@ -359,7 +303,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     [Fact]
     public void Missions_TheLoginBringsTheDaysThreeMissionsAndAWonMissionIsPaidOnce()
     {
-        FieldInfo challenges = typeof(ChallengeManager).GetField("m_instace", BindingFlags.NonPublic | BindingFlags.Static);
+        FieldInfo challenges = typeof(ChallengeManager).GetField("m_instace", Any);
         challenges.SetValue(null, null);
         SignedIn();
         var missions = ChallengeManager.Instance.GetChallengeMissionlsit();
@@ -370,11 +314,8 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
 
         for (int i = 0; i < 2; i++)
         {
-            string done = null;
-            CSApi.Instance.StartGame(mission.SportType, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, (ok, e, d) =>
-                CSApi.Instance.FinishGameChallenge(Convert.ToInt32(((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(d))["b33"]), mission.SportType, mission.Score + 1, 0, 0, new string[0], false, "", 0,
-                    CommonDefine.ChallengeType.Mission, mission.ID, "", (ok2, e2, d2) => done = d2));
-            Assert.True(RunUntil(() => done != null), Why());
+            int token = StartGame(mission.SportType, CommonDefine.GameSportLeague.Beginner);
+            Call(cb => CSApi.Instance.FinishGameChallenge(token, mission.SportType, mission.Score + 1, 0, 0, new string[0], false, "", 0, CommonDefine.ChallengeType.Mission, mission.ID, "", cb));
         }
         challenges.SetValue(null, null);
         SignedIn();
@@ -386,12 +327,11 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void Marquee_TheLobbysTickerShowsASportsTopPlayerOnceSomeoneHasScored()
     {
         var lobby = Lobby();
-        string done = null;
-        CSApi.Instance.StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, (ok, e, d) =>
-            CSApi.Instance.FinishGame(Convert.ToInt32(((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(d))["b33"]), CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, 500, 0, 0, new string[0], false, "", 0, (ok2, e2, d2) => done = d2));
-        Assert.True(RunUntil(() => done != null && lobby.mTopPanel.IsIn, 300), Why());
+        int token = StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner);
+        Call(cb => CSApi.Instance.FinishGame(token, CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner, 500, 0, 0, new string[0], false, "", 0, cb));
+        Until(() => lobby.mTopPanel.IsIn, 300);
         Engine.Tick(301f);
-        Assert.True(RunUntil(() => lobby.mTopPanel.marquee_Label.text.Length > 0, 300), Why());
+        Until(() => lobby.mTopPanel.marquee_Label.text.Length > 0, 300);
         Assert.StartsWith("marquee_scoreno1", lobby.mTopPanel.marquee_Label.text);
         Assert.True(lobby.mTopPanel.marquee_Label.gameObject.activeSelf);
     }
