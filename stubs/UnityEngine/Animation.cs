@@ -111,8 +111,6 @@ namespace UnityEngine
         public struct MainModule
         {
             internal ParticleSystem m_ps;
-            public float duration { get { return m_ps.duration; } set { m_ps.duration = value; } }
-            public bool loop { get { return m_ps.loop; } set { m_ps.loop = value; } }
             public Color startColorValue { get { return m_ps.startColor; } set { m_ps.startColor = value; } }
         }
         public MainModule main { get { return new MainModule { m_ps = this }; } }
@@ -122,16 +120,12 @@ namespace UnityEngine
         public float startLifetime { get; set; } = 5f;
         public Color startColor { get; set; } = Color.white;
         public float emissionRate { get; set; } = 10f;
-        public bool playOnAwake { get; set; } = true;
-        public float time { get { return m_playedAt < 0f ? 0f : Time.time - m_playedAt; } }
         public bool isPlaying { get { return m_playedAt >= 0f && (loop || Time.time - m_playedAt < duration + startLifetime); } }
         public bool isStopped { get { return !isPlaying; } }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_playedAt = Time.time; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.m_playedAt = Time.time; }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { m_playedAt = -1f; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.m_playedAt = -1f; }
-        public void Pause() { }
-        public void Clear() { }
     }
 
     public partial struct ClothSphereColliderPair
@@ -139,7 +133,6 @@ namespace UnityEngine
         public SphereCollider first { get; set; }
         public SphereCollider second { get; set; }
         public ClothSphereColliderPair(SphereCollider a) { first = a; second = null; }
-        public ClothSphereColliderPair(SphereCollider a, SphereCollider b) { first = a; second = b; }
     }
     public partial class Cloth : Component
     {

@@ -29,7 +29,6 @@ namespace UnityEngine
             }
         }
         public void Play() { m_startedAt = Time.time; m_paused = false; }
-        public void Play(ulong delay) { Play(); }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { m_startedAt = -1f; m_paused = false; }
         public void Pause() { m_paused = true; }

@@ -60,6 +60,5 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
 }

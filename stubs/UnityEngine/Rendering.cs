@@ -23,8 +23,6 @@ namespace UnityEngine
         public Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public bool Resize(int w, int h) { width = w; height = h; return true; }
         /// <summary>Reads the size from a PNG header; the picture itself is not decoded.</summary>
         public bool LoadImage(byte[] data)
@@ -41,7 +39,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; m_props = new Dictionary<string, object>(source.m_props); name = source.name; }
         public Shader shader { get; set; }
         public int renderQueue { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -49,11 +46,7 @@ namespace UnityEngine
         T Get<T>(string n, T d) { return m_props.TryGetValue(n, out var v) && v is T t ? t : d; }
         public Color GetColor(string n) { return Get(n, Color.white); }
         public void SetColor(string n, Color c) { m_props[n] = c; }
-        public float GetFloat(string n) { return Get(n, 0f); }
         public void SetFloat(string n, float v) { m_props[n] = v; }
-        public int GetInt(string n) { return Get(n, 0); }
-        public void SetInt(string n, int v) { m_props[n] = v; }
-        public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
         public Texture GetTexture(string n) { return Get<Texture>(n, null); }
         public void SetTexture(string n, Texture t) { m_props[n] = t; }
     }
@@ -63,8 +56,6 @@ namespace UnityEngine
         Material[] m_materials = { new Material((Shader)null) };
         public bool enabled { get; set; } = true;
         public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
-        public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public partial class MeshRenderer : Renderer { }
     public partial class SkinnedMeshRenderer : Renderer { }
@@ -73,7 +64,6 @@ namespace UnityEngine
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public void Clear() { }
     }
     public partial class LineRenderer : Renderer
     {
@@ -102,7 +92,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
-        public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -134,8 +123,5 @@ namespace UnityEngine
             return new Ray(near, far - near);
         }
         public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
-        public void Render() { }
     }
-
-    public partial class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
 }

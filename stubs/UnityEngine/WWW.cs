@@ -24,7 +24,6 @@ namespace UnityEngine
         public byte[] bytes { get { return m_bytes; } }
         public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_bytes); return t; } }
-        public AssetBundle assetBundle { get { return new AssetBundle(); } }
         public override bool keepWaiting { get { return !m_done; } }
 
         public WWW(string url) : this(url, (byte[])null, null) { }
@@ -83,7 +82,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
         public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
         public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); } }
     }
 }

@@ -49,8 +49,8 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             var v = f.GetValue(c);
-            if (v is GameObject g) g.transform.SetParent(c.transform);
-            else if (v is UIWidget w) w.transform.SetParent(c.transform);
+            if (v is GameObject g) g.transform.parent = c.transform;
+            else if (v is UIWidget w) w.transform.parent = c.transform;
         }
         return c;
     }
@@ -69,7 +69,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
     static T Child<T>(Transform parent, string name) where T : Component
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent);
+        go.transform.parent = parent;
         return go.AddComponent<T>();
     }
 
@@ -79,7 +79,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
     {
         var go = new GameObject(name);
         go.AddComponent<BoxCollider>();
-        foreach (var c in children) { var child = new GameObject(c.name); child.transform.SetParent(go.transform); if (c.type != null) child.AddComponent(c.type); }
+        foreach (var c in children) { var child = new GameObject(c.name); child.transform.parent = go.transform; if (c.type != null) child.AddComponent(c.type); }
         return go;
     }
 
@@ -299,7 +299,7 @@ public class CharacterEquipmentShopTests : GameTestBase, IDisposable
         right.lock_Labels = new UILabel[0];
         var slot = Template<SportSkillOneSlot>();
         slot.gameObject.AddComponent<UIPanel>();
-        slot.exp_Transform.SetParent(slot.transform);
+        slot.exp_Transform.parent = slot.transform;
         Children<UISprite>(slot.exp_Transform, "Background_Slice", "Exp_Sprite");
         Children<UILabel>(slot.exp_Transform, "Exp_Label", "Arrow", "Max_Label", "LevelUp_Sprite");
         right.originalSkill_Obj = slot.gameObject;

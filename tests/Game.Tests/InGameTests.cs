@@ -91,7 +91,7 @@ static class InGameScene
     static Component Make(GameObject parent, Type t, string name)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
+        go.transform.parent = parent.transform;
         go.AddComponent<Animation>();
         var c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
         s_made.Add(c);

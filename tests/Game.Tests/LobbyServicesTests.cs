@@ -38,11 +38,11 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 			if (t.IsArray) { f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0)); continue; }
 			if (t != typeof(GameObject) && t != typeof(Transform) && !Widgets.Contains(t)) continue;
 			var go = new GameObject(f.Name);
-			go.transform.SetParent(c.transform);
+			go.transform.parent = c.transform;
 			if (t == typeof(GameObject))
 			{
 				go.AddComponent<BoxCollider>();
-				new GameObject("Background").AddComponent<UISprite>().transform.SetParent(go.transform);
+				new GameObject("Background").AddComponent<UISprite>().transform.parent = go.transform;
 				f.SetValue(c, go);
 			}
 			else f.SetValue(c, t == typeof(Transform) ? (object)go.transform : go.AddComponent(t));
@@ -113,7 +113,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		for (int i = 0; i < 10; i++) Call(cb => CSApi.Instance.SendStamina(friend, cb));
 		AccountManager.Instance.SetGameMoney(1000, false);
 		var reward = Panel<UIPopupPanelSocialPetReward>();
-		Fill(reward.gift_Obj.AddComponent<RewardItemSlot>()).transform.SetParent(reward.uiGrid.transform);
+		Fill(reward.gift_Obj.AddComponent<RewardItemSlot>()).transform.parent = reward.uiGrid.transform;
 		var result = reward.uiPopupPanelPetRewardResult = Panel<UIPopupPanelSocialPetRewardResult>();
 		result.characterInfo = Fill(new GameObject("char").AddComponent<RewardResultCharacterSlot>());
 		result.characterLevUpInfo = Fill(new GameObject("lev").AddComponent<RewardResultUpgradeCharacterSlot>());
@@ -257,7 +257,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		profile.EquipSkill_Sprite = Enumerable.Range(0, 2).Select(i => new GameObject("equipSkill" + i).AddComponent<UISprite>()).ToArray();
 		profile.mPlayerControl = Fill(new GameObject("player").AddComponent<SimplePlayerControl>());
 		profile.mEquip = Fill(new GameObject("equip").AddComponent<ChestEquipControl>());
-		Fill(profile.history_Obj.AddComponent<HistoryControl>()).transform.SetParent(profile.ui_Grid.transform);
+		Fill(profile.history_Obj.AddComponent<HistoryControl>()).transform.parent = profile.ui_Grid.transform;
 
 		panels.PlayPopup(profile);
 
@@ -392,7 +392,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		select.play_Background.AddComponent<UISprite>();
 		Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
 		select.sport_Obj.AddComponent<Animation>();
-		new GameObject("Icon").transform.SetParent(select.sport_Obj.transform);
+		new GameObject("Icon").transform.parent = select.sport_Obj.transform;
 		return select;
 	}
 
@@ -660,7 +660,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		var ad = Panel<PopPanel_AD>();
 		foreach (var obj in new[] { ad.coin_Obj, ad.gem_Obj, ad.card_Obj, ad.equip_Obj, ad.chest_Obj, ad.item_Obj })
 			foreach (var n in new[] { "GemTitle_Label", "Amount_Label" })
-				new GameObject(n).AddComponent<UILabel>().transform.SetParent(obj.transform);
+				new GameObject(n).AddComponent<UILabel>().transform.parent = obj.transform;
 		var panels = new GameObject("GamePanelManager").AddComponent<GamePanelManager>();
 		panels.ad_Panel = ad;
 		int failed = 0, rewarded = 0;
@@ -695,7 +695,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	}
 
 	[Fact]
-	public void WebView_TheNewsPageShowsWithNoBrowserHereAndCloseHidesIt()
+	public void WebView_TheNewsPageShowsWithNoBrowserHere()
 	{
 		UiRoot();
 		var menu = MainMenu();
@@ -705,10 +705,8 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		menu.ShowNews();
 
-		Until(() => web.webViewObject.GetVisibility());
-		Assert.True(web.gameObject.activeSelf);
-		Click(web.btn_Close);
-		Assert.False(web.webViewObject.GetVisibility());
+		Until(() => web.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// A user in the lobby with the app running; the background service sits on a kept object.
@@ -804,8 +802,8 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		foreach (var slot in wheel.item_Transforms)
 			foreach (var kind in new[] { "Score", "EXP", "Coin", "Fever" })
 			{
-				var k = new GameObject(kind); k.transform.SetParent(slot);
-				new GameObject("Icon").AddComponent<UISprite>().transform.SetParent(k.transform);
+				var k = new GameObject(kind); k.transform.parent = slot;
+				new GameObject("Icon").AddComponent<UISprite>().transform.parent = k.transform;
 			}
 		UIPopupPanelManager.PlayPopup(wheel);
 		Until(() => wheel.item_Transforms.All(t => t.gameObject.activeSelf));

@@ -9,7 +9,7 @@ public class SportsATests : GameTestBase
     static Transform At(Component parent, string name, Vector3 pos)
     {
         var t = new GameObject(name).transform;
-        t.SetParent(parent.transform);
+        t.parent = parent.transform;
         t.position = pos;
         return t;
     }
@@ -106,7 +106,7 @@ public class SportsATests : GameTestBase
         Swipe(360, 300, 900, 10);
         Assert.True(dart.GetComponent<Rigidbody>().velocity.z > 0f);
         dart.transform.position = new Vector3(0, 2.27f, 10);
-        board.SendMessage("OnTriggerEnter", dart.GetComponent<Collider>());
+        board.gameObject.SendMessage("OnTriggerEnter", dart.GetComponent<Collider>());
 
         Assert.Equal(6000f, sys.Score);
         Assert.Equal(1, sys.Combo);
@@ -173,10 +173,10 @@ public class SportsATests : GameTestBase
         {
             var c = At(main, line, Vector3.zero).gameObject.AddComponent<BoxCollider>();
             c.tag = line;
-            ball.SendMessage("OnCollisionEnter", new Collision { collider = c });
+            ball.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = c });
         }
         var detector = At(main, "detector", new Vector3(0, 3, 5)).gameObject.AddComponent<BasketBallGoalDetector>();
-        detector.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
+        detector.gameObject.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
 
         Assert.Equal(BasketBallDefine.GoalType.Clean, sys.LastGoalType);
         Assert.Equal(30f, sys.Score);
@@ -206,7 +206,7 @@ public class SportsATests : GameTestBase
         Swipe(360, 100, 740, 15);
         var line = new GameObject("deadline").AddComponent<BoxCollider>();
         line.tag = "balldeadline";
-        ball.SendMessage("OnTriggerEnter", line);
+        ball.gameObject.SendMessage("OnTriggerEnter", line);
         Assert.True(sys.IsMiss);
         Assert.Equal(0, sys.Combo);
         PlayToResult(main, sys);
@@ -220,7 +220,7 @@ public class SportsATests : GameTestBase
             At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
             var arm = At(m, "arm", Vector3.zero).gameObject.AddComponent<BowlingBallCatchArm>();
             arm.uiCamera = m.bowlingCamera.gameObject.AddComponent<Camera>();
-            m.bowlingBall.transform.SetParent(arm.transform);
+            m.bowlingBall.transform.parent = arm.transform;
             m.bowlingBall.gameObject.AddComponent<Rigidbody>();
             m.bowlingBall.bowingBallLuckyA = new GameObject("luckyA");
             m.bowlingBall.bowingBallLuckyB = new GameObject("luckyB");
@@ -238,7 +238,7 @@ public class SportsATests : GameTestBase
         Assert.True(ball.GetComponent<Rigidbody>().velocity.z < 0f);
         for (int i = 0; i < 7; i++) main.pins[i].rotation = Quaternion.Euler(90, 0, 0);
         var pinHit = new GameObject("pinHit") { tag = "pin" }.AddComponent<BoxCollider>();
-        ball.SendMessage("OnCollisionEnter", new Collision { collider = pinHit });
+        ball.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = pinHit });
         Assert.True(ball.IsProcessed);
         Assert.Equal(0f, sys.Score);
 

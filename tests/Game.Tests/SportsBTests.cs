@@ -26,7 +26,7 @@ public class SportsBTests : GameTestBase
     T Put<T>() where T : Component
     {
         var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(m_root.transform);
+        go.transform.parent = m_root.transform;
         var made = go.AddComponent<T>();
         go.AddComponent<Animation>();
         m_made.Add(made);
@@ -38,7 +38,7 @@ public class SportsBTests : GameTestBase
     {
         if (Shared(t)) { var old = m_made.FirstOrDefault(c => c.GetType() == t); if (old != null) return old; depth = 6; }
         var go = new GameObject(name);
-        go.transform.SetParent(parent ?? m_root.transform);
+        go.transform.parent = parent ?? m_root.transform;
         var made = go.AddComponent(t);
         if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
         if (typeof(UIPopupPanel).IsAssignableFrom(t) || typeof(GamePanel).IsAssignableFrom(t)) go.SetActive(false);
@@ -81,14 +81,14 @@ public class SportsBTests : GameTestBase
     static GameObject Child(Component c, string name)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(c.transform);
+        go.transform.parent = c.transform;
         go.AddComponent<Animation>();
         return go;
     }
 
     static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
 
-    GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.SetParent(m_root.transform); return g; }); }
+    GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.parent = m_root.transform; return g; }); }
 
     /// <summary>Fills a fresh data folder as the title's download does, signs a player in and starts the sport on the server stand-in, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
     TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
@@ -175,15 +175,15 @@ public class SportsBTests : GameTestBase
         var game = Golf();
         var ball = game.m_normalBall;
         Swing(ball);
-        ball.SendMessage("OnCollisionStay", Touch("green_holecup"));
+        ball.gameObject.SendMessage("OnCollisionStay", Touch("green_holecup"));
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         Assert.Equal(2, GolfGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => ball.get_istakepointend(), 120));
 
         Swing(ball);
-        ball.SendMessage("OnCollisionEnter", Touch("LandException"));
+        ball.gameObject.SendMessage("OnCollisionEnter", Touch("LandException"));
         Swing(ball);
-        ball.SendMessage("OnCollisionEnter", Touch("LandException"));
+        ball.gameObject.SendMessage("OnCollisionEnter", Touch("LandException"));
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         PlayToResult(game, GolfGameSystem.Instance);
         Clean("Golf");
@@ -215,7 +215,7 @@ public class SportsBTests : GameTestBase
     static TableBall BallAtHitTime(TableBall after)
     {
         TableBall ball = null;
-        Assert.True(RunUntil(() => (ball = UnityEngine.Object.FindObjectsOfType<TableBall>().FirstOrDefault(b => b != after && !b.IsHit && b.HitTime > 0f)) != null
+        Assert.True(RunUntil(() => (ball = UnityEngine.Object.FindObjectsOfType(typeof(TableBall)).Cast<TableBall>().FirstOrDefault(b => b != after && !b.IsHit && b.HitTime > 0f)) != null
             && TableGameSystem.Instance.CurrentTime >= ball.HitTime - 0.03f, 300));
         return ball;
     }
@@ -231,7 +231,7 @@ public class SportsBTests : GameTestBase
         Input.SetMouse(0, true, at);
         Engine.Tick();
         // The paddle's ray finds the ball under the touch; the stand-in's Physics.RaycastAll answers nothing, so its find is handed on as the ray would.
-        player.SendMessage("HitBall", ball);
+        player.gameObject.SendMessage("HitBall", ball);
         Input.SetMouse(0, false, at);
         Assert.True(ball.IsHit);
         Assert.Equal(6500f, TableGameSystem.Instance.Score);
@@ -250,9 +250,9 @@ public class SportsBTests : GameTestBase
         Begin<TennisGameSystem>(CommonDefine.Game.Tennis);
         var zones = Objects(4, "zone"); foreach (var z in zones) z.AddComponent<BoxCollider>();
         var enemy = Add<TennisEnemy>();
-        var holder = new GameObject("Balls"); holder.transform.SetParent(m_root.transform);
+        var holder = new GameObject("Balls"); holder.transform.parent = m_root.transform;
         var ball = Put<TennisBall>();
-        ball.transform.SetParent(holder.transform);
+        ball.transform.parent = holder.transform;
         ball.gameObject.AddComponent<TrailRenderer>(); ball.gameObject.AddComponent<Rigidbody>();
         ball.m_colider_score = zones; ball.m_charenemy = enemy.gameObject;
         ball.m_landcolider = Child(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
@@ -279,7 +279,7 @@ public class SportsBTests : GameTestBase
     GameObject Holder<T>(int n, Transform parent) where T : Component
     {
         var root = new GameObject(typeof(T).Name + "s");
-        root.transform.SetParent(parent);
+        root.transform.parent = parent;
         for (int i = 0; i < n; i++) Add<T>(6, root.transform);
         return root;
     }
@@ -350,14 +350,14 @@ public class SportsBTests : GameTestBase
         var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
         var player = Put<SkiJumpPlayer>();
         system.m_Player = player;
-        var course = new GameObject("course").AddComponent<Animation>(); course.transform.SetParent(m_root.transform);
+        var course = new GameObject("course").AddComponent<Animation>(); course.transform.parent = m_root.transform;
         player.m_RnuwayPoint = Points(course, "run", new Vector3(0, 10, 0), new Vector3(0, 8, 5), new Vector3(0, 6, 10), new Vector3(0, 5, 15));
         player.m_LandingPoint = Points(course, "land", new Vector3(0, 0, 100), new Vector3(0, 0, 60), new Vector3(0, 0, 40), new Vector3(0, 0, 20), new Vector3(0, 0, 0));
         player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
         player.m_Fly = Child(course, "fly").transform;
         for (int i = 0; i < 3; i++)
         {
-            var curve = new GameObject("Fly" + i); curve.transform.SetParent(player.m_Fly);
+            var curve = new GameObject("Fly" + i); curve.transform.parent = player.m_Fly;
             Points(curve.transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
         }
         var balloonManager = Put<SkiJumpBalloonManager>();
@@ -399,7 +399,7 @@ public class SportsBTests : GameTestBase
         var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
         var hits = Many(9, i =>
         {
-            var note = new GameObject("FigureNote" + i); note.transform.SetParent(m_root.transform);
+            var note = new GameObject("FigureNote" + i); note.transform.parent = m_root.transform;
             return Add<FigureUIHitPos>(6, note.transform);
         });
         foreach (var h in hits) h.name = "HitPos";
@@ -481,7 +481,7 @@ public class SportsBTests : GameTestBase
         Swipe(360, 100, 740, 15);
         Assert.True(ball.GetComponent<Rigidbody>().velocity.z > 0f);
         ball.transform.position = target.transform.position + new Vector3(0.2f, 0.1f, 0);
-        ball.SendMessage("OnTriggerEnter", Tagged("soccer_target2"));
+        ball.gameObject.SendMessage("OnTriggerEnter", Tagged("soccer_target2"));
         Assert.Equal(3000f, system.Score);
         Assert.Equal(1, system.Combo);
         Assert.True(target.TargetHit[0].activeSelf);
@@ -490,7 +490,7 @@ public class SportsBTests : GameTestBase
 
         Assert.True(RunUntil(() => ball.transform.position.z == -20f && !target.TargetHit[0].activeSelf, 120));
         Swipe(360, 100, 740, 15);
-        ball.SendMessage("OnTriggerEnter", Tagged("balldeadline"));
+        ball.gameObject.SendMessage("OnTriggerEnter", Tagged("balldeadline"));
         Assert.Equal(0, system.Combo);
         Assert.True(ui.uiIngameMiss.gameObject.activeSelf);
         PlayToResult(game, system);
@@ -530,11 +530,11 @@ public class SportsBTests : GameTestBase
             Input.SetMouse(0, true, new Vector3(360, 300, 0));
             Assert.True(RunUntil(() => system.ZoomIn, 200));
             Input.SetMouse(0, false, new Vector3(360, 300, 0));
-            Assert.True(RunUntil(() => (arrow = UnityEngine.Object.FindObjectsOfType<ArcheryArrow>().FirstOrDefault(a => a.CurrentState == ArcheryArrow.State.FLY)) != null, 60));
+            Assert.True(RunUntil(() => (arrow = UnityEngine.Object.FindObjectsOfType(typeof(ArcheryArrow)).Cast<ArcheryArrow>().FirstOrDefault(a => a.CurrentState == ArcheryArrow.State.FLY)) != null, 60));
             arrow._position = game.archeryTarget.transform.position + new Vector3(offset, 0, 0);
             RayHit(arrow, board);
             Assert.Equal(score, system.Score);
-            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArcheryArrow>().Any(a => a.CurrentState == ArcheryArrow.State.HOLD), 300));
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(ArcheryArrow)).Cast<ArcheryArrow>().Any(a => a.CurrentState == ArcheryArrow.State.HOLD), 300));
         }
         Assert.Equal(0, system.Combo);
         PlayToResult(game, system);

@@ -169,7 +169,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         lobby.PopSelectCountry = picker;
         var row = Add<CountryControl>(picker.Country_obj);
         row.mConfirmCountry = confirm;
-        row.CountryName_Label.transform.SetParent(row.transform);
+        row.CountryName_Label.transform.parent = row.transform;
         Engine.Tick();
         lobby.ShowSelectCountry();
         Engine.Tick();
@@ -207,7 +207,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         ball.AddComponent<BasketBall>();
         foreach (var line in new[] { "goalline1", "goalline2" })
             ball.SendMessage("OnCollisionEnter", new Collision { collider = new GameObject(line) { tag = line }.AddComponent<BoxCollider>() });
-        new GameObject("detector").AddComponent<BasketBallGoalDetector>().SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
+        new GameObject("detector").AddComponent<BasketBallGoalDetector>().gameObject.SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
         Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1), Why());
         main.mPopPanel_GameResult.OnClickFunction(main.mPopPanel_GameResult.Confirm_btn);
         Assert.Equal(SceneManager.Scene.EndGame, SceneManager.Instance.CurrentScene);

@@ -47,9 +47,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
 		public static implicit operator float(ObscuredFloat value) { return value.Value; }
 
-		public static ObscuredFloat operator ++(ObscuredFloat input) { return new ObscuredFloat(input.Value + 1); }
-		public static ObscuredFloat operator --(ObscuredFloat input) { return new ObscuredFloat(input.Value - 1); }
-
 		public override string ToString() { return Value.ToString(); }
 		public string ToString(string format) { return Value.ToString(format); }
 

@@ -1,11 +1,10 @@
-// Stands in for the unity-webview plug-in's WebViewObject: no browser here; it keeps the visibility, and a page load answers through the error callback.
+// Stands in for the unity-webview plug-in's WebViewObject: no browser here; a page load answers through the error callback.
 using System;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
 	Action<string> m_onError;
-	bool m_visibility;
 
 	public void Init(Action<string> cb = null, bool transparent = false, string ua = "", Action<string> err = null, Action<string> ld = null, bool enableWKWebView = false)
 	{
@@ -18,12 +17,6 @@ public class WebViewObject : MonoBehaviour
 
 	public void SetVisibility(bool v)
 	{
-		m_visibility = v;
-	}
-
-	public bool GetVisibility()
-	{
-		return m_visibility;
 	}
 
 	// No page is ever loaded, so the error callback reports it and the loaded callback is never called.
