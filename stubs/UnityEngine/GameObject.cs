@@ -63,8 +63,7 @@ namespace UnityEngine
             foreach (var child in transform.m_children.ToArray())
                 foreach (var g in child.gameObject.SelfAndDescendants(includeInactive)) yield return g;
         }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default(T); }
+        public T GetComponentInChildren<T>() { foreach (var g in SelfAndDescendants(false)) { var c = g.GetComponent<T>(); if (c != null) return c; } return default(T); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
         public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default(T); }

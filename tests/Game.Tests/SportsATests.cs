@@ -43,7 +43,7 @@ public class SportsATests : GameTestBase
                 return f;
             }).ToArray();
         });
-        var target = main.clayTargetManager.clayTargetGroups[0].GetComponentInChildren<ClayTarget>(true);
+        var target = main.clayTargetManager.clayTargetGroups[0].GetComponentsInChildren<ClayTarget>(true)[0];
         Tick();
         Assert.True(Engine.RunUntil(() => target.IsPlaying && main.IsPlaying, 200, 1f / 60f));
         Tick(45);
