@@ -7,7 +7,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class DartGameSystem : GameSystemBase
 {
 	public AudioClip[] missAudioClips;
-	public AudioClip bombAudioClip;
 
 	private ObscuredFloat m_lastHitLineScore;
 	private ObscuredFloat m_lastScoreBonus;
@@ -22,13 +21,10 @@ public class DartGameSystem : GameSystemBase
 
 	protected override void OnInit()
 	{
-		DartHurdleManager.isBombed = false;
 	}
 
 	public void NextRound()
 	{
-		m_isLastHitHurdle = false;
-		DartHurdleManager.isBombed = false;
 	}
 
 	/// <summary>
@@ -43,26 +39,6 @@ public class DartGameSystem : GameSystemBase
 		ObscuredFloat score = lineScore * scoreBonus * DartDefine.scoreScale;
 
 		AddScore(CheckCri(score, CommonDefine.Game.Dart), true, true, luckyType);
-	}
-
-	/// <summary>
-	/// 장애물을 맞혔을 때: 보너스는 점수, 폭탄은 콤보가 끊긴다
-	/// </summary>
-	public void HitHurdle(DartDefine.HurdleType type)
-	{
-		m_isLastHitHurdle = true;
-		m_lastHurdleType = type;
-
-		if (type == DartDefine.HurdleType.Bonus)
-		{
-			AddScore(DartDefine.hurdleBonusScore, false, false, LuckySystem.LuckyType.None);
-		}
-		else
-		{
-			DartHurdleManager.isBombed = true;
-			AudioManager.Instance.PlayAudioClip(bombAudioClip);
-			StopCombo();
-		}
 	}
 
 	public void Miss()

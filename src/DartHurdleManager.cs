@@ -5,6 +5,6 @@ using UnityEngine;
 /// </summary>
 public class DartHurdleManager : MonoBehaviour
 {
-	// 이번 라운드에 폭탄 장애물이 터졌는지 (DartGameSystem 이 라운드마다 되돌린다)
+	// 이번 라운드에 폭탄 장애물이 터졌는지
 	public static bool isBombed = false;
 }
