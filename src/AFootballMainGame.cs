@@ -1,16 +1,13 @@
 using UnityEngine;
 using System.Collections;
 
-public class AFootballMainGame : GameBase
+public class AFootballMainGame : SportMainGame
 {
     public AFootball aFootball;
     public Transform ballMat;
     public AFootballCamera aFootballCamera;
     public AFootballBackGroundManager aFootballBackGroundManager;
     public AFootballItemBox aFootballItemBox;
-    public IngameItemCoins ingameItemCoins;
-
-    bool m_isTimeOver = false;
 
     // A ball is on the mat and not yet kicked.
     bool m_isReady = false;
@@ -30,28 +27,13 @@ public class AFootballMainGame : GameBase
     // Update is called once per frame
     void Update ()
     {
-        if (CurrentGameState == GameState.Ready)
-            UpdateReady();
-
         if (CurrentGameState == GameState.Play)
             UpdatePlay();
     }
 
-    void UpdateReady()
-    {
-        if (UIPopupPanelManager.IsProcessed == true)
-        {
-        }
-    }
-
     void UpdatePlay()
     {
-        if (m_isTimeOver == false && IsGameOver == true)
-        {
-            m_isTimeOver = true;
-        }
-
-        if (IsEndPlay() == true)
+        if (IsGameOver == true)
             EndGame();
 
         UpdateKick();
@@ -67,28 +49,8 @@ public class AFootballMainGame : GameBase
             StartCoroutine(NextRound());
         }
 
-        if (itemManager.IsDoItem == true)
-        {
-            DoItem(itemManager.DoItemType);
-
-            itemManager.NextItem(CurrentTime);
-            itemManager.ItemDone();
-        }
-
-        if (itemManager.IsItemTime(CurrentTime) == true)
-        {
-            aFootballItemBox.Play(CurrentTime);
-
-            itemManager.NextItem(CurrentTime);
-        }
-
-        ingameItemCoins.UpdateTime(CurrentTime);
-        aFootballItemBox.UpdateTime(CurrentTime);
-    }
-
-    bool IsEndPlay()
-    {
-        return IsGameOver;
+        UpdateItems();
+        UpdateItemBox(aFootballItemBox);
     }
 
     IEnumerator NextRound()
@@ -145,60 +107,10 @@ public class AFootballMainGame : GameBase
         aFootballCamera.PlayObject(!fever);
     }
 
-    void DoItem(CommonDefine.ItemType itemType)
-    {
-        // Item Coin 
-        if(CommonDefine.ItemType.Coin == itemType)
-        {
-            PlayCoin();
-        }
-
-        // Game System Buff
-        AFootballGameSystem.Instance.DoItem(itemType);
-    }
-
-    protected override void OnReadyGame()
-    {
-        PlayReadyPopupPanel();
-    }
-
     protected override void OnPlayGame()
     {
-        itemManager.NextItem(0.0f);
+        base.OnPlayGame();
 
         StartCoroutine(NextRound());
-    }
-
-    protected override void OnPauseGame()
-    {
-
-    }
-
-    protected override void OnResumeGame()
-    {
-        m_isTimeOver = false;
-    }
-
-    protected override void OnEndGame()
-    {
-        
-    }
-
-    protected override void OnExitGame()
-    {
-
-    }
-
-    protected override void OnChangeState(GameState state)
-    {
-        if (GameState.Result == state)
-        {
-            PlayFinishPopupPanel();
-        }
-    }
-
-    public override void PlayCoin()
-    {
-        ingameItemCoins.Play(CurrentTime + 10);
     }
 }

@@ -1,15 +1,12 @@
 using UnityEngine;
 
-public class BowlingMainGame : GameBase
+public class BowlingMainGame : SportMainGame
 {
     public BowlingBall bowlingBall;
     public BowlingCamera bowlingCamera;
     public BowlingBackground bowlingBackground;
     public Transform[] pins;
     public ItemBoxBase bowlingItemBox;
-    public IngameItemCoins ingameItemCoins;
-
-    bool m_isTimeOver = false;
 
     Vector3[] m_pinPositions;
     Quaternion[] m_pinRotations;
@@ -38,28 +35,13 @@ public class BowlingMainGame : GameBase
     // Update is called once per frame
     void Update ()
     {
-        if (CurrentGameState == GameState.Ready)
-            UpdateReady();
-
         if (CurrentGameState == GameState.Play)
             UpdatePlay();
     }
 
-    void UpdateReady()
-    {
-        if (UIPopupPanelManager.IsProcessed == true)
-        {
-        }
-    }
-
     void UpdatePlay()
     {
-        if (m_isTimeOver == false && IsGameOver == true)
-        {
-            m_isTimeOver = true;
-        }
-
-        if (IsEndPlay() == true)
+        if (IsGameOver == true)
             EndGame();
 
         // BowlingBallCatchArm releases the ball; the camera follows it down the lane.
@@ -83,28 +65,8 @@ public class BowlingMainGame : GameBase
             NextRound();
         }
 
-        if (itemManager.IsDoItem == true)
-        {
-            DoItem(itemManager.DoItemType);
-
-            itemManager.NextItem(CurrentTime);
-            itemManager.ItemDone();
-        }
-
-        if (itemManager.IsItemTime(CurrentTime) == true)
-        {
-            bowlingItemBox.Play(CurrentTime);
-
-            itemManager.NextItem(CurrentTime);
-        }
-
-        ingameItemCoins.UpdateTime(CurrentTime);
-        bowlingItemBox.UpdateTime(CurrentTime);
-    }
-
-    bool IsEndPlay()
-    {
-        return IsGameOver;
+        UpdateItems();
+        UpdateItemBox(bowlingItemBox);
     }
 
     int CountFallenPins()
@@ -133,60 +95,10 @@ public class BowlingMainGame : GameBase
         StartCoroutine(bowlingBall.Reset());
     }
 
-    void DoItem(CommonDefine.ItemType itemType)
-    {
-        // Item Coin 
-        if(CommonDefine.ItemType.Coin == itemType)
-        {
-            PlayCoin();
-        }
-
-        // Game System Buff
-        BowlingGameSystem.Instance.DoItem(itemType);
-    }
-
-    protected override void OnReadyGame()
-    {
-        PlayReadyPopupPanel();
-    }
-
     protected override void OnPlayGame()
     {
-        itemManager.NextItem(0.0f);
+        base.OnPlayGame();
 
         NextRound();
-    }
-
-    protected override void OnPauseGame()
-    {
-
-    }
-
-    protected override void OnResumeGame()
-    {
-        m_isTimeOver = false;
-    }
-
-    protected override void OnEndGame()
-    {
-        
-    }
-
-    protected override void OnExitGame()
-    {
-
-    }
-
-    protected override void OnChangeState(GameState state)
-    {
-        if (GameState.Result == state)
-        {
-            PlayFinishPopupPanel();
-        }
-    }
-
-    public override void PlayCoin()
-    {
-        ingameItemCoins.Play(CurrentTime + 10);
     }
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-public class CurlingMainGame : GameBase
+public class CurlingMainGame : SportMainGame
 {
-    public IngameItemCoins ingameItemCoins;
-
     private void Start()
     {
         CurlingGameSystem.Instance.Init(this);
@@ -28,59 +26,6 @@ public class CurlingMainGame : GameBase
         }
 
         // Curling_stone shows the item boxes; a box the stone hits is applied here.
-        if (itemManager.IsDoItem)
-        {
-            DoItem(itemManager.DoItemType);
-            itemManager.ItemDone();
-            itemManager.NextItem(CurrentTime);
-        }
-
-        ingameItemCoins.UpdateTime(CurrentTime);
-    }
-
-    private void DoItem(CommonDefine.ItemType itemType)
-    {
-        if (itemType == CommonDefine.ItemType.Coin)
-        {
-            PlayCoin();
-        }
-
-        CurlingGameSystem.Instance.DoItem(itemType);
-    }
-
-    #region Inherited
-    protected override void OnReadyGame()
-    {
-        PlayReadyPopupPanel();
-    }
-    protected override void OnPlayGame()
-    {
-        itemManager.NextItem(0);
-    }
-    protected override void OnPauseGame()
-    {
-    }
-    protected override void OnResumeGame()
-    {
-    }
-    protected override void OnEndGame()
-    {
-    }
-    protected override void OnExitGame()
-    {
-    }
-
-    protected override void OnChangeState(GameState state)
-    {
-        if (state == GameState.Result)
-        {
-            PlayFinishPopupPanel();
-        }
-    }
-    #endregion
-
-    public override void PlayCoin()
-    {
-        ingameItemCoins.Play(CurrentTime + 10f);
+        UpdateItems();
     }
 }
