@@ -24,18 +24,8 @@ public class AFootballMainGame : SportMainGame
         SetGameSystemBase(AFootballGameSystem.Instance);
     }
 
-    // Update is called once per frame
-    void Update ()
+    protected override void UpdatePlay()
     {
-        if (CurrentGameState == GameState.Play)
-            UpdatePlay();
-    }
-
-    void UpdatePlay()
-    {
-        if (IsGameOver == true)
-            EndGame();
-
         UpdateKick();
 
         // A goal or a miss ends the round; the next ball is placed nextRoundTime later.

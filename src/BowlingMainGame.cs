@@ -32,18 +32,8 @@ public class BowlingMainGame : SportMainGame
         SetGameSystemBase(BowlingGameSystem.Instance);
     }
 
-    // Update is called once per frame
-    void Update ()
+    protected override void UpdatePlay()
     {
-        if (CurrentGameState == GameState.Play)
-            UpdatePlay();
-    }
-
-    void UpdatePlay()
-    {
-        if (IsGameOver == true)
-            EndGame();
-
         // BowlingBallCatchArm releases the ball; the camera follows it down the lane.
         if (!m_isFollowBall && bowlingBall.IsStart)
         {

@@ -10,21 +10,8 @@ public class CurlingMainGame : SportMainGame
         InitGame();
     }
 
-    private void Update()
+    protected override void UpdatePlay()
     {
-        if (CurrentGameState == GameState.Play)
-        {
-            UpdatePlay();
-        }
-    }
-
-    private void UpdatePlay()
-    {
-        if (IsGameOver)
-        {
-            EndGame();
-        }
-
         // Curling_stone shows the item boxes; a box the stone hits is applied here.
         UpdateItems();
     }

@@ -15,21 +15,8 @@ public class SoccerMainGame : SportMainGame
         soccerUI.Init();
     }
 
-    private void Update()
+    protected override void UpdatePlay()
     {
-        if (CurrentGameState == GameState.Play)
-        {
-            UpdatePlay();
-        }
-    }
-
-    private void UpdatePlay()
-    {
-        if (IsGameOver)
-        {
-            EndGame();
-        }
-
         UpdateItems();
         UpdateItemBox(soccerItemBox);
     }

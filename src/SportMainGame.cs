@@ -2,11 +2,27 @@ using UnityEngine;
 
 /// <summary>
 /// What the sport main games this project wrote after TempMainGame (American football, bowling, curling, soccer) share:
-/// items and coins, the ready and finish pop-ups, and pause, resume, end and exit, which do nothing more.
+/// the play frame, which ends the game once time is up; items and coins; the ready and finish pop-ups; and pause, resume,
+/// end and exit, which do nothing more.
 /// </summary>
 public abstract class SportMainGame : GameBase
 {
     public IngameItemCoins ingameItemCoins;
+
+    private void Update()
+    {
+        if (CurrentGameState == GameState.Play)
+        {
+            if (IsGameOver)
+            {
+                EndGame();
+            }
+
+            UpdatePlay();
+        }
+    }
+
+    protected abstract void UpdatePlay();
 
     // An item taken is applied and the next one drawn; the coins move on.
     protected void UpdateItems()
