@@ -1,16 +1,13 @@
 using UnityEngine;
 using System.Collections;
 
-public class AFootballMainGame : GameBase
+public class AFootballMainGame : SportMainGame
 {
     public AFootball aFootball;
     public Transform ballMat;
     public AFootballCamera aFootballCamera;
     public AFootballBackGroundManager aFootballBackGroundManager;
     public AFootballItemBox aFootballItemBox;
-    public IngameItemCoins ingameItemCoins;
-
-    bool m_isTimeOver = false;
 
     // A ball is on the mat and not yet kicked.
     bool m_isReady = false;
@@ -27,33 +24,8 @@ public class AFootballMainGame : GameBase
         SetGameSystemBase(AFootballGameSystem.Instance);
     }
 
-    // Update is called once per frame
-    void Update ()
+    protected override void UpdatePlay()
     {
-        if (CurrentGameState == GameState.Ready)
-            UpdateReady();
-
-        if (CurrentGameState == GameState.Play)
-            UpdatePlay();
-    }
-
-    void UpdateReady()
-    {
-        if (UIPopupPanelManager.IsProcessed == true)
-        {
-        }
-    }
-
-    void UpdatePlay()
-    {
-        if (m_isTimeOver == false && IsGameOver == true)
-        {
-            m_isTimeOver = true;
-        }
-
-        if (IsEndPlay() == true)
-            EndGame();
-
         UpdateKick();
 
         // A goal or a miss ends the round; the next ball is placed nextRoundTime later.
@@ -67,28 +39,8 @@ public class AFootballMainGame : GameBase
             StartCoroutine(NextRound());
         }
 
-        if (itemManager.IsDoItem == true)
-        {
-            DoItem(itemManager.DoItemType);
-
-            itemManager.NextItem(CurrentTime);
-            itemManager.ItemDone();
-        }
-
-        if (itemManager.IsItemTime(CurrentTime) == true)
-        {
-            aFootballItemBox.Play(CurrentTime);
-
-            itemManager.NextItem(CurrentTime);
-        }
-
-        ingameItemCoins.UpdateTime(CurrentTime);
-        aFootballItemBox.UpdateTime(CurrentTime);
-    }
-
-    bool IsEndPlay()
-    {
-        return IsGameOver;
+        UpdateItems();
+        UpdateItemBox(aFootballItemBox);
     }
 
     IEnumerator NextRound()
@@ -145,60 +97,10 @@ public class AFootballMainGame : GameBase
         aFootballCamera.PlayObject(!fever);
     }
 
-    void DoItem(CommonDefine.ItemType itemType)
-    {
-        // Item Coin 
-        if(CommonDefine.ItemType.Coin == itemType)
-        {
-            PlayCoin();
-        }
-
-        // Game System Buff
-        AFootballGameSystem.Instance.DoItem(itemType);
-    }
-
-    protected override void OnReadyGame()
-    {
-        PlayReadyPopupPanel();
-    }
-
     protected override void OnPlayGame()
     {
-        itemManager.NextItem(0.0f);
+        base.OnPlayGame();
 
         StartCoroutine(NextRound());
-    }
-
-    protected override void OnPauseGame()
-    {
-
-    }
-
-    protected override void OnResumeGame()
-    {
-        m_isTimeOver = false;
-    }
-
-    protected override void OnEndGame()
-    {
-        
-    }
-
-    protected override void OnExitGame()
-    {
-
-    }
-
-    protected override void OnChangeState(GameState state)
-    {
-        if (GameState.Result == state)
-        {
-            PlayFinishPopupPanel();
-        }
-    }
-
-    public override void PlayCoin()
-    {
-        ingameItemCoins.Play(CurrentTime + 10);
     }
 }
