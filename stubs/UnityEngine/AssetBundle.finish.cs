@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle.Contains (Unity engine stand-in): bundle contents are not read, so it holds the names GetAllAssetNames reports.
+// Stand-in for UnityEngine.AssetBundle.Contains (Unity engine stand-in): it holds the names GetAllAssetNames reports, those of the placeholder file.
 using System;
 
 namespace UnityEngine

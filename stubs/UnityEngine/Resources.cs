@@ -59,11 +59,7 @@ namespace UnityEngine
         public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path), m_contents = new PlaceholderAsset(File.ReadAllText(path)) } : null; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
         public Object LoadAsset(string name) { return m_contents.Load(name); }
-        public Object LoadAsset(string name, Type type)
-        {
-            var asset = LoadAsset(name);
-            return type.IsInstanceOfType(asset) ? asset : asset is GameObject go && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
-        }
+        public Object LoadAsset(string name, Type type) { var asset = LoadAsset(name); return type.IsInstanceOfType(asset) ? asset : null; }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(name) }; }
         public string[] GetAllAssetNames() { return m_contents.Names.Select(n => n.ToLowerInvariant()).ToArray(); }
