@@ -14,7 +14,7 @@ namespace GameServer
 
         sealed class Lobby
         {
-            public int Sport, ShareIndex = 1, Recommends, InvitesRewarded, AttendanceDays, Wins, Losses, ChallengeBonusTaken, WheelToken, WheelRenews, Assist, Prevent, FinalItems;
+            public int Sport, ShareIndex = 1, Recommends, InvitesRewarded, AttendanceDays, Wins, Losses, ChallengeBonusTaken, WheelToken, WheelRenews, Assist, Prevent;
             public bool Reserved, WheelFree;
             public DateTime AttendanceDate, PetCollected = DateTime.UtcNow, MissionDate;
             public string FbID = "";
@@ -65,7 +65,7 @@ namespace GameServer
             m_handlers["RepairEquip"] = (u, q, r) => { var e = FindEquip(u, Int(q, "a49")); if (e == null) return NotExistsEquip; r["a49"] = Int(q, "a49"); int err = Spend(u, RepairGameMoney, 0, r, () => e["Durability"] = MaxDurability); r["a50"] = e["Durability"]; return err; };
             m_handlers["LevUpEquip"] = LevUpEquip;
             m_handlers["RestoreEquip"] = RestoreEquip;
-            m_handlers["BuyFinalMatchItem"] = (u, q, r) => Spend(u, Int(q, "a78") == 0 ? FinalItemCoin : 0, Int(q, "a78") == 1 ? FinalItemCash : 0, r, () => L(u).FinalItems++);
+            m_handlers["BuyFinalMatchItem"] = (u, q, r) => Spend(u, Int(q, "a78") == 0 ? FinalItemCoin : 0, Int(q, "a78") == 1 ? FinalItemCash : 0, r, null);
             m_handlers["RecommendMercenary"] = RecommendMercenary;
             m_handlers["SummonMercenary"] = SummonMercenary;
             m_handlers["GainGameMoneySocialPet"] = (u, q, r) => { u.GameMoney += PetSavings(u); L(u).PetCollected = DateTime.UtcNow; return Successed; };
@@ -306,16 +306,13 @@ namespace GameServer
             r["a98"] = used ? sup.type : 255; r["a97"] = used ? sup.uid : ""; r["a35"] = (int)Seconds(l.SportCooldown.GetValueOrDefault(s));
         }
 
-        // A waiting room keeps the friends its players invite from their friend list (named by user or social id).
+        // A waiting room's players invite friends from their friend list (named by user or social id) who play here.
         int FriendlyMatchInvite(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var room = S(u).Room;
             if (room == null || room.Status != 1) return NoPermission;
             var named = new HashSet<string>(List(q, "x01").Select(Convert.ToString));
-            var ids = m_users.Values.Where(f => f != u && (named.Contains(f.UID) || named.Contains(L(f).FbID))).Select(f => f.UID).ToList();
-            if (ids.Count == 0) return NotExistsTargetUser;
-            room.Invited.UnionWith(ids);
-            return Successed;
+            return m_users.Values.Any(f => f != u && (named.Contains(f.UID) || named.Contains(L(f).FbID))) ? Successed : NotExistsTargetUser;
         }
         #endregion
 

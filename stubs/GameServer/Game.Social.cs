@@ -29,7 +29,6 @@ namespace GameServer
             public int Type, Betting, Sport, Rand, Status = 1, Max, Grade;
             public DateTime End;
             public readonly List<string> Users = new List<string>();
-            public readonly HashSet<string> Invited = new HashSet<string>();
             public readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
         }
 
