@@ -25,7 +25,7 @@ namespace GameServer
             public (Dictionary<string, object> equip, int level) LostLevel;
             public readonly int[] Medals = new int[3];
             public readonly HashSet<int> Tutorials = new HashSet<int>(), MissionsDone = new HashSet<int>();
-            public readonly Dictionary<int, int> Best = new Dictionary<int, int>(), Char = new Dictionary<int, int>(), CharSport = new Dictionary<int, int>();
+            public readonly Dictionary<int, int> Best = new Dictionary<int, int>(), Char = new Dictionary<int, int>(), CharSport = new Dictionary<int, int>(), Plays = new Dictionary<int, int>();
             public readonly Dictionary<(int week, int sport), int> WeekBest = new Dictionary<(int, int), int>();
             public readonly Dictionary<int, (int type, string uid, int ch, int equip)> Supporters = new Dictionary<int, (int, string, int, int)>();
             public readonly Dictionary<string, DateTime> FriendCooldown = new Dictionary<string, DateTime>();
@@ -47,7 +47,7 @@ namespace GameServer
         {
             Handler start = m_handlers["StartGame"], finish = m_handlers["FinishGame"];
             m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) { UseSupporter(u, L(u).Sport, r); UseBuff(u, r); } return err; };
-            m_handlers["FinishGame"] = (u, q, r) => { int err = finish(u, q, r); if (err == Successed) LobbyFinished(u, q); return err; };
+            m_handlers["FinishGame"] = (u, q, r) => { int err = finish(u, q, r); if (err == Successed) LobbyFinished(u, q, r); return err; };
             m_handlers["FriendsInfo"] = LoadFriendInfo;
             m_handlers["MarqueeInfo"] = Marquee;
             m_handlers["BannerInfo"] = (u, q, r) => { long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); r["Banner"] = OfferCatalog.Select((o, i) => (object)new Dictionary<string, object> { { "StartBannerTime", now }, { "EndBannerTime", now + 86400 }, { "BannerID", o[0] }, { "Index", i }, { "BannerType", o[1] }, { "URL", "" } }).ToList(); return Successed; };
@@ -84,11 +84,12 @@ namespace GameServer
             m_handlers["GlobalRecord"] = (u, q, r) => { r["x03"] = Sports.Select(s => (object)new Dictionary<string, object> { { "a34", s }, { "a12", m_users.Values.Max(x => Best(x, s)) } }).ToList(); return Successed; };
         }
 
-        // A finished game sets the sport's best and week's best; a won mission pays its coins once.
-        void LobbyFinished(User u, Dictionary<string, object> q)
+        // A finished game counts in its sport (b82) and sets the sport's best and week's best; a won mission pays its coins once.
+        void LobbyFinished(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var l = L(u);
             int sport = Int(q, "a39"), score = Int(q, "a13");
+            r["b82"] = l.Plays[sport] = l.Plays.GetValueOrDefault(sport) + 1;
             l.Best[sport] = Math.Max(score, Best(u, sport)); l.WeekBest[(Week(0), sport)] = Math.Max(score, Best(u, sport, Week(0)));
             l.WeekBest[(Week(0), -1)] = Math.Max(score, Best(u, -1, Week(0)));
             var m = Int(q, "b62") == 4 ? MissionList(u).FirstOrDefault(x => x.id == Int(q, "b74")) : default;
@@ -96,12 +97,12 @@ namespace GameServer
         }
 
         #region Login parts
-        // One entry a sport as LoadSports reads it: best, week's best, character and equipment in use, supporter and its cooldown.
+        // One entry a sport as LoadSports reads it: best, week's best, games played, character and equipment in use, supporter and its cooldown.
         List<object> SportsReply(User u)
         {
             return Sports.Select(s => { var sup = L(u).Supporters.TryGetValue(s, out var x) ? x : (255, "", 0, 0);
                 return (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(u, s) }, { "a13", (double)Best(u, s, Week(0)) }, { "a37", CurrentChar(u, s) }, { "a38", EquipField(u, s, "EquipID") },
-                    { "b82", 0 }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(L(u).SportCooldown.GetValueOrDefault(s)) } }; }).ToList();
+                    { "b82", L(u).Plays.GetValueOrDefault(s) }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(L(u).SportCooldown.GetValueOrDefault(s)) } }; }).ToList();
         }
 
         // A friend's public state, per sport too; a54 is the social id the client knows the friend by.

@@ -224,10 +224,10 @@ namespace GameServer
             int coin = Math.Max(0, Int(q, "a09")), exp = Math.Max(0, Int(q, "a04")), score = Int(q, "a13");
             u.GameMoney += coin; u.Exp += exp; u.Score = Math.Max(u.Score, score);
             while (u.Exp >= u.Level * 100) { u.Exp -= u.Level * 100; u.Level++; }
-            // The client reads a04 as the total experience, a05 as the level, a74 as the game money, b06/b07 as the bonus buff, b82 as the play count; every third game offers a random buff (v10).
+            // The client reads a04 as the total experience, a05 as the level, a74 as the game money, b06/b07 as the bonus buff, b82 as the sport's play count (LobbyFinished); every third game offers a random buff (v10).
             r["a04"] = (double)u.Exp; r["a05"] = u.Level; r["a74"] = u.GameMoney;
             r["b06"] = 0; r["b07"] = 0.0;
-            r["b71"] = 0; r["b82"] = ++u.PlayCount; r["PkCount"] = 0; r["v10"] = u.PlayCount % BuffGames == 0; r["b64"] = 0; r["v17"] = false;
+            r["b71"] = 0; u.PlayCount++; r["PkCount"] = 0; r["v10"] = u.PlayCount % BuffGames == 0; r["b64"] = 0; r["v17"] = false;
             return Successed;
         }
 
