@@ -77,8 +77,8 @@ public class MainLobby : MonoBehaviour {
 		public LeftPanel_FriendWar		mLeftPanel_FriendWar;
 
 		public PopPanel_LevelUpShow		mPopLevelup;
-		public UIPopupPanelSportRankUp	PopSportRankUp;
-		public UIPopupPanelSportUnlock	PopSportUnlock;
+		public UIPopupPanelSportRankUp	mPopSportRankUp;
+		public UIPopupPanelSportUnlock	mPopSportUnlock;
 		public PopPanel_Mission			mPopMission;
 		public PopPanel_LoseTip			mPopLoseTip;
 
@@ -302,13 +302,13 @@ public class MainLobby : MonoBehaviour {
 		void			ShowGameEnd()
 		{
 				if (RankManager.Instance.LastUpdateSportRankUp > 0)
-						UIPopupPanelManager.PlayPopup(PopSportRankUp);
+						UIPopupPanelManager.PlayPopup(mPopSportRankUp);
 				if (!AccountManager.Instance.IsLastGameLevelUp)
 						return;
 				foreach (Game game in GameSportManager.Instance.GetUnlcokGame(AccountManager.Instance.Level))
 				{
-						PopSportUnlock.InitPopup(game, AccountManager.Instance.Level);
-						UIPopupPanelManager.PlayPopup(PopSportUnlock);
+						mPopSportUnlock.InitPopup(game, AccountManager.Instance.Level);
+						UIPopupPanelManager.PlayPopup(mPopSportUnlock);
 				}
 				showlevelup();
 		}

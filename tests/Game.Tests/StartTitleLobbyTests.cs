@@ -173,11 +173,11 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Engine.Tick();
 
         Assert.Equal("LV 5", lobby.mPopLevelup.Lv_Label.text);
-        Assert.True(lobby.PopSportUnlock.gameObject.activeSelf);
-        Assert.Equal("5", lobby.PopSportUnlock.labelLevel.text);
-        Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.PopSportUnlock.spriteSport.spriteName);
-        Assert.Equal("1", lobby.PopSportRankUp.rankUpSlot.labelRank.text);
-        Assert.Equal("Lee", lobby.PopSportRankUp.friendRankUpSlot.labelName.text);
+        Assert.True(lobby.mPopSportUnlock.gameObject.activeSelf);
+        Assert.Equal("5", lobby.mPopSportUnlock.labelLevel.text);
+        Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.mPopSportUnlock.spriteSport.spriteName);
+        Assert.Equal("1", lobby.mPopSportRankUp.rankUpSlot.labelRank.text);
+        Assert.Equal("Lee", lobby.mPopSportRankUp.friendRankUpSlot.labelName.text);
     }
 
     [Fact]
