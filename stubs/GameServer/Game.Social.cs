@@ -198,8 +198,8 @@ namespace GameServer
         {
             var ranked = room.Users.OrderByDescending(id => room.Scores.TryGetValue(id, out int sc) ? sc : -1).ToList();
             var users = (room.Scores.Count > 0 ? ranked : room.Users).Select(id => { var x = m_users[id]; room.Scores.TryGetValue(id, out int sc); return (object)new Dictionary<string, object> {
-                { "UID", id }, { "Name", x.Name }, { "ProfileURL", x.ProfileURL }, { "LanguageCode", x.Country }, { "Score", sc }, { "avatar_id", 0 },
-                { "Rank", room.Scores.Count > 0 ? ranked.IndexOf(id) + 1 : 0 }, { "module_id", 0 }, { "quality", 0 }, { "RoomHost", id == room.Users[0] } }; }).ToList();
+                { "UID", id }, { "Name", x.Name }, { "ProfileURL", x.ProfileURL }, { "LanguageCode", x.Country }, { "Score", sc }, { "avatar_id", CurrentChar(x, room.Sport) },
+                { "Rank", room.Scores.Count > 0 ? ranked.IndexOf(id) + 1 : 0 }, { "module_id", EquipField(x, room.Sport, "module_id") }, { "quality", EquipField(x, room.Sport, "EquipQuality") }, { "RoomHost", id == room.Users[0] } }; }).ToList();
             var d = new Dictionary<string, object> { { "endsec", Math.Max(0, (int)(room.End - DateTime.UtcNow).TotalSeconds) }, { "SportType", room.Sport }, { "gameid", room.ID },
                 { "NumberofPlayer", room.Max }, { "status", room.Status }, { "Users", users }, { "BettingType", room.Type }, { "Betting", room.Betting }, { "SportsRand", room.Rand }, { "Grade", room.Grade } };
             if (tournament) d["Gifts"] = Enumerable.Range(1, room.Max).Select(rank => (object)new Dictionary<string, object> {
