@@ -18,6 +18,7 @@ public abstract class GameTestBase
         // CSApi is a plain singleton whose reply cache is timed on the engine clock, which Reset restarts.
         typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
         if (s_server == null) s_server = new GameServer.Server().Start();
+        s_made = null;
     }
 
     #region Frames
@@ -82,48 +83,59 @@ public abstract class GameTestBase
 
     static Component Build(Type type, int depth, Transform parent, string name, bool hidden)
     {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
+        var go = Child(parent, name);
         go.SetActive(false);
-        var c = Fill(go.AddComponent(type), depth);
+        var c = Fill(go.GetComponent(type) ?? go.AddComponent(type), depth);
+        s_made?.Add(c);
         go.SetActive(!hidden);
         return c;
     }
 
-    /// <summary>Fills the empty public object fields of a component, and the empty slots of such arrays (four slots where an array of objects or widgets has none).</summary>
+    /// <summary>Fills the empty public object fields of a component, and the empty slots of such arrays (four slots where an array of objects or widgets has none); in a sport scene, a missing array of what it does not share gets four slots, strings named after the field, and the objects it shares are linked, not made.</summary>
     protected static T Fill<T>(T c, int depth = 0) where T : Component
     {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => !f.IsNotSerialized))
         {
             Type t = f.FieldType, e = t.GetElementType();
             object v = f.GetValue(c);
-            if (e != null && Part(e, depth))
+            bool part = Part(e ?? t, depth);
+            if (e != null && t.GetArrayRank() == 1)
             {
                 var items = v as Array;
-                if (items == null || items.Length == 0) items = Array.CreateInstance(e, e == typeof(GameObject) || Widget(e) ? 4 : 0);
-                for (int i = 0; i < items.Length; i++) if (items.GetValue(i) as UnityEngine.Object == null) items.SetValue(Make(c, e, f.Name + i, depth), i);
+                if (items == null || items.Length == 0 && s_made == null) items = Array.CreateInstance(e, part && (e == typeof(GameObject) || Widget(e)) || s_made != null && !Shared(e) ? 4 : 0);
+                for (int i = 0; i < items.Length; i++) if (Empty(items.GetValue(i))) items.SetValue(part ? Make(c, e, f.Name + i, depth) : e == typeof(string) ? f.Name + i : null, i);
                 f.SetValue(c, items);
             }
-            else if (e != null) { if (v == null) f.SetValue(c, Array.CreateInstance(e, 0)); }
-            else if (Part(t, depth) && v as UnityEngine.Object == null) f.SetValue(c, Make(c, t, f.Name, depth));
+            else if (part && Empty(v)) f.SetValue(c, Make(c, t, f.Name, depth));
         }
         return c;
     }
 
+    static bool Empty(object v) { return v == null || v is UnityEngine.Object o && !o; }
+
     static bool Widget(Type t) { return typeof(UIWidget).IsAssignableFrom(t) || s_widgets.Contains(t); }
 
-    static bool Part(Type t, int depth) { return t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (depth > 0 || depth == 0 && Widget(t))); }
+    static bool Part(Type t, int depth) { return t == typeof(GameObject) || t == typeof(Transform) || t == typeof(Material) || typeof(Component).IsAssignableFrom(t) && (Shared(t) || !t.IsAbstract && (depth > 0 || depth == 0 && (Widget(t) || s_made != null))); }
 
     static object Make(Component owner, Type t, string name, int depth)
     {
+        if (t == typeof(Material)) return new Material((Shader)null);
         if (t == typeof(Transform)) return Child(owner, name).transform;
+        if (t != typeof(GameObject) && Shared(t)) { var found = s_made.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
         if (t != typeof(GameObject)) return Build(t, depth - 1, owner.transform, name, typeof(GamePanel).IsAssignableFrom(t) || typeof(UIPopupPanel).IsAssignableFrom(t));
         var go = Child(owner, name);
         go.AddComponent<BoxCollider>();
         return go;
     }
 
-    protected static GameObject Child(Component parent, string name) { var go = new GameObject(name); go.transform.parent = parent.transform; return go; }
+    /// <summary>A new child object; in a sport scene it carries an Animation, as the scene's objects do.</summary>
+    protected static GameObject Child(Component parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent?.transform;
+        if (s_made != null) go.AddComponent<Animation>();
+        return go;
+    }
 
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
 
@@ -203,21 +215,30 @@ public abstract class GameTestBase
     }
 
     static List<Component> s_made;
+    static HashSet<Type> s_placed;
     static string s_prefix;
+    static GameObject s_root;
 
-    /// <summary>Stands in for a sport scene: builds the main game and game system with every object they name, links the scene's shared ones and makes the scene active at the end.</summary>
-    protected static (TMain main, TSys sys) BuildSportScene<TMain, TSys>(string prefix, Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
+    /// <summary>An object the test places in the sport scene before BuildSportScene, its fields left to the scene's filling; the scene's fields of its type link to it.</summary>
+    protected static T Place<T>(Component parent = null) where T : Component
     {
-        var root = new GameObject(prefix);
-        root.SetActive(false);
-        s_made = new List<Component>();
+        if (s_made == null) { s_root = new GameObject("Scene"); s_root.SetActive(false); s_made = new List<Component>(); s_placed = new HashSet<Type>(); }
+        if (typeof(T) != typeof(Transform)) s_placed.Add(typeof(T));
+        var go = Child(parent ?? s_root.transform, typeof(T).Name);
+        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        s_made.Add(c);
+        return c;
+    }
+
+    /// <summary>Stands in for a sport scene: builds the main game and game system (or takes the placed ones) with every object they and the placed ones name down to the depth, links the scene's shared ones and makes the scene active at the end.</summary>
+    protected static (TMain main, TSys sys) BuildSportScene<TMain, TSys>(string prefix, Action<TMain, TSys> beforeActive = null, int depth = 2) where TMain : GameBase where TSys : GameSystemBase
+    {
         s_prefix = prefix;
-        var sys = (TSys)SceneObject(root, typeof(TSys), "system");
-        var main = (TMain)SceneObject(root, typeof(TMain), "main");
+        var sys = s_made?.OfType<TSys>().FirstOrDefault() ?? Place<TSys>();
+        var main = s_made.OfType<TMain>().FirstOrDefault() ?? Place<TMain>();
         main.m_gameSystemBase = sys;
-        FillScene(main, 2);
-        FillScene(sys, 2);
-        foreach (var c in s_made.ToArray()) FillScene(c, 0);
+        foreach (var c in new Component[] { main, sys }.Concat(s_made.ToArray())) Fill(c, depth);
+        foreach (var c in s_made.ToArray()) Fill(c, 0);
         sys.feverSystem.oneAddPoint = new[] { 1f, 1f, 1f, 1f };
         sys.feverSystem.feverTerm = new[] { 0f, 3f, 6f, 9f };
         sys.feverSystem.decreaseGaugeInSecond = new[] { 0.01f, 0.01f, 0.01f, 0.01f };
@@ -226,60 +247,18 @@ public abstract class GameTestBase
         main.mPopPanel_GameResult.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
         beforeActive?.Invoke(main, sys);
         UiRoot();
-        root.SetActive(true);
+        s_made = null;
+        s_root.SetActive(true);
         return (main, sys);
     }
 
     /// <summary>Runs the first frames until the ready pop-up has played out and the round plays.</summary>
     protected static void WaitForPlay(GameBase main) { Until(() => main.CurrentGameState == GameBase.GameState.Play, 60); }
 
-    static Component SceneObject(GameObject parent, Type t, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.AddComponent<Animation>();
-        var c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
-        s_made.Add(c);
-        return c;
-    }
-
     static bool Shared(Type t)
     {
-        return t.IsAbstract || typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
-            || t == typeof(ItemManager) || t.Name.StartsWith(s_prefix);
-    }
-
-    static object SceneCreate(Component owner, Type t, string name, int depth)
-    {
-        if (t == typeof(GameObject)) return SceneObject(owner.gameObject, typeof(Transform), name).gameObject;
-        if (!typeof(Component).IsAssignableFrom(t)) return null;
-        if (Shared(t)) { var found = s_made.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
-        var c = SceneObject(owner.gameObject, t, name);
-        if (typeof(GamePanel).IsAssignableFrom(t) || typeof(UIPopupPanel).IsAssignableFrom(t)) c.gameObject.SetActive(false);
-        if (depth > 0) FillScene(c, depth - 1);
-        return c;
-    }
-
-    /// <summary>Sets each empty public field naming a GameObject or component, and the empty slots of such arrays.</summary>
-    static void FillScene(Component c, int depth)
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            var t = f.FieldType;
-            if (t.IsArray)
-            {
-                var e = t.GetElementType();
-                if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e)) continue;
-                var arr = (Array)f.GetValue(c) ?? Array.CreateInstance(e, 0);
-                for (int i = 0; i < arr.Length; i++) if (arr.GetValue(i) == null) arr.SetValue(SceneCreate(c, e, f.Name + i, depth), i);
-                f.SetValue(c, arr);
-            }
-            else if (f.GetValue(c) == null || (f.GetValue(c) is UnityEngine.Object o && o == null))
-            {
-                var v = SceneCreate(c, t, f.Name, depth);
-                if (v != null) f.SetValue(c, v);
-            }
-        }
+        return s_made != null && (t.IsAbstract || typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
+            || t == typeof(ItemManager) || t == typeof(FeverSystem) || t == typeof(LuckySystem) || t.Name.StartsWith(s_prefix) || s_placed.Contains(t));
     }
 
     /// <summary>Presses at (x, y0), drags up to (x, y1) over the frames and lets go.</summary>

@@ -9,121 +9,20 @@ using Xunit;
 public class SportsBTests : GameTestBase
 {
     #region scene
-    // The objects a sport scene holds: the test makes each component and fills its public fields as the scene would.
-    GameObject m_root;
-    readonly List<Component> m_made = new List<Component>();
-    readonly HashSet<Type> m_own = new HashSet<Type>();
-
-    static bool Shared(Type t)
-    {
-        return typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
-            || t == typeof(FeverSystem) || t == typeof(LuckySystem) || t == typeof(ItemManager);
-    }
-
-    T Add<T>(int depth = 6, Transform parent = null) where T : Component { return (T)Add(typeof(T), depth, parent, typeof(T).Name); }
-
-    /// <summary>Makes the component with its fields left empty, for the test to set some before Fill.</summary>
-    T Put<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.parent = m_root.transform;
-        var made = go.AddComponent<T>();
-        go.AddComponent<Animation>();
-        m_made.Add(made);
-        m_own.Add(typeof(T));
-        return made;
-    }
-
-    Component Add(Type t, int depth, Transform parent, string name)
-    {
-        if (Shared(t)) { var old = m_made.FirstOrDefault(c => c.GetType() == t); if (old != null) return old; depth = 6; }
-        var go = new GameObject(name);
-        go.transform.parent = parent ?? m_root.transform;
-        var made = go.AddComponent(t);
-        if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
-        if (typeof(UIPopupPanel).IsAssignableFrom(t) || typeof(GamePanel).IsAssignableFrom(t)) go.SetActive(false);
-        m_made.Add(made);
-        FillScene(made, depth);
-        return made;
-    }
-
-    void FillScene(Component c, int depth)
-    {
-        var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)));
-        foreach (var f in fields)
-        {
-            object v = f.GetValue(c);
-            Type t = f.FieldType;
-            if (v is Array a && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract))
-                for (int i = 0; i < a.Length; i++)
-                    if (!(a.GetValue(i) is UnityEngine.Object e && e)) a.SetValue(Elements(c, t.GetElementType(), f.Name + i, depth - 1, 1).GetValue(0), i);
-            if (v is UnityEngine.Object o ? o : v != null) { f.SetValue(c, v); continue; }
-            if (t == typeof(GameObject)) f.SetValue(c, SceneChild(c, f.Name));
-            else if (t == typeof(Transform)) f.SetValue(c, SceneChild(c, f.Name).transform);
-            else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null));
-            else if (t == typeof(Material[])) f.SetValue(c, Many(4, i => new Material((Shader)null)));
-            else if (t.IsArray && (t.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(t.GetElementType()) && !t.GetElementType().IsAbstract && depth > 0)) f.SetValue(c, Elements(c, t.GetElementType(), f.Name, depth - 1));
-            else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 4));
-            else if (t == typeof(string[])) f.SetValue(c, Many(4, i => f.Name + i));
-            else if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
-            else if (m_own.Contains(t)) f.SetValue(c, m_made.First(m => m.GetType() == t));
-            else if (depth > 0 || Shared(t)) f.SetValue(c, Add(t, depth - 1, c.transform, f.Name));
-        }
-    }
-
-    Array Elements(Component c, Type t, string name, int depth, int n = 4)
-    {
-        var a = Array.CreateInstance(t, n);
-        for (int i = 0; i < n; i++) a.SetValue(t == typeof(GameObject) ? (object)SceneChild(c, name + i) : Add(t, depth, c.transform, name + i), i);
-        return a;
-    }
-
-    static GameObject SceneChild(Component c, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = c.transform;
-        go.AddComponent<Animation>();
-        return go;
-    }
-
     static T[] Many<T>(int n, Func<int, T> make) { return Enumerable.Range(0, n).Select(make).ToArray(); }
 
-    GameObject[] Objects(int n, string name) { return Many(n, i => { var g = new GameObject(name + i); g.transform.parent = m_root.transform; return g; }); }
+    static GameObject[] Objects(int n, string name) { return Many(n, i => new GameObject(name + i)); }
 
-    /// <summary>Fills a fresh data folder as the title's download does, signs a player in and starts the sport on the server stand-in, makes its game system (fever and lucky tables set) and leaves the scene inactive until Open.</summary>
-    TSystem Begin<TSystem>(CommonDefine.Game game, int luckyCount = 0) where TSystem : GameSystemBase
+    /// <summary>Fills a fresh data folder as the title's download does, signs a player in, starts the sport on the server stand-in and opens its scene around the objects the test placed, filled six deep.</summary>
+    static (TMain main, TSys sys) Open<TMain, TSys>(CommonDefine.Game game, string sport, Action<TMain, TSys> beforeActive = null) where TMain : GameBase where TSys : GameSystemBase
     {
         Download();
         SignInAndStart(game);
-
-        m_root = new GameObject("Scene");
-        m_root.SetActive(false);
-        var fever = Add<FeverSystem>();
-        fever.oneAddPoint = new[] { 1f, 1f, 1f, 0f };
-        fever.feverTerm = new[] { 0f, 1e6f, 2e6f, 3e6f };
-        fever.decreaseGaugeInSecond = new[] { 1f, 1f, 1f, 1f };
-        fever.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
-        var lucky = Add<LuckySystem>();
-        lucky.luckyInfo = luckyCount == 0 ? new LuckySystem.LuckyInfo[0] : new[] { new LuckySystem.LuckyInfo {
-            sportLeague = CommonDefine.GameSportLeague.Amateur, luckyCount = luckyCount,
-            luckyItemInfo = new[] { new LuckySystem.LuckyItemInfo { luckyType = LuckySystem.LuckyType.TypeA, bonusRate = 1f, createRate = 1f } } } };
-        return Put<TSystem>();
-    }
-
-    void Open(string sport)
-    {
-        foreach (var c in m_made.ToArray()) FillScene(c, 6);
-        foreach (var c in m_made.ToArray())
-            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)))
-                if (!(f.GetValue(c) is UnityEngine.Object o && o)) f.SetValue(c, m_made.FirstOrDefault(m => f.FieldType.IsInstanceOfType(m)));
-        var result = (PopPanel_Result)m_made.First(c => c is PopPanel_Result);
-        result.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
-        SceneChild(result.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
-        UiRoot();
-        m_root.SetActive(true);
+        var scene = BuildSportScene<TMain, TSys>(sport, (m, s) => { Child(m.mPopPanel_GameResult.ad_Btn.transform, "Count_Label").AddComponent<UILabel>(); beforeActive?.Invoke(m, s); }, 6);
         Engine.Tick();
-        Engine.RunUntil(() => m_made.OfType<GameBase>().All(g => g.CurrentGameState != GameBase.GameState.Ready), 30);
+        Engine.RunUntil(() => scene.main.CurrentGameState != GameBase.GameState.Ready, 30);
         Clean(sport);
+        return scene;
     }
 
     /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
@@ -145,21 +44,18 @@ public class SportsBTests : GameTestBase
 
     static void Press() { Input.SetMouse(0, true, new Vector3(100, 100, 0)); Engine.Tick(); Engine.Tick(); Input.SetMouse(0, false, new Vector3(100, 100, 0)); }
 
-    GolfMainGame Golf(int luckyCount = 0)
+    GolfMainGame Golf()
     {
         MainCamera().gameObject.AddComponent<GolfSmoothFollowCamera>();
-        Begin<GolfGameSystem>(CommonDefine.Game.Golf, luckyCount);
-        var game = Put<GolfMainGame>();
-        GolfBall Ball(int id) { var b = Add<GolfBall>(); b.gameObject.AddComponent<Rigidbody>(); b.m_idnr = id; return b; }
+        var game = Place<GolfMainGame>();
+        GolfBall Ball(int id) { var b = Place<GolfBall>(); b.gameObject.AddComponent<Rigidbody>(); b.m_idnr = id; return b; }
         game.m_normalBall = Ball(1); game.m_luckyBall1 = Ball(2); game.m_luckyBall2 = Ball(3); game.m_current_ball = game.m_normalBall;
         game.m_holeTarget = Objects(4, "board"); foreach (var b in game.m_holeTarget) b.AddComponent<BoxCollider>();
         game.m_holeTarget_light = Objects(4, "light");
         game.m_baseland = Objects(2, "land"); game.m_collider_holecup = Objects(2, "cup"); game.m_collider_green = Objects(2, "green"); foreach (var g in game.m_collider_green) g.AddComponent<BoxCollider>();
         game.m_collider_land = Objects(3, "landCollider"); foreach (var b in game.m_collider_land) b.AddComponent<BoxCollider>();
-        SceneChild(game, "GolfClub");
-        FillScene(game, 6);
-        Open("Golf");
-        return game;
+        Child(game, "GolfClub");
+        return Open<GolfMainGame, GolfGameSystem>(CommonDefine.Game.Golf, "Golf").main;
     }
 
     static void Swing(GolfBall ball)
@@ -189,25 +85,22 @@ public class SportsBTests : GameTestBase
         Clean("Golf");
     }
 
-    TablePlayer Table(float maxHitDelay, int luckyCount, out TableBallManager balls)
+    TablePlayer Table()
     {
         var camera = MainCamera();
         camera.transform.position = new Vector3(0, 0, -3);
-        Begin<TableGameSystem>(CommonDefine.Game.TableTennis, luckyCount);
-        balls = Put<TableBallManager>();
-        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo { maxHitDelay = maxHitDelay } };
-        var lucky = Add<TableBall>();
+        Place<TableGameSystem>();
+        var balls = Place<TableBallManager>();
+        balls.bitTimeInfos = new[] { new TableBallManager.BitTimeInfo { maxHitDelay = 1f } };
+        var lucky = Place<TableBall>();
         lucky.gameObject.AddComponent<SphereCollider>();
         lucky.luckyType = LuckySystem.LuckyType.TypeA;
         balls.luckyTableBalls = new[] { lucky };
-        for (int i = 0; i < 2; i++) Add<TableBall>(6, balls.transform).gameObject.AddComponent<SphereCollider>();
-        FillScene(balls, 6);
-        var player = Add<TablePlayer>();
+        for (int i = 0; i < 2; i++) Place<TableBall>(balls).gameObject.AddComponent<SphereCollider>();
+        var player = Place<TablePlayer>();
         player.gameCamera = camera;
-        var game = Put<TableMaingame>();
-        game.tableBallManager = balls;
-        FillScene(game, 6);
-        Open("TableGameSystem");
+        Place<TableMaingame>().tableBallManager = balls;
+        Open<TableMaingame, TableGameSystem>(CommonDefine.Game.TableTennis, "Table");
         return player;
     }
 
@@ -223,7 +116,7 @@ public class SportsBTests : GameTestBase
     [Fact]
     public void Job36_TableTennis_ThePaddleDraggedOntoTheBallReturnsItForItsBonusAndAnUnreturnedBallBreaksTheCombo()
     {
-        var player = Table(1f, 0, out var balls);
+        var player = Table();
         var ball = BallAtHitTime(null);
         var at = player.gameCamera.WorldToScreenPoint(ball._position);
         Input.SetMouse(0, true, at + new Vector3(0, -50, 0));
@@ -247,22 +140,17 @@ public class SportsBTests : GameTestBase
     public void Job37_Tennis_TheEnemyServesAndAReturnedBallScoresItsPoints()
     {
         MainCamera();
-        Begin<TennisGameSystem>(CommonDefine.Game.Tennis);
         var zones = Objects(4, "zone"); foreach (var z in zones) z.AddComponent<BoxCollider>();
-        var enemy = Add<TennisEnemy>();
-        var holder = new GameObject("Balls"); holder.transform.parent = m_root.transform;
-        var ball = Put<TennisBall>();
-        ball.transform.parent = holder.transform;
+        var enemy = Place<TennisEnemy>();
+        var game = Place<TennisMainGame>();
+        var ball = Place<TennisBall>(Child(game, "Balls").transform);
         ball.gameObject.AddComponent<TrailRenderer>(); ball.gameObject.AddComponent<Rigidbody>();
         ball.m_colider_score = zones; ball.m_charenemy = enemy.gameObject;
-        ball.m_landcolider = SceneChild(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
-        ball.m_colider_playerplane = SceneChild(ball, "plane"); ball.m_colider_playerplane.AddComponent<BoxCollider>();
-        FillScene(ball, 6);
-        var game = Put<TennisMainGame>();
+        ball.m_landcolider = Child(ball, "land"); ball.m_landcolider.AddComponent<BoxCollider>();
+        ball.m_colider_playerplane = Child(ball, "plane"); ball.m_colider_playerplane.AddComponent<BoxCollider>();
         game.m_colider_score = zones; game.m_eplayer = enemy; game.m_luckyball = Objects(2, "lucky");
-        SceneChild(game, "Player");
-        FillScene(game, 6);
-        Open("Tennis");
+        Child(game, "Player");
+        Open<TennisMainGame, TennisGameSystem>(CommonDefine.Game.Tennis, "Tennis");
 
         Assert.True(RunUntil(() => ball.isPlaying(), 120));
         Assert.Equal(ball, game.m_tennisnote.m_currentball);
@@ -276,36 +164,27 @@ public class SportsBTests : GameTestBase
         Clean("Tennis");
     }
 
-    GameObject Holder<T>(int n, Transform parent) where T : Component
+    static GameObject Holder<T>(int n, Component parent) where T : Component
     {
-        var root = new GameObject(typeof(T).Name + "s");
-        root.transform.parent = parent;
-        for (int i = 0; i < n; i++) Add<T>(6, root.transform);
+        var root = Child(parent, typeof(T).Name + "s");
+        for (int i = 0; i < n; i++) Place<T>(root.transform);
         return root;
     }
 
     HurdleTrack Hurdle()
     {
         MainCamera();
-        Begin<HurdleGameSystem>(CommonDefine.Game.Hurdle);
-        var pool = Put<HurdlePool>();
-        pool.hurdleRoots[0] = Holder<HurdleHurdle>(6, pool.transform);
-        pool.ballons = Holder<HurdleBallon>(4, pool.transform);
-        pool.notices = Holder<HurdleNotice>(2, pool.transform);
-        pool.itemBoxes = Holder<HurdleItemBox>(2, pool.transform);
-        pool.itemCoins = Holder<HurdleItemCoin>(2, pool.transform);
-        pool.tracks = Holder<HurdleTrackBottom>(7, pool.transform);
-        FillScene(pool, 6);
-        var track = Put<HurdleTrack>();
-        track.hurdlePool = pool; track.hurdleBalance = new HurdleTrack.HurdleBalance[0];
-        var player = Put<HurdlePlayer>();
-        player.hurdleTrack = track;
-        Add<HurdleCharacterObject>(6, player.transform);
-        FillScene(player, 6);
-        var game = Put<HurdleMainGame>();
-        game.hurdleTrack = track; game.hurdlePool = pool;
-        FillScene(game, 6);
-        Open("Hurdle");
+        var pool = Place<HurdlePool>();
+        pool.hurdleRoots[0] = Holder<HurdleHurdle>(6, pool);
+        pool.ballons = Holder<HurdleBallon>(4, pool);
+        pool.notices = Holder<HurdleNotice>(2, pool);
+        pool.itemBoxes = Holder<HurdleItemBox>(2, pool);
+        pool.itemCoins = Holder<HurdleItemCoin>(2, pool);
+        pool.tracks = Holder<HurdleTrackBottom>(7, pool);
+        var track = Place<HurdleTrack>();
+        track.hurdleBalance = new HurdleTrack.HurdleBalance[0];
+        Place<HurdleCharacterObject>(Place<HurdlePlayer>());
+        Open<HurdleMainGame, HurdleGameSystem>(CommonDefine.Game.Hurdle, "Hurdle");
         return track;
     }
 
@@ -338,38 +217,33 @@ public class SportsBTests : GameTestBase
         return go;
     }
 
-    Transform[] Points(Component owner, string name, params Vector3[] at)
+    static Transform[] Points(Component owner, string name, params Vector3[] at)
     {
-        return at.Select((p, i) => { var t = SceneChild(owner, name + i).transform; t.position = p; return t; }).ToArray();
+        return at.Select((p, i) => { var t = Child(owner, name + i).transform; t.position = p; return t; }).ToArray();
     }
 
     [Fact]
     public void Job35_SkiJump_AHeldRunTakesOffByItsGaugeAndTheLandingScoresByItsGrade()
     {
         MainCamera();
-        var system = Begin<SkiJumpGameSystem>(CommonDefine.Game.SkiJump);
-        var player = Put<SkiJumpPlayer>();
-        system.m_Player = player;
-        var course = new GameObject("course").AddComponent<Animation>(); course.transform.parent = m_root.transform;
+        Place<SkiJumpGameSystem>();
+        var player = Place<SkiJumpPlayer>();
+        var course = Place<Transform>();
         player.m_RnuwayPoint = Points(course, "run", new Vector3(0, 10, 0), new Vector3(0, 8, 5), new Vector3(0, 6, 10), new Vector3(0, 5, 15));
         player.m_LandingPoint = Points(course, "land", new Vector3(0, 0, 100), new Vector3(0, 0, 60), new Vector3(0, 0, 40), new Vector3(0, 0, 20), new Vector3(0, 0, 0));
-        player.m_Mesh = Many(3, i => Clips(SceneChild(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
-        player.m_Fly = SceneChild(course, "fly").transform;
+        player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
+        player.m_Fly = Child(course, "fly").transform;
         for (int i = 0; i < 3; i++)
         {
-            var curve = new GameObject("Fly" + i); curve.transform.parent = player.m_Fly;
-            Points(curve.transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
+            Points(Child(player.m_Fly, "Fly" + i).transform, "FlyPoint", new Vector3(0, 5, 15), new Vector3(0, 8, 25), new Vector3(0, 4, 35), new Vector3(0, -10, 45 + i));
         }
-        var balloonManager = Put<SkiJumpBalloonManager>();
-        balloonManager.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloonManager.transform).transform;
-        FillScene(player, 6);
-        var gaugeUI = Put<SkiJumpJumpGaugeUI>();
-        gaugeUI.m_PerfectStick = SceneChild(gaugeUI, "stick").transform;
-        SceneChild(gaugeUI.m_PerfectStick, "bar");
-        gaugeUI.m_GaugePerfectBar = SceneChild(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
-        FillScene(gaugeUI, 6);
-        FillScene(Put<SkiJumpMainGame>(), 6);
-        Open("SkiJump");
+        var balloonManager = Place<SkiJumpBalloonManager>();
+        balloonManager.m_BalloonContainer = Holder<SkiJumpBalloon>(4, balloonManager).transform;
+        var gaugeUI = Place<SkiJumpJumpGaugeUI>();
+        gaugeUI.m_PerfectStick = Child(gaugeUI, "stick").transform;
+        Child(gaugeUI.m_PerfectStick, "bar");
+        gaugeUI.m_GaugePerfectBar = Child(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
+        var (game, system) = Open<SkiJumpMainGame, SkiJumpGameSystem>(CommonDefine.Game.SkiJump, "SkiJump");
         Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
 
         Engine.RunFrames(10, 1f / 30f);
@@ -388,7 +262,7 @@ public class SportsBTests : GameTestBase
         Assert.Equal(flight + points[(int)grade] + SkiJumpDefine.JUMP_SCORE[(int)system.JumpGaugeLevel, (int)grade], system.Score);
         Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
-        PlayToResult(UnityEngine.Object.FindObjectOfType<SkiJumpMainGame>(), system);
+        PlayToResult(game, system);
         Clean("SkiJump");
     }
 
@@ -396,21 +270,13 @@ public class SportsBTests : GameTestBase
     public void Job32_FigureSkating_TouchingANoteOfTheChartOnItsBeatScoresAJustAndAMissedNoteIsAFail()
     {
         MainCamera();
-        var system = Begin<FigureGameSystem>(CommonDefine.Game.Figure);
-        var hits = Many(9, i =>
-        {
-            var note = new GameObject("FigureNote" + i); note.transform.parent = m_root.transform;
-            return Add<FigureUIHitPos>(6, note.transform);
-        });
+        var hits = Many(9, i => { var note = Place<Transform>(); note.name = "FigureNote" + i; return Place<FigureUIHitPos>(note); });
         foreach (var h in hits) h.name = "HitPos";
-        var bga = Put<FigureIngameBga>();
+        var bga = Place<FigureIngameBga>();
         bga.playAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
         bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
-        FillScene(bga, 6);
-        Put<FigureNoteManager>();
-        var game = Put<FigureMainGame>();
-        FillScene(game, 6);
-        Open("Figure");
+        Place<FigureNoteManager>();
+        var (game, system) = Open<FigureMainGame, FigureGameSystem>(CommonDefine.Game.Figure, "Figure");
         // The skater model's clips: the downloaded placeholder model carries its Animation but no animation art.
         Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FigureSkaterObject>() != null, 10));
         Clips(UnityEngine.Object.FindObjectOfType<FigureSkaterObject>().skaterAnimation.gameObject, FigureDefine.STR_SUCCESS_ANIM_SET.Concat(new[] { "miss", "move_back", "move_nor", "move_fast" }).ToArray());
@@ -432,17 +298,12 @@ public class SportsBTests : GameTestBase
     public void Job39_Curling_APressThrowsTheStoneThatScoresByItsRingAndComesBackForTheNextThrow()
     {
         MainCamera();
-        var system = Begin<CurlingGameSystem>(CommonDefine.Game.Curling);
-        var stone = Put<stoneBall>();
+        var stone = Place<stoneBall>();
         stone.gameObject.AddComponent<Rigidbody>();
-        stone.houseCenter = SceneChild(system, "house").transform;
+        stone.houseCenter = Place<Transform>();
         stone.houseCenter.position = new Vector3(0, 0, 40);
-        var thrower = Put<Curling_stone>();
-        thrower.curlingstone = stone;
-        stone.thrower = thrower;
-        FillScene(thrower, 6);
-        var game = Put<CurlingMainGame>();
-        Open("Curling");
+        var thrower = Place<Curling_stone>();
+        var (game, system) = Open<CurlingMainGame, CurlingGameSystem>(CommonDefine.Game.Curling, "Curling");
 
         foreach (var (distance, score, combo) in new[] { (0.2f, 3000f, 1), (3.0f, 3000f, 0) })
         {
@@ -466,16 +327,14 @@ public class SportsBTests : GameTestBase
     public void Job38_Soccer_ASwipeKicksTheBallIntoATargetRingThenOneGoesWideAndTheRoundFinishes()
     {
         MainCamera();
-        var system = Begin<SoccerGameSystem>(CommonDefine.Game.Soccer);
-        var target = Put<SoccerTarget>();
-        var ui = Put<SoccerUI>();
-        var ball = Put<SoccerBall>();
+        var target = Place<SoccerTarget>();
+        var ui = Place<SoccerUI>();
+        var ball = Place<SoccerBall>();
         ball.gameObject.AddComponent<Rigidbody>();
         ball.transform.position = new Vector3(0, 0, -20);
-        Put<TempItemBox>();
-        Put<SoccerDragHelper>();
-        var game = Put<SoccerMainGame>();
-        Open("Soccer");
+        Place<TempItemBox>();
+        Place<SoccerDragHelper>();
+        var (game, system) = Open<SoccerMainGame, SoccerGameSystem>(CommonDefine.Game.Soccer, "Soccer");
         Assert.True(RunUntil(() => game.IsPlaying, 300));
 
         Swipe(360, 100, 740, 15);
@@ -510,18 +369,18 @@ public class SportsBTests : GameTestBase
     public void Job25_Archery_ADrawnAndReleasedBowShootsAnArrowThatScoresByItsRingOrMisses()
     {
         MainCamera();
-        var system = Begin<ArcheryGameSystem>(CommonDefine.Game.Archery);
-        var game = Put<ArcheryMainGame>();
-        FillScene(game, 6);
-        foreach (var a in game.archeryArrowManager.GetComponentsInChildren<ArcheryArrow>(true))
-            SceneChild(SceneChild(a, "ArrowResource").transform, "arrow_wing").AddComponent<MeshRenderer>();
-        SceneChild(game.archeryPlayer, "ArcheryBow").AddComponent<ArcheryBow>();
-        SceneChild(game.archeryUI.m_crossHair, "Cross").AddComponent<UILabel>();
-        game.archeryFollowCamera.gameObject.AddComponent<Camera>(); game.archeryCamera.gameObject.AddComponent<Camera>();
-        Put<ArcheryTimer>();
-        var board = game.archeryTarget.gameObject.AddComponent<BoxCollider>();
-        board.tag = "soccer_target1";
-        Open("Archery");
+        Place<ArcheryTimer>();
+        BoxCollider board = null;
+        var (game, system) = Open<ArcheryMainGame, ArcheryGameSystem>(CommonDefine.Game.Archery, "Archery", (m, s) =>
+        {
+            foreach (var a in m.archeryArrowManager.GetComponentsInChildren<ArcheryArrow>(true))
+                Child(Child(a, "ArrowResource").transform, "arrow_wing").AddComponent<MeshRenderer>();
+            Child(m.archeryPlayer, "ArcheryBow").AddComponent<ArcheryBow>();
+            Child(m.archeryUI.m_crossHair, "Cross").AddComponent<UILabel>();
+            m.archeryFollowCamera.gameObject.AddComponent<Camera>(); m.archeryCamera.gameObject.AddComponent<Camera>();
+            board = m.archeryTarget.gameObject.AddComponent<BoxCollider>();
+            board.tag = "soccer_target1";
+        });
         Assert.True(RunUntil(() => game.IsPlaying, 300));
 
         foreach (var (offset, score) in new[] { (0.05f, 100f), (3f, 100f) })
