@@ -84,6 +84,7 @@ public abstract class GameBase : MonoBehaviour
         mPopPanel_ChallengeResult.SetGameBase(this);
         mPopPanel_TimesUp.SetGameBase(this);
         mPopPanel_Pause.SetGameBase(this);
+        uiPopupPanelSpinWheel.SetGameBase(this);
              
         mPopPanel_ChallengeResult.SetGameSystemBase(m_gameSystemBase);
         
