@@ -25,17 +25,17 @@ public abstract class GameTestBase
     /// <summary>Ticks frames (1/60 s of game time, 1 ms of real time each) until the condition holds.</summary>
     protected static bool RunUntil(Func<bool> condition, int maxFrames = 3000) { return Engine.RunUntil(condition, maxFrames, 1f / 60f, 1); }
 
-    /// <summary>Runs frames until the condition holds; a failure names the exceptions the game code threw, with their lines in src/.</summary>
+    /// <summary>Runs frames until the condition holds; a failure names the (first eight different) exceptions the game code threw, with their lines in src/.</summary>
     protected static void Until(Func<bool> condition, int maxFrames = 3000) { Assert.True(RunUntil(condition, maxFrames), Why()); }
 
-    protected static string Why() { return string.Join("\n", Engine.Exceptions.Select(e => e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split((char)10).Where(l => l.Contains("/src/")).Take(5)))); }
+    protected static string Why() { return string.Join("\n", Engine.Exceptions.Select(e => e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split((char)10).Where(l => l.Contains("/src/")).Take(5))).Distinct().Take(8)); }
     #endregion
 
     #region Server
     /// <summary>The reply to the last SignIn.</summary>
     protected static Dictionary<string, object> LoginReply { get; private set; }
 
-    /// <summary>Signs a player (a new one unless the uid is given) in through CSApi.Login on a fresh CSApi and keeps the session, balances and a blank level bonus table in AccountManager; the name is "N" + uid.</summary>
+    /// <summary>Signs a player (a new one unless the uid is given) in through CSApi.Login on a fresh CSApi and keeps the session, balances and a blank level bonus table in AccountManager, and fetches the daily tasks as the title does; the name is "N" + uid.</summary>
     protected static string SignIn(string uid = null)
     {
         uid = uid ?? "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -45,6 +45,7 @@ public abstract class GameTestBase
         CSApi.Instance.SetUserBonusInfo(new CSApi.UserBonusInfo(new[] { new CSApi.UserBonus(), new CSApi.UserBonus() }));
         AccountManager.Instance.Login(true, Convert.ToInt32(j["TOK"]), uid, "", "N" + uid, "", "UN", false, 0, 1, 10, 10, 0, true,
             Convert.ToInt32(j["a74"]), Convert.ToInt32(j["a75"]), 0, 0, 0, 0, 0, 0, 0, false, 0, 0, 0, false, false, 0, 0, 0, true, 0, 0);
+        Call(cb => CSApi.Instance.DailyTasksInfo(cb));
         return uid;
     }
 
@@ -170,7 +171,7 @@ public abstract class GameTestBase
         PlayerPrefs.DeleteKey("ResourceVersion");
     }
 
-    /// <summary>A fresh data folder filled as the title fills it: the server's resource check, its file list through ResourceManager's patch.</summary>
+    /// <summary>A fresh data folder filled as the title fills it: the server's resource check, its file list through ResourceManager's patch; then the flag bundle opened as the title's next step does.</summary>
     protected static void Download()
     {
         FreshDataFolder();
@@ -181,6 +182,7 @@ public abstract class GameTestBase
             ResourceManager.Instance.ProcessPatch(Convert.ToInt32(reply["a65"]), ((List<object>)reply["x09"]).ConvertAll(Convert.ToString).ToArray());
         });
         if (!RunUntil(() => ResourceManager.Instance.ResourceVersion > 0)) throw new TimeoutException("resource download");
+        AssetBundleManager.Instance.LoadFlagPrep();
     }
 
     /// <summary>Signs a new player in, prepares the sport, takes the equipment the server hands out for it and starts a game there.</summary>
@@ -245,11 +247,38 @@ public abstract class GameTestBase
         sys.feverSystem.feverBonusScore = new[] { 1f, 1.5f, 2f, 3f };
         sys.luckySystem.luckyInfo = new LuckySystem.LuckyInfo[0];
         main.mPopPanel_GameResult.ExpNum_Label.gameObject.AddComponent<AnimatedAlpha>();
+        Child(main.mPopPanel_GameResult.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
         beforeActive?.Invoke(main, sys);
         UiRoot();
         s_made = null;
         s_root.SetActive(true);
         return (main, sys);
+    }
+
+    /// <summary>The object's Animation with the named clips, as the scene's animation art gives them.</summary>
+    protected static GameObject Clips(GameObject go, params string[] names)
+    {
+        var animation = go.GetComponent<Animation>();
+        foreach (var n in names) animation.AddClip(new AnimationClip { name = n }, n);
+        return go;
+    }
+
+    /// <summary>The basketball scene: the hoop stand with its moves' clips, two balls for the ball manager and the drag helper.</summary>
+    protected static (BasketBallMainGame main, BasketBallGameSystem sys) BasketBallScene()
+    {
+        return BuildSportScene<BasketBallMainGame, BasketBallGameSystem>("BasketBall", (m, s) =>
+        {
+            Child(m, "drag").AddComponent<DragHelper>();
+            m.basketBallHoopStand.defaultAnimation = "default";
+            m.basketBallHoopStand.feverAnimation = "fever";
+            Clips(m.basketBallHoopStand.gameObject, "default", "fever", "BasketBallHoopStandB", "BasketBallHoopStandTB", "BasketBallHoopStandLR");
+            for (int i = 0; i < 2; i++)
+            {
+                var b = Child(m.basketBallManager, "ball");
+                b.AddComponent<Rigidbody>(); b.AddComponent<SphereCollider>();
+                b.AddComponent<BasketBall>().tag = "ball";
+            }
+        });
     }
 
     /// <summary>Runs the first frames until the ready pop-up has played out and the round plays.</summary>
@@ -271,11 +300,13 @@ public abstract class GameTestBase
         Engine.RunFrames(2);
     }
 
-    /// <summary>Plays the round on to time up and the result screen; the server stand-in's reply to the finish pays the round's coins.</summary>
+    /// <summary>Plays the round on to time up and the result screen, which plays through to its confirm button with no exception on the way; the server stand-in's reply to the finish pays the round's coins.</summary>
     protected static void PlayToResult(GameBase main, GameSystemBase sys)
     {
         int money = AccountManager.Instance.GameMoney;
-        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 3000, 0.1f, 1), Why());
+        var confirm = main.mPopPanel_GameResult.Confirm_btn.transform;
+        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn && confirm.localPosition.y == -810f, 3000, 0.1f, 1), Why());
+        Assert.True(Engine.Exceptions.Count == 0, Why());
         Assert.Equal(GameBase.GameState.Finish, main.CurrentGameState);
         Assert.Equal(money + sys.TotalGameMoney, AccountManager.Instance.GameMoney);
     }

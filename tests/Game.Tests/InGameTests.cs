@@ -21,10 +21,7 @@ public class InGameTests : GameTestBase
         main.mPopPanel_Pause.OnClickFunction(main.mPopPanel_Pause.Continue_btn);
         Assert.True(main.IsPlaying && !main.mPopPanel_Pause.IsIn);
 
-        int money = AccountManager.Instance.GameMoney;
-        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1));
-        Assert.Equal(GameBase.GameState.Finish, main.CurrentGameState);
-        Assert.Equal(money + sys.TotalGameMoney, AccountManager.Instance.GameMoney);
+        PlayToResult(main, sys);
         Assert.True(AccountManager.Instance.IsLastGameLevelUp);
         Assert.Equal(AccountManager.Instance.Level.ToString(), main.mPopPanel_GameResult.Lv_Label.text);
     }

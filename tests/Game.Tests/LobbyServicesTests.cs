@@ -371,7 +371,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		var menu = SportsMenu().mainMenu;
 		menu.GameStartBackGround.AddComponent<UISprite>();
 		menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
-		menu.uiPopupPanelWebView = Panel<UIPopupPanelWebView>();
+		menu.uiPopupPanelWebView = Panel<UIPopupPanelWebView>(1);
 		RandomBuffManager.Instance.MakeRandomBuff();
 		menu.enabled = true;
 
@@ -696,14 +696,19 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void SpinWheel_TheGamesFirstSpinIsFreeAndStopsOnAPrizeOfTheServersWheel()
 	{
-		UiRoot();
-		Cles();
-		SignIn();
+		SignInAndStart(CommonDefine.Game.Golf);
 		AccountManager.Instance.AddShareReward(new AccountManager.ShareReward(AccountManager.Instance.CurrentShareReward, 1, 100));
-		var start = Call(cb => CSApi.Instance.StartGame(CommonDefine.Game.Golf, CommonDefine.GameSportLeague.Beginner, new string[0], 0, 0, cb));
-		GameData.Instance.PlayGame(Convert.ToInt32(start["b33"]));
-		var wheel = Panel<UIPopupPanelSpinWheel>();
-		wheel.spinWheel = wheel.spinWheel ?? new GameObject("Wheel").AddComponent<SpinWheel>();
+		var wheel = BuildSportScene<TempMainGame, TempGameSystem>("Temp").main.uiPopupPanelSpinWheel;
+		Cles();
+		wheel.spinWheel.ac = new AnimationCurve { keys = new[] { new Keyframe(), new Keyframe { time = 1, value = 1 } } };
+		wheel.spinWheel.audio_Clips = new[] { new AudioClip(), new AudioClip() };
+		foreach (var (box, parts) in new[] { (wheel.coinScore_Obj, new[] { "Icon", "Number_Label" }), (wheel.exp_Obj, new[] { "Level_Label", "Exp_Label", "Exp_Sprite" }) })
+			foreach (var side in new[] { Child(box.transform, "Left"), Child(box.transform, "Right") })
+				foreach (var part in parts)
+				{
+					var o = Child(side.transform, part);
+					if (part.EndsWith("Label")) o.AddComponent<UILabel>(); else o.AddComponent<UISprite>();
+				}
 		wheel.item_Transforms = Enumerable.Range(0, 8).Select(i => new GameObject("slot" + i).transform).ToArray();
 		foreach (var slot in wheel.item_Transforms)
 			foreach (var kind in new[] { "Score", "EXP", "Coin", "Fever" })
@@ -720,6 +725,9 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(money, AccountManager.Instance.GameMoney);
 		Assert.Contains(wheel.item_Transforms, t => t.name == wheel.currentReward.name);
 		Assert.InRange(wheel.currentReward.amount, 1, 100);
+		Until(() => !wheel.isSpinning, 400);
+		Assert.True(wheel.normal_SpinButton.activeSelf && wheel.info_Transform.gameObject.activeSelf);
+		Assert.True(Engine.Exceptions.Count == 0, Why());
 	}
 
 	[Fact]

@@ -120,6 +120,10 @@ public class SportsATests : GameTestBase
             ball.radiusPoint = At(b.transform, "radius", new Vector3(0, 0.3f, 0));
             ball.defaultBallResource = new[] { At(b.transform, "look", Vector3.zero).gameObject.AddComponent<BaseballBallResource>() };
             ball.twoCurveBallResource = new BaseballBallResource[0];
+            m.baseballPitcher.pitchAnimation = "default";
+            m.baseballPitcher.feverAnimation = "fever";
+            Clips(m.baseballPitcher.animationObject.gameObject, "default", "fever");
+            m.baseballUI.uiMiss.AddComponent<BaseballMiss>();
         });
         Engine.Tick();
         Assert.True(Engine.RunUntil(() => main.baseballBallManager.CurrentBall != null && main.baseballBallManager.CurrentBall.IsPitching
@@ -142,16 +146,9 @@ public class SportsATests : GameTestBase
     [Fact]
     public void Job28_Basketball_ABallPickedAndSwipedUpThroughBothGoalLinesWithoutTheRingIsACleanGoal()
     {
-        var (main, sys) = Start<BasketBallMainGame, BasketBallGameSystem>(CommonDefine.Game.BasketBall, "BasketBall", (m, s) =>
-        {
-            At(m, "drag", Vector3.zero).gameObject.AddComponent<DragHelper>();
-            for (int i = 0; i < 2; i++)
-            {
-                var b = At(m.basketBallManager, "ball", Vector3.zero).gameObject;
-                b.AddComponent<Rigidbody>(); b.AddComponent<SphereCollider>();
-                b.AddComponent<BasketBall>().tag = "ball";
-            }
-        });
+        Download();
+        SignInAndStart(CommonDefine.Game.BasketBall);
+        var (main, sys) = BasketBallScene();
         WaitForPlay(main);
         Assert.True(main.basketBallPicker.gameObject.activeSelf);
         Engine.RunFrames(2);

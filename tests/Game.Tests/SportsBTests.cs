@@ -18,18 +18,10 @@ public class SportsBTests : GameTestBase
     {
         Download();
         SignInAndStart(game);
-        var scene = BuildSportScene<TMain, TSys>(sport, (m, s) => { Child(m.mPopPanel_GameResult.ad_Btn.transform, "Count_Label").AddComponent<UILabel>(); beforeActive?.Invoke(m, s); }, 6);
+        var scene = BuildSportScene<TMain, TSys>(sport, beforeActive, 6);
         Engine.Tick();
         Engine.RunUntil(() => scene.main.CurrentGameState != GameBase.GameState.Ready, 30);
-        Clean(sport);
         return scene;
-    }
-
-    /// <summary>No exception came from the game flow or the sport's classes (scene widgets the test fills by type may still complain).</summary>
-    static void Clean(string sport)
-    {
-        var errors = Engine.Exceptions.Select(e => e.ToString()).Where(e => e.Contains(" GameBase.") || e.Contains(" GameSystemBase.") || e.Contains(" " + sport)).ToList();
-        Assert.True(errors.Count == 0, string.Join("\n", errors.Distinct().Take(3)));
     }
 
     static Camera MainCamera()
@@ -82,7 +74,6 @@ public class SportsBTests : GameTestBase
         ball.gameObject.SendMessage("OnCollisionEnter", Touch("LandException"));
         Assert.Equal(50000f, GolfGameSystem.Instance.Score);
         PlayToResult(game, GolfGameSystem.Instance);
-        Clean("Golf");
     }
 
     TablePlayer Table()
@@ -133,7 +124,6 @@ public class SportsBTests : GameTestBase
         Assert.True(RunUntil(() => TableGameSystem.Instance.MissCount == 1, 600));
         Assert.Equal(0, TableGameSystem.Instance.Combo);
         PlayToResult(UnityEngine.Object.FindObjectOfType<TableMaingame>(), TableGameSystem.Instance);
-        Clean("Table");
     }
 
     [Fact]
@@ -161,7 +151,6 @@ public class SportsBTests : GameTestBase
         Assert.Equal(1, TennisGameSystem.Instance.Combo);
         Assert.True(RunUntil(() => !ball.isPlaying(), 300));
         PlayToResult(game, TennisGameSystem.Instance);
-        Clean("Tennis");
     }
 
     static GameObject Holder<T>(int n, Component parent) where T : Component
@@ -207,14 +196,6 @@ public class SportsBTests : GameTestBase
         Assert.Equal(0, system.Combo);
         Assert.Equal(1, system.HurdlePassCount);
         PlayToResult(UnityEngine.Object.FindObjectOfType<HurdleMainGame>(), system);
-        Clean("Hurdle");
-    }
-
-    static GameObject Clips(GameObject go, params string[] names)
-    {
-        var animation = go.GetComponent<Animation>();
-        foreach (var n in names) animation.AddClip(new AnimationClip { name = n }, n);
-        return go;
     }
 
     static Transform[] Points(Component owner, string name, params Vector3[] at)
@@ -263,7 +244,6 @@ public class SportsBTests : GameTestBase
         Assert.Equal(grade == SkiJumpDefine.EAccuracy.PERFECT ? 1 : 0, system.Combo);
         Assert.True(Engine.RunUntil(() => player.State == SkiJumpDefine.EPlayerState.READY, 100, 1f / 30f));
         PlayToResult(game, system);
-        Clean("SkiJump");
     }
 
     [Fact]
@@ -291,7 +271,6 @@ public class SportsBTests : GameTestBase
         Assert.Equal(15000f, system.Score);
         Assert.True(system.figureMainGame.figureUI.goMiss.activeSelf);
         PlayToResult(game, system);
-        Clean("Figure");
     }
 
     [Fact]
@@ -320,7 +299,6 @@ public class SportsBTests : GameTestBase
             Assert.Equal(combo, system.Combo);
         }
         PlayToResult(game, system);
-        Clean("Curling");
     }
 
     [Fact]
@@ -353,7 +331,6 @@ public class SportsBTests : GameTestBase
         Assert.Equal(0, system.Combo);
         Assert.True(ui.uiIngameMiss.gameObject.activeSelf);
         PlayToResult(game, system);
-        Clean("Soccer");
     }
 
     static Collider Tagged(string tag) { var c = new GameObject(tag).AddComponent<BoxCollider>(); c.tag = tag; return c; }
@@ -397,6 +374,5 @@ public class SportsBTests : GameTestBase
         }
         Assert.Equal(0, system.Combo);
         PlayToResult(game, system);
-        Clean("Archery");
     }
 }

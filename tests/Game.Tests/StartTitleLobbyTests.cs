@@ -54,7 +54,6 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     {
         SignedIn();
         CSApi.Instance.GetCharacterInfo().characters = new[] { new CSApi.Character { id = 1, isUnlocked = true } };
-        Engine.Exceptions.Clear();
         var lobby = Build<MainLobby>(3);
         lobby.PopConfirmCountry = Panel<PopPanel_ConfirmCountry>(2);
         lobby.PopLoginReward = Panel<PopPanel_LoginReward>(2);
@@ -150,24 +149,22 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     public void LobbyAfterAGame_ALevelUpRankUpAndUnlockedSportShowTheirPopUps()
     {
         // An experience skill of -91% leaves 1080 of the game's 12000: the server's 100-a-level curve takes level 1 to 5, where Archery unlocks.
+        Download();
         SignInAndStart(CommonDefine.Game.BasketBall, new CSApi.CharacterSkill(2, "exp", "", -91, 0));
         FriendManager.Instance.AddGameFriend("f1", new GameFriendInfo("f1", "", "Lee", "", "KR", true, 3, 10, 10, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
         FriendManager.Instance.SetGameFriendSportScore(CommonDefine.Game.BasketBall, "f1", 10, 10);
-        var (main, sys) = BuildSportScene<BasketBallMainGame, BasketBallGameSystem>("BasketBall");
-        Engine.Tick();
-        var ball = new GameObject("ball") { tag = "ball" };
-        ball.AddComponent<Rigidbody>();
-        ball.AddComponent<BasketBall>();
+        var (main, sys) = BasketBallScene();
+        WaitForPlay(main);
+        var ball = main.basketBallManager.NextBasketBall.gameObject;
         foreach (var line in new[] { "goalline1", "goalline2" })
             ball.SendMessage("OnCollisionEnter", new Collision { collider = new GameObject(line) { tag = line }.AddComponent<BoxCollider>() });
-        new GameObject("detector").AddComponent<BasketBallGoalDetector>().gameObject.SendMessage("OnTriggerExit", ball.AddComponent<SphereCollider>());
-        Assert.True(Engine.RunUntil(() => main.mPopPanel_GameResult.IsIn, 2000, 0.1f, 1), Why());
+        new GameObject("detector").AddComponent<BasketBallGoalDetector>().gameObject.SendMessage("OnTriggerExit", ball.GetComponent<Collider>());
+        PlayToResult(main, sys);
         main.mPopPanel_GameResult.OnClickFunction(main.mPopPanel_GameResult.Confirm_btn);
         Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.EndGame, 60);
         SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
         Engine.Tick();
         UiRoot();
-        Engine.Exceptions.Clear();
         var lobby = Build<MainLobby>(3);
         lobby.mPopLevelup.Center1.AddComponent<Animation>();
         Engine.Tick();
@@ -178,6 +175,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.mPopSportUnlock.spriteSport.spriteName);
         Assert.Equal("1", lobby.mPopSportRankUp.rankUpSlot.labelRank.text);
         Assert.Equal("Lee", lobby.mPopSportRankUp.friendRankUpSlot.labelName.text);
+        Assert.True(Engine.Exceptions.Count == 0, Why());
     }
 
     [Fact]
