@@ -27,7 +27,6 @@ public class CharacterEquipmentShopTests : GameTestBase
         // The login's equipment by sport, as the title's LoginCallback files it (a chest's equipment joins its sport's list).
         CSApi.Instance.GetEquipmentInfo().equipments = ((List<object>)reply["EquipInfo"]).Select(e => Convert.ToInt32(((Dictionary<string, object>)e)["EquipSportsType"])).Distinct().ToDictionary(s => s, s => new List<CSApi.Equipment>());
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
-        Call(cb => CSApi.Instance.DailyTasksInfo(cb));
         Call(cb => CSApi.Instance.AvatarSet(1001, cb));
     }
 
