@@ -240,7 +240,8 @@ namespace UnityEngine
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(copy);
-                    if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(copy, n); }
+                    if (v is Delegate) f.SetValue(copy, null); // Unity serializes no delegate: a copy's listeners are its own.
+                    else if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(copy, n); }
                     else if (v is Array arr && !f.IsInitOnly)
                     {
                         var na = (Array)arr.Clone();
