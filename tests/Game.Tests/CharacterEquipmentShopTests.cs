@@ -180,6 +180,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(coins - (int)skill.nextCoin, AccountManager.Instance.GameMoney);
         Assert.Equal(certificates - (int)skill.nextTicket, CSApi.Instance.GetCertificateInfo()[1001]);
         Assert.False(popup.IsIn);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -295,6 +296,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.False(result.itemCashInfo._activeSelf || result.characterInfo._activeSelf);
         Assert.Equal(coins - shop.gachaInfo.Price + 2 * shop.gachaInfo.Price, AccountManager.Instance.GameMoney);
         Assert.Equal(cash, AccountManager.Instance.Cash);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -338,6 +340,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         Until(() => CSApi.Instance.GetEquipmentInfo().equipments[-1].All(e => e.uid != item.uid), 2000);
         Assert.Empty(panel.SellList);
         Assert.Equal(LeftPanel_Equipment.EquipStatus.Normal, panel.mStatus);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -426,6 +429,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(2, lobby.PopBoxShow.mRewardlist.Count);
         Assert.Equal("supply_box_" + ready.openID, lobby.PopBoxShow.BotChest_Sprite.spriteName);
         Assert.Equal(new[] { 0, 3, 0, 0 }, chests.mChest.Select(c => Get<int>(c, "m_state")));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -530,6 +534,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         Assert.Equal(GalleTec.Localization.GetString("Shop", "buy_ok"), panels.message_Panel.content_Label.text);
         Assert.Equal(coins + pack.giveAmount, AccountManager.Instance.GameMoney);
         Assert.Equal(cash - pack.payAmount, AccountManager.Instance.Cash);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

@@ -53,6 +53,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(0, AccountManager.Instance.GiftPoint);
 		Assert.True(result.gameObject.activeSelf);
 		Assert.Equal("item_gold", result.state_Label.text);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -128,6 +129,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Contains("\"bgm\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "option")));
 		typeof(OptionManager).GetField("m_instance", Any).SetValue(null, null);
 		Assert.False(OptionManager.Instance.IsBgm);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -246,6 +248,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Until(() => one.IsShareEnd);
 		Assert.Equal(10, AccountManager.Instance.GiftPoint);
 		Assert.Equal(2, SocialPetInfoManager.Instance.GetSocialPetExp());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -417,6 +420,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal(9, AccountManager.Instance.CurrentStaminaCount);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -546,6 +550,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Click(cles.spotLightCollider.gameObject);
 
 		Until(() => done);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	class TutorialEnd : MonoBehaviour { public int Count; void OnTutorialEnd() { Count++; } }
@@ -595,6 +600,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Until(() => failed == 1, 30);
 		Assert.Equal(0, rewarded);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -651,6 +657,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Assert.Empty(GalleTecSDK.LocalNotifications);
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Title, 120);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

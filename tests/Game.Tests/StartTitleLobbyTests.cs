@@ -77,6 +77,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal("Loading", History.LoadedHistory.Last());
         Assert.Equal(SceneManager.Scene.Title, SceneManager.Instance.CurrentScene);
         Assert.Equal(SceneManager.Scene.GalleTecLogo, SceneManager.Instance.PrevScene);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Theory]
@@ -133,6 +134,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.False(confirm.IsIn);
         Until(() => AccountManager.Instance.Country == "JP");
         Assert.Equal(GamePanelManager.Instance.message_Panel, GamePanelManager.Instance.CurrentPopPanel);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -143,6 +145,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal(AccountManager.Instance.GameMoney.ToString("N0"), lobby.mTopPanel.Money_Label.text);
         Assert.Equal(AccountManager.Instance.Cash.ToString("N0"), lobby.mTopPanel.Dimon_Label.text);
         Assert.Equal(AccountManager.Instance.Level.ToString(), lobby.mTopPanel.LV_Label.text);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -210,6 +213,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Until(() => AccountManager.Instance.GameMoney != money);
         Assert.Equal(money + CSApi.Instance.GetGetLoginBonus().giveAmount, AccountManager.Instance.GameMoney);
         Assert.False(CSApi.Instance.GetLoginRewardInfo().canGetReward);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
