@@ -482,10 +482,9 @@ public abstract class GameBase : MonoBehaviour
             bool isUseFriend = ( supporterInfo != null && supporterInfo.IsFriend );
             string useFriend = ( isUseFriend ) ? supporterInfo.UID : string.Empty;
             
-            CSApi.Instance.FinishGame(
+            CSApi.Instance.FinishGameChallenge(
 										GameData.Instance.GameToken,
                                         GameData.Instance.CurrentGame,
-                                        GameData.Instance.CurrentSportLeague,
                                         (int)GameData.Instance.LastGameScore,
                                         (int)GameData.Instance.LastGameExp,
                                         m_gameSystemBase.TotalGameMoney,
@@ -493,6 +492,9 @@ public abstract class GameBase : MonoBehaviour
                                         isUseFriend,
                                         useFriend,
                                         m_gameSystemBase.EventItemCount,
+                                        ChallengeManager.Instance.PlayChallengeType,
+                                        ChallengeManager.Instance.PlayChallengeId,
+                                        ChallengeManager.Instance.SelectChallengeUID,
 										new CSApi.ResponseCallback(FinishGameCallback));
         }   
         else if (GameData.Instance.CurrentGameMode == GameData.GameMode.Friend)
@@ -758,6 +760,8 @@ public abstract class GameBase : MonoBehaviour
         {
             RandomBuffManager.Instance.MakeRandomBuff();
         }
+
+        FinishChallenge(dictJson);
 
         // The result popup opens only after the ad call returns. It opens whether or not the ad
         // succeeded.

@@ -276,6 +276,7 @@ public class LeftPanel_Chellange : GamePanel
 			}
 			mStatus = 3;
 			MainLobby.Instance.ChallengeSportType = NowSelectSprot;
+			ChallengeManager.Instance.SetNewChallengeInfo(CSApi.Instance.GetGetChallengeInfo().uid);
 			SetCenterStatus(mStatus);
 			UnityEngine.Events.UnityAction mTask1 = new UnityEngine.Events.UnityAction (IntoReady);
 			PlayAnimation ("vsmatch", mTask1);

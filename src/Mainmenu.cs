@@ -467,10 +467,14 @@ public class Mainmenu : MonoBehaviour
     {
         PlayDailyReward();
         PlayBuffPopup();
+        PlayNewMission();
+        PlayScoreEventReward();
 
         // 1回だけ実行
         if(m_isFirstPopup == false)
         {
+            PlayFirstReward();
+            PlayFacebookTutorial();
             m_isFirstPopup = true;
         }
     }

@@ -84,7 +84,7 @@ namespace GameServer
             m_handlers["GlobalRecord"] = (u, q, r) => { r["x03"] = Sports.Select(s => (object)new Dictionary<string, object> { { "a34", s }, { "a12", m_users.Values.Max(x => Best(x, s)) } }).ToList(); return Successed; };
         }
 
-        // A finished game counts in its sport (b82) and sets the sport's best and week's best; a won mission pays its coins once.
+        // A finished game counts in its sport (b82) and sets the sport's best and week's best; a won mission pays its coins once (v12 whether it did).
         void LobbyFinished(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var l = L(u);
@@ -93,7 +93,9 @@ namespace GameServer
             l.Best[sport] = Math.Max(score, Best(u, sport)); l.WeekBest[(Week(0), sport)] = Math.Max(score, Best(u, sport, Week(0)));
             l.WeekBest[(Week(0), -1)] = Math.Max(score, Best(u, -1, Week(0)));
             var m = Int(q, "b62") == 4 ? MissionList(u).FirstOrDefault(x => x.id == Int(q, "b74")) : default;
-            if (m.id != 0 && score > m.score && l.MissionsDone.Add(m.id)) u.GameMoney += m.coins;
+            bool won = m.id != 0 && score > m.score && l.MissionsDone.Add(m.id);
+            if (Int(q, "b62") == 4) r["v12"] = won;
+            if (won) r["a74"] = u.GameMoney += m.coins;
         }
 
         #region Login parts

@@ -50,7 +50,7 @@ namespace GameServer
         void AddSocialEndpoints()
         {
             Handler finish = m_handlers["FinishGame"];
-            m_handlers["FinishGame"] = (u, q, r) => { int e = finish(u, q, r); if (e == Successed) GameFinished(u, q); return e; };
+            m_handlers["FinishGame"] = (u, q, r) => { int e = finish(u, q, r); if (e == Successed) GameFinished(u, q, r); return e; };
             m_handlers["SendGift"] = SendGift;
             m_handlers["GiftBoxList"] = (u, q, r) => { r["x07"] = S(u).Mails.Cast<object>().ToList(); return Successed; };
             m_handlers["ReceiveGift"] = ReceiveGift;
@@ -74,8 +74,9 @@ namespace GameServer
             m_handlers["ChallengeList"] = ChallengeList;
         }
 
-        // A finished game counts for the mission of its mode and carries its score to the room, tournament or challenge it was played for.
-        void GameFinished(User u, Dictionary<string, object> q)
+        // A finished game counts for the mission of its mode and carries its score to the room, tournament or challenge it was played for;
+        // a challenge's reply names it (b65), its rival (b63) and the seconds it has left (a59), an answered one also the score, the player's challenge count, wins and losses and whether the player won (b56, b50-b52, v12).
+        void GameFinished(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
             var s = S(u);
@@ -89,16 +90,21 @@ namespace GameServer
             if (league == LeagueFriend && s.Room != null && s.Room.Status != 6) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); if (s.Room.Users.All(s.Room.Scores.ContainsKey)) EndRoom(s.Room); }
             if (kind == ChallengeNew || kind == ChallengeRe)
             {
-                m_challenges.Add(new Challenge { ID = m_nextChallenge++, Source = u.UID, Target = Str(q, "b63"), Game = Int(q, "a39"), SourceScore = score, End = DateTime.UtcNow.AddDays(1) });
+                var c = new Challenge { ID = m_nextChallenge++, Source = u.UID, Target = Str(q, "b63"), Game = Int(q, "a39"), SourceScore = score, End = DateTime.UtcNow.AddDays(1) };
+                m_challenges.Add(c);
                 Count(u, "challenge");
+                r["b65"] = c.ID; r["b54"] = 0; r["b63"] = c.Target; r["a59"] = (int)Seconds(c.End);
             }
             else if (kind == ChallengeAccept)
             {
                 var c = m_challenges.FirstOrDefault(x => x.ID == Int(q, "b65") && x.Target == u.UID && x.TargetScore < 0);
                 if (c == null) return;
                 c.TargetScore = score;
-                if (m_users.TryGetValue(score > c.SourceScore ? c.Target : c.Source, out var winner)) winner.Cash += ChallengeGem;
+                bool won = score > c.SourceScore;
+                if (m_users.TryGetValue(won ? c.Target : c.Source, out var winner)) winner.Cash += ChallengeGem;
                 Count(u, "challenge");
+                if (won) L(u).Wins++; else L(u).Losses++;
+                r["b65"] = c.ID; r["b63"] = c.Source; r["a59"] = (int)Seconds(c.End); r["b56"] = score; r["b50"] = L(u).Wins + L(u).Losses; r["b51"] = L(u).Wins; r["b52"] = L(u).Losses; r["v12"] = won;
             }
         }
 

@@ -138,6 +138,23 @@ public abstract class GameTestBase
         return go;
     }
 
+    /// <summary>The main menu awake (its panels wired) but not started, as far as a test can carry the Mainmenu scene.</summary>
+    protected static Mainmenu MainMenu(UIPopupPanel sports = null)
+    {
+        var menu = Panel<Mainmenu>();
+        menu.uiPopupPanelSportSelect = sports;
+        menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
+        menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
+        menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
+        menu.uiPopupPanelBuff = Panel<UIPopupPanelBuff>();
+        menu.bgaPlayer = new GameObject("bga").AddComponent<BGAPlayer>();
+        menu.GameStartBackGround.AddComponent<UISprite>();
+        menu.ConsumerItemStartBackGround.AddComponent<UISprite>();
+        menu.gameObject.SetActive(true);
+        menu.enabled = false;
+        return menu;
+    }
+
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
 
     protected static void Click(GameObject button) { UIEventListener.Get(button).OnClick(); }

@@ -277,21 +277,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		foreach (var n in names) File.WriteAllBytes(Path.Combine(Application.persistentDataPath, n), new byte[] { 7, 1, 2, 3 });
 	}
 
-	// The main menu awake (its panels wired) but not started, as far as a test can carry the Mainmenu scene.
-	static Mainmenu MainMenu(UIPopupPanel sports = null)
-	{
-		var menu = Panel<Mainmenu>();
-		menu.uiPopupPanelSportSelect = sports;
-		menu.uiPopupPanelRank = Panel<UIPopupPanelRank>();
-		menu.uiPopupPanelNewMission = Panel<UIPopupPanelNewMission>();
-		menu.uiPopupPanelSportLeague = Panel<UIPopupPanelSportLeague>();
-		menu.uiPopupPanelBuff = Panel<UIPopupPanelBuff>();
-		menu.bgaPlayer = new GameObject("bga").AddComponent<BGAPlayer>();
-		menu.gameObject.SetActive(true);
-		menu.enabled = false;
-		return menu;
-	}
-
 	static void Slots(Component panel)
 	{
 		foreach (var f in panel.GetType().GetFields().Where(f => f.FieldType == typeof(SportLeagueSlotInfo)))
