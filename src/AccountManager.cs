@@ -68,6 +68,7 @@ public class AccountManager
     private float m_fSavedGameMoneyTime;
 
     private bool m_isLastGameLevelUp;
+    private int m_iLastGamePrevLevel;
 
     private GiftItemID m_sendGiftItemID = GiftItemID.None;
 
@@ -443,6 +444,7 @@ public class AccountManager
         m_fExp = exp;
         // The level-up flag must be computed before m_iLevel is overwritten.
         m_isLastGameLevelUp = level > m_iLevel;
+        m_iLastGamePrevLevel = m_iLevel;
         m_iLevel = level;
 
         m_iGameMoney = gameMoney;
@@ -1245,6 +1247,14 @@ public class AccountManager
         get
         {
             return m_isLastGameLevelUp;
+        }
+    }
+
+    public int LastGamePrevLevel
+    {
+        get
+        {
+            return m_iLastGamePrevLevel;
         }
     }
 

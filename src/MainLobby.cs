@@ -296,8 +296,8 @@ public class MainLobby : MonoBehaviour {
 				GamePanelManager.Instance.PlayPopup(mPopLevelup);
 		}
 		/// <summary>
-		/// What the finished game changed: the rise in the sport's rank, the sports unlocked at the new level
-		/// and the level-up.
+		/// What the finished game changed: the rise in the sport's rank, the sports unlocked at each level
+		/// passed and the level-up.
 		/// </summary>
 		void			ShowGameEnd()
 		{
@@ -305,11 +305,12 @@ public class MainLobby : MonoBehaviour {
 						UIPopupPanelManager.PlayPopup(mPopSportRankUp);
 				if (!AccountManager.Instance.IsLastGameLevelUp)
 						return;
-				foreach (Game game in GameSportManager.Instance.GetUnlcokGame(AccountManager.Instance.Level))
-				{
-						mPopSportUnlock.InitPopup(game, AccountManager.Instance.Level);
-						UIPopupPanelManager.PlayPopup(mPopSportUnlock);
-				}
+				for (int level = AccountManager.Instance.LastGamePrevLevel + 1; level <= AccountManager.Instance.Level; level++)
+						foreach (Game game in GameSportManager.Instance.GetUnlcokGame(level))
+						{
+								mPopSportUnlock.InitPopup(game, level);
+								UIPopupPanelManager.PlayPopup(mPopSportUnlock);
+						}
 				showlevelup();
 		}
 		public void		ShowShop(int type)

@@ -186,10 +186,10 @@ public abstract class GameTestBase
     }
 
     /// <summary>Signs a new player in, prepares the sport, takes the equipment the server hands out for it and starts a game there.</summary>
-    protected static void SignInAndStart(CommonDefine.Game game, params CSApi.CharacterSkill[] skills)
+    protected static void SignInAndStart(CommonDefine.Game game)
     {
         SignIn();
-        Prepare(game, skills);
+        Prepare(game);
         AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
         Call(cb => CSApi.Instance.EquipInfo(-1, cb));
         // One attack draw, its least, so that a round scores the same on every run.

@@ -151,9 +151,9 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     [Fact]
     public void LobbyAfterAGame_ALevelUpRankUpAndUnlockedSportShowTheirPopUps()
     {
-        // An experience skill of -91% leaves 1080 of the game's 12000: the server's 100-a-level curve takes level 1 to 5, where Archery unlocks.
+        // The game's 12000 experience takes level 1 to 16 on the server's 100-a-level curve, past 5, where Archery unlocks.
         Download();
-        SignInAndStart(CommonDefine.Game.BasketBall, new CSApi.CharacterSkill(2, "exp", "", -91, 0));
+        SignInAndStart(CommonDefine.Game.BasketBall);
         FriendManager.Instance.AddGameFriend("f1", new GameFriendInfo("f1", "", "Lee", "", "KR", true, 3, 10, 10, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
         FriendManager.Instance.SetGameFriendSportScore(CommonDefine.Game.BasketBall, "f1", 10, 10);
         var (main, sys) = BasketBallScene();
@@ -172,7 +172,7 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         lobby.mPopLevelup.Center1.AddComponent<Animation>();
         Engine.Tick();
 
-        Assert.Equal("LV 5", lobby.mPopLevelup.Lv_Label.text);
+        Assert.Equal("LV 16", lobby.mPopLevelup.Lv_Label.text);
         Assert.True(lobby.mPopSportUnlock.gameObject.activeSelf);
         Assert.Equal("5", lobby.mPopSportUnlock.labelLevel.text);
         Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.mPopSportUnlock.spriteSport.spriteName);
