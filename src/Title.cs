@@ -182,6 +182,9 @@ public class Title : MonoBehaviour
         m_qStates.Enqueue(new StateInfo(CheckMission, null, GalleTec.Localization.GetString("Login", "Title_InAppRestore")));
         m_qStates.Enqueue(new StateInfo(GetRoulette, null, GalleTec.Localization.GetString("Login", "Title_InAppRestore")));
         m_qStates.Enqueue(new StateInfo(CheckMonthCard, null, GalleTec.Localization.GetString("Login", "Title_InAppRestore")));
+        m_qStates.Enqueue(new StateInfo(QuerySportRanking, null, GalleTec.Localization.GetString("Login", "Title_RankBanner")));
+        m_qStates.Enqueue(new StateInfo(LoadWorldRank, null, GalleTec.Localization.GetString("Login", "Title_RankBanner")));
+        m_qStates.Enqueue(new StateInfo(QueryShareReward, null, string.Empty));
         m_qStates.Enqueue(new StateInfo(StartMainMenu, null, string.Empty));
         m_qStates.Enqueue(new StateInfo(ChangeScene, null, string.Empty));
 	}

@@ -37,16 +37,16 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         return Build<GamePanelManager>();
     }
 
-    // The title's steps after the login (the roulette and month card queries, the change to the lobby scene) and the scene's panel manager.
+    // The title's own steps after the login, up to its change to the lobby scene, and the scene's panel manager: the title goes on from the refused login once CSApi lets go of its reply, as a scene change does.
     static void SignedIn()
     {
-        LogIn();
+        var title = LogIn();
         Engine.Exceptions.Clear();
-        SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
+        CSApi.Instance.StopAll();
+        typeof(Title).GetMethod("NextState", Any).Invoke(title, null);
+        Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Mainmenu);
         Engine.Tick();
         Panels();
-        CSApi.Instance.GetRoulette(null);
-        CSApi.Instance.MonthCardInfo(null);
     }
 
     // The lobby scene's objects: the lobby panel group holds the top bar.
@@ -179,6 +179,25 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.Equal("1", lobby.mPopSportRankUp.rankUpSlot.labelRank.text);
         Assert.Equal("Lee", lobby.mPopSportRankUp.friendRankUpSlot.labelName.text);
         Assert.True(Engine.Exceptions.Count == 0, Why());
+    }
+
+    [Fact]
+    public void SignIn_TheSportSelectOpensStraightAfterWithTheServersScores()
+    {
+        SignedIn();
+        UiRoot();
+        var menu = Panel<Mainmenu>(1);
+        var select = Panel<UIPopupPanelSportSelect>();
+        menu.uiPopupPanelSportSelect = select;
+        select.mainMenu = menu;
+        Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
+        select.sport_Obj.AddComponent<Animation>();
+        foreach (var button in new[] { select.play_Background, menu.GameStartBackGround, menu.ConsumerItemStartBackGround }) button.AddComponent<UISprite>();
+        menu.gameObject.SetActive(true);
+        Until(() => select.gameObject.activeSelf && select.score_Label.text.Length > 0, 300);
+        // A new player's score this week, from the self ranking that the title's ranking step loads; the character beside it stops at the encrypted character table.
+        Assert.Equal("0", select.score_Label.text);
+        Assert.All(Engine.Exceptions, e => Assert.Contains("encrypted", e.Message));
     }
 
     [Fact]
