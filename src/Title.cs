@@ -1404,6 +1404,7 @@ public class Title : MonoBehaviour
         {
             var list = (List<object>)dictJson["x32"];
             CSApi.InviteReward[]    inviteRewards = new CSApi.InviteReward[ list.Count ];
+            AccountManager.InviteReward[]   accountInviteRewards = new AccountManager.InviteReward[ list.Count ];
             for( int i = 0; i < list.Count; ++i )
             {
                 Dictionary<string, object> subDict = (Dictionary<string, object>)list[i];
@@ -1416,9 +1417,12 @@ public class Title : MonoBehaviour
                 inviteRewards[i].cash = subDict.ContainsKey("Cash") ? Utilities.LoadInt(subDict["Cash"], 0) : -1;
                 inviteRewards[i].avatarTicket = subDict.ContainsKey("AvatarTicket") ? Utilities.LoadInt(subDict["AvatarTicket"], 0) : -1;
                 inviteRewards[i].equipQuality = subDict.ContainsKey("EquipQuality") ? Utilities.LoadInt(subDict["EquipQuality"], 0) : -1;
+                // The older invite pop-up reads AccountManager's rows: a kind the row lacks, and the stamina no login row carries, show as 0.
+                accountInviteRewards[i] = new AccountManager.InviteReward(inviteRewards[i].target, Math.Max(inviteRewards[i].cash, 0), Math.Max(inviteRewards[i].gameMoney, 0), 0);
             }
             
             CSApi.Instance.SetInviteRewardInfo(inviteRewards);
+            AccountManager.Instance.SetInviteReward(accountInviteRewards);
         }
         
         // Sports별 out game mode 활성 여부

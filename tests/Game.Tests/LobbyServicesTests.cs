@@ -772,20 +772,6 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.InRange(SupporterManager.Instance.GetCooltime(CommonDefine.Game.Golf) - TimeHelper.realtimeSinceStartup, 3590, 3600);
 	}
 	[Fact]
-	public void Invite_FriendsInvitedAddUpInTheInvitePopup()
-	{
-		SignIn();
-		AccountManager.Instance.SetTutorial(500);
-		var popup = Panel<UIPopupPanelInvite>();
-		popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
-		Call(cb => CSApi.Instance.RecommendToFriend(3, cb, null));
-		Call(cb => CSApi.Instance.RecommendToFriend(2, cb, null));
-
-		popup.In();
-
-		Assert.Equal("5", popup.labelInviteNum.text);
-	}
-	[Fact]
 	public void RandomBuff_TheBuffBoughtIsKeptByTheServerAndComesBackWithTheNextStart()
 	{
 		UiRoot();

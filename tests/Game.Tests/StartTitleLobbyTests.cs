@@ -345,6 +345,23 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     }
 
     [Fact]
+    public void Invite_FriendsInvitedAddUpInTheInvitePopupBesideTheLoginsRewardRows()
+    {
+        SignedIn();
+        AccountManager.Instance.SetTutorial(500);
+        var popup = Panel<UIPopupPanelInvite>();
+        popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
+        Fill(popup.reward_Obj.AddComponent<InviteRewardSlot>());
+        Call(cb => CSApi.Instance.RecommendToFriend(3, cb, null));
+        Call(cb => CSApi.Instance.RecommendToFriend(2, cb, null));
+
+        popup.In();
+
+        Assert.Equal("5", popup.labelInviteNum.text);
+        Assert.Equal(new[] { "1", "5", "10" }, popup.uiGrid.GetComponentsInChildren<InviteRewardSlot>().Select(r => r.friend_Label.text));
+    }
+
+    [Fact]
     public void Marquee_TheLobbysTickerShowsASportsTopPlayerOnceSomeoneHasScored()
     {
         var lobby = Lobby();
