@@ -184,18 +184,32 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     [Fact]
     public void SignIn_TheSportSelectOpensStraightAfterWithTheServersScores()
     {
+        // Another player's bowling game this week: bowling, on the page the select opens at, gets a top row.
+        SignIn();
+        int token = StartGame(CommonDefine.Game.Bowling, CommonDefine.GameSportLeague.Beginner);
+        Call(cb => CSApi.Instance.FinishGame(token, CommonDefine.Game.Bowling, CommonDefine.GameSportLeague.Beginner, 500, 0, 0, new string[0], false, "", 0, cb));
         SignedIn();
         UiRoot();
         var menu = Panel<Mainmenu>(1);
         var select = Panel<UIPopupPanelSportSelect>();
         menu.uiPopupPanelSportSelect = select;
         select.mainMenu = menu;
-        Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
+        var button = Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
         select.sport_Obj.AddComponent<Animation>();
-        foreach (var button in new[] { select.play_Background, menu.GameStartBackGround, menu.ConsumerItemStartBackGround }) button.AddComponent<UISprite>();
+        // The slot's top three as the scene holds them: crown and flag, photo and the picture that loads the profile.
+        button.country_Transforms = Enumerable.Range(0, 3).Select(i => Child(button, "Country" + i).transform).ToArray();
+        foreach (var row in button.country_Transforms)
+        {
+            Child(Child(row, "Flag").transform, "Rank").AddComponent<UISprite>();
+            Child(row.Find("Flag"), "Icon").AddComponent<UITexture>();
+            Child(Child(row, "ProfilePic").transform, "Photo");
+            Child(row.Find("ProfilePic"), "Default").AddComponent<LoadProfile>();
+        }
+        foreach (var sprite in new[] { select.play_Background, menu.GameStartBackGround, menu.ConsumerItemStartBackGround }) sprite.AddComponent<UISprite>();
         menu.gameObject.SetActive(true);
         Until(() => select.gameObject.activeSelf && select.score_Label.text.Length > 0, 300);
-        // A new player's score this week, from the self ranking that the title's ranking step loads; the character beside it stops at the encrypted character table.
+        // From the rankings that the title's ranking step loads: the week's leader in bowling, and the new player's score in basketball, where the carousel settles; the character beside it stops at the encrypted character table.
+        Assert.Equal("Country_CrownNO1_icon", select.sport_Grid.transform.Find("1/Country0/Flag/Rank").GetComponent<UISprite>().spriteName);
         Assert.Equal("0", select.score_Label.text);
         Assert.All(Engine.Exceptions, e => Assert.Contains("encrypted", e.Message));
     }
