@@ -37,16 +37,16 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         return Build<GamePanelManager>();
     }
 
-    // The title's steps after the login (the roulette and month card queries, the change to the lobby scene) and the scene's panel manager.
+    // The title's own steps after the login, up to its change to the lobby scene, and the scene's panel manager: the title goes on from the refused login once CSApi lets go of its reply, as a scene change does.
     static void SignedIn()
     {
-        LogIn();
+        var title = LogIn();
         Engine.Exceptions.Clear();
-        SceneManager.Instance.ChangeSceneAsync(SceneManager.Scene.Mainmenu);
+        CSApi.Instance.StopAll();
+        typeof(Title).GetMethod("NextState", Any).Invoke(title, null);
+        Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Mainmenu);
         Engine.Tick();
         Panels();
-        CSApi.Instance.GetRoulette(null);
-        CSApi.Instance.MonthCardInfo(null);
     }
 
     // The lobby scene's objects: the lobby panel group holds the top bar.
@@ -151,9 +151,9 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     [Fact]
     public void LobbyAfterAGame_ALevelUpRankUpAndUnlockedSportShowTheirPopUps()
     {
-        // An experience skill of -91% leaves 1080 of the game's 12000: the server's 100-a-level curve takes level 1 to 5, where Archery unlocks.
+        // The game's 12000 experience takes level 1 to 16 on the server's 100-a-level curve, past 5, where Archery unlocks.
         Download();
-        SignInAndStart(CommonDefine.Game.BasketBall, new CSApi.CharacterSkill(2, "exp", "", -91, 0));
+        SignInAndStart(CommonDefine.Game.BasketBall);
         FriendManager.Instance.AddGameFriend("f1", new GameFriendInfo("f1", "", "Lee", "", "KR", true, 3, 10, 10, 0, 0, 0, 0, 0f, 0, 0, 0, true, false, 0, 0));
         FriendManager.Instance.SetGameFriendSportScore(CommonDefine.Game.BasketBall, "f1", 10, 10);
         var (main, sys) = BasketBallScene();
@@ -172,13 +172,46 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         lobby.mPopLevelup.Center1.AddComponent<Animation>();
         Engine.Tick();
 
-        Assert.Equal("LV 5", lobby.mPopLevelup.Lv_Label.text);
+        Assert.Equal("LV 16", lobby.mPopLevelup.Lv_Label.text);
         Assert.True(lobby.mPopSportUnlock.gameObject.activeSelf);
         Assert.Equal("5", lobby.mPopSportUnlock.labelLevel.text);
         Assert.Equal(SpriteNames.GetSportIcon(CommonDefine.Game.Archery), lobby.mPopSportUnlock.spriteSport.spriteName);
         Assert.Equal("1", lobby.mPopSportRankUp.rankUpSlot.labelRank.text);
         Assert.Equal("Lee", lobby.mPopSportRankUp.friendRankUpSlot.labelName.text);
         Assert.True(Engine.Exceptions.Count == 0, Why());
+    }
+
+    [Fact]
+    public void SignIn_TheSportSelectOpensStraightAfterWithTheServersScores()
+    {
+        // Another player's bowling game this week: bowling, on the page the select opens at, gets a top row.
+        SignIn();
+        int token = StartGame(CommonDefine.Game.Bowling, CommonDefine.GameSportLeague.Beginner);
+        Call(cb => CSApi.Instance.FinishGame(token, CommonDefine.Game.Bowling, CommonDefine.GameSportLeague.Beginner, 500, 0, 0, new string[0], false, "", 0, cb));
+        SignedIn();
+        UiRoot();
+        var menu = Panel<Mainmenu>(1);
+        var select = Panel<UIPopupPanelSportSelect>();
+        menu.uiPopupPanelSportSelect = select;
+        select.mainMenu = menu;
+        var button = Fill(select.sport_Obj.AddComponent<SportSelectSportButton>());
+        select.sport_Obj.AddComponent<Animation>();
+        // The slot's top three as the scene holds them: crown and flag, photo and the picture that loads the profile.
+        button.country_Transforms = Enumerable.Range(0, 3).Select(i => Child(button, "Country" + i).transform).ToArray();
+        foreach (var row in button.country_Transforms)
+        {
+            Child(Child(row, "Flag").transform, "Rank").AddComponent<UISprite>();
+            Child(row.Find("Flag"), "Icon").AddComponent<UITexture>();
+            Child(Child(row, "ProfilePic").transform, "Photo");
+            Child(row.Find("ProfilePic"), "Default").AddComponent<LoadProfile>();
+        }
+        foreach (var sprite in new[] { select.play_Background, menu.GameStartBackGround, menu.ConsumerItemStartBackGround }) sprite.AddComponent<UISprite>();
+        menu.gameObject.SetActive(true);
+        Until(() => select.gameObject.activeSelf && select.score_Label.text.Length > 0, 300);
+        // From the rankings that the title's ranking step loads: the week's leader in bowling, and the new player's score in basketball, where the carousel settles; the character beside it stops at the encrypted character table.
+        Assert.Equal("Country_CrownNO1_icon", select.sport_Grid.transform.Find("1/Country0/Flag/Rank").GetComponent<UISprite>().spriteName);
+        Assert.Equal("0", select.score_Label.text);
+        Assert.All(Engine.Exceptions, e => Assert.Contains("encrypted", e.Message));
     }
 
     [Fact]
@@ -323,6 +356,23 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         SignedIn();
         Assert.Equal(money + mission.RewardAmount, AccountManager.Instance.GameMoney);
         Assert.Equal(CommonDefine.ChallengeMissionState.Completed, ChallengeManager.Instance.GetChallengeMissionlsit()[1].MissionState);
+    }
+
+    [Fact]
+    public void Invite_FriendsInvitedAddUpInTheInvitePopupBesideTheLoginsRewardRows()
+    {
+        SignedIn();
+        AccountManager.Instance.SetTutorial(500);
+        var popup = Panel<UIPopupPanelInvite>();
+        popup.scrollView = popup.gameObject.AddComponent<UIScrollView>();
+        Fill(popup.reward_Obj.AddComponent<InviteRewardSlot>());
+        Call(cb => CSApi.Instance.RecommendToFriend(3, cb, null));
+        Call(cb => CSApi.Instance.RecommendToFriend(2, cb, null));
+
+        popup.In();
+
+        Assert.Equal("5", popup.labelInviteNum.text);
+        Assert.Equal(new[] { "1", "5", "10" }, popup.uiGrid.GetComponentsInChildren<InviteRewardSlot>().Select(r => r.friend_Label.text));
     }
 
     [Fact]
