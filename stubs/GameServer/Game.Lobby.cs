@@ -290,11 +290,10 @@ namespace GameServer
             return Spend(u, type == 2 ? SupporterCoin : 0, 0, r, () => L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49")));
         }
 
-        // The random buff held (b48 its sport, b49 its id, -1 none) is answered at the start of a game; a game of its sport uses it up.
+        // The random buff held (b48 its sport, b49 its id, -1 none) is answered at the start of a game; the finish of a game of its sport applies it and uses it up (FinishGame).
         void UseBuff(User u, Dictionary<string, object> r)
         {
             r["b48"] = L(u).Buff.game; r["b49"] = L(u).Buff.id;
-            if (L(u).Buff.game == L(u).Sport) L(u).Buff = (-1, -1);
         }
 
         // A game uses up the sport's supporter (a98 its type, a97 the player, 255 none); the sport and a friend who supported rest an hour (a35 the sport's rest).

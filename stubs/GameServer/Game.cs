@@ -55,6 +55,8 @@ namespace GameServer
         // Prices the stand-in charges where the client sends only an id (the real tables are encrypted and not read here).
         const int StaminaPriceCash = 5, StaminaPack = 5, MaxStaminaPriceCash = 20, GameMoneyPackCash = 10, GameMoneyPack = 1000;
         const int FinalItemCoin = 1000, FinalItemCash = 10, CharPriceGameMoney = 500, EquipPriceGameMoney = 300, ItemPriceGameMoney = 100, LevUpGameMoney = 200, RepairGameMoney = 50, GachaCash = 30, GachaCoin = 300, CashPack = 100, GiftPointSendStamina = 10;
+        // The random buffs by id (Resources/RandomBuff.txt): type 0 score, 1 coins, 2 experience, and the rate in percent.
+        static readonly (int type, int rate)[] RandomBuffs = { (0, 10), (1, 10), (2, 10) };
         const int StaminaRecoverySec = 300, GiftPointForReward = 100, GiftPointBoast = 10, DailyBoasts = 5, BoastPetExp = 2, PetMaxLevel = 5, PetLevelCoins = 100, RandBuffGameMoney = 100, BuffGames = 3, AdCoins = 100, DailyAds = 5;
 
         readonly Dictionary<string, User> m_users = new Dictionary<string, User>();
@@ -175,9 +177,15 @@ namespace GameServer
             string[] ruleKeys = { "w01", "w02", "w07", "w08", "w09", "w10", "w11", "w12", "w13", "w14", "w15", "w16", "w17", "w18", "w19", "w20", "w21", "w22", "w23", "w25", "w26", "w27", "w28", "w29", "w30", "w31", "w32", "w33", "w34", "w35" };
             for (int i = 0; i < ruleKeys.Length; i++) r[ruleKeys[i]] = rules[i];
             r["w32"] = u.MaxStamina;
-            foreach (var k in new[] { "w06", "w38", "w39", "w40", "w41", "w42", "w43", "w44", "w48", "w49", "a33", "a71", "a72", "a73", "a86", "a88", "a94", "b06", "b24", "b25", "b52", "b71", "b38", "b39", "b40" })
+            // What the server keeps none of: last week's rank rewards, coin rewards for challenges, a chat ban (a33 0: chat on), a sale, the bonus buff grade, a ladder score, event items.
+            foreach (var k in new[] { "w38", "w39", "w40", "w41", "w42", "w43", "w48", "w49", "a33", "a73", "b06", "b52", "b71" })
                 r[k] = 0;
-            r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
+            // No super item held (a71/a72: ConsumeItemType.None). The weekly boards' end (w06), the social pet's level and experience (a86/a88),
+            // the character of the sport last played (a94), the upgrade items held (b24 prevent, b25 assist); LoginLobby set the attendance (b38-b40).
+            r["a71"] = r["a72"] = -1;
+            r["w06"] = WeekEndSeconds(); r["a86"] = u.PetLevel; r["a88"] = u.PetExp; r["a94"] = CurrentChar(u, L(u).Sport); r["b24"] = L(u).Prevent; r["b25"] = L(u).Assist;
+            // The gacha's costs: the normal pull coins (w44 0: CostType.GameMoney), the special one gems (w46 1: CostType.Cash).
+            r["w44"] = 0; r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v13", "v16", "v26" }) r[k] = false;
             // AccountManager.Login takes these by position: a09 game money, a10 cash, a22 gift points, a12 best score, b81 gem purchases.
             r["a09"] = u.GameMoney; r["a10"] = u.Cash; r["a22"] = u.GiftPoint; r["a12"] = (double)u.Score; r["b81"] = u.BuyCashCount;
@@ -222,6 +230,17 @@ namespace GameServer
             if (u.GameToken == 0 || Int(q, "b33") != u.GameToken) return InvalidToken;
             u.GameToken = 0;
             int coin = Math.Max(0, Int(q, "a09")), exp = Math.Max(0, Int(q, "a04")), score = Int(q, "a13");
+            // A random buff bought for this sport raises this finish's score, coins or experience by its rate, then is used up;
+            // the raised score is the one the rest of the finish records (bests, rooms, challenges).
+            var buff = L(u).Buff;
+            if (buff.game == Int(q, "a39") && buff.id >= 0 && buff.id < RandomBuffs.Length)
+            {
+                var (type, rate) = RandomBuffs[buff.id];
+                if (type == 0) q["a13"] = score = score * (100 + rate) / 100;
+                else if (type == 1) coin = coin * (100 + rate) / 100;
+                else exp = exp * (100 + rate) / 100;
+                L(u).Buff = (-1, -1);
+            }
             u.GameMoney += coin; u.Exp += exp; u.Score = Math.Max(u.Score, score);
             while (u.Exp >= u.Level * 100) { u.Exp -= u.Level * 100; u.Level++; }
             // The client reads a04 as the total experience, a05 as the level, a74 as the game money, b06/b07 as the bonus buff, b82 as the sport's play count (LobbyFinished); every third game offers a random buff (v10).

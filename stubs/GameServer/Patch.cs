@@ -16,7 +16,8 @@ namespace GameServer
         public static string Url { get; set; } = "";
         static readonly string Folder = Path.Combine(AppContext.BaseDirectory, "Patch");
         // CommonDefine.Game in order. A sport's equipment bundle is served under the sport's name (its default equipment)
-        // and under its module id, the sport's index + 1 (equip<module>.ab, the equipment the server hands out).
+        // and under its module id, the sport's index + 1 (equip<module>.ab, the starter the server hands out); the pieces
+        // chests hand out have bundles of their own module (equip102.ab, equip103.ab). Each holds the piece's blank icon, image.
         static readonly string[] Sports = { "BasketBall", "Bowling", "ClayShooting", "Dart", "TableTennis", "Baseball", "Soccer", "Hurdle", "Figure", "Boxing", "Golf", "AFootball", "Tennis", "Archery", "SkiJump", "Curling" };
 
         public static IEnumerable<string> Files()
@@ -29,7 +30,7 @@ namespace GameServer
         public static byte[] Read(string name)
         {
             if (!Files().Contains(name)) return null;
-            if (name.StartsWith("equip") && int.TryParse(Path.GetFileNameWithoutExtension(name).Substring(5), out int module)) name = "equip" + Sports[module - 1] + ".ab";
+            if (name.StartsWith("equip") && int.TryParse(Path.GetFileNameWithoutExtension(name).Substring(5), out int module) && module <= Sports.Length) name = "equip" + Sports[module - 1] + ".ab";
             return File.ReadAllBytes(Path.Combine(Folder, name));
         }
     }

@@ -34,10 +34,13 @@ namespace UnityEngine
     {
         readonly List<AnimationState> m_states = new List<AnimationState>();
         readonly Queue<string> m_queue = new Queue<string>();
+        // The clips the object holds, as Unity serializes them (a placeholder file names them): each is a state by its name.
+        AnimationClip[] m_Animations = new AnimationClip[0];
         protected override Object CloneObject() { var a = (Animation)base.CloneObject(); typeof(Animation).GetField("m_states", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(a, m_states.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed, layer = s.layer }).ToList()); return a; }
         public AnimationClip clip { get; set; }
-        public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
-        public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name) ?? (clip != null && clip.name == name ? Add(clip, name) : null); } }
+        public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
+        public AnimationState this[string name] { get { return States.FirstOrDefault(s => s.name == name) ?? (clip != null && clip.name == name ? Add(clip, name) : null); } }
+        List<AnimationState> States { get { foreach (var c in m_Animations) if (c != null && !m_states.Any(s => s.name == c.name)) Add(c, c.name); return m_states; } }
 
         AnimationState Add(AnimationClip c, string name) { var s = new AnimationState { name = name, clip = c }; m_states.Add(s); return s; }
         public void AddClip(AnimationClip c, string newName) { m_states.RemoveAll(s => s.name == newName); Add(c, newName); }
@@ -50,7 +53,7 @@ namespace UnityEngine
             st.enabled = true; st.weight = 1f; st.m_startTime = Time.time;
             return st;
         }
-        public bool Play() { return Play(clip != null ? clip.name : m_states.Count > 0 ? m_states[0].name : null, PlayMode.StopSameLayer); }
+        public bool Play() { return Play(clip != null ? clip.name : States.Count > 0 ? States[0].name : null, PlayMode.StopSameLayer); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode) { m_queue.Clear(); return animation != null && Start(animation, mode) != null; }
         public void CrossFade(string animation) { Play(animation); }

@@ -112,9 +112,10 @@ public class CharacterEquipmentShopTests : GameTestBase
         return panel;
     }
 
-    // A new player's equipment list, opened with the piece from the silver chest in it.
+    // A new player's equipment list, opened with the piece from the silver chest in it, the patch's bundles downloaded.
     static LeftPanel_Equipment EquipmentList(out CSApi.Equipment item)
     {
+        Download();
         LogIn();
         Lobby();
         item = OpenSilverChest();
@@ -329,6 +330,10 @@ public class CharacterEquipmentShopTests : GameTestBase
         var panel = EquipmentList(out var item);
         int coins = AccountManager.Instance.GameMoney;
         int price = CSApi.Instance.GetEquipmentInfo().equipments[-1].Single(e => e.uid == item.uid).price;
+        // Every piece, the sixteen starters and the chest's, shows its icon: the image of its module's bundle.
+        var pieces = Get<Dictionary<int, GameObject>>(panel, "EquipList").Values.Select(g => g.GetComponent<EquipmentControl>()).Where(c => Get<CSApi.Equipment>(c, "mEquipInfo") != null).ToList();
+        Assert.Equal(17, pieces.Count);
+        Assert.All(pieces, c => Assert.True(c.ItemIcon_Texture.gameObject.activeSelf && c.ItemIcon_Texture.mainTexture != null));
 
         Click(panel.Sell_btn);
         Click(Slot(panel, item.uid));
@@ -365,6 +370,7 @@ public class CharacterEquipmentShopTests : GameTestBase
     [Fact]
     public void EquipDetail_LockingBlocksSellingAndEquippingMakesThePieceTheSportsCurrentOne()
     {
+        Download();
         LogIn();
         Lobby();
         int uid = OpenSilverChest().uid;
@@ -377,6 +383,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         GamePanelManager.Instance.PlayPopup(detail);
         Engine.Tick();
         Assert.True(detail.UnEquip_obj.activeSelf);
+        Assert.NotNull(detail.ItemIcon_Texture.mainTexture);
 
         Click(detail.Lock_btn);
         Until(() => detail.Lock_Sprite.spriteName == "SE_item_lock", 2000);

@@ -69,6 +69,15 @@ public abstract class GameTestBase
         return result.Value;
     }
 
+    /// <summary>A day passes for the player on the server stand-in, which keeps the day of its last attendance: that day moves back one.</summary>
+    protected static void NextDay(string uid)
+    {
+        var game = typeof(GameServer.Server).GetField("m_game", Any).GetValue(Server);
+        var lobby = ((System.Collections.IDictionary)game.GetType().GetField("m_lobby", Any).GetValue(game))[uid];
+        var day = lobby.GetType().GetField("AttendanceDate");
+        day.SetValue(lobby, ((DateTime)day.GetValue(lobby)).AddDays(-1));
+    }
+
     /// <summary>Starts a game of the sport on the server and hands back its token.</summary>
     protected static int StartGame(CommonDefine.Game game, CommonDefine.GameSportLeague league) { return Convert.ToInt32(Call(cb => CSApi.Instance.StartGame(game, league, new string[0], 0, 0, cb))["b33"]); }
     #endregion

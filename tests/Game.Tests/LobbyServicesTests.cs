@@ -62,7 +62,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		UiRoot();
 		Cles();
 		Tables(GameCharacterInfoManager.commoninfo_filename);
-		string friend = SignIn(); SignIn();
+		string friend = SignIn(), me = SignIn();
 		Dictionary<string, object> rep = null;
 		for (int i = 0; i < 5; i++) rep = Call(cb => CSApi.Instance.BoastToFriend(friend, cb));
 		SocialPetInfoManager.Instance.SetSocialPet(0, Convert.ToInt32(rep["b16"]));
@@ -84,6 +84,13 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 		Assert.Equal(0, SocialPetInfoManager.Instance.GetSocialPetExp());
 		Assert.Equal(1100, AccountManager.Instance.GameMoney);
 		Assert.Contains(Engine.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("GameCharacterInfoManager"));
+
+		// Started again, the player sends stamina, which earns the pet experience; the next start answers the level and experience kept, which the title files.
+		SignIn(me);
+		Call(cb => CSApi.Instance.SendStamina(friend, cb));
+		SignIn(me);
+		SocialPetInfoManager.Instance.SetSocialPet(Convert.ToInt32(LoginReply["a86"]), Convert.ToInt32(LoginReply["a88"]));
+		Assert.Equal((1, 2), (SocialPetInfoManager.Instance.GetSocialPetLevel(), SocialPetInfoManager.Instance.GetSocialPetExp()));
 	}
 
 	[Fact]
@@ -801,5 +808,17 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Until(() => SceneManager.Instance.CurrentScene == SceneManager.Scene.Golf);
 		Assert.Equal((CommonDefine.Game.Dart, 2), (RandomBuffManager.Instance.BuffGame, RandomBuffManager.Instance.CurMakeRandomBuffId));
+
+		// Buff 2 raises experience by 10 percent (Resources/RandomBuff.txt): the Golf game's finish keeps its 20, Dart's next one
+		// makes it 22, and the buff is used up then.
+		Assert.Equal(20.0, Finish(CommonDefine.Game.Golf, GameData.Instance.GameToken, 20));
+		Assert.Equal(42.0, Finish(CommonDefine.Game.Dart, StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner), 20));
+		Assert.Equal(62.0, Finish(CommonDefine.Game.Dart, StartGame(CommonDefine.Game.Dart, CommonDefine.GameSportLeague.Beginner), 20));
+	}
+
+	// Finishes the game on the server with the experience it earned; the reply's experience toward the next level (100 at level 1).
+	static double Finish(CommonDefine.Game game, int token, int exp)
+	{
+		return Convert.ToDouble(Call(cb => CSApi.Instance.FinishGame(token, game, CommonDefine.GameSportLeague.Beginner, 100, exp, 0, new string[0], false, "", 0, cb))["a04"]);
 	}
 }

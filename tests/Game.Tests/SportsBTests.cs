@@ -212,7 +212,9 @@ public class SportsBTests : GameTestBase
         var course = Place<Transform>();
         player.m_RnuwayPoint = Points(course, "run", new Vector3(0, 10, 0), new Vector3(0, 8, 5), new Vector3(0, 6, 10), new Vector3(0, 5, 15));
         player.m_LandingPoint = Points(course, "land", new Vector3(0, 0, 100), new Vector3(0, 0, 60), new Vector3(0, 0, 40), new Vector3(0, 0, 20), new Vector3(0, 0, 0));
-        player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), "Idle", "Rnuway", "Planing", "Descent", "Landing", "Finish"));
+        // The jumper's meshes are the scene's (its model and the two lucky ones), with the scene's clips.
+        string[] clips = { SkiJumpDefine.PLAYER_ANIMATION_IDLE, SkiJumpDefine.PLAYER_ANIMATION_RNUWAY, SkiJumpDefine.PLAYER_ANIMATION_PLANING, SkiJumpDefine.PLAYER_ANIMATION_DESCENT, SkiJumpDefine.PLAYER_ANIMATION_LANDING, SkiJumpDefine.PLAYER_ANIMATION_FINISH };
+        player.m_Mesh = Many(3, i => Clips(Child(player, "mesh" + i), clips));
         player.m_Fly = Child(course, "fly").transform;
         for (int i = 0; i < 3; i++)
         {
@@ -226,6 +228,9 @@ public class SportsBTests : GameTestBase
         gaugeUI.m_GaugePerfectBar = Child(gaugeUI, "perfect"); gaugeUI.m_GaugePerfectBar.AddComponent<UISprite>();
         var (game, system) = Open<SkiJumpMainGame, SkiJumpGameSystem>(CommonDefine.Game.SkiJump, "SkiJump");
         Assert.Equal(SkiJumpDefine.EPlayerState.READY, player.State);
+        // A piece of equipment in use puts its bundle's model in mesh 0's place: the placeholder model names the same clips.
+        var model = (GameObject)AssetBundle.LoadFromFile(EquipmentResources.Instance.GetDefaultAssetFullPath(CommonDefine.Game.SkiJump)).LoadAsset("equip");
+        Assert.All(clips, n => Assert.NotNull(model.GetComponent<Animation>()[n]));
 
         Engine.RunFrames(10, 1f / 30f);
         Input.SetMouse(0, true, new Vector3(100, 100, 0));
@@ -257,15 +262,16 @@ public class SportsBTests : GameTestBase
         bga.feverAudioClip = new AudioClip { length = 120f, samples = 120 * 44100 };
         Place<FigureNoteManager>();
         var (game, system) = Open<FigureMainGame, FigureGameSystem>(CommonDefine.Game.Figure, "Figure");
-        // The skater model's clips: the downloaded placeholder model carries its Animation but no animation art.
+        // The skater is the downloaded placeholder model, its clips named in its file.
         Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<FigureSkaterObject>() != null, 10));
-        Clips(UnityEngine.Object.FindObjectOfType<FigureSkaterObject>().skaterAnimation.gameObject, FigureDefine.STR_SUCCESS_ANIM_SET.Concat(new[] { "miss", "move_back", "move_nor", "move_fast" }).ToArray());
+        var skater = UnityEngine.Object.FindObjectOfType<FigureSkaterObject>().skaterAnimation;
 
         // The easy chart's first notes: position 1 at 2 s (88200 samples), position 2 at 3 s.
         Assert.True(RunUntil(() => system.bgaPcm >= 88200, 300));
         hits[1].sprite.gameObject.SendMessage("OnPress", true);
         Assert.Equal(15000f, system.Score);
         Assert.Equal(1, system.Combo);
+        Assert.Contains(FigureDefine.STR_SUCCESS_ANIM_SET, skater.IsPlaying);
 
         Assert.True(RunUntil(() => system.bgaPcm > 132300 + 19845, 120));
         Assert.Equal(15000f, system.Score);

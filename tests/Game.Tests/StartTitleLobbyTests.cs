@@ -111,6 +111,33 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Assert.True(AccountManager.Instance.GameMoney > 0);
         Assert.Equal(AccountManager.Instance.FirstLoginGameMoney, AccountManager.Instance.GameMoney);
         Assert.Same(CSApi.Instance.GetCurrentInfo().lastUsedChar, CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame]);
+
+        // The guest comes back the next day: the login files the day's attendance, which the attendance pop-up shows.
+        NextDay(AccountManager.Instance.UID);
+        UnityEngine.Object.DestroyImmediate(title.gameObject);
+        typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
+        Engine.Exceptions.Clear();
+        LogIn();
+        Assert.False(AccountManager.Instance.IsFirstLogin);
+        UiRoot();
+        var attendance = Panel<UIPopupPanelDailyReward>(1);
+        attendance.reward_Objs = Enumerable.Range(0, 7).Select(i => DailyRewardSlot()).ToArray();
+        UIPopupPanelManager.PlayPopup(attendance);
+        Assert.Equal("reward_get_1", attendance.state_Label.text);
+        Assert.Equal("DailyReward_EffectInfo", attendance.next_Label.text);
+        Assert.Equal(100.ToString("N0"), attendance.reward_Objs[0].transform.Find("Count_Label").GetComponent<UILabel>().text);
+        Assert.True(attendance.reward_Objs[0].GetComponent<Animation>().isPlaying);
+    }
+
+    // One day of the attendance pop-up: its animation, stamp, icon and labels.
+    static GameObject DailyRewardSlot()
+    {
+        var slot = new GameObject("day");
+        slot.AddComponent<Animation>().clip = new AnimationClip { name = "get" };
+        Child(slot.transform, "Get");
+        Child(slot.transform, "Icon").AddComponent<UISprite>();
+        foreach (var label in new[] { "Type_Label", "Count_Label" }) Child(slot.transform, label).AddComponent<UILabel>();
+        return slot;
     }
 
     [Fact]
