@@ -211,7 +211,9 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     [Fact]
     public void SignIn_TheSportSelectOpensStraightAfterWithTheServersScores()
     {
-        // Another player's bowling game this week: bowling, on the page the select opens at, gets a top row.
+        // Another player's bowling game this week: bowling, on the page the select opens at, gets a top row. The app starts afresh (no game played, no mission known).
+        typeof(GameData).GetField("m_instance", Any).SetValue(null, null);
+        typeof(ChallengeManager).GetField("m_instace", Any).SetValue(null, null);
         SignIn();
         int token = StartGame(CommonDefine.Game.Bowling, CommonDefine.GameSportLeague.Beginner);
         Call(cb => CSApi.Instance.FinishGame(token, CommonDefine.Game.Bowling, CommonDefine.GameSportLeague.Beginner, 500, 0, 0, new string[0], false, "", 0, cb));
@@ -233,8 +235,14 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
             Child(row.Find("ProfilePic"), "Default").AddComponent<LoadProfile>();
         }
         foreach (var sprite in new[] { select.play_Background, menu.GameStartBackGround, menu.ConsumerItemStartBackGround }) sprite.AddComponent<UISprite>();
+        var missions = menu.uiPopupPanelNewMission;
+        missions.missionInfo1 = Fill(Child(missions, "1").AddComponent<NewMissionSlotInfo>());
+        missions.missionInfo2 = Fill(Child(missions, "2").AddComponent<NewMissionSlotInfo>());
+        missions.missionInfo3 = Fill(Child(missions, "3").AddComponent<NewMissionSlotInfo>());
         menu.gameObject.SetActive(true);
         Until(() => select.gameObject.activeSelf && select.score_Label.text.Length > 0, 300);
+        // The day's missions, new to the player, open on the first lobby (a game count divisible by three).
+        Assert.True(missions.gameObject.activeSelf && missions.missionInfo3.gameObject.activeSelf);
         // From the rankings that the title's ranking step loads: the week's leader in bowling, and the new player's score in basketball, where the carousel settles; the character beside it stops at the encrypted character table.
         Assert.Equal("Country_CrownNO1_icon", select.sport_Grid.transform.Find("1/Country0/Flag/Rank").GetComponent<UISprite>().spriteName);
         Assert.Equal("0", select.score_Label.text);
