@@ -467,7 +467,6 @@ public class Mainmenu : MonoBehaviour
     {
         PlayDailyReward();
         PlayBuffPopup();
-        PlayNewMission();
         PlayScoreEventReward();
 
         // 1回だけ実行
@@ -477,6 +476,9 @@ public class Mainmenu : MonoBehaviour
             PlayFacebookTutorial();
             m_isFirstPopup = true;
         }
+
+        // Last, since its slots stop at the encrypted character table.
+        PlayNewMission();
     }
     	
 	/// <summary>

@@ -153,6 +153,7 @@ namespace GameServer
             r["x18"] = l.FriendCooldown.Where(f => f.Value > DateTime.UtcNow).Select(f => (object)new Dictionary<string, object> { { "b36", f.Key }, { "b37", (int)Seconds(f.Value) } }).ToList();
             r["x32"] = InviteRewards.Select(i => (object)new Dictionary<string, object> { { "FriendCnt", i[0] }, { "GameMoney", i[1] }, { "Cash", i[2] } }).ToList();
             r["x34"] = Enumerable.Range(1, ShareRewards).Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "b22", ShareReward(i)[0] }, { "a57", ShareReward(i)[1] } }).ToList();
+            // A mission's state (b79): Ing (0) open, Completed (1) won; the challenge list rows neither (its mission rows stop at the encrypted character table).
             r["x24"] = MissionList(u).Select(m => (object)new Dictionary<string, object> { { "b74", m.id }, { "a41", m.grade }, { "a39", m.sport }, { "b75", "npc_" + m.grade }, { "a40", Roster[m.grade] }, { "b76", m.score },
                 { "b77", 1 }, { "b78", m.coins }, { "b79", l.MissionsDone.Contains(m.id) ? 1 : 0 }, { "b80", (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds } }).ToList();
             Attendance(u, r, first);

@@ -75,7 +75,7 @@ namespace GameServer
         }
 
         // A finished game counts for the mission of its mode and carries its score to the room, tournament or challenge it was played for;
-        // a challenge's reply names it (b65), its rival (b63) and the seconds it has left (a59), an answered one also the score, the player's challenge count, wins and losses and whether the player won (b56, b50-b52, v12).
+        // a challenge's reply names it (b65), its rival (b63) and the seconds it has left (a59), an answered one also the score, the player's challenge wins, losses and ladder score as the login sends them, and whether the player won (b56, b50-b52, v12).
         void GameFinished(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
@@ -104,7 +104,7 @@ namespace GameServer
                 if (m_users.TryGetValue(won ? c.Target : c.Source, out var winner)) winner.Cash += ChallengeGem;
                 Count(u, "challenge");
                 if (won) L(u).Wins++; else L(u).Losses++;
-                r["b65"] = c.ID; r["b63"] = c.Source; r["a59"] = (int)Seconds(c.End); r["b56"] = score; r["b50"] = L(u).Wins + L(u).Losses; r["b51"] = L(u).Wins; r["b52"] = L(u).Losses; r["v12"] = won;
+                r["b65"] = c.ID; r["b63"] = c.Source; r["a59"] = (int)Seconds(c.End); r["b56"] = score; r["b50"] = L(u).Wins; r["b51"] = L(u).Losses; r["b52"] = 0; r["v12"] = won;
             }
         }
 

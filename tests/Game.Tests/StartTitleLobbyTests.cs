@@ -243,6 +243,8 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
         Until(() => select.gameObject.activeSelf && select.score_Label.text.Length > 0, 300);
         // The day's missions, new to the player, open on the first lobby (a game count divisible by three).
         Assert.True(missions.gameObject.activeSelf && missions.missionInfo3.gameObject.activeSelf);
+        // Beside it, once: the first reward and the invite of a player not logged in to Facebook.
+        Assert.True(menu.uiPopupPanelFirstReward.gameObject.activeSelf && menu.uiPopupPanelInvite.gameObject.activeSelf);
         // From the rankings that the title's ranking step loads: the week's leader in bowling, and the new player's score in basketball, where the carousel settles; the character beside it stops at the encrypted character table.
         Assert.Equal("Country_CrownNO1_icon", select.sport_Grid.transform.Find("1/Country0/Flag/Rank").GetComponent<UISprite>().spriteName);
         Assert.Equal("0", select.score_Label.text);
