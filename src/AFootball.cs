@@ -319,6 +319,7 @@ public class AFootball : MonoBehaviourObject
         _rigidbody.velocity = force * distance * 1.3f;
 		_rigidbody.AddTorque(Vector3.Cross(normalForce, Vector3.up) * 60.0f );
         
+		m_prevPosition = _position;
 		m_isFly = true;
 		m_isFever = fever;
 		
