@@ -360,7 +360,7 @@ public class AFootballHelper : MonoBehaviour
 
         public float RemainingTime()
         {
-            return startTime - prevTime;
+            return duration - TotalTime();
         }
     }
 
