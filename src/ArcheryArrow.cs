@@ -512,8 +512,11 @@ public class ArcheryArrow : MonoBehaviourObject
                 }
             }
 
-            // Started on any collider hit, items included, so the arrow hides one second after it.
-            StartCoroutine("StopObject");
+            // Started on the first collider hit, items included, so the arrow hides one second after it.
+            if (!m_isCoroutine)
+            {
+                StartCoroutine("StopObject");
+            }
         }
     }
 
