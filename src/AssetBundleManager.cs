@@ -103,16 +103,19 @@ public class AssetBundleManager
             // Passing true uploads the texture and drops its CPU copy, so cached textures cannot
             // be read back with GetPixels.
             tempTexture.Apply(false, true);
-            texture.mainTexture = tempTexture;
-            yield return texture.mainTexture;
-            texture.transform.localScale = originalScale;
+            if (texture != null)
+            {
+                texture.mainTexture = tempTexture;
+                yield return texture.mainTexture;
+                texture.transform.localScale = originalScale;
+            }
 
             // Checked again because another coroutine for the same name may have finished during
             // the yields.
             if (!flagDict.ContainsKey(name))
                 flagDict.Add(name, tempTexture);
         }
-        else
+        else if (texture != null)
         {
             texture.mainTexture = flagDict[name];
         }
