@@ -26,7 +26,8 @@ public class BaseballDefine {
     {
         get
         {
-            ObscuredFloat temp = Random.Range((int)minAtk, (int)maxAtk) / 10 < 1 ? 1 : Random.Range((int)minAtk, (int)maxAtk) / 10;
+            int draw = Random.Range((int)minAtk, (int)maxAtk) / 10;
+            ObscuredFloat temp = draw < 1 ? 1 : draw;
             return temp;
         }
     }

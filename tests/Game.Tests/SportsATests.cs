@@ -144,6 +144,17 @@ public class SportsATests : GameTestBase
     }
 
     [Fact]
+    public void Baseball_AHitScoresAtLeastOnePointAMetreWhateverTheBatsAttackDraw()
+    {
+        Prepare(CommonDefine.Game.Baseball);
+        var bat = CSApi.Instance.GetCurrentInfo().currentEquip[(int)CommonDefine.Game.Baseball];
+        bat.minAttack = 9;
+        bat.maxAttack = 11;
+        for (int i = 0; i < 100; i++)
+            Assert.Equal(1f, (float)BaseballDefine.MeterToScore);
+    }
+
+    [Fact]
     public void Job28_Basketball_ABallPickedAndSwipedUpThroughBothGoalLinesWithoutTheRingIsACleanGoal()
     {
         Download();
