@@ -88,7 +88,7 @@ public class BasketBallEquipment : MonoBehaviourObject
 	// 시작할 때 dummy object이면서 Inspector에서 연결해 놓은 object들 hide
 	public void OnStart()
 	{
-		SetActiveObject(feverObject, false);
+		UpdateFeverState(false);
 		SetActiveObject(touchShowObject, false);
 		SetActiveObject(feverTouchShowObject, false);
 		SetActiveObject(flyShowObject, false);
@@ -143,6 +143,7 @@ public class BasketBallEquipment : MonoBehaviourObject
 	private void UpdateFeverState(bool isFever)
 	{
 		SetActiveObject(feverObject, isFever);
+		m_isFever = isFever;
 	}
 
 	/// <summary>
