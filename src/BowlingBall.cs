@@ -82,7 +82,7 @@ public class BowlingBall : MonoBehaviourObject
     private void UpdateTouch()
     {
         // while ball is running..
-        if (!m_isStart && InputHelper.IsPressed)
+        if (m_isStart && InputHelper.IsPressed)
         {
             m_bowlingEquipment.OnTouch();
         }
