@@ -93,7 +93,7 @@ public class BowlingBallCatchArm : MonoBehaviourObject
 		}
 
         // Touches on NGUI widgets are ignored so buttons do not start a throw.
-        if (Physics.Raycast(uiCamera.ScreenPointToRay(InputHelper.TouchPos01), 10000.0f, 1 << LayerMask.NameToLayer("GUI")))
+        if (Physics.Raycast(uiCamera.ScreenPointToRay(new Vector3(InputHelper.TouchPos01.x * Screen.width, InputHelper.TouchPos01.y * Screen.height, 0.0f)), 10000.0f, 1 << LayerMask.NameToLayer("GUI")))
         {
             return;
         }
