@@ -39,10 +39,9 @@ public class BowlingBallTrail : MonoBehaviourObject
         int length = speeds.Length;
         for (int i = length - 1; i >= 0; --i)
 		{
-            // When the current trail's threshold is the highest reached, this skips past it and
-            // can pick a lower threshold's trail.
-            if (m_currentTrail == i)
-                continue;
+            // When the current trail's threshold is the highest reached, keep it as is.
+            if (m_currentTrail == i && speeds[i] <= currentSpeed)
+                break;
 
 			if (speeds[i] <= currentSpeed)
 			{
@@ -53,11 +52,10 @@ public class BowlingBallTrail : MonoBehaviourObject
 
 		int maskedFever = GetSportLeageFever(BowlingGameSystem.Instance.CurrentFever);
 
-		// m_currentFeverTrail stores the raw fever, so in Pro or AllStar at low fever this
-		// compares unequal every frame and reruns ChangeFeverTrail.
+		// m_currentFeverTrail stores the masked fever, so ChangeFeverTrail reruns only when it changes.
 		if (m_currentFeverTrail != maskedFever)
 		{
-			ChangeFeverTrail(BowlingGameSystem.Instance.CurrentFever);
+			ChangeFeverTrail(maskedFever);
 		}
     }
 
@@ -77,7 +75,7 @@ public class BowlingBallTrail : MonoBehaviourObject
 		// feverTrails needs an entry for every fever level; null entries just show nothing.
 		if (feverTrails[currentFever] != null)
 			feverTrails[currentFever].SetActive(true);
-		m_currentFeverTrail = BowlingGameSystem.Instance.CurrentFever;
+		m_currentFeverTrail = currentFever;
 	}
 
 	/// <summary>
