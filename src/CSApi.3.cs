@@ -546,10 +546,12 @@ public partial class CSApi
             {
                 List<object> arrList = (List<object>)dic["x35"];
 
-                // When x35 is present the ChestInfo is rebuilt again, which drops the isMaxAd
-                // value read just above; any field set before this point must be set again after
-                // it.
+                // When x35 is present the ChestInfo is rebuilt again; the isMaxAd value read just
+                // above is carried over, and any other field set before this point must be set
+                // again after it.
+                var isMaxAd = mChestInfo.isMaxAd;
                 mChestInfo = new ChestInfo();
+                mChestInfo.isMaxAd = isMaxAd;
                 List<Chest> list = new List<Chest>();
                 List<Chest> specialList = new List<Chest>();
                 for (int i = 0; i < arrList.Count; i++)
