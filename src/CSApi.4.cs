@@ -205,8 +205,12 @@ public partial class CSApi
 	{
 		var count = 0;
 		// Key -1 holds the pool of all equipment across sports. It exists only once at least one
-		// item has been parsed, so this indexer throws on an empty inventory.
-		var allEquips = GetEquipmentInfo().equipments[-1];
+		// item has been parsed, so an empty inventory counts as 0.
+		List<Equipment> allEquips;
+		if (!GetEquipmentInfo().equipments.TryGetValue(-1, out allEquips))
+		{
+			return 0;
+		}
 		foreach (var x in allEquips)
 		{
 			// Only equipment for sports the account has data for is counted; items for other

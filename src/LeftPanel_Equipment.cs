@@ -171,7 +171,7 @@ public class LeftPanel_Equipment : GamePanel
 	public void updateRate()
 	{
 		int equipCount = 0;
-		foreach (CSApi.Equipment temp in CSApi.Instance.GetEquipmentInfo().equipments[-1])
+		foreach (CSApi.Equipment temp in CSApi.Instance.GetEquipmentInfo().equipments.TryGetValue(-1, out var allSportsEquips) ? allSportsEquips : new List<CSApi.Equipment>())
 		{
 			if (AccountManager.Instance.SportsData.ContainsKey(temp.sportType.ToString()))
 			{
@@ -298,7 +298,7 @@ public class LeftPanel_Equipment : GamePanel
 			Dictionary<int, CSApi.Equipment> currentequip = new Dictionary<int, CSApi.Equipment>();
 			int equipCount = 0;
 
-			foreach (CSApi.Equipment temp in CSApi.Instance.GetEquipmentInfo().equipments[-1])
+			foreach (CSApi.Equipment temp in CSApi.Instance.GetEquipmentInfo().equipments.TryGetValue(-1, out var allSportsEquips) ? allSportsEquips : new List<CSApi.Equipment>())
 			{
 				if (AccountManager.Instance.SportsData.ContainsKey(temp.sportType.ToString()))
 				{
