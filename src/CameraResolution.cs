@@ -45,10 +45,10 @@ public class CameraResolution : MonoBehaviour
 		float DEFAULT_HEIGHT_WIDHT_RATE = DEFAULT_SCREEN_HEIGHT/DEFAULT_SCREEN_WIDTH;
 
 		// Nothing to do when the aspects match exactly, or when the screen is wider than the
-		// design and a width-based option is set.
+		// design and a height-based option is set.
 		if(DEFAULT_HEIGHT_WIDHT_RATE == HEIGHT_WIDHT_RATE ||
 			(DEFAULT_HEIGHT_WIDHT_RATE > HEIGHT_WIDHT_RATE && 
-			(cameraOption == CameraOption.WIDTH_BASE_CENTER || cameraOption == CameraOption.WIDTH_BASE_UP)))
+			(cameraOption != CameraOption.WIDTH_BASE_CENTER && cameraOption != CameraOption.WIDTH_BASE_UP)))
 		{
 			return;
 		}
@@ -71,9 +71,9 @@ public class CameraResolution : MonoBehaviour
 			}
 
 			float newOrthographicSize = gameObject.GetComponent<Camera>().orthographicSize;
-			// For the example screen this is (2.22 - 1.78) * 1080, about 480, used as a sideways
-			// shift.
-			float changedSize_height = HEIGHT_WIDHT_RATE*DEFAULT_SCREEN_WIDTH - DEFAULT_HEIGHT_WIDHT_RATE*DEFAULT_SCREEN_WIDTH ;
+			// Shrink of the visible half-width in world units, used as a sideways shift; zero when
+			// the size change kept the design width visible.
+			float changedSize_height = oriOrthographicSize/DEFAULT_HEIGHT_WIDHT_RATE - newOrthographicSize/HEIGHT_WIDHT_RATE ;
 			Vector3 newPosition = gameObject.transform.position;
 
 			switch(cameraOption)
