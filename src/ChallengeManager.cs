@@ -381,7 +381,7 @@ public class ChallengeManager
             allList.Add(info);
         }
 
-        // Sorted by friend name. When either friend is unknown the comparison returns 1.
+        // Sorted by friend name. Entries whose friend is unknown sort last.
         allList.Sort(CompareRankInfo);
 
         return allList.ToArray();
@@ -617,7 +617,17 @@ public class ChallengeManager
             return ginfo1.Name.CompareTo(ginfo2.Name);
         }
 
-        return 1;
+        if (ginfo1 != null)
+        {
+            return -1;
+        }
+
+        if (ginfo2 != null)
+        {
+            return 1;
+        }
+
+        return 0;
     }
 
     #endregion
