@@ -80,12 +80,12 @@ public class ChestControl : MonoBehaviour
             System.DateTime endTime = System.DateTime.Now.AddSeconds(mRemainTime);
             System.TimeSpan ts = endTime.Subtract(System.DateTime.Now);
             // The hour part is dropped when it is zero, so 125 seconds shows "02:05".
-            Time_Label.text = (ts.Hours != 0 ? ts.Hours.ToString() + ":" : string.Empty) +
+            Time_Label.text = ((int)ts.TotalHours != 0 ? ((int)ts.TotalHours).ToString() + ":" : string.Empty) +
                               ts.Minutes.ToString("00") + ":" +
                               ts.Seconds.ToString("00");
-            // This test compares a double for exact equality, so it fires only on a frame where
-            // the interval is exactly zero.
-            if (ts.TotalSeconds == 0)
+            // This test fires on the first frame where the interval has reached zero or gone
+            // below it.
+            if (ts.TotalSeconds <= 0)
             {
                 // Switching to state 1 first re-renders the slot as ready; isOpening is then
                 // cleared so this block stops running every frame.
@@ -227,7 +227,7 @@ public class ChestControl : MonoBehaviour
         System.TimeSpan remainTime =  new System.TimeSpan(0, 0, mChest.remainTime);
         // Zero parts are skipped, so 3600 seconds shows only the hour text, and 0 seconds shows an
         // empty label.
-        ChestTopState_Label.text = (remainTime.Hours != 0 ? GalleTec.Localization.GetString("Common", "time_hr",remainTime.Hours) : string.Empty) +
+        ChestTopState_Label.text = ((int)remainTime.TotalHours != 0 ? GalleTec.Localization.GetString("Common", "time_hr",(int)remainTime.TotalHours) : string.Empty) +
                                       (remainTime.Minutes != 0 ? GalleTec.Localization.GetString("Common", "time_min",remainTime.Minutes) : string.Empty) +
                                       (remainTime.Seconds != 0 ? GalleTec.Localization.GetString("Common", "time_sec",remainTime.Seconds) : string.Empty);
         

@@ -114,9 +114,9 @@ public class CompetitionOneSlot : MonoBehaviour
             coolTime_Label.text = (interval.Hours == 0 ? string.Empty : Localization.GetString("Common", "time_hr", interval.Hours)) +
                                   (interval.Minutes == 0 ? string.Empty : Localization.GetString("Common", "time_min", interval.Minutes));
 
-            // When the remaining time reaches exactly zero, the slot falls back to the
+            // When the remaining time reaches zero, the slot falls back to the
             // send-challenge state.
-            if(interval.TotalSeconds == 0 )
+            if(interval.TotalSeconds <= 0 )
             {
                 btnType = adminBtnType.None;
                 challengeView.SetActive(true);

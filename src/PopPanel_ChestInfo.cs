@@ -168,12 +168,12 @@ public class PopPanel_ChestInfo : GamePanel
                 double TimeLeft = Utilities.GetTimerInterval("Chest.remainTime");
 
                 // Turns the seconds into a TimeSpan. For example, 3725 s shows 1 hr, 02 min, 05
-                // sec. Hours is only the hour part (0-23), and seconds are always shown, with two
-                // digits.
+                // sec. Hours are the whole hours, days included, and seconds are always shown, with
+                // two digits.
                 var t = DateTime.Now.AddSeconds(TimeLeft);
                 var timeSpan = t.Subtract(DateTime.Now);
 
-                TimerTime_Label.text = (timeSpan.Hours != 0 ? Localization.GetString("Common", "time_hr", timeSpan.Hours) : "") +
+                TimerTime_Label.text = ((int)timeSpan.TotalHours != 0 ? Localization.GetString("Common", "time_hr", (int)timeSpan.TotalHours) : "") +
                     (timeSpan.Minutes != 0 ? Localization.GetString("Common", "time_min", timeSpan.Minutes.ToString("00")) : "") +
                     Localization.GetString("Common", "time_sec", timeSpan.Seconds.ToString("00"));
             }
@@ -457,7 +457,7 @@ public class PopPanel_ChestInfo : GamePanel
         // This is the starting text. Unlike Update, any zero part is left out here, so 3600 s
         // shows only the hour.
         var timeSpan = new System.TimeSpan(0, 0, mCurrentChest.remainTime);
-        TimerTime_Label.text = (timeSpan.Hours != 0 ? Localization.GetString("Common", "time_hr", timeSpan.Hours) : "") +
+        TimerTime_Label.text = ((int)timeSpan.TotalHours != 0 ? Localization.GetString("Common", "time_hr", (int)timeSpan.TotalHours) : "") +
             (timeSpan.Minutes != 0 ? Localization.GetString("Common", "time_min", timeSpan.Minutes) : "") +
             (timeSpan.Seconds != 0 ? Localization.GetString("Common", "time_sec", timeSpan.Seconds) : "");
         // Owned-chest mode hides the buy button and shows the unlock and speed-up controls

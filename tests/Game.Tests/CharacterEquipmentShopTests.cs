@@ -521,6 +521,21 @@ public class CharacterEquipmentShopTests : GameTestBase
     }
 
     [Fact]
+    public void ChestSlot_AnOpeningChestTurnsReadyWhenItsTimeRunsOutAndALockedOnesDaysShowAsHours()
+    {
+        var slot = Build<ChestControl>();
+        var chest = new CSApi.Chest { spriteID = "supply_silver", name = "box_name_2", remainTime = 3700, isOpening = true };
+        slot.SetChestState(0, 2, chest);
+        GalleTec.Utilities.ScheduleTimer("Chest.remainTime", 0);
+        Engine.Tick();
+        Assert.False(chest.isOpening);
+        Assert.True(slot.ChestState_obj.activeSelf);
+
+        slot.SetChestState(0, 3, new CSApi.Chest { spriteID = "supply_silver", name = "box_name_2", remainTime = 24 * 3600 });
+        Assert.Equal(GalleTec.Localization.GetString("Common", "time_hr", 24), slot.ChestTopState_Label.text);
+    }
+
+    [Fact]
     public void Job10_Shop_BuyingACoinPackWithGemsInTheShopPopupAddsTheCoins()
     {
         LogIn();
