@@ -98,14 +98,10 @@ public class ContentsSelectCharacterSlot : MonoBehaviourObject
 	{
 		m_iCharacterID = characterId;
 
-		// The voice clip is loaded once per pooled object; a reused slot keeps the clip of the
-		// first character it showed.
-		if( null == audioSelect )
-		{
-			GameCharacterInfo characterInfo = GameCharacterInfoManager.Instance.GetCharacterInfo( characterId );
+		// The voice clip is loaded for the character bound on each Play.
+		GameCharacterInfo characterInfo = GameCharacterInfoManager.Instance.GetCharacterInfo( characterId );
 
-			audioSelect = GameCharacterResources.Instance.GetVoiceSelect2AudioClip( characterInfo.SelectSoundIndex );
-		}
+		audioSelect = GameCharacterResources.Instance.GetVoiceSelect2AudioClip( characterInfo.SelectSoundIndex );
 
 		// Must be set before Refresh, since level, button, lock and skill text all read
 		// freePlay.activeSelf.
