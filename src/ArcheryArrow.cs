@@ -179,10 +179,13 @@ public class ArcheryArrow : MonoBehaviourObject
             // Casts over the distance moved since the last step, so fast arrows cannot pass
             // through thin colliders between frames.
             RaycastHit[] hit = Physics.RaycastAll(ray, distance);
+            System.Array.Sort(hit, (a, b) => a.distance.CompareTo(b.distance));
 
             foreach (RaycastHit hitInfo in hit)
             {
                 GetCollision(hitInfo);
+                if (m_state == State.STOP)
+                    break;
             }
 
             // A miss is reported only after the curve ends and 0.1 seconds more pass without a

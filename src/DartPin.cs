@@ -81,9 +81,10 @@ public class DartPin : MonoBehaviourObject
             Ray ray = new Ray(m_lastPosition, curPosition - m_lastPosition);
 
             float dis = Vector3.Distance(m_lastPosition, curPosition);
-            // RaycastAll gives no order, so with several hits the last one that is not skipped
-            // sets the stop point.
+            // RaycastAll gives no order, so hits are sorted by distance and the nearest one that is
+            // not skipped sets the stop point.
             RaycastHit[] hits = Physics.RaycastAll(ray, dis);
+            System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 
             foreach (RaycastHit hit in hits)
             {
@@ -112,6 +113,7 @@ public class DartPin : MonoBehaviourObject
                 }
 
                 StopFly(hit.point);
+                break;
             }
 
             // Move the ray start only after the sweep, so the next step covers the next stretch of
