@@ -131,8 +131,8 @@ public class FacebookManager : MonoBehaviour
             
             Dictionary<string, object> dic = (Dictionary<string, object>)Json.Deserialize(responseData);
 			
-            // If the response contains the x07 list, the friend reload below is skipped, and the
-            // loop only reads its entries.
+            // If the response contains the x07 list, the loop only reads its entries; friends are
+            // reloaded in both cases.
             if (dic.ContainsKey("x07") == true)
             {
                 List<object> giftitemList = (List<object>)dic["x07"];
@@ -142,6 +142,8 @@ public class FacebookManager : MonoBehaviour
                     CommonDefine.GiftItemID itemID = (CommonDefine.GiftItemID)Convert.ToInt32(giftitemDic["b77"]);
                     int gradeID = Convert.ToInt32(giftitemDic["a57"]);
                 }
+                
+                GalleTec.FBAPI.GetFriends(40, 40, OnLoadFBFriend);
             }
             else
             {
