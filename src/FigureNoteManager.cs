@@ -197,8 +197,7 @@ public class PcmNote
 
 	public bool SpawnCheck(int iCurBgaPcm)
 	{
-		// A note already past its end is never spawned and stays in the list until notes ahead of
-		// it are removed.
+		// A note already past its end is never spawned and stays in the list.
 		if (iEndTime <= iCurBgaPcm)
 		{
 			return false;
@@ -498,15 +497,13 @@ public class FigureNoteManager : MonoBehaviour
 			}
 		}
 
-		int iRemoved = 0;
-		// The list is ordered by spawn time, so only a leading run of spawned notes is removed; a
-		// later note that spawns out of order would be removed with the wrong ones.
+		// Each spawned note is removed from the list where it stands.
 		for (int i = 0; i < m_noteList.Count; i++)
 		{
 			PcmNote note = m_noteList[i];
 			if(note.SpawnCheck(FigureGameSystem.Instance.bgaPcm))
 			{
-				++iRemoved;
+				m_noteList.RemoveAt(i--);
 
 				if (FigureGameSystem.Instance.IsMaxFever)
 				{
@@ -543,17 +540,11 @@ public class FigureNoteManager : MonoBehaviour
 				figureUI.StartNote(note.iPos, note.iSpawnPcm, note.iLatePcm, note.iEndTime);
 			}
 		}
-		if (iRemoved > 0) {
-			m_noteList.RemoveRange (0, iRemoved);
-		}
-
 		UpdateActiveNote();
 	}
 
 	private void UpdateActiveNote()
 	{
-		int iRemoved = 0;
-
 		for (int i = 0; i < m_activeNoteList.Count; i++)
 		{
 			PcmNote note = m_activeNoteList[i];
@@ -565,16 +556,14 @@ public class FigureNoteManager : MonoBehaviour
 				figureUI.FirstNote(note.iPos, note.luckyType);
 			}
 
+			// An expired note is removed where it stands, also behind a live one.
 			if (!note.Update(FigureGameSystem.Instance.bgaPcm))
 			{
-				++iRemoved;
+				m_activeNoteList.RemoveAt(i--);
 				figureUI.DisableNote(note.iPos);
 				FigureGameSystem.Instance.OnNoteFail();
 			}
 		}
-		// Removes from the front, which assumes expired notes are the oldest; an expired note
-		// behind a live one would remove the wrong note.
-		if (iRemoved > 0) m_activeNoteList.RemoveRange(0, iRemoved);
 	}
 
 	private void UpdateFeverNote()
