@@ -92,6 +92,7 @@ public class FriendOneSlot : MonoBehaviour
 
         // The handler is attached only in the receivable state. OnSendCallBack detaches it after a
         // successful send, so the greyed button no longer sends.
+        UIEventListener.Get(send_Button).onClick -= SendMoney;
         if (m_IsReceiveStamina)
         {
             buttonBack_Sprite.spriteName = "Friends_BTN1_G";
