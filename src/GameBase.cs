@@ -391,7 +391,8 @@ public abstract class GameBase : MonoBehaviour
     {
         if (!isSuccess)
         {
-            // On failure the round is left waiting. No popup opens and no state changes.
+            // On failure the wheel is skipped and the round goes straight to Finish.
+            ChangeState(GameState.Finish);
             return;
         }
 
@@ -538,6 +539,7 @@ public abstract class GameBase : MonoBehaviour
     {
         if (!isSuccess)
         {
+            ExitGame(false);
             return;
         }
         

@@ -26,6 +26,17 @@ public class InGameTests : GameTestBase
         Assert.Equal(AccountManager.Instance.Level.ToString(), main.mPopPanel_GameResult.Lv_Label.text);
     }
 
+    [Fact]
+    public void FinishRefused_TheRoundLeavesForTheLobby()
+    {
+        SignInAndStart(CommonDefine.Game.ClayShooting);
+        var (main, sys) = BuildSportScene<TempMainGame, TempGameSystem>("Temp");
+        WaitForPlay(main);
+        // A stale token: the server refuses the wheel's offer and the finish of this round.
+        GameData.Instance.PlayGame(GameData.Instance.GameToken + 1);
+        Assert.True(Engine.RunUntil(() => main.CurrentGameState == GameBase.GameState.Exit, 3000, 0.1f, 1), Why());
+    }
+
     static FeverSystem Fever()
     {
         var fever = Make<FeverSystem>();
