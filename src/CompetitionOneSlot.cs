@@ -318,8 +318,9 @@ public class CompetitionOneSlot : MonoBehaviour
 
     private void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
     {
-        // On a failed download the profile texture is not shown or replaced.
-        if (!WWWManager.IsSuccessWWWObject(wwwObject))
+        // On a failed download, or one for a player the pooled row no longer shows, the profile
+        // texture is not shown or replaced.
+        if (!WWWManager.IsSuccessWWWObject(wwwObject) || wwwObject.url != m_ProfileUrl)
         {
             return;
         }

@@ -164,8 +164,9 @@ public class FriendOneSlot : MonoBehaviour
     #region CallBack
     private void ProfileLoadComplete(WWWManager.WWWObject wwwObject)
     {
-        // A failed download leaves the profile texture object as it was.
-        if (!WWWManager.IsSuccessWWWObject(wwwObject))
+        // A failed download, or one for a friend the pooled row no longer shows, leaves the
+        // profile texture object as it was.
+        if (!WWWManager.IsSuccessWWWObject(wwwObject) || wwwObject.url != m_profileUrl)
         {
             return;
         }

@@ -206,7 +206,15 @@ public class LeaderboardOneSlot : MonoBehaviour
 		// failed download is not retried.
 		if (this.m_isVisiable && !this.m_isLoadProfile && this.IsLoadProfileTime && !string.IsNullOrEmpty(this.m_profileUrl))
 		{
-			WWWManager.Instance.LoadWWWAsync(this.m_profileUrl, new WWWManager.CallbackLoadComplete(this.ProfileLoadComplete));
+			string requestUrl = this.m_profileUrl;
+			WWWManager.Instance.LoadWWWAsync(this.m_profileUrl, new WWWManager.CallbackLoadComplete(delegate(WWWManager.WWWObject wwwObject)
+			{
+				// A pooled slot may have been given a new row while this request was pending.
+				if (requestUrl == this.m_profileUrl)
+				{
+					this.ProfileLoadComplete(wwwObject);
+				}
+			}));
 			this.m_isLoadProfile = true;
 		}
 		if (this.m_isVisiable && !this.m_isLoadingFlag && this.IsLoadFlagTime && !string.IsNullOrEmpty(this.m_country))
