@@ -336,6 +336,8 @@ public class LeftPanel_Chellange : GamePanel
 	}
 	public void ClosePanel()
 	{
+		// Leaving stops a pending reveal sequence, so ChangeToReady cannot fire after the panel is left.
+		CocosAction.StopAllActions (gameObject);
 		MainLobby.Instance.isBotButtonLock = false;
 		MainLobby.Instance.inChallenge = false;
 		// A disabled character button is taken to mean the player came from the character screen,
