@@ -302,9 +302,8 @@ public class LeftPanel_Lobby : GamePanel {
         SportLeague_Sprite.spriteName = "Icon_s_" + GameData.Instance.CurrentGame.ToString();
         CharaHead_Texture.mainTexture = GameCharacterResources.Instance.GetMiniSizeTexture(minfo.id);
 
-        // The null check reads the MainSportType slot, but the equipment shown comes from the
-        // CurrentGame slot. The two match only when MainSportType equals CurrentGame.
-        if (CSApi.Instance.GetCurrentInfo().currentEquip[MainLobby.Instance.MainSportType] != null)
+        // The null check and the equipment shown both use the CurrentGame slot.
+        if (CSApi.Instance.GetCurrentInfo().currentEquip[(int)GameData.Instance.CurrentGame] != null)
         {
             mEquipControl.SetEquipInfo(CSApi.Instance.GetCurrentInfo().currentEquip[(int)GameData.Instance.CurrentGame]);
         }
