@@ -193,6 +193,10 @@ public class LeftPanel_Tournament : GamePanel
                 CSApi.Instance.TournamentCancel(this.OnCancelTournament, null);
             }
         }
+        else
+        {
+            CoroutineCheck = StartCoroutine(CheckTournamentStatu(reflashTime));
+        }
     }
 
     public void UpdateTournamentPlayer(CSApi.TournamentPlayerInfo[] playerInfos)

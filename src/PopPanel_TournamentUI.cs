@@ -357,8 +357,8 @@ public class PopPanel_TournamentUI : GamePanel {
 
     int mMainTarget = -1;
     /// <summary>
-    /// Each successful response restarts this coroutine, so polling continues every 4 seconds. A
-    /// failed request ends the polling loop.
+    /// Each response restarts this coroutine, so polling continues every 4 seconds, also after a
+    /// failed request.
     /// </summary>
     public IEnumerator GetTournament() {
         yield return new WaitForSeconds(flashTime);
@@ -420,6 +420,8 @@ public class PopPanel_TournamentUI : GamePanel {
             flashTime = 4;
 
             StartCoroutine("GetFriendly");
+        } else {
+            StartCoroutine("GetFriendly");
         }
     }
 
@@ -455,6 +457,8 @@ public class PopPanel_TournamentUI : GamePanel {
 
             StartCoroutine("GetTournament");
 
+        } else {
+            StartCoroutine("GetTournament");
         }
     }
 
