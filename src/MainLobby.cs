@@ -824,14 +824,14 @@ public class MainLobby : MonoBehaviour {
 		}
 
 		/// <summary>
-		/// On failure the same IDs are sent again with no action. That sets tutorial_Action to
-		/// null, so the original callback does not run after a retried success.
+		/// On failure the same IDs are sent again with the pending action, so the original
+		/// callback still runs after a retried success.
 		/// </summary>
 		void			OnTutorial(bool isSuccess, object userData)
 		{
 				if (!isSuccess)
 				{
-						CompleteTutorial((string[])userData);
+						CompleteTutorial((string[])userData, tutorial_Action);
 				}
 				else 
 				{ 
