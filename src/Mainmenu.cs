@@ -832,15 +832,15 @@ public class Mainmenu : MonoBehaviour
 	/// </summary>
 	private void GoChallengeAdmin()
 	{
-		if(m_menuType == MenuType.Rank)
+		if(m_menuType == MenuType.FriendRank)
 		{
 			uiPopupPanelRank.GoChallengeAdmin();
 		}
 		else
 		{
-			// Switches to Rank with a back transition before handing off to the rank panel. If a
+			// Switches to FriendRank with a back transition before handing off to the rank panel. If a
 			// popup is open, that switch is only reserved.
-			StartPanel(MenuType.Rank,true);
+			StartPanel(MenuType.FriendRank,true);
 			uiPopupPanelRank.GoChallengeAdmin();
 		}
 	}
