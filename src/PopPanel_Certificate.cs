@@ -257,7 +257,7 @@ public class PopPanel_Certificate : GamePanel {
     
 	private void OnBuyShopMerge(bool isSuccess, object userData) {
 		if (isSuccess) {
-            // userData is the amount sent with the request: the whole sell amount for buy-all, or
+            // userData is the amount sent with the request: the remaining stock for buy-all, or
             // 1.
             buy_Count = Utilities.LoadInt(userData);
             
@@ -326,7 +326,7 @@ public class PopPanel_Certificate : GamePanel {
         if (go == closeButton_Obj) {
             ClosePopup();
         } else if (go == buyAllButton_Obj) {
-            CSApi.Instance.BuyShopMerge(2, -1, string.Empty, m_Info.id, m_Info.itemID, 1, OnBuyShopMerge, m_Info.sellAmount);
+            CSApi.Instance.BuyShopMerge(2, -1, string.Empty, m_Info.id, m_Info.itemID, 1, OnBuyShopMerge, m_Info.sellAmount - m_Info.buyAmount);
         } else if (go == buyButton_Obj) {
             CSApi.Instance.BuyShopMerge(2, -1, string.Empty, m_Info.id, m_Info.itemID, 0, OnBuyShopMerge, 1);
         }
