@@ -94,6 +94,10 @@ public class PopPanel_CharacterInfo : GamePanel {
                 // value in green.
                 SetSkill(skillTransform, nextSkill[i], info.rank + 1, true, true);
             }
+        } else {
+            for (int i = 0; i < 4; i++) {
+                next_Transform.FindChild("Skill_" + (i + 1)).gameObject.SetActive(false);
+            }
         }
 
         // The rank sections show 1, 2, 3 and 4 slots for ranks 1 to 4. They pass dontCheck, so
