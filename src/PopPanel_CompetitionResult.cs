@@ -133,6 +133,7 @@ public class PopPanel_CompetitionResult : GamePanel
 		if( ChallengeManager.Instance.PlayChallengeType != CommonDefine.ChallengeType.NewChallenge )
 		{
 			enemyScore 					= receiveData.FromScore;
+			isNewChallenge = false;
 		}
 		else
 		{
