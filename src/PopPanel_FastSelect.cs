@@ -163,6 +163,11 @@ public class PopPanel_FastSelect : GamePanel
                 GameObject equipBtn_Obj = obj.FindChild("Equip_Obj").gameObject;
                 UIEventListener.Get(equipBtn_Obj).onClick -= OnClickFunction;
             }
+            if(obj.FindChild("Char_Obj") != null)
+            {
+                GameObject charBtn_Obj = obj.FindChild("Char_Obj").gameObject;
+                UIEventListener.Get(charBtn_Obj).onClick -= OnClickFunction;
+            }
             if(obj.FindChild("Character_Texture") != null)
             {
                 if(obj.FindChild("Character_Texture").GetComponent<UITexture>().mainTexture != null)
@@ -724,10 +729,10 @@ public class PopPanel_FastSelect : GamePanel
             }
         }
 
-        // The Selected label and the button are mutually exclusive: the button shows only for an
-        // unlocked character that is not already the current one.
+        // The Selected label and the button are mutually exclusive: the button shows only on the
+        // focused card, for an unlocked character that is not already the current one.
         cardTransform.FindChild("Selected_Label").gameObject.SetActive(CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame].id == targetID);
-        cardTransform.FindChild("Char_Obj").gameObject.SetActive(tempChar.isUnlocked && !(CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame].id == targetID));
+        cardTransform.FindChild("Char_Obj").gameObject.SetActive(isOn && tempChar.isUnlocked && !(CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame].id == targetID));
     }
 
     private void SetEquipCardState(Transform cardTransform,bool isOn)
