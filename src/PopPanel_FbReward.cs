@@ -48,6 +48,7 @@ public class PopPanel_FbReward : GamePanel {
 
 	public override void In(UnityEngine.Events.UnityAction action = null) {
         isAlreadyShared = false;
+        InitialText();
 
         // The reward dictionary is keyed from 1, so slot i shows tier i + 1.
         for (int i = 0; i < AccountManager.Instance.ShareRewardDict().Count; i++)
