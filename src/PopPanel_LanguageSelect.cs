@@ -83,7 +83,7 @@ public class PopPanel_LanguageSelect : GamePanel
 
         SetToggle();
 
-        base.In();
+        base.In(action);
     }
 
     /// <summary>
