@@ -39,8 +39,7 @@ public class PopPanel_LevelUpShow : GamePanel
     public GameObject Center2;
     public UITexture CardChar_Texture;
     /// <summary>
-    /// Set only by CheckUnLock and never cleared here, so it carries over to the next time the
-    /// popup opens.
+    /// Set only by CheckUnLock, which clears it first, so it reflects only the current level.
     /// </summary>
     public bool isUnLockCharacter;
 
@@ -208,6 +207,7 @@ public class PopPanel_LevelUpShow : GamePanel
 
         Facebook_btn1.SetActive(true);
         RewardList_btn1.SetActive(true);
+        isUnLockCharacter = false;
 
         foreach (CSApi.Character c in CSApi.Instance.GetCharacterInfo().characters) {
             if (AccountManager.Instance.Level == c.unlockLevel && c.id != CSApi.Instance.GetCurrentInfo().currentChar[(int)GameData.Instance.CurrentGame].id) {
