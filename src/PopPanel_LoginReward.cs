@@ -131,6 +131,10 @@ public class PopPanel_LoginReward : GamePanel
 
             MainLobby.Instance.ShowLoginRewardConfirmation();
         }
+        else
+        {
+            closeButton_Obj.SetActive(true);
+        }
     }
 
     /// <summary>

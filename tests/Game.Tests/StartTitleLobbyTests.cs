@@ -287,6 +287,19 @@ public class StartTitleLobbyTests : GameTestBase, IDisposable
     }
 
     [Fact]
+    public void LoginReward_AClaimTheServerRefusesShowsTheCloseButton()
+    {
+        var lobby = Lobby();
+        var popup = (PopPanel_LoginReward)lobby.PopLoginReward;
+        popup.reward_Script = Enumerable.Range(0, 7).Select(i => Build<LoginRewardOneSlot>()).ToArray();
+        // Today's stamp was claimed elsewhere; the lobby still shows it claimable.
+        Call(cb => CSApi.Instance.GetLoginBonus(cb));
+        CSApi.Instance.GetLoginRewardInfo().canGetReward = true;
+        lobby.ShowLoginReward();
+        Until(() => popup.closeButton_Obj.activeSelf, 300);
+    }
+
+    [Fact]
     public void LanguageSelect_TheConfirmedChoiceIsSetAndTheTitleReloads()
     {
         var panels = Panels();
