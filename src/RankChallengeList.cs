@@ -209,8 +209,12 @@ public class RankChallengeList : MonoBehaviourObject
       
       GameFriendInfo fInfo = FriendManager.Instance.GetGameFriend(strUID);
       
-      uiPopupPanelChallengeMainMenuResult.Play(iChallengeUserNo, strUID, winScore, fInfo.Name, loseScore, game);
-      UIPopupPanelManager.Play(uiPopupPanelChallengeMainMenuResult);
+      // The result pop-up shows the friend's character, so it opens only for a friend still listed.
+      if (fInfo != null)
+      {
+        uiPopupPanelChallengeMainMenuResult.Play(iChallengeUserNo, strUID, winScore, fInfo.Name, loseScore, game);
+        UIPopupPanelManager.Play(uiPopupPanelChallengeMainMenuResult);
+      }
       
       AccountManager.Instance.SetGameMoney(goldMarks, false);
     }
