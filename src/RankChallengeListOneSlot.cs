@@ -740,7 +740,7 @@ public class RankChallengeListOneSlotButton : MonoBehaviourObject
 		if (m_lastMode == mode)
 			return;
 
-		if ((int)mode >= strModeNames.Length)
+		if ((int)mode < 0 || (int)mode >= strModeNames.Length)
 			return;
 
 		spriteBack.spriteName = strModeNames[(int)mode];
