@@ -191,6 +191,7 @@ public class RankListOneSlot : MonoBehaviourObject {
 
 		// Zero-padded so rows sort by index, e.g. slotIdx 7 gives "00007".
 		_gameObject.name = string.Format("{0:00000}", slotIdx);
+		m_lastRemainStaminaSendTime = -1;
 		UpdateStaminaButton();
 		UpdateChallengeButton();
 
