@@ -175,16 +175,19 @@ public class RequestFriendTime
 
 	/// <summary>
 	/// Every invite made inside the current window has a next-invite time of send time + 31 days.
-	/// That is always at or after window end (window start + 1 day), so counting entries at or past
-	/// the window end counts today's invites. Older invites still within their 31 days fall below
-	/// it. When the window value is 0, every unexpired entry counts.
+	/// That is always at or after window start + 31 days, so counting entries at or past that point
+	/// counts today's invites. Older invites still within their 31 days fall below it. When the
+	/// window is 0 or has ended, no invite counts.
 	/// </summary>
 	int GetTodayInviteCount()
 	{
 		int todayCount = 0;
+		if ( m_firstInviteEndUtcTime < Utility.CurrentUtcTime() )
+			return 0;
+		int windowStartNextInviteTime = m_firstInviteEndUtcTime - send_invite_first_delay_time + send_invite_delay_time;
 		foreach ( var time in m_dictNextInviteUtcTime.Values )
 		{
-			if ( time >= m_firstInviteEndUtcTime )
+			if ( time >= windowStartNextInviteTime )
 				todayCount++;
 		}
 
