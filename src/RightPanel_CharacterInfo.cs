@@ -122,6 +122,7 @@ public class RightPanel_CharacterInfo : GamePanel
 
     public void SetInfo(CSApi.Character info)
     {
+        m_CharacterInfo = info;
         lock_Obj.SetActive(!info.isUnlocked);
 
         // A locked character keeps the previous slots, exp and story untouched; only the lock hint
@@ -247,8 +248,7 @@ public class RightPanel_CharacterInfo : GamePanel
 
     public override void OnUpdated()
     {
-        // Nothing refreshes until SetInfo has been called with an unlocked character at least
-        // once.
+        // Nothing refreshes until SetInfo has been called at least once.
         if (m_CharacterInfo != null)
         {
             CSApi.Character[] characters = CSApi.Instance.GetCharacterInfo().characters;
