@@ -78,7 +78,7 @@ public class ShopOneSlot : MonoBehaviour
             //certificate
             case GalleTec.ItemTypes.CERTIFICATE :  
                 SetSprite(shopInfo.itemType, shopInfo.itemID);
-                SetName(shopInfo.itemType, shopInfo.iconID + "");
+                SetName(shopInfo.itemType, shopInfo.itemID + "");
             break;
             
             //Box
