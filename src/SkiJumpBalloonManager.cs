@@ -92,7 +92,7 @@ public class SkiJumpBalloonManager : MonoBehaviour
 	/// </summary>
 	public void AllRemove()
 	{
-		for( int i = 0 ; i < 3 ; ++i )
+		for( int i = 0 ; i < m_BalloonList.Count ; ++i )
 		{
 			if( m_BalloonList[ i ]._activeSelf == true )
 			{
