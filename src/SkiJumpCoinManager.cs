@@ -70,7 +70,7 @@ public class SkiJumpCoinManager : MonoBehaviour
 		{
 			foreach( SkiJumpCoin Note in m_CoinList )
 			{
-				if( Note._activeSelf == true && Note.LinePosition < _LinePosition )
+				if( Note != null && Note._activeSelf == true && Note.LinePosition < _LinePosition )
 				{
 					Note.Collision = true;
 				}
@@ -89,7 +89,7 @@ public class SkiJumpCoinManager : MonoBehaviour
 		{
 			foreach( SkiJumpCoin Note in m_CoinList )
 			{
-				if( Note._activeSelf == true )
+				if( Note != null && Note._activeSelf == true )
 				{
 					Note.SetActive( false );
 				}
