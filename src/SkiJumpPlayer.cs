@@ -472,7 +472,7 @@ public class SkiJumpPlayer : MonoBehaviourObject {
 					m_Position.z += 3.5f * Time.deltaTime;
 					// The index only moves toward 0 as z grows past each landing point, so the
 					// player walks back up the point list while sliding forward.
-					if(m_Position.z > m_LandingPoint[m_LandingIndex].position.z && m_LandingIndex != 0) {
+					if(m_Position.z > m_LandingPoint[m_LandingIndex].position.z && m_LandingIndex > 1) {
 						m_LandingIndex--;
 					}
 					if(!m_PlayerAnimation.isPlaying){
