@@ -37,6 +37,12 @@ public class SoccerUIScoreCombo : MonoBehaviour
             item.text = scoreString;
         }
 
+        string comboString = ComboText(combo);
+        foreach (UILabel item in comboLabels)
+        {
+            item.text = comboString;
+        }
+
         PlayAnimation(fever);
 
         PlayLucky(luckyType);
