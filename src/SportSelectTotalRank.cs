@@ -36,8 +36,8 @@ public class SportSelectTotalRank : MonoBehaviourObject
 
     /// <summary>
     /// Ranks 1 to spriteRanks.Length get a medal, so rank 2 gives "Medal_Silver". Rank 0, negatives
-    /// and ranks past the array use the plain label. Each branch only hides the other layout and
-    /// never activates its own.
+    /// and ranks past the array use the plain label. Each branch hides the other layout and
+    /// activates its own.
     /// </summary>
     private    void    ChangeRank(int rank)
     {
@@ -46,12 +46,15 @@ public class SportSelectTotalRank : MonoBehaviourObject
         if (rank > iCount || rank <= 0)
         {
             medalRankObject.SetActive(false);
+            noMedalRankObject.SetActive(true);
+            labelNoMedalRank.gameObject.SetActive(true);
 
             labelNoMedalRank.text                   = GalleTec.Localization.GetString("Original", "Rank", rank);
         }
         else
         {
             noMedalRankObject.SetActive(false);
+            medalRankObject.SetActive(true);
 
             spriteMedal.spriteName                  = spriteRanks[rank - 1];
 
