@@ -68,8 +68,8 @@ public class TennisBall : MonoBehaviourObject
 		// 공에 렌더 효과 (피버 / 노피버)
 		if( TennisGameSystem.Instance.IsMaxFever)
 		{
-			if( GetComponent<Renderer>().material != m_runs.m_matFeverball)
-				GetComponent<Renderer>().material = m_runs.m_matFeverball;
+			if( GetComponent<Renderer>().sharedMaterial != m_runs.m_matFeverball)
+				GetComponent<Renderer>().sharedMaterial = m_runs.m_matFeverball;
 			
 			if( m_runs.m_feverballeffect.isStopped)
 				m_runs.m_feverballeffect.Play();
@@ -78,8 +78,8 @@ public class TennisBall : MonoBehaviourObject
 		}
 		else
 		{
-			if( GetComponent<Renderer>().material != m_matOrigin)
-				GetComponent<Renderer>().material = m_matOrigin;
+			if( GetComponent<Renderer>().sharedMaterial != m_matOrigin)
+				GetComponent<Renderer>().sharedMaterial = m_matOrigin;
 
 			if( m_runs.m_feverballeffect.isPlaying)
 				m_runs.m_feverballeffect.Stop();

@@ -56,6 +56,7 @@ namespace UnityEngine
         Material[] m_materials = { new Material((Shader)null) };
         public bool enabled { get; set; } = true;
         public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
     public partial class MeshRenderer : Renderer { }
     public partial class SkinnedMeshRenderer : Renderer { }
