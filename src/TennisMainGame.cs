@@ -494,7 +494,8 @@ public class TennisMainGame : GameBase
         {
             m_txtNice.gameObject.SetActive(true);
             // Puts the nice-shot text on the side away from the ball, split at x 1003.
-            m_txtNice.transform.localPosition = m_current_ball._position.x > 1003 ? new Vector3(-165, 150, 0) : new Vector3(167, 150, 0);
+            if (m_current_ball != null)
+                m_txtNice.transform.localPosition = m_current_ball._position.x > 1003 ? new Vector3(-165, 150, 0) : new Vector3(167, 150, 0);
             // Thresholds pick one glow: 1500 and up the third, 1000 the second, 500 the first,
             // below 500 none.
             if (nice_addpoint >= 1500)//Ball_NiceScore_3
