@@ -28,6 +28,7 @@ public class TournamentResultEnchantSlot : MonoBehaviourObject
 			SetActive(false);
 			return;
 		}
+		SetActive(true);
 		switch (type)
 		{
 		case Type.Character:
