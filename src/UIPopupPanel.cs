@@ -72,6 +72,7 @@ public class UIPopupPanel : MonoBehaviourObject
     {
         StartPanel();
         PlayAnimationReverse(outAnimationName);
+        m_isOut = false;
         OnIn(!m_isIn);
         m_isIn = true;
     }

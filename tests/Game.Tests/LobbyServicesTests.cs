@@ -612,6 +612,17 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	}
 
 	[Fact]
+	public void Panel_BroughtBackWhileItsOutIsStillPlayingStaysShown()
+	{
+		var panel = Panel<UIPopupPanel>();
+		panel.In();
+		panel.Out();
+		panel.BackIn();
+		Engine.Tick();
+		Assert.True(panel.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void WebView_TheNewsPageShowsWithNoBrowserHere()
 	{
 		UiRoot();
