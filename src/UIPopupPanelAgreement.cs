@@ -60,9 +60,10 @@ public class UIPopupPanelAgreement : UIPopupPanel
         button_Confirm_Label.text = Localization.GetString("Agreement", "confirm");
         button_ConfirmDisabled_Label.text = Localization.GetString("Agreement", "confirm");
 
-        // Shows the disabled OK button, but m_isCheckAll is left as is, so OnUpdate swaps the
+        // Shows the disabled OK button and resets m_isCheckAll to match, so OnUpdate swaps the
         // buttons on its next pass only if the combined state differs from the stored one.
         UpdateOkButton(false);
+        m_isCheckAll = false;
 
     }
     protected override void OnUpdate()
