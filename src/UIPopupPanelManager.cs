@@ -135,8 +135,8 @@ public class UIPopupPanelManager : MonoBehaviour
             }
         }
 
-        // With no anchors, a single Center entry is parented to the camera itself.
-        if (m_dictParentList.Count == 0)
+        // With no Center anchor, a Center entry is parented to the camera itself.
+        if (m_dictParentList.ContainsKey(UIAnchor.Side.Center) == false)
         {
             m_dictParentList.Add(UIAnchor.Side.Center, new List<GameObject>());
             dictAnchorList.Add(UIAnchor.Side.Center, anchorsCamera);
