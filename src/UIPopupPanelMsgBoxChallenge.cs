@@ -101,7 +101,7 @@ public class UIPopupPanelMsgBoxChallenge : UIPopupPanel
 
     private void ChangeMsg(int index)
     {
-        if (m_iMsgIndex > m_iMaxMsg)
+        if (index > m_iMaxMsg)
         {
             return;
         }
