@@ -78,6 +78,8 @@ public class UIPopupPanelPause : UIPopupPanel
 			{
 				onResume();
 			}
+
+			Out();
 		}
 		else if (go == btnExit)
 		{
