@@ -11,11 +11,12 @@ public class UIPopupPanelPlayerManager3D : UIPopupPanel
 
 	private void ChangeCharacter(GameCharacter character)
 	{
-		// A null character hides the texture but keeps m_currentCharacter, so the next open
-		// compares against the old one.
+		// A null character hides the texture and clears m_currentCharacter, so the next open
+		// reloads any character.
 		if(character == null)
 		{
 			textureCharacter.enabled = false;
+			m_currentCharacter = null;
 			return;
 		}
 
