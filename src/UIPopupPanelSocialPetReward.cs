@@ -206,7 +206,7 @@ public class UIPopupPanelSocialPetReward : UIPopupPanel
             ConsumeItemManager.ConsumeItemType consumeItemType = ConsumeItemManager.Instance.GetItemIdByStoreItemId((CommonDefine.StoreConsumeItemID)itemId);
             ConsumeItemManager.Instance.SetItemCount(consumeItemType, afterAmount);
 
-            uiPopupPanelPetRewardResult.InitPopup(UIPopupPanelSocialPetRewardResult.RewardResultType.ConsumeItem, itemId, beforeAmount, afterAmount, CommonDefine.Game.None, -1, -1);
+            uiPopupPanelPetRewardResult.InitPopup(UIPopupPanelSocialPetRewardResult.RewardResultType.ConsumeItem, (int)consumeItemType, beforeAmount, afterAmount, CommonDefine.Game.None, -1, -1);
         }
         else if (type == CommonDefine.SocialPetRewardType.GameMoney)
         {
