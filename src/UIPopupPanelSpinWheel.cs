@@ -167,6 +167,7 @@ public class UIPopupPanelSpinWheel : UIPopupPanel
     {
         hasShowedAD = false;
         isFree = true;
+        currentReward = null;
         for (int i = 0; i < item_Transforms.Length; i++)
         {
             item_Transforms[i].gameObject.SetActive(false);
@@ -427,8 +428,16 @@ public class UIPopupPanelSpinWheel : UIPopupPanel
         CocosAction.RunAction(gameObject, CCSequence.Create(
             CCCallFunc.Create(gameObject, "SetCollider", "False"),
             CCEaseBackOut.Create((CCActionInterval)CCActionTween.Create(0.25f, gameObject, "ScaleAnimation", info_Transform, from, to)),
-            CCCallFunc.Create(gameObject, "SetCollider", "True"))
+            CCCallFunc.Create(gameObject, "EnableColliderIfIdle", "True"))
             );
+    }
+
+    private void EnableColliderIfIdle(System.Object value)
+    {
+        if (!isSpinning)
+        {
+            SetCollider(value);
+        }
     }
 
     private void SetItems()
@@ -499,8 +508,8 @@ public class UIPopupPanelSpinWheel : UIPopupPanel
         }
         normal_SpinButton.SetActive(false);
         pressed_SpinButton.SetActive(true);
-        // Colliders stay off until AnimationFinished. On server failure only isSpinning is
-        // cleared, not the colliders.
+        // Colliders stay off until AnimationFinished. On server failure they are restored at once;
+        // CSApi shows the error.
         SetCollider(false);
         isSpinning = true;
         CSApi.Instance.GainGiftRouletteReward(type, GameData.Instance.GameToken, OnGainGiftRouletteReward);
@@ -878,11 +887,14 @@ public class UIPopupPanelSpinWheel : UIPopupPanel
 
     private void OnGainGiftRouletteReward(bool isSuccess, int errorCode, string responseData)
     {
-        // Colliders and the pressed button stay as Spin left them, and only the spinning flag is
-        // cleared.
+        // The spin button, lights and colliders return to idle; CSApi has shown the error.
         if (!isSuccess)
         {
             isSpinning = false;
+            normal_SpinButton.SetActive(true);
+            pressed_SpinButton.SetActive(false);
+            PlayLight(false);
+            SetCollider(true);
             return;
         }
 

@@ -706,6 +706,32 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	[Fact]
 	public void SpinWheel_TheGamesFirstSpinIsFreeAndStopsOnAPrizeOfTheServersWheel()
 	{
+		var wheel = ShowSpinWheel();
+		int money = AccountManager.Instance.GameMoney;
+
+		UIEventListener.Get(wheel.btn_Spin).OnPress(false);
+		Until(() => wheel.currentReward != null);
+		Assert.Equal(money, AccountManager.Instance.GameMoney);
+		Assert.Contains(wheel.item_Transforms, t => t.name == wheel.currentReward.name);
+		Assert.InRange(wheel.currentReward.amount, 1, 100);
+		Until(() => !wheel.isSpinning, 400);
+		Assert.True(wheel.normal_SpinButton.activeSelf && wheel.info_Transform.gameObject.activeSelf);
+		Assert.True(Engine.Exceptions.Count == 0, Why());
+	}
+
+	[Fact]
+	public void SpinWheel_ASpinTheServerRefusesGivesTheWheelBack()
+	{
+		var wheel = ShowSpinWheel();
+		// A stale game token: the server refuses the spin.
+		GameData.Instance.PlayGame(GameData.Instance.GameToken + 1);
+		UIEventListener.Get(wheel.btn_Spin).OnPress(false);
+		Until(() => !wheel.isSpinning && wheel.normal_SpinButton.activeSelf && wheel.colliders.All(c => c.enabled), 120);
+	}
+
+	/// <summary>Opens the spin wheel of a golf game just started, its slots filled from the server's wheel.</summary>
+	static UIPopupPanelSpinWheel ShowSpinWheel()
+	{
 		SignInAndStart(CommonDefine.Game.Golf);
 		AccountManager.Instance.AddShareReward(new AccountManager.ShareReward(AccountManager.Instance.CurrentShareReward, 1, 100));
 		var wheel = BuildSportScene<TempMainGame, TempGameSystem>("Temp").main.uiPopupPanelSpinWheel;
@@ -728,16 +754,7 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 			}
 		UIPopupPanelManager.PlayPopup(wheel);
 		Until(() => wheel.item_Transforms.All(t => t.gameObject.activeSelf));
-		int money = AccountManager.Instance.GameMoney;
-
-		UIEventListener.Get(wheel.btn_Spin).OnPress(false);
-		Until(() => wheel.currentReward != null);
-		Assert.Equal(money, AccountManager.Instance.GameMoney);
-		Assert.Contains(wheel.item_Transforms, t => t.name == wheel.currentReward.name);
-		Assert.InRange(wheel.currentReward.amount, 1, 100);
-		Until(() => !wheel.isSpinning, 400);
-		Assert.True(wheel.normal_SpinButton.activeSelf && wheel.info_Transform.gameObject.activeSelf);
-		Assert.True(Engine.Exceptions.Count == 0, Why());
+		return wheel;
 	}
 
 	[Fact]
