@@ -372,6 +372,10 @@ public class UIPopupPanelSportSelect : UIPopupPanel
     {
         if (isPress == false)
         {
+            // While a swipe is running the background collider is off; a release then does nothing.
+            if (sport_Button.GetComponent<BoxCollider>().enabled == false)
+                return;
+
             CommonDefine.Game game = (CommonDefine.Game)int.Parse(go.name);
 
             // If the scroll was dragged off its resting spot, release snaps to a page instead of

@@ -658,6 +658,8 @@ public class UIPopupPanelWorldCompetition : UIPopupPanel {
 	/// </summary>
 	private void Swipe(float from, float to, string direction)
 	{
+		// A swipe started while another runs replaces it, so the page changes once.
+		CocosAction.StopAllActions(gameObject);
 		CocosAction.RunAction(gameObject, CCSequence.Create( 
 		                      CCActionTween.Create(0.25f, gameObject, "PositionAnimation", scroll_Transform, from, to), 
 		                      CCCallFunc.Create(gameObject, "AnimationFinished", direction )) );
