@@ -169,8 +169,8 @@ public class UIPopupPanelWebView : UIPopupPanel
 	{
 		if (go == btn_Close)
 		{
-			// Only hides the view; the popup itself stays open.
-			StopWebView();
+			// Closes the popup; the view is hidden when it goes out.
+			Out();
 		}
 	}
 }

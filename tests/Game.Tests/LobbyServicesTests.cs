@@ -635,6 +635,8 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 
 		Until(() => web.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
+		Click(web.btn_Close);
+		Until(() => !web.gameObject.activeSelf, 120);
 	}
 
 	// A user in the lobby with the app running; the background service sits on a kept object.
