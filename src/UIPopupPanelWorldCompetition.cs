@@ -522,10 +522,13 @@ public class UIPopupPanelWorldCompetition : UIPopupPanel {
 	}
 
 	/// <summary>
-	/// Must only follow OnOut or a cleared state, since slots are added without clearing.
+	/// Clears any existing slots before adding the current ones.
 	/// </summary>
 	void PopulateInfo()
 	{
+		ClearSportSlots();
+		anim_List.Clear();
+
 		UpdateCountryScore();
 
 		Dictionary< string, RankingInfo[] > sportsRankingList = RankManager.Instance.GetGlobalRankingList();
@@ -536,9 +539,9 @@ public class UIPopupPanelWorldCompetition : UIPopupPanel {
 			i++;
 		}
 
-		// Two cards per page, rounded: 5 sports gives 3 pages, so maxPage is 2; 4 sports gives
+		// Two cards per page, rounded up: 5 sports gives 3 pages, so maxPage is 2; 4 sports gives
 		// maxPage 1.
-		int maxIndex = Mathf.RoundToInt( sportsRankingList.Count / 2f);
+		int maxIndex = Mathf.CeilToInt( sportsRankingList.Count / 2f);
 		maxPage = maxIndex - 1;
 
 		uiGrid.Reposition();
