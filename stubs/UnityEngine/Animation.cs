@@ -114,7 +114,14 @@ namespace UnityEngine
         public struct MainModule
         {
             internal ParticleSystem m_ps;
-            public Color startColorValue { get { return m_ps.startColor; } set { m_ps.startColor = value; } }
+            // A single colour, kept in ParticleSystem.startColor.
+            public MinMaxGradient startColor { get { return m_ps.startColor; } set { m_ps.startColor = value.color; } }
+        }
+        public struct MinMaxGradient
+        {
+            public Color color { get; set; }
+            public MinMaxGradient(Color color) { this.color = color; }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
         }
         public MainModule main { get { return new MainModule { m_ps = this }; } }
         public float duration { get; set; } = 5f;

@@ -7,6 +7,8 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
         public int samples { get; set; }
         public int frequency { get; set; } = 44100;
+        // A clip here is always loaded.
+        public bool isReadyToPlay { get { return true; } }
     }
 
     public partial class AudioSource : Behaviour
@@ -14,6 +16,12 @@ namespace UnityEngine
         float m_startedAt = -1f;
         bool m_paused;
         public AudioClip clip { get; set; }
+        // The play position in samples, kept through time and the clip's frequency.
+        public int timeSamples
+        {
+            get { return clip == null ? 0 : (int)(time * clip.frequency); }
+            set { time = clip == null ? 0f : (float)value / clip.frequency; }
+        }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }

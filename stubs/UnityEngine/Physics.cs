@@ -34,6 +34,7 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
+        public void SetMaxAngularVelocity(float a) { maxAngularVelocity = a; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
@@ -61,6 +62,8 @@ namespace UnityEngine
     {
         public Collider collider { get; set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        // The obsolete member, which Unity answers with relativeVelocity.
+        public Vector3 impactForceSum { get { return relativeVelocity; } }
         public Vector3 relativeVelocity { get; set; }
     }
 }

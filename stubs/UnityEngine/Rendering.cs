@@ -22,6 +22,8 @@ namespace UnityEngine
     {
         public Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        // Nothing is uploaded.
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public bool Resize(int w, int h) { width = w; height = h; return true; }
         /// <summary>Reads the size from a PNG header; the picture itself is not decoded.</summary>
@@ -86,6 +88,9 @@ namespace UnityEngine
     {
         static readonly List<Camera> s_all = new List<Camera>();
         public Camera() { s_all.Add(this); }
+        // The old property names, reading and writing fieldOfView and nearClipPlane.
+        public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+        public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
         public static Camera main { get { foreach (var c in s_all) if (c && c.isActiveAndEnabled && c.tag == "MainCamera") return c; return null; } }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;

@@ -58,6 +58,8 @@ namespace UnityEngine
         PlaceholderAsset m_contents = new PlaceholderAsset("");
         public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path), m_contents = new PlaceholderAsset(File.ReadAllText(path)) } : null; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
+        // The names GetAllAssetNames reports, those of the placeholder file.
+        public bool Contains(string name) { return name != null && Array.IndexOf(GetAllAssetNames(), name.ToLowerInvariant()) >= 0; }
         public Object LoadAsset(string name) { return m_contents.Load(name); }
         public Object LoadAsset(string name, Type type) { var asset = LoadAsset(name); return type.IsInstanceOfType(asset) ? asset : null; }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }

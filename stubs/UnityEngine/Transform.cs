@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         internal Transform m_parent;
         internal List<Transform> m_children = new List<Transform>();
+        // The obsolete form of childCount.
+        public int GetChildCount() { return childCount; }
         protected override Object CloneObject() { var t = (Transform)base.CloneObject(); t.m_children = new List<Transform>(); t.m_parent = null; return t; }
         Vector3 m_localPosition = Vector3.zero;
         Quaternion m_localRotation = Quaternion.identity;
