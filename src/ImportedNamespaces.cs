@@ -1,4 +1,4 @@
-// Namespaces the first commit's files import and nothing here declares; what those files use stands in the global namespace.
+// Namespaces the game's files import and nothing here declares; what those files use stands in the global namespace.
 namespace CSProtocol.Constant { }
 namespace CheerySportsProtocol { }
 namespace SPORTSGAME.DAO { }

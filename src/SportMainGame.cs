@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// What the sport main games this project wrote after TempMainGame (American football, bowling, curling, soccer) share:
+/// What the sport main games American football, bowling, curling and soccer share, after TempMainGame:
 /// the play frame, which ends the game once time is up; items and coins; the ready and finish pop-ups; and pause, resume,
 /// end and exit, which do nothing more.
 /// </summary>

@@ -43,7 +43,7 @@ public class CharacterEquipmentShopTests : GameTestBase
     // Lets the requests in flight come back, as a player's next tap comes after them.
     static void Settle() { Until(() => Get<object>(CSApi.Instance, "m_currentRequestInfo") == null, 2000); }
 
-    // The lobby's pop-ups that the jobs open and refresh.
+    // The lobby's pop-ups that the tests open and refresh.
     static MainLobby Lobby()
     {
         var lobby = Build<MainLobby>(1);
