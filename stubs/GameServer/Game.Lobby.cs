@@ -33,9 +33,9 @@ namespace GameServer
         }
 
         readonly Dictionary<string, Lobby> m_lobby = new Dictionary<string, Lobby>();
-        Lobby L(User u) { if (!m_lobby.TryGetValue(u.UID, out var l)) m_lobby[u.UID] = l = new Lobby(); return l; }
-        int Best(User u, int sport, int week = -1) { return week < 0 ? (L(u).Best.TryGetValue(sport, out int b) ? b : 0) : (L(u).WeekBest.TryGetValue((week, sport), out int w) ? w : 0); }
-        int CurrentChar(User u, int sport) { return L(u).Char.TryGetValue(sport, out int c) ? c : u.CurrentAvatar; }
+        Lobby LobbyOf(User u) { if (!m_lobby.TryGetValue(u.UID, out var l)) m_lobby[u.UID] = l = new Lobby(); return l; }
+        int Best(User u, int sport, int week = -1) { return week < 0 ? (LobbyOf(u).Best.TryGetValue(sport, out int b) ? b : 0) : (LobbyOf(u).WeekBest.TryGetValue((week, sport), out int w) ? w : 0); }
+        int CurrentChar(User u, int sport) { return LobbyOf(u).Char.TryGetValue(sport, out int c) ? c : u.CurrentAvatar; }
         static Dictionary<string, object> UsedEquip(User u, int sport) { return u.Equips.FirstOrDefault(e => (int)e["EquipSportsType"] == sport && (int)e["Using"] == 1); }
         static int EquipField(User u, int sport, string k) { var e = UsedEquip(u, sport); return e == null ? 0 : (int)e[k]; }
         static Dictionary<string, object> FindEquip(User u, int id) { return u.Equips.FirstOrDefault(e => (int)e["EquipUID"] == id) ?? u.Equips.FirstOrDefault(e => (int)e["EquipID"] == id && (int)e["Using"] == 1) ?? u.Equips.FirstOrDefault(e => (int)e["EquipID"] == id); }
@@ -46,18 +46,18 @@ namespace GameServer
         void AddLobbyEndpoints()
         {
             Handler start = m_handlers["StartGame"], finish = m_handlers["FinishGame"];
-            m_handlers["StartGame"] = (u, q, r) => { L(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) { UseSupporter(u, L(u).Sport, r); UseBuff(u, r); } return err; };
+            m_handlers["StartGame"] = (u, q, r) => { LobbyOf(u).Sport = Int(q, "a39"); var e = FindEquip(u, Int(q, "EquipUID")); int err = start(u, q, r); if (err == Successed && e != null) r["a50"] = e["Durability"] = Math.Max(0, (int)e["Durability"] - 1); if (err == Successed) { UseSupporter(u, LobbyOf(u).Sport, r); UseBuff(u, r); } return err; };
             m_handlers["FinishGame"] = (u, q, r) => { int err = finish(u, q, r); if (err == Successed) LobbyFinished(u, q, r); return err; };
             m_handlers["FriendsInfo"] = LoadFriendInfo;
             m_handlers["MarqueeInfo"] = Marquee;
             m_handlers["BannerInfo"] = (u, q, r) => { long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); r["Banner"] = OfferCatalog.Select((o, i) => (object)new Dictionary<string, object> { { "StartBannerTime", now }, { "EndBannerTime", now + 86400 }, { "BannerID", o[0] }, { "Index", i }, { "BannerType", o[1] }, { "URL", "" } }).ToList(); return Successed; };
-            m_handlers["Novice"] = (u, q, r) => { foreach (var id in List(q, "Novice")) L(u).Tutorials.Add(Convert.ToInt32(id)); r["Schedule"] = L(u).Tutorials.OrderBy(t => t).Cast<object>().ToList(); return Successed; };
-            m_handlers["NoviceInfo"] = (u, q, r) => { r["Schedule"] = L(u).Tutorials.OrderBy(t => t).Cast<object>().ToList(); return Successed; };
+            m_handlers["Novice"] = (u, q, r) => { foreach (var id in List(q, "Novice")) LobbyOf(u).Tutorials.Add(Convert.ToInt32(id)); r["Schedule"] = LobbyOf(u).Tutorials.OrderBy(t => t).Cast<object>().ToList(); return Successed; };
+            m_handlers["NoviceInfo"] = (u, q, r) => { r["Schedule"] = LobbyOf(u).Tutorials.OrderBy(t => t).Cast<object>().ToList(); return Successed; };
             m_handlers["MonthCardInfo"] = (u, q, r) => { foreach (var k in new[] { "BonusBox", "BonusType_1", "Item_1", "GiveAmount_1", "BonusType_2", "Item_2", "GiveAmount_2", "Timeleft" }) r[k] = 0; r["TodayUsingBox"] = r["Using"] = false; return Successed; };
-            m_handlers["BoastReward"] = (u, q, r) => { r["b34"] = L(u).ShareIndex; return Successed; };
+            m_handlers["BoastReward"] = (u, q, r) => { r["b34"] = LobbyOf(u).ShareIndex; return Successed; };
             m_handlers["GetChallengeBonus"] = GetChallengeBonus;
             m_handlers["SportRanking"] = SportRanking;
-            m_handlers["CheckGiftRouletteOnOff"] = (u, q, r) => { bool on = u.GameToken != 0 && Int(q, "b33") == u.GameToken && L(u).WheelToken != u.GameToken; r["v21"] = on; bool free = L(u).WheelFree = Int(q, "a56") != 0; r["c03"] = free ? 0 : WheelGems; r["c04"] = free ? 0 : WheelCoin; r["v23"] = u.Ads < DailyAds; return Successed; };
+            m_handlers["CheckGiftRouletteOnOff"] = (u, q, r) => { bool on = u.GameToken != 0 && Int(q, "b33") == u.GameToken && LobbyOf(u).WheelToken != u.GameToken; r["v21"] = on; bool free = LobbyOf(u).WheelFree = Int(q, "a56") != 0; r["c03"] = free ? 0 : WheelGems; r["c04"] = free ? 0 : WheelCoin; r["v23"] = u.Ads < DailyAds; return Successed; };
             m_handlers["RenewGiftRouletteReward"] = RenewWheel;
             m_handlers["GainGiftRouletteReward"] = SpinWheel;
             m_handlers["ChooseChar"] = ChooseChar;
@@ -68,17 +68,17 @@ namespace GameServer
             m_handlers["BuyFinalMatchItem"] = (u, q, r) => Spend(u, Int(q, "a78") == 0 ? FinalItemCoin : 0, Int(q, "a78") == 1 ? FinalItemCash : 0, r, null);
             m_handlers["RecommendMercenary"] = RecommendMercenary;
             m_handlers["SummonMercenary"] = SummonMercenary;
-            m_handlers["GainGameMoneySocialPet"] = (u, q, r) => { u.GameMoney += PetSavings(u); L(u).PetCollected = DateTime.UtcNow; return Successed; };
+            m_handlers["GainGameMoneySocialPet"] = (u, q, r) => { u.GameMoney += PetSavings(u); LobbyOf(u).PetCollected = DateTime.UtcNow; return Successed; };
             m_handlers["RecommendToFriend"] = RecommendToFriend;
-            m_handlers["CheckRecommendToFriend"] = (u, q, r) => L(u).InvitesRewarded < InviteRewards.Length ? Successed : Fail;
-            m_handlers["Profile"] = (u, q, r) => { r["a05"] = u.Level; r["a12"] = (double)u.Score; r["a13"] = (double)Best(u, -1, Week(0)); for (int i = 0; i < 3; i++) r["a" + (18 + i)] = L(u).Medals[i]; r["x03"] = Sports.Select(s => (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(u, s) }, { "a13", (double)Best(u, s, Week(0)) }, { "a37", CurrentChar(u, s) } }).ToList(); return Successed; };
+            m_handlers["CheckRecommendToFriend"] = (u, q, r) => LobbyOf(u).InvitesRewarded < InviteRewards.Length ? Successed : Fail;
+            m_handlers["Profile"] = (u, q, r) => { r["a05"] = u.Level; r["a12"] = (double)u.Score; r["a13"] = (double)Best(u, -1, Week(0)); for (int i = 0; i < 3; i++) r["a" + (18 + i)] = LobbyOf(u).Medals[i]; r["x03"] = Sports.Select(s => (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(u, s) }, { "a13", (double)Best(u, s, Week(0)) }, { "a37", CurrentChar(u, s) } }).ToList(); return Successed; };
             m_handlers["FriendEventRank"] = FriendEventRank;
             m_handlers["ReceiveChallengeList"] = (u, q, r) => { var x = new Dictionary<string, object>(); ChallengeList(u, q, x); r["x22"] = x["x22"]; return Successed; };
             m_handlers["CheckSendChallenge"] = CheckSendChallenge;
             m_handlers["CheckReceiveChallengeOnOff"] = (u, q, r) => { if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser; r["v11"] = to.ReceiveChallenge; return Successed; };
-            m_handlers["AdvanceReservation"] = (u, q, r) => { if (L(u).Reserved) return AlreadyHave; L(u).Reserved = true; u.Cash += 10; return Successed; };
+            m_handlers["AdvanceReservation"] = (u, q, r) => { if (LobbyOf(u).Reserved) return AlreadyHave; LobbyOf(u).Reserved = true; u.Cash += 10; return Successed; };
             m_handlers["ChooseSocialWallpaper"] = (u, q, r) => { r["a96"] = "wallpaper_" + Int(q, "a34") + "_" + Int(q, "a39") + "_" + Int(q, "a40"); return Successed; };
-            m_handlers["TrainingProgress"] = (u, q, r) => { L(u).Tutorials.Add(Int(q, "b34")); return Successed; };
+            m_handlers["TrainingProgress"] = (u, q, r) => { LobbyOf(u).Tutorials.Add(Int(q, "b34")); return Successed; };
             m_handlers["FriendlyMatchInvite"] = FriendlyMatchInvite;
             m_handlers["GlobalRanking"] = (u, q, r) => { int s = Int(q, "a34"); r["x27"] = Board(u, s, x => true, -1, m_users.Values.ToList())["x27"]; return Successed; };
             m_handlers["GlobalRecord"] = (u, q, r) => { r["x03"] = Sports.Select(s => (object)new Dictionary<string, object> { { "a34", s }, { "a12", m_users.Values.Max(x => Best(x, s)) } }).ToList(); return Successed; };
@@ -87,7 +87,7 @@ namespace GameServer
         // A finished game counts in its sport (b82) and sets the sport's best and week's best; a won mission pays its coins once (v12 whether it did).
         void LobbyFinished(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             int sport = Int(q, "a39"), score = Int(q, "a13");
             r["b82"] = l.Plays[sport] = l.Plays.GetValueOrDefault(sport) + 1;
             l.Best[sport] = Math.Max(score, Best(u, sport)); l.WeekBest[(Week(0), sport)] = Math.Max(score, Best(u, sport, Week(0)));
@@ -102,17 +102,17 @@ namespace GameServer
         // One entry a sport as LoadSports reads it: best, week's best, games played, character and equipment in use, supporter and its cooldown.
         List<object> SportsReply(User u)
         {
-            return Sports.Select(s => { var sup = L(u).Supporters.TryGetValue(s, out var x) ? x : (255, "", 0, 0);
+            return Sports.Select(s => { var sup = LobbyOf(u).Supporters.TryGetValue(s, out var x) ? x : (255, "", 0, 0);
                 return (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(u, s) }, { "a13", (double)Best(u, s, Week(0)) }, { "a37", CurrentChar(u, s) }, { "a38", EquipField(u, s, "EquipID") },
-                    { "b82", L(u).Plays.GetValueOrDefault(s) }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(L(u).SportCooldown.GetValueOrDefault(s)) } }; }).ToList();
+                    { "b82", LobbyOf(u).Plays.GetValueOrDefault(s) }, { "a98", sup.Item1 }, { "a97", sup.Item2 }, { "a99", sup.Item3 }, { "b04", 1 }, { "b01", sup.Item4 }, { "b05", sup.Item4 }, { "a35", (int)Seconds(LobbyOf(u).SportCooldown.GetValueOrDefault(s)) } }; }).ToList();
         }
 
         // A friend's public state, per sport too; a54 is the social id the client knows the friend by.
         Dictionary<string, object> FriendRow(User f)
         {
             var d = new Dictionary<string, object> { { "UID", f.UID }, { "a05", f.Level }, { "a12", (double)f.Score }, { "a13", (double)Best(f, -1, Week(0)) }, { "v04", f.ReceiveStamina }, { "v11", f.ReceiveChallenge }, { "v14", true },
-                { "a02", f.Country }, { "a54", L(f).FbID.Length > 0 ? L(f).FbID : f.UID }, { "GradeLevel", S(f).Grade }, { "Score", f.Score }, { "a18", L(f).Medals[0] }, { "a19", L(f).Medals[1] }, { "a20", L(f).Medals[2] },
-                { "b50", L(f).Wins }, { "b51", L(f).Losses } };
+                { "a02", f.Country }, { "a54", LobbyOf(f).FbID.Length > 0 ? LobbyOf(f).FbID : f.UID }, { "GradeLevel", SocialOf(f).Grade }, { "Score", f.Score }, { "a18", LobbyOf(f).Medals[0] }, { "a19", LobbyOf(f).Medals[1] }, { "a20", LobbyOf(f).Medals[2] },
+                { "b50", LobbyOf(f).Wins }, { "b51", LobbyOf(f).Losses } };
             foreach (var k in new[] { "a40", "a95", "b52" }) d[k] = 0;
             d["x03"] = Sports.Select(s => (object)new Dictionary<string, object> { { "a34", s }, { "a12", (double)Best(f, s) }, { "a13", (double)Best(f, s, Week(0)) }, { "a40", CurrentChar(f, s) }, { "b02", 1 },
                 { "a49", EquipField(f, s, "EquipID") }, { "b03", EquipField(f, s, "EquipUID") }, { "EquipQuality", EquipField(f, s, "EquipQuality") }, { "ModuleID", EquipField(f, s, "module_id") } }).ToList();
@@ -122,7 +122,7 @@ namespace GameServer
         // Daily attendance: the first login of a later UTC day gives the day's reward (day d: 100 x d coins, the seventh 10 gems); a new account's first day has its welcome gift (b45, b46) instead.
         void Attendance(User u, Dictionary<string, object> r, bool first)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             if (first) l.AttendanceDate = DateTime.UtcNow.Date;
             r["v09"] = l.AttendanceDate != DateTime.UtcNow.Date;
             if (!(bool)r["v09"]) return;
@@ -136,15 +136,15 @@ namespace GameServer
         List<(int id, int sport, int grade, int score, int coins)> MissionList(User u)
         {
             int day = (int)(DateTime.UtcNow - DateTime.UnixEpoch).TotalDays;
-            if (L(u).MissionDate == DateTime.UtcNow.Date) return L(u).Missions;
-            L(u).MissionDate = DateTime.UtcNow.Date; L(u).MissionsDone.Clear();
-            return L(u).Missions = Enumerable.Range(0, 3).Select(g => { int s = (day + 5 * g) % SportCount == 9 ? 10 : (day + 5 * g) % SportCount;
+            if (LobbyOf(u).MissionDate == DateTime.UtcNow.Date) return LobbyOf(u).Missions;
+            LobbyOf(u).MissionDate = DateTime.UtcNow.Date; LobbyOf(u).MissionsDone.Clear();
+            return LobbyOf(u).Missions = Enumerable.Range(0, 3).Select(g => { int s = (day + 5 * g) % SportCount == 9 ? 10 : (day + 5 * g) % SportCount;
                 return (day * 3 + g, s, g, (int)(Math.Max(100, Best(u, s)) * MissionFactor[g]), 100 * (3 - g)); }).ToList();
         }
 
         void LoginLobby(User u, Dictionary<string, object> r, bool first)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             r["a87"] = (double)u.Exp; r["a13"] = (double)Best(u, -1, Week(0)); r["a90"] = PetMinutes(u); r["a26"] = r["b84"] = l.Recommends; r["b48"] = l.Buff.game; r["b49"] = l.Buff.id; r["b50"] = l.Wins; r["b51"] = l.Losses;
             for (int i = 0; i < 3; i++) r["a" + (18 + i)] = l.Medals[i];
             r["v11"] = u.ReceiveChallenge;
@@ -172,8 +172,8 @@ namespace GameServer
         // Ten challenge games earn a chest, ready at once (the lobby opens it straight away).
         int GetChallengeBonus(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            if (Progress(u, "challenge") - L(u).ChallengeBonusTaken < ChallengeBonusGames) return NoPermission;
-            L(u).ChallengeBonusTaken += ChallengeBonusGames;
+            if (Progress(u, "challenge") - LobbyOf(u).ChallengeBonusTaken < ChallengeBonusGames) return NoPermission;
+            LobbyOf(u).ChallengeBonusTaken += ChallengeBonusGames;
             var c = new Chest { Id = u.NextChestID++, Quality = 2, OpensAt = DateTime.UtcNow };
             u.Chests.Add(c);
             r["Item"] = c.Id;
@@ -186,7 +186,7 @@ namespace GameServer
         // Invites sent through the platform count up; each reward row reached is paid once. The reply carries what the invite pop-up reads (a26/b84 the count, b16 pet experience, b17 gift points).
         int RecommendToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             l.Recommends += Math.Max(0, Int(q, "a26"));
             for (; l.InvitesRewarded < InviteRewards.Length && l.Recommends >= InviteRewards[l.InvitesRewarded][0]; l.InvitesRewarded++) { u.GameMoney += InviteRewards[l.InvitesRewarded][1]; u.Cash += InviteRewards[l.InvitesRewarded][2]; }
             r["RecommendCnt"] = r["a26"] = r["b84"] = l.Recommends; r["b16"] = u.PetExp; r["b17"] = u.GiftPoint;
@@ -196,22 +196,22 @@ namespace GameServer
         // The player's friends (those it invited to the game, by count) ranked by how many play.
         int FriendEventRank(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var ranked = m_users.Values.OrderByDescending(x => L(x).Recommends).ToList();
-            r["b28"] = ranked.IndexOf(u) + 1; r["b29"] = L(u).Recommends;
-            r["x16"] = ranked.Take(RankRows).Select((x, i) => (object)new Dictionary<string, object> { { "b26", i + 1 }, { "a66", x.ProfileURL }, { "a67", x.Name }, { "b27", L(x).Recommends }, { "v05", x.OpenProfile } }).ToList();
+            var ranked = m_users.Values.OrderByDescending(x => LobbyOf(x).Recommends).ToList();
+            r["b28"] = ranked.IndexOf(u) + 1; r["b29"] = LobbyOf(u).Recommends;
+            r["x16"] = ranked.Take(RankRows).Select((x, i) => (object)new Dictionary<string, object> { { "b26", i + 1 }, { "a66", x.ProfileURL }, { "a67", x.Name }, { "b27", LobbyOf(x).Recommends }, { "v05", x.OpenProfile } }).ToList();
             return Successed;
         }
 
         // The social pet saves SaveGameMoney (Resources/SocialPet.txt: 10 x (level + 1)) coins a minute since the last collect, up to the cap.
-        int PetMinutes(User u) { return (int)(DateTime.UtcNow - L(u).PetCollected).TotalMinutes; }
+        int PetMinutes(User u) { return (int)(DateTime.UtcNow - LobbyOf(u).PetCollected).TotalMinutes; }
         int PetSavings(User u) { return Math.Min(MaxPetSavings, 10 * (u.PetLevel + 1) * PetMinutes(u)); }
 
         // The character (or, from the quick select, the avatar for the sport named) becomes the one used in the sport.
         int ChooseChar(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            int id = q.ContainsKey("Avatar") ? Int(q, "Avatar") : Int(q, "a40"), sport = q.ContainsKey("SportsType") ? Int(q, "SportsType") : L(u).Sport;
+            int id = q.ContainsKey("Avatar") ? Int(q, "Avatar") : Int(q, "a40"), sport = q.ContainsKey("SportsType") ? Int(q, "SportsType") : LobbyOf(u).Sport;
             if (!u.Chars.Contains(id) && !(u.Avatars.TryGetValue(id, out var a) && Unlocked(u, a))) return NotExistsChar;
-            L(u).Char[sport] = id;
+            LobbyOf(u).Char[sport] = id;
             r["a39"] = sport; r["a40"] = id;
             return Successed;
         }
@@ -271,7 +271,7 @@ namespace GameServer
             bool done = c.TargetScore >= 0;
             r["b65"] = c.ID; r["b53"] = c.Target; r["b54"] = done ? 255 : 0; r["a39"] = c.Game; r["b55"] = c.SourceScore; r["b56"] = Math.Max(0, c.TargetScore);
             r["b64"] = done && c.SourceScore >= c.TargetScore ? ChallengeGem : 0;
-            if (done) { m_challenges.Remove(c); if (c.SourceScore >= c.TargetScore) L(u).Wins++; else L(u).Losses++; }
+            if (done) { m_challenges.Remove(c); if (c.SourceScore >= c.TargetScore) LobbyOf(u).Wins++; else LobbyOf(u).Losses++; }
             return Successed;
         }
 
@@ -289,20 +289,20 @@ namespace GameServer
         {
             int type = Int(q, "a98"), s = Int(q, "a39"); string uid = Str(q, "a97");
             if (type != 2 && !m_users.ContainsKey(uid)) return NotExistsTargetUser;
-            if (Seconds(type == 0 ? L(u).FriendCooldown.GetValueOrDefault(uid) : type == 1 ? L(u).SportCooldown.GetValueOrDefault(s) : default) > 0) return NoPermission;
-            return Spend(u, type == 2 ? SupporterCoin : 0, 0, r, () => L(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49")));
+            if (Seconds(type == 0 ? LobbyOf(u).FriendCooldown.GetValueOrDefault(uid) : type == 1 ? LobbyOf(u).SportCooldown.GetValueOrDefault(s) : default) > 0) return NoPermission;
+            return Spend(u, type == 2 ? SupporterCoin : 0, 0, r, () => LobbyOf(u).Supporters[s] = (type, uid, Int(q, "a40"), Int(q, "a49")));
         }
 
         // The random buff held (b48 its sport, b49 its id, -1 none) is answered at the start of a game; the finish of a game of its sport applies it and uses it up (FinishGame).
         void UseBuff(User u, Dictionary<string, object> r)
         {
-            r["b48"] = L(u).Buff.game; r["b49"] = L(u).Buff.id;
+            r["b48"] = LobbyOf(u).Buff.game; r["b49"] = LobbyOf(u).Buff.id;
         }
 
         // A game uses up the sport's supporter (a98 its type, a97 the player, 255 none); the sport and a friend who supported rest an hour (a35 the sport's rest).
         void UseSupporter(User u, int s, Dictionary<string, object> r)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             bool used = l.Supporters.Remove(s, out var sup);
             if (used) l.SportCooldown[s] = DateTime.UtcNow.AddSeconds(MercenaryCooldown);
             if (used && sup.type == 0) l.FriendCooldown[sup.uid] = l.SportCooldown[s];
@@ -312,10 +312,10 @@ namespace GameServer
         // A waiting room's players invite friends from their friend list (named by user or social id) who play here.
         int FriendlyMatchInvite(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var room = S(u).Room;
+            var room = SocialOf(u).Room;
             if (room == null || room.Status != 1) return NoPermission;
             var named = new HashSet<string>(List(q, "x01").Select(Convert.ToString));
-            return m_users.Values.Any(f => f != u && (named.Contains(f.UID) || named.Contains(L(f).FbID))) ? Successed : NotExistsTargetUser;
+            return m_users.Values.Any(f => f != u && (named.Contains(f.UID) || named.Contains(LobbyOf(f).FbID))) ? Successed : NotExistsTargetUser;
         }
         #endregion
 
@@ -323,7 +323,7 @@ namespace GameServer
         // After a game the wheel holds eight prizes (b77: 14 score, 15 experience, 16 coins, 17 a booster); the first roll for a game is free, a new roll costs gems.
         int RenewWheel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             if (u.GameToken == 0 || Int(q, "b33") != u.GameToken) return InvalidToken;
             bool again = l.Wheel != null && l.WheelRenews == u.GameToken;
             int err = Spend(u, 0, again && !l.WheelFree ? WheelGems : 0, r, () =>
@@ -340,7 +340,7 @@ namespace GameServer
         // the prize is the percent bonus the client adds to the score, coins or experience of the game it then finishes (or its final fever).
         int SpinWheel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             int kind = Int(q, "a78");
             if (u.GameToken == 0 || Int(q, "b33") != u.GameToken || l.WheelRenews != u.GameToken) return NoPermission;
             if (l.WheelToken != u.GameToken) { l.WheelToken = u.GameToken; l.WheelSpins.Clear(); }
@@ -356,7 +356,7 @@ namespace GameServer
         // A level-up costs coins by level; it succeeds with 100 - 10 x level percent (+20 with an assist item), else the level drops by one unless a prevent item is used.
         int LevUpEquip(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var l = L(u);
+            var l = LobbyOf(u);
             var e = FindEquip(u, Int(q, "a49"));
             if (e == null) return NotExistsEquip;
             int level = (int)e["Level"];
@@ -380,9 +380,9 @@ namespace GameServer
         // Gems give back the level the last failed upgrade took.
         int RestoreEquip(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var lost = L(u).LostLevel;
+            var lost = LobbyOf(u).LostLevel;
             if (lost.equip == null) return NotExistsEquip;
-            int err = Spend(u, 0, RestoreCash, r, () => { lost.equip["Level"] = lost.level; L(u).LostLevel = default; });
+            int err = Spend(u, 0, RestoreCash, r, () => { lost.equip["Level"] = lost.level; LobbyOf(u).LostLevel = default; });
             r["a39"] = lost.equip["EquipSportsType"]; r["a49"] = lost.equip["EquipID"]; r["a05"] = lost.equip["Level"]; r["a50"] = lost.equip["Durability"];
             return err;
         }

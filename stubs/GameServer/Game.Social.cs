@@ -10,7 +10,7 @@ namespace GameServer
     {
         const int NotExistsChallenge = 38;
         // GameSportLeague values the client sends in b83; ChallengeType values in b62.
-        const int LeagueTournament = 5, LeagueFriend = 7, ChallengeNew = 1, ChallengeRe = 2, ChallengeAccept = 3;
+        const int LeagueTournament = 5, LeagueFriend = 7, NewChallenge = 1, ReChallenge = 2, AcceptChallenge = 3;
         const int GiftGameMoney = 100, MissionGameMoney = 100, MailSeconds = 7 * 24 * 3600, RoomPlayers = 4, TournamentPlayers = 4, MatchSeconds = 60, ChallengeGem = 1, RankRows = 50, TournamentPoints = 10;
 
         sealed class Social
@@ -44,15 +44,15 @@ namespace GameServer
         Room m_openTournament;
         int m_nextMail = 1, m_nextRoom = 100001, m_nextChallenge = 1;
 
-        Social S(User u) { if (!m_social.TryGetValue(u.UID, out var s)) m_social[u.UID] = s = new Social(); return s; }
-        void Count(User u, string what) { var d = S(u).Done; d.TryGetValue(what, out int n); d[what] = n + 1; }
+        Social SocialOf(User u) { if (!m_social.TryGetValue(u.UID, out var s)) m_social[u.UID] = s = new Social(); return s; }
+        void Count(User u, string what) { var d = SocialOf(u).Done; d.TryGetValue(what, out int n); d[what] = n + 1; }
 
         void AddSocialEndpoints()
         {
             Handler finish = m_handlers["FinishGame"];
             m_handlers["FinishGame"] = (u, q, r) => { int e = finish(u, q, r); if (e == Successed) GameFinished(u, q, r); return e; };
             m_handlers["SendGift"] = SendGift;
-            m_handlers["GiftBoxList"] = (u, q, r) => { r["x07"] = S(u).Mails.Cast<object>().ToList(); return Successed; };
+            m_handlers["GiftBoxList"] = (u, q, r) => { r["x07"] = SocialOf(u).Mails.Cast<object>().ToList(); return Successed; };
             m_handlers["ReceiveGift"] = ReceiveGift;
             m_handlers["DailyTasksInfo"] = (u, q, r) => DailyTasks(u, r);
             m_handlers["MissionGiveBonus"] = MissionGiveBonus;
@@ -63,13 +63,13 @@ namespace GameServer
             m_handlers["FriendlyMatchJoin"] = FriendlyMatchJoin;
             m_handlers["FriendlyMatchGet"] = FriendlyMatchGet;
             m_handlers["FriendlyMatchCancel"] = FriendlyMatchCancel;
-            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = S(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 3; room.End = DateTime.UtcNow.AddSeconds(10); r["s1"] = 1; return Successed; };
+            m_handlers["FriendlyMatchGameStart"] = (u, q, r) => { var room = SocialOf(u).Room; if (room == null || room.Users[0] != u.UID) return NoPermission; room.Status = 3; room.End = DateTime.UtcNow.AddSeconds(10); r["s1"] = 1; return Successed; };
             m_handlers["FriendlyMatchFinish"] = FriendlyMatchFinish;
             m_handlers["TournamentStart"] = TournamentStart;
-            m_handlers["TournamentGet"] = (u, q, r) => { var t = S(u).Tournament; if (t != null) r["s2"] = RoomJson(t, true); return Successed; };
+            m_handlers["TournamentGet"] = (u, q, r) => { var t = SocialOf(u).Tournament; if (t != null) r["s2"] = RoomJson(t, true); return Successed; };
             m_handlers["TournamentCancel"] = TournamentCancel;
             m_handlers["TournamentFinish"] = TournamentFinish;
-            m_handlers["TournamentGrade"] = (u, q, r) => { r["TournamentGrade"] = JsonSerializer.Serialize(new Dictionary<string, int> { { "GradeLevel", S(u).Grade } }); return Successed; };
+            m_handlers["TournamentGrade"] = (u, q, r) => { r["TournamentGrade"] = JsonSerializer.Serialize(new Dictionary<string, int> { { "GradeLevel", SocialOf(u).Grade } }); return Successed; };
             m_handlers["GetChallengeInfo"] = GetChallengeInfo;
             m_handlers["ChallengeList"] = ChallengeList;
         }
@@ -79,23 +79,23 @@ namespace GameServer
         void GameFinished(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int score = Int(q, "a13"), league = Int(q, "b83"), kind = Int(q, "b62");
-            var s = S(u);
+            var s = SocialOf(u);
             s.WeekBest[Week(0)] = Math.Max(score, s.WeekBest.TryGetValue(Week(0), out int best) ? best : 0);
             if (league == LeagueTournament && s.Tournament != null && s.Tournament.Status == 4)
             {
                 var t = s.Tournament;
                 t.Scores[u.UID] = score; Count(u, "tournament");
-                if (t.Users.All(t.Scores.ContainsKey)) { t.Status = 6; var order = t.Users.OrderByDescending(id => t.Scores[id]).ToList(); S(m_users[order[0]]).Grade++; for (int i = 0; i < 3 && i < order.Count; i++) L(m_users[order[i]]).Medals[i]++; }
+                if (t.Users.All(t.Scores.ContainsKey)) { t.Status = 6; var order = t.Users.OrderByDescending(id => t.Scores[id]).ToList(); SocialOf(m_users[order[0]]).Grade++; for (int i = 0; i < 3 && i < order.Count; i++) LobbyOf(m_users[order[i]]).Medals[i]++; }
             }
             if (league == LeagueFriend && s.Room != null && s.Room.Status != 6) { s.Room.Scores[u.UID] = score; Count(u, "friendly"); if (s.Room.Users.All(s.Room.Scores.ContainsKey)) EndRoom(s.Room); }
-            if (kind == ChallengeNew || kind == ChallengeRe)
+            if (kind == NewChallenge || kind == ReChallenge)
             {
                 var c = new Challenge { ID = m_nextChallenge++, Source = u.UID, Target = Str(q, "b63"), Game = Int(q, "a39"), SourceScore = score, End = DateTime.UtcNow.AddDays(1) };
                 m_challenges.Add(c);
                 Count(u, "challenge");
                 r["b65"] = c.ID; r["b54"] = 0; r["b63"] = c.Target; r["a59"] = (int)Seconds(c.End);
             }
-            else if (kind == ChallengeAccept)
+            else if (kind == AcceptChallenge)
             {
                 var c = m_challenges.FirstOrDefault(x => x.ID == Int(q, "b65") && x.Target == u.UID && x.TargetScore < 0);
                 if (c == null) return;
@@ -103,8 +103,8 @@ namespace GameServer
                 bool won = score > c.SourceScore;
                 if (m_users.TryGetValue(won ? c.Target : c.Source, out var winner)) winner.Cash += ChallengeGem;
                 Count(u, "challenge");
-                if (won) L(u).Wins++; else L(u).Losses++;
-                r["b65"] = c.ID; r["b63"] = c.Source; r["a59"] = (int)Seconds(c.End); r["b56"] = score; r["b50"] = L(u).Wins; r["b51"] = L(u).Losses; r["b52"] = 0; r["v12"] = won;
+                if (won) LobbyOf(u).Wins++; else LobbyOf(u).Losses++;
+                r["b65"] = c.ID; r["b63"] = c.Source; r["a59"] = (int)Seconds(c.End); r["b56"] = score; r["b50"] = LobbyOf(u).Wins; r["b51"] = LobbyOf(u).Losses; r["b52"] = 0; r["v12"] = won;
             }
         }
 
@@ -114,7 +114,7 @@ namespace GameServer
         {
             if (!m_users.TryGetValue(Str(q, "a70"), out var to) || to == u) return NotExistsTargetUser;
             if (!to.ReceiveStamina) return DeniedReceiveStamina;
-            S(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a58", 0 }, { "a59", (double)MailSeconds } });
+            SocialOf(to).Mails.Add(new Dictionary<string, object> { { "a53", m_nextMail++ }, { "a54", u.UID }, { "a56", 1 }, { "a57", GiftGameMoney }, { "a58", 0 }, { "a59", (double)MailSeconds } });
             u.GiftPoint += GiftPointSendStamina;
             Count(u, "gift");
             r["a70"] = to.UID;
@@ -125,11 +125,11 @@ namespace GameServer
         int ReceiveGift(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int id = Int(q, "a53");
-            var mails = S(u).Mails.Where(m => id == -1 || (int)m["a53"] == id).ToList();
+            var mails = SocialOf(u).Mails.Where(m => id == -1 || (int)m["a53"] == id).ToList();
             if (mails.Count == 0) return NotExistsGift;
             foreach (var m in mails)
             {
-                S(u).Mails.Remove(m);
+                SocialOf(u).Mails.Remove(m);
                 if ((int)m["a56"] == 1) u.GameMoney += (int)m["a57"];
                 if ((int)m["a56"] == 2) u.Cash += (int)m["a57"];
             }
@@ -139,11 +139,11 @@ namespace GameServer
         #endregion
 
         #region Missions
-        int Progress(User u, string what) { return what == "taken" ? S(u).Taken.Count(id => id != 1) : (S(u).Done.TryGetValue(what, out int n) ? n : 0); }
+        int Progress(User u, string what) { return what == "taken" ? SocialOf(u).Taken.Count(id => id != 1) : (SocialOf(u).Done.TryGetValue(what, out int n) ? n : 0); }
 
         int DailyTasks(User u, Dictionary<string, object> r)
         {
-            var s = S(u);
+            var s = SocialOf(u);
             r["SurplusSeconds"] = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds;
             r["CompleteCount"] = s.Taken.Count; r["TotalCount"] = Missions.Length;
             r["RemainGameMoney"] = u.GameMoney; r["RemainCash"] = u.Cash;
@@ -159,7 +159,7 @@ namespace GameServer
             int id = Int(q, "MissionID");
             var m = Missions.FirstOrDefault(x => x.id == id);
             if (m.id == 0 || Progress(u, m.count) < m.target) return NoPermission;
-            if (!S(u).Taken.Add(id)) return AlreadyHave;
+            if (!SocialOf(u).Taken.Add(id)) return AlreadyHave;
             u.GameMoney += MissionGameMoney;
             return DailyTasks(u, r);
         }
@@ -168,7 +168,7 @@ namespace GameServer
         #region Rankings
         Dictionary<string, object> RankRow(User x, int rank, User self, int score = -1, int sport = -1)
         {
-            int s = sport < 0 ? L(x).Sport : sport;
+            int s = sport < 0 ? LobbyOf(x).Sport : sport;
             return new Dictionary<string, object> { { "c61", rank }, { "c62", x.Name }, { "c63", x.ProfileURL }, { "c64", x.Country }, { "c65", score < 0 ? x.Score : score }, { "c66", CurrentChar(x, s) }, { "c67", EquipField(x, s, "EquipID") },
                 { "v33", x == self }, { "EquipQuality", EquipField(x, s, "EquipQuality") }, { "module_id", EquipField(x, s, "module_id") }, { "SportType", sport } };
         }
@@ -193,7 +193,7 @@ namespace GameServer
         int FriendsLastWBScore(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var ids = List(q, "x01").Select(Convert.ToString).Where(m_users.ContainsKey).Append(u.UID).Distinct();
-            r["x02"] = ids.Select(id => (object)new Dictionary<string, object> { { "UID", id }, { "a40", 0 }, { "a14", S(m_users[id]).WeekBest.TryGetValue(Week(1), out int best) ? best : 0 } }).ToList();
+            r["x02"] = ids.Select(id => (object)new Dictionary<string, object> { { "UID", id }, { "a40", 0 }, { "a14", SocialOf(m_users[id]).WeekBest.TryGetValue(Week(1), out int best) ? best : 0 } }).ToList();
             return Successed;
         }
         #endregion
@@ -217,13 +217,13 @@ namespace GameServer
 
         int FriendlyMatchStart(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            if (S(u).Room != null) { r["s1"] = -6; return Successed; }
+            if (SocialOf(u).Room != null) { r["s1"] = -6; return Successed; }
             var room = new Room { ID = (m_nextRoom++).ToString(), Type = Int(q, "Type"), Betting = Math.Max(0, Int(q, "Betting")), Sport = Int(q, "SportsType"), Rand = Int(q, "SportsRand"), Max = RoomPlayers, End = DateTime.UtcNow.AddSeconds(MatchSeconds * 10) };
             if (room.Rand == 1) room.Sport = m_random.Next(0, 16);
             int e = Pay(u, room);
             if (e != Successed) return e;
             room.Users.Add(u.UID);
-            m_rooms[room.ID] = S(u).Room = room;
+            m_rooms[room.ID] = SocialOf(u).Room = room;
             r["s1"] = 1; r["GameRoomNumber"] = room.ID;
             return Successed;
         }
@@ -238,11 +238,11 @@ namespace GameServer
 
         int FriendlyMatchJoin(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            if (!m_rooms.TryGetValue(Str(q, "GameRoomNumber"), out var room) || room.Status != 1 || room.Users.Count >= room.Max || S(u).Room != null) { r["s1"] = -6; return Successed; }
+            if (!m_rooms.TryGetValue(Str(q, "GameRoomNumber"), out var room) || room.Status != 1 || room.Users.Count >= room.Max || SocialOf(u).Room != null) { r["s1"] = -6; return Successed; }
             int e = Pay(u, room);
             if (e != Successed) return e;
             room.Users.Add(u.UID);
-            S(u).Room = room;
+            SocialOf(u).Room = room;
             r["s1"] = 1;
             return Successed;
         }
@@ -250,14 +250,14 @@ namespace GameServer
         int FriendlyMatchGet(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             r["GameMoneyInfo"] = new List<object> { 100, 500, 1000 }; r["CashInfo"] = new List<object> { 5, 10, 20 };
-            if (S(u).Room != null) r["s2"] = RoomJson(S(u).Room, false);
+            if (SocialOf(u).Room != null) r["s2"] = RoomJson(SocialOf(u).Room, false);
             return Successed;
         }
 
         // Leaving a room that has not started gives the stake back; the host leaving closes it for everyone.
         int FriendlyMatchCancel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var room = S(u).Room;
+            var room = SocialOf(u).Room;
             if (room == null || room.Status != 1) { r["s1"] = -1; return Successed; }
             var leaving = room.Users[0] == u.UID ? room.Users.ToList() : new List<string> { u.UID };
             foreach (var id in leaving)
@@ -265,7 +265,7 @@ namespace GameServer
                 var x = m_users[id];
                 if (room.Type == 1) x.GameMoney += room.Betting;
                 if (room.Type == 2) x.Cash += room.Betting;
-                room.Users.Remove(id); S(x).Room = null;
+                room.Users.Remove(id); SocialOf(x).Room = null;
             }
             if (room.Users.Count == 0) m_rooms.Remove(room.ID);
             r["s1"] = 1;
@@ -284,10 +284,10 @@ namespace GameServer
 
         int FriendlyMatchFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var room = S(u).Room;
+            var room = SocialOf(u).Room;
             if (room == null || room.Status != 6) { r["FinishResult"] = -1; return Successed; }
-            S(u).Room = null;
-            if (room.Users.All(id => S(m_users[id]).Room != room)) m_rooms.Remove(room.ID);
+            SocialOf(u).Room = null;
+            if (room.Users.All(id => SocialOf(m_users[id]).Room != room)) m_rooms.Remove(room.ID);
             r["FinishResult"] = 1;
             return Successed;
         }
@@ -295,7 +295,7 @@ namespace GameServer
         // Players wait in one open tournament until it is full; then it starts and the next player opens another.
         int TournamentStart(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var s = S(u);
+            var s = SocialOf(u);
             if (s.Tournament == null)
             {
                 if (m_openTournament == null)
@@ -310,9 +310,9 @@ namespace GameServer
 
         int TournamentCancel(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var t = S(u).Tournament;
+            var t = SocialOf(u).Tournament;
             bool waiting = t != null && t.Status == 1;
-            if (waiting) { t.Users.Remove(u.UID); S(u).Tournament = null; if (t.Users.Count == 0 && t == m_openTournament) m_openTournament = null; }
+            if (waiting) { t.Users.Remove(u.UID); SocialOf(u).Tournament = null; if (t.Users.Count == 0 && t == m_openTournament) m_openTournament = null; }
             r["CancelResult"] = waiting ? 1 : 0;
             return Successed;
         }
@@ -320,7 +320,7 @@ namespace GameServer
         // The player leaves a tournament that has ended (first place has already raised its grade when the last score came in).
         int TournamentFinish(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            var s = S(u);
+            var s = SocialOf(u);
             if (s.Tournament == null || s.Tournament.Status == 1) { r["FinishResult"] = 1; return Successed; }
             s.Tournament = null;
             r["FinishResult"] = 0;
@@ -332,11 +332,11 @@ namespace GameServer
         // The opponent is the other player whose best score is nearest the player's; the reply carries the player's own counts too.
         int GetChallengeInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            r["ChallengeGameCount"] = Progress(u, "challenge") - L(u).ChallengeBonusTaken; r["GradeLevel"] = S(u).Grade; r["TournamentScore"] = u.Score;
+            r["ChallengeGameCount"] = Progress(u, "challenge") - LobbyOf(u).ChallengeBonusTaken; r["GradeLevel"] = SocialOf(u).Grade; r["TournamentScore"] = u.Score;
             var other = m_users.Values.Where(x => x != u && x.ReceiveChallenge).OrderBy(x => Math.Abs((long)x.Score - u.Score)).FirstOrDefault();
             if (other == null) return NotExistsChallenge;
             r["OtherUID"] = other.UID; r["OtherName"] = other.Name; r["OtherCountry"] = other.Country; r["OtherProfileURL"] = other.ProfileURL;
-            int s = L(other).Sport;
+            int s = LobbyOf(other).Sport;
             r["OtherBScore"] = other.Score; r["OtherUseCharID"] = CurrentChar(other, s); r["OtherUseEquipID"] = EquipField(other, s, "EquipID"); r["OtherQuality"] = EquipField(other, s, "EquipQuality"); r["OtherModuleID"] = EquipField(other, s, "module_id");
             return Successed;
         }

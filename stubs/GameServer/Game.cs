@@ -70,14 +70,14 @@ namespace GameServer
             m_handlers = new Dictionary<string, Handler>(StringComparer.OrdinalIgnoreCase)
             {
                 { "VersionCheck", VersionCheck }, { "ResourceVersionCheck", ResourceVersionCheck }, { "Login", Login },
-                { "LoginFacebook", (u, q, r) => { L(u).FbID = Str(q, "a54"); r["x07"] = S(u).Mails.Cast<object>().ToList(); return Successed; } },
+                { "LoginFacebook", (u, q, r) => { LobbyOf(u).FbID = Str(q, "a54"); r["x07"] = SocialOf(u).Mails.Cast<object>().ToList(); return Successed; } },
                 { "StartGame", StartGame }, { "FinishGame", FinishGame },
                 { "BuyStamina", (u, q, r) => Spend(u, 0, StaminaPriceCash, r, () => r["b09"] = u.Stamina += StaminaPack) },
                 { "BuyMaxStamina", (u, q, r) => Spend(u, 0, MaxStaminaPriceCash, r, () => { r["a06"] = u.MaxStamina += 1; r["b09"] = u.Stamina; }) },
                 { "BuyGameMoney", (u, q, r) => Spend(u, 0, GameMoneyPackCash, r, () => u.GameMoney += GameMoneyPack) },
                 { "BuyChar", BuyChar }, { "BuyEquip", BuyEquip }, { "BuyConsumeItem", BuyConsumeItem },
-                { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, () => L(u).Buff = (Int(q, "a39"), Int(q, "b49"))); } },
-                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
+                { "BuyRandBuff", (u, q, r) => { r["a39"] = Int(q, "a39"); r["b49"] = Int(q, "b49"); return Spend(u, RandBuffGameMoney, 0, r, () => LobbyOf(u).Buff = (Int(q, "a39"), Int(q, "b49"))); } },
+                { "LevUpChar", (u, q, r) => { int id = Int(q, "a40"); if (!u.Chars.Contains(id)) return NotExistsChar; int lv = u.CharLevels.TryGetValue(id, out int l) ? l : 1; r["a39"] = LobbyOf(u).Sport; r["a40"] = id; r["a05"] = lv + 1; return Spend(u, LevUpGameMoney, 0, r, () => u.CharLevels[id] = lv + 1); } },
                 { "BuyGacha", BuyGacha },
                 { "AvatarInfo", (u, q, r) => AvatarReply(u, r) }, { "AvatarSkill", AvatarSkill },
                 { "AvatarSet", (u, q, r) => { if (!u.Avatars.TryGetValue(Int(q, "c45"), out var a) || !Unlocked(u, a) && u.Chars.Count > 0) return NotExistsChar; if (u.Chars.Count == 0) u.Chars.Add(a.Id); u.CurrentAvatar = a.Id; return AvatarReply(u, r); } },
@@ -183,7 +183,7 @@ namespace GameServer
             // No super item held (a71/a72: ConsumeItemType.None). The weekly boards' end (w06), the social pet's level and experience (a86/a88),
             // the character of the sport last played (a94), the upgrade items held (b24 prevent, b25 assist); LoginLobby set the attendance (b38-b40).
             r["a71"] = r["a72"] = -1;
-            r["w06"] = WeekEndSeconds(); r["a86"] = u.PetLevel; r["a88"] = u.PetExp; r["a94"] = CurrentChar(u, L(u).Sport); r["b24"] = L(u).Prevent; r["b25"] = L(u).Assist;
+            r["w06"] = WeekEndSeconds(); r["a86"] = u.PetLevel; r["a88"] = u.PetExp; r["a94"] = CurrentChar(u, LobbyOf(u).Sport); r["b24"] = LobbyOf(u).Prevent; r["b25"] = LobbyOf(u).Assist;
             // The gacha's costs: the normal pull coins (w44 0: CostType.GameMoney), the special one gems (w46 1: CostType.Cash).
             r["w44"] = 0; r["w45"] = GachaCoin; r["w46"] = 1; r["w47"] = GachaCash; r["c06"] = u.ShopCoin;
             foreach (var k in new[] { "v07", "v08", "v13", "v16", "v26" }) r[k] = false;
@@ -232,14 +232,14 @@ namespace GameServer
             int coin = Math.Max(0, Int(q, "a09")), exp = Math.Max(0, Int(q, "a04")), score = Int(q, "a13");
             // A random buff bought for this sport raises this finish's score, coins or experience by its rate, then is used up;
             // the raised score is the one the rest of the finish records (bests, rooms, challenges).
-            var buff = L(u).Buff;
+            var buff = LobbyOf(u).Buff;
             if (buff.game == Int(q, "a39") && buff.id >= 0 && buff.id < RandomBuffs.Length)
             {
                 var (type, rate) = RandomBuffs[buff.id];
                 if (type == 0) q["a13"] = score = score * (100 + rate) / 100;
                 else if (type == 1) coin = coin * (100 + rate) / 100;
                 else exp = exp * (100 + rate) / 100;
-                L(u).Buff = (-1, -1);
+                LobbyOf(u).Buff = (-1, -1);
             }
             u.GameMoney += coin; u.Exp += exp; u.Score = Math.Max(u.Score, score);
             while (u.Exp >= u.Level * 100) { u.Exp -= u.Level * 100; u.Level++; }
@@ -277,7 +277,7 @@ namespace GameServer
         // A boast to a friend who takes stamina earns gift points and social pet experience, a few times a day.
         int BoastToFriend(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
-            if (Str(q, "a70").Length == 0) { int[] g = ShareReward(L(u).ShareIndex); if (g[0] == 13) u.Cash += g[1]; else u.GameMoney += g[1]; L(u).ShareIndex = L(u).ShareIndex % ShareRewards + 1; }
+            if (Str(q, "a70").Length == 0) { int[] g = ShareReward(LobbyOf(u).ShareIndex); if (g[0] == 13) u.Cash += g[1]; else u.GameMoney += g[1]; LobbyOf(u).ShareIndex = LobbyOf(u).ShareIndex % ShareRewards + 1; }
             else if (!m_users.TryGetValue(Str(q, "a70"), out var to)) return NotExistsTargetUser;
             else if (!to.ReceiveStamina) return DeniedReceiveStamina;
             if (u.Boasts < DailyBoasts) { u.Boasts++; u.GiftPoint += GiftPointBoast; u.PetExp += BoastPetExp; }
@@ -300,15 +300,15 @@ namespace GameServer
         {
             int id = Int(q, "a40");
             if (u.Chars.Contains(id)) return AlreadyHave;
-            r["a39"] = L(u).Sport; r["a40"] = id; r["a05"] = 1;
-            return Spend(u, CharPriceGameMoney, 0, r, () => { u.Chars.Add(id); L(u).CharSport[id] = L(u).Sport; });
+            r["a39"] = LobbyOf(u).Sport; r["a40"] = id; r["a05"] = 1;
+            return Spend(u, CharPriceGameMoney, 0, r, () => { u.Chars.Add(id); LobbyOf(u).CharSport[id] = LobbyOf(u).Sport; });
         }
 
         int BuyEquip(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             int id = Int(q, "a49");
-            r["a39"] = L(u).Sport; r["a49"] = id; r["a05"] = MaxDurability; r["a50"] = 1;
-            return Spend(u, EquipPriceGameMoney, 0, r, () => NewEquip(u, id, L(u).Sport, 1));
+            r["a39"] = LobbyOf(u).Sport; r["a49"] = id; r["a05"] = MaxDurability; r["a50"] = 1;
+            return Spend(u, EquipPriceGameMoney, 0, r, () => NewEquip(u, id, LobbyOf(u).Sport, 1));
         }
 
         Dictionary<string, object> NewEquip(User u, int id, int sport, int quality)
@@ -350,7 +350,7 @@ namespace GameServer
                     if (g == 1)
                         d["x37"] = Enumerable.Range(0, SportCount).Select(s => { a.Points.TryGetValue(s, out int p); return (object)new Dictionary<string, object> {
                             { "c33", s }, { "SkillType", s % 3 + 1 }, { "c34", p }, { "c35", 2 * p }, { "c36", 2 * (p + 1) }, { "c37", SkillCoin * (p + 1) }, { "c38", SkillTicket * (p + 1) },
-                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id != CurrentChar(u, s) ? 0 : s == L(u).Sport ? 2 : 1 } }; }).ToList();
+                            { "v29", p >= MaxSkillPoint }, { "AvatarUsing", a.Id != CurrentChar(u, s) ? 0 : s == LobbyOf(u).Sport ? 2 : 1 } }; }).ToList();
                     list.Add(d);
                 }
             r["x36"] = list;
@@ -527,7 +527,7 @@ namespace GameServer
         int LoadFriendInfo(User u, Dictionary<string, object> q, Dictionary<string, object> r)
         {
             var ids = new HashSet<string>(List(q, "x01").Select(Convert.ToString));
-            r["x02"] = m_users.Values.Where(f => f != u && (ids.Contains(f.UID) || ids.Contains(L(f).FbID))).Select(f => (object)FriendRow(f)).ToList();
+            r["x02"] = m_users.Values.Where(f => f != u && (ids.Contains(f.UID) || ids.Contains(LobbyOf(f).FbID))).Select(f => (object)FriendRow(f)).ToList();
             return Successed;
         }
 
