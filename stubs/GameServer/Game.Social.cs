@@ -219,7 +219,7 @@ namespace GameServer
         {
             if (SocialOf(u).Room != null) { r["s1"] = -6; return Successed; }
             var room = new Room { ID = (m_nextRoom++).ToString(), Type = Int(q, "Type"), Betting = Math.Max(0, Int(q, "Betting")), Sport = Int(q, "SportsType"), Rand = Int(q, "SportsRand"), Max = RoomPlayers, End = DateTime.UtcNow.AddSeconds(MatchSeconds * 10) };
-            if (room.Rand == 1) room.Sport = m_random.Next(0, 16);
+            if (room.Rand == 1) room.Sport = m_random.Next(0, SportCount);
             int e = Pay(u, room);
             if (e != Successed) return e;
             room.Users.Add(u.UID);
@@ -299,7 +299,7 @@ namespace GameServer
             if (s.Tournament == null)
             {
                 if (m_openTournament == null)
-                    m_openTournament = new Room { ID = "T" + (m_nextRoom++), Sport = m_random.Next(0, 16), Max = TournamentPlayers, Grade = s.Grade, End = DateTime.UtcNow.AddSeconds(MatchSeconds) };
+                    m_openTournament = new Room { ID = "T" + (m_nextRoom++), Sport = m_random.Next(0, SportCount), Max = TournamentPlayers, Grade = s.Grade, End = DateTime.UtcNow.AddSeconds(MatchSeconds) };
                 m_openTournament.Users.Add(u.UID);
                 s.Tournament = m_openTournament;
                 if (m_openTournament.Users.Count == m_openTournament.Max) { m_openTournament.Status = 4; m_openTournament = null; }

@@ -198,7 +198,7 @@ namespace GameServer
             // Per-level bonuses (Title.cs reads them at login; CommonDefine takes level 1's box bonus): none here.
             r["UserBonusLvInfo"] = Enumerable.Range(1, 99).Select(l => (object)new Dictionary<string, object> { { "UserLv", l }, { "Exp", l * 100 }, { "TimeBonus", 0 }, { "BalloonBonus", 0 }, { "BoxBonus", 0 } }).ToList();
             // The sixteen sports (CommonDefine.Game 0..15) and whether their out-game mode is open; Boxing has no scene.
-            r["x26"] = Enumerable.Range(0, 16).Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "v19", i != 9 } }).ToList();
+            r["x26"] = Sports.Select(i => (object)new Dictionary<string, object> { { "b34", i }, { "v19", i != 9 } }).ToList();
             r["EquipSpacelMax"] = EquipSpace;
             return Successed;
         }

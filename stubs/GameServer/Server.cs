@@ -42,12 +42,12 @@ namespace GameServer
                 {
                     string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
                     string path = ctx.Request.Url.AbsolutePath.Trim('/');
-                    byte[] bytes = path.StartsWith("patch/") ? Patch.Read(path.Substring(6)) : Handle(path, body) is string reply ? Encoding.UTF8.GetBytes(reply) : null;
-                    ctx.Response.StatusCode = bytes == null ? 404 : 200;
+                    byte[] bytes = path.StartsWith("patch/") ? Patch.Read(path.Substring("patch/".Length)) : Handle(path, body) is string reply ? Encoding.UTF8.GetBytes(reply) : null;
+                    ctx.Response.StatusCode = (int)(bytes == null ? HttpStatusCode.NotFound : HttpStatusCode.OK);
                     bytes = bytes ?? new byte[0];
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 }
-                catch (Exception ex) { ctx.Response.StatusCode = 500; Console.WriteLine("GameServer: " + ex); }
+                catch (Exception ex) { ctx.Response.StatusCode = (int)HttpStatusCode.InternalServerError; Console.WriteLine("GameServer: " + ex); }
                 finally { ctx.Response.Close(); }
             }
         }
