@@ -11,17 +11,17 @@ namespace GalleTec
 		{
 			if (string.IsNullOrEmpty(json))
 				return null;
-			return ToOld(global::MiniJSON.Json.Deserialize(json));
+			return ToHashtables(global::MiniJSON.Json.Deserialize(json));
 		}
 
-		private static object ToOld(object value)
+		private static object ToHashtables(object value)
 		{
 			Dictionary<string, object> dict = value as Dictionary<string, object>;
 			if (dict != null)
 			{
 				Hashtable table = new Hashtable();
 				foreach (KeyValuePair<string, object> pair in dict)
-					table[pair.Key] = ToOld(pair.Value);
+					table[pair.Key] = ToHashtables(pair.Value);
 				return table;
 			}
 			List<object> list = value as List<object>;
@@ -29,7 +29,7 @@ namespace GalleTec
 			{
 				ArrayList array = new ArrayList();
 				foreach (object item in list)
-					array.Add(ToOld(item));
+					array.Add(ToHashtables(item));
 				return array;
 			}
 			return value;

@@ -16,13 +16,13 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         Engine.Wait m_wait;
         float m_until;
-        object m_on;
+        object m_waitingOn;
         int m_frame;
 
-        internal void SetWait(object cur)
+        internal void SetWait(object yielded)
         {
-            m_on = cur; m_frame = Time.frameCount;
-            switch (cur)
+            m_waitingOn = yielded; m_frame = Time.frameCount;
+            switch (yielded)
             {
                 case WaitForSeconds w: m_wait = Engine.Wait.Seconds; m_until = Time.time + w.m_Seconds; break;
                 case WaitForEndOfFrame _: m_wait = Engine.Wait.EndOfFrame; break;
@@ -37,10 +37,10 @@ namespace UnityEngine
             {
                 case Engine.Wait.EndOfFrame: return phase == Engine.Wait.EndOfFrame;
                 case Engine.Wait.Seconds: return phase == Engine.Wait.Frame && Time.time >= m_until;
-                case Engine.Wait.Routine: return phase == Engine.Wait.Frame && ((Coroutine)m_on).Done;
+                case Engine.Wait.Routine: return phase == Engine.Wait.Frame && ((Coroutine)m_waitingOn).Done;
                 case Engine.Wait.Condition:
                     if (phase != Engine.Wait.Frame) return false;
-                    return m_on is CustomYieldInstruction c ? !c.keepWaiting : ((AsyncOperation)m_on).isDone;
+                    return m_waitingOn is CustomYieldInstruction c ? !c.keepWaiting : ((AsyncOperation)m_waitingOn).isDone;
                 default: return phase == Engine.Wait.Frame && Time.frameCount > m_frame;
             }
         }
