@@ -172,7 +172,7 @@ public class ConsumeItemManager
 		if( !s_dictStoreItemId.TryGetValue( type, out id ) )
 			return ConsumeItemType.None;
 
-		return (ConsumeItemType)(int)id;
+		return (ConsumeItemType)id;
 	}
 
 	public ConsumeItemType GetItemIdByStoreItemId(CommonDefine.StoreConsumeItemID storeItemID)

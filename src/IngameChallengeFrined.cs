@@ -13,7 +13,7 @@ public class IngameChallengeFrined : MonoBehaviour
 	void Start()
 	{
 		ReceiveChallengeInfo challengeInfo = ChallengeManager.Instance.PlayCahllengeInfo;
-		labelScore.text = GalleTec.Localization.GetString("Original", "Number", (int)challengeInfo.FromScore);
+		labelScore.text = GalleTec.Localization.GetString("Original", "Number", challengeInfo.FromScore);
 		texPhoto.gameObject.SetActive(false);
 
 		if (ChallengeManager.Instance.PlayChallengeType == CommonDefine.ChallengeType.Mission)

@@ -10,8 +10,6 @@ namespace GalleTec
 	/// </summary>
 	public static class Utilities
 	{
-		static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
 		static Dictionary<string, DateTime> m_Timers = new Dictionary<string, DateTime>();
 
 		#region Values
@@ -128,7 +126,7 @@ namespace GalleTec
 		/// </summary>
 		public static long GetTimestamp(DateTime time)
 		{
-			return (long)(time.ToUniversalTime() - UNIX_EPOCH).TotalSeconds;
+			return (long)(time.ToUniversalTime() - DateTime.UnixEpoch).TotalSeconds;
 		}
 
 		public static long GetUtcTimestamp()
@@ -141,7 +139,7 @@ namespace GalleTec
 		/// </summary>
 		public static DateTime ReturnTimestamp(long timestamp)
 		{
-			return UNIX_EPOCH.AddSeconds(timestamp).ToLocalTime();
+			return DateTime.UnixEpoch.AddSeconds(timestamp).ToLocalTime();
 		}
 		#endregion
 	}
