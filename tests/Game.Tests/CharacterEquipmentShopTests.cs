@@ -23,7 +23,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         CommonDefine.ContentsDefine.i32Gacha_Char_Normal_1_Cost = Convert.ToInt32(reply["w45"]);
         CommonDefine.ContentsDefine.gacha_Char_Special_1_CostType = (CommonDefine.CostType)Convert.ToInt32(reply["w46"]);
         CommonDefine.ContentsDefine.i32Gacha_Char_Special_1_Cost = Convert.ToInt32(reply["w47"]);
-        AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
+        AccountManager.Instance.SetSportsData(Enumerable.Range(0, (int)CommonDefine.Game.All).ToDictionary(i => i.ToString(), i => true));
         // The login's equipment by sport, as the title's LoginCallback files it (a chest's equipment joins its sport's list).
         CSApi.Instance.GetEquipmentInfo().equipments = ((List<object>)reply["EquipInfo"]).Select(e => Convert.ToInt32(((Dictionary<string, object>)e)["EquipSportsType"])).Distinct().ToDictionary(s => s, s => new List<CSApi.Equipment>());
         Call(cb => CSApi.Instance.AvatarConsumeInfo(cb));
@@ -543,7 +543,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         var panels = Panels();
         lobby.PopShopInfo = Panel<PopPanel_ShopInfo>(2);
         Call(cb => CSApi.Instance.MergeShopInfo(cb));
-        var pack = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.itemType == 1 && s.payType == 2);
+        var pack = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.itemType == GalleTec.ItemTypes.COIN && s.payType == 2);
         int coins = AccountManager.Instance.GameMoney, cash = AccountManager.Instance.Cash;
         lobby.ShowShopInfo(1, pack);
         Engine.Tick();
@@ -567,7 +567,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         var panels = Panels();
         lobby.PopShopInfo = Panel<PopPanel_ShopInfo>(2);
         Call(cb => CSApi.Instance.MergeShopInfo(cb));
-        var gems = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.payType == 3);
+        var gems = CSApi.Instance.GetAllShopInfo().shopInfos.Values.SelectMany(s => s).First(s => s.payType == GalleTec.PayTypes.IAP);
         int cash = AccountManager.Instance.Cash;
         lobby.ShowShopInfo(1, gems);
         Engine.Tick();

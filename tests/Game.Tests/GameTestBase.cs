@@ -216,7 +216,7 @@ public abstract class GameTestBase
     {
         SignIn();
         Prepare(game);
-        AccountManager.Instance.SetSportsData(Enumerable.Range(0, 16).ToDictionary(i => i.ToString(), i => true));
+        AccountManager.Instance.SetSportsData(Enumerable.Range(0, (int)CommonDefine.Game.All).ToDictionary(i => i.ToString(), i => true));
         Call(cb => CSApi.Instance.EquipInfo(-1, cb));
         // One attack draw, its least, so that a round scores the same on every run.
         var equip = CSApi.Instance.GetCurrentInfo().currentEquip[(int)game];
