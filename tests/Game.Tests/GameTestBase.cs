@@ -18,7 +18,7 @@ public abstract class GameTestBase
         // CSApi is a plain singleton whose reply cache is timed on the engine clock, which Reset restarts.
         typeof(CSApi).GetField("m_instance", Any).SetValue(null, null);
         if (s_server == null) s_server = new GameServer.Server().Start();
-        s_made = null;
+        s_sceneComponents = null;
     }
 
     #region Frames
@@ -96,7 +96,7 @@ public abstract class GameTestBase
         var go = Child(parent, name);
         go.SetActive(false);
         var c = Fill(go.GetComponent(type) ?? go.AddComponent(type), depth);
-        s_made?.Add(c);
+        s_sceneComponents?.Add(c);
         go.SetActive(!hidden);
         return c;
     }
@@ -112,7 +112,7 @@ public abstract class GameTestBase
             if (e != null && t.GetArrayRank() == 1)
             {
                 var items = v as Array;
-                if (items == null || items.Length == 0 && s_made == null) items = Array.CreateInstance(e, part && (e == typeof(GameObject) || Widget(e)) || s_made != null && !Shared(e) ? 4 : 0);
+                if (items == null || items.Length == 0 && s_sceneComponents == null) items = Array.CreateInstance(e, part && (e == typeof(GameObject) || Widget(e)) || s_sceneComponents != null && !Shared(e) ? 4 : 0);
                 for (int i = 0; i < items.Length; i++) if (Empty(items.GetValue(i))) items.SetValue(part ? Make(c, e, f.Name + i, depth) : e == typeof(string) ? f.Name + i : null, i);
                 f.SetValue(c, items);
             }
@@ -125,13 +125,13 @@ public abstract class GameTestBase
 
     static bool Widget(Type t) { return typeof(UIWidget).IsAssignableFrom(t) || s_widgets.Contains(t); }
 
-    static bool Part(Type t, int depth) { return t == typeof(GameObject) || t == typeof(Transform) || t == typeof(Material) || typeof(Component).IsAssignableFrom(t) && (Shared(t) || !t.IsAbstract && (depth > 0 || depth == 0 && (Widget(t) || s_made != null))); }
+    static bool Part(Type t, int depth) { return t == typeof(GameObject) || t == typeof(Transform) || t == typeof(Material) || typeof(Component).IsAssignableFrom(t) && (Shared(t) || !t.IsAbstract && (depth > 0 || depth == 0 && (Widget(t) || s_sceneComponents != null))); }
 
     static object Make(Component owner, Type t, string name, int depth)
     {
         if (t == typeof(Material)) return new Material((Shader)null);
         if (t == typeof(Transform)) return Child(owner, name).transform;
-        if (t != typeof(GameObject) && Shared(t)) { var found = s_made.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
+        if (t != typeof(GameObject) && Shared(t)) { var found = s_sceneComponents.FirstOrDefault(t.IsInstanceOfType); if (found != null || t.IsAbstract) return found; }
         if (t != typeof(GameObject)) return Build(t, depth - 1, owner.transform, name, typeof(GamePanel).IsAssignableFrom(t) || typeof(UIPopupPanel).IsAssignableFrom(t));
         var go = Child(owner, name);
         go.AddComponent<BoxCollider>();
@@ -143,7 +143,7 @@ public abstract class GameTestBase
     {
         var go = new GameObject(name);
         go.transform.parent = parent?.transform;
-        if (s_made != null) go.AddComponent<Animation>();
+        if (s_sceneComponents != null) go.AddComponent<Animation>();
         return go;
     }
 
@@ -242,19 +242,19 @@ public abstract class GameTestBase
         while (OptionManager.Instance.IsPlayTutorial(game)) OptionManager.Instance.PlayTutorial(game);
     }
 
-    static List<Component> s_made;
-    static HashSet<Type> s_placed;
+    static List<Component> s_sceneComponents;
+    static HashSet<Type> s_placedTypes;
     static string s_prefix;
     static GameObject s_root;
 
     /// <summary>An object the test places in the sport scene before BuildSportScene, its fields left to the scene's filling; the scene's fields of its type link to it.</summary>
     protected static T Place<T>(Component parent = null) where T : Component
     {
-        if (s_made == null) { s_root = new GameObject("Scene"); s_root.SetActive(false); s_made = new List<Component>(); s_placed = new HashSet<Type>(); }
-        if (typeof(T) != typeof(Transform)) s_placed.Add(typeof(T));
+        if (s_sceneComponents == null) { s_root = new GameObject("Scene"); s_root.SetActive(false); s_sceneComponents = new List<Component>(); s_placedTypes = new HashSet<Type>(); }
+        if (typeof(T) != typeof(Transform)) s_placedTypes.Add(typeof(T));
         var go = Child(parent ?? s_root.transform, typeof(T).Name);
         var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-        s_made.Add(c);
+        s_sceneComponents.Add(c);
         return c;
     }
 
@@ -262,11 +262,11 @@ public abstract class GameTestBase
     protected static (TMain main, TSys sys) BuildSportScene<TMain, TSys>(string prefix, Action<TMain, TSys> beforeActive = null, int depth = 2) where TMain : GameBase where TSys : GameSystemBase
     {
         s_prefix = prefix;
-        var sys = s_made?.OfType<TSys>().FirstOrDefault() ?? Place<TSys>();
-        var main = s_made.OfType<TMain>().FirstOrDefault() ?? Place<TMain>();
+        var sys = s_sceneComponents?.OfType<TSys>().FirstOrDefault() ?? Place<TSys>();
+        var main = s_sceneComponents.OfType<TMain>().FirstOrDefault() ?? Place<TMain>();
         main.m_gameSystemBase = sys;
-        foreach (var c in new Component[] { main, sys }.Concat(s_made.ToArray())) Fill(c, depth);
-        foreach (var c in s_made.ToArray()) Fill(c, 0);
+        foreach (var c in new Component[] { main, sys }.Concat(s_sceneComponents.ToArray())) Fill(c, depth);
+        foreach (var c in s_sceneComponents.ToArray()) Fill(c, 0);
         sys.feverSystem.oneAddPoint = new[] { 1f, 1f, 1f, 1f };
         sys.feverSystem.feverTerm = new[] { 0f, 3f, 6f, 9f };
         sys.feverSystem.decreaseGaugeInSecond = new[] { 0.01f, 0.01f, 0.01f, 0.01f };
@@ -276,7 +276,7 @@ public abstract class GameTestBase
         Child(main.mPopPanel_GameResult.ad_Btn.transform, "Count_Label").AddComponent<UILabel>();
         beforeActive?.Invoke(main, sys);
         UiRoot();
-        s_made = null;
+        s_sceneComponents = null;
         s_root.SetActive(true);
         return (main, sys);
     }
@@ -312,8 +312,8 @@ public abstract class GameTestBase
 
     static bool Shared(Type t)
     {
-        return s_made != null && (t.IsAbstract || typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
-            || t == typeof(ItemManager) || t == typeof(FeverSystem) || t == typeof(LuckySystem) || t.Name.StartsWith(s_prefix) || s_placed.Contains(t));
+        return s_sceneComponents != null && (t.IsAbstract || typeof(GamePanel).IsAssignableFrom(t) || typeof(GameBase).IsAssignableFrom(t) || typeof(GameSystemBase).IsAssignableFrom(t)
+            || t == typeof(ItemManager) || t == typeof(FeverSystem) || t == typeof(LuckySystem) || t.Name.StartsWith(s_prefix) || s_placedTypes.Contains(t));
     }
 
     /// <summary>Presses at (x, y0), drags up to (x, y1) over the frames and lets go.</summary>
