@@ -470,8 +470,8 @@ public class SkiJumpPlayer : MonoBehaviourObject {
 						m_LandingVoiceOneSound = true;
 					}
 					m_Position.z += 3.5f * Time.deltaTime;
-					// The index only moves toward 0 as z grows past each landing point, so the
-					// player walks back up the point list while sliding forward.
+					// The index only moves down, to 1 at the least, as z grows past each landing
+					// point, so the player walks back up the point list while sliding forward.
 					if(m_Position.z > m_LandingPoint[m_LandingIndex].position.z && m_LandingIndex > 1) {
 						m_LandingIndex--;
 					}
