@@ -225,8 +225,8 @@ public class CompetitionOneSlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Accept wins over any state. A state other than ChallengeProgress or ChallengeEnd leaves btnType as it
-    /// was.
+    /// Accept wins over any state. Any other state than ChallengeProgress or ChallengeEnd gives None,
+    /// so a pooled slot does not keep the button of the friend it showed before.
     /// </summary>
     public void ChangeButtonStatus()
     {	
@@ -236,6 +236,8 @@ public class CompetitionOneSlot : MonoBehaviour
             btnType = adminBtnType.Progress;
         else if (m_ChallengeState == CommonDefine.ChallengeState.ChallengeEnd)
             btnType = adminBtnType.Result;
+        else
+            btnType = adminBtnType.None;
     }
 
     /// <summary>
