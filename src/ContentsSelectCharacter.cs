@@ -234,14 +234,13 @@ public class ContentsSelectCharacter : MonoBehaviourObject
 	// 선택하려는 아이템
 	public void ChooseChar( int characterID )
 	{
-		// Stored before the throttle check, so a call skipped within 0.5 s still changes which
-		// character the next successful callback applies.
-		m_iChooseCharacterID = characterID;
-
 		// 로비와 캐릭터 선택창을 왔다갔다할 때 서버에 자주 호출하지 
 		// 않도록 일정 Time 을 주기로함
 		if( ( TimeHelper.realtimeSinceStartup - m_fChooseDelayTime ) > 0.5f )
 		{
+			// Stored only with the request, so the callback applies the character that was sent;
+			// a call skipped within 0.5 s changes nothing.
+			m_iChooseCharacterID = characterID;
 			CSApi.Instance.ChooseChar( characterID, this.ChooseCharCallback );
 			
 			// Uses Time.realtimeSinceStartup while the check above uses

@@ -214,12 +214,11 @@ public class ContentsSelectEquipment : MonoBehaviourObject
     public void ChooseEquip(int equipID)
     {
 		// 바로 누르면 서버와 싱크가 안맞으므로 딜레이를 걸어줌
-		m_iChooseEquipID = equipID;
-
-		// Throttles the request to one every 0.5 s. The chosen id above is still updated on every
-		// tap, so the callback applies the most recent choice, not the one that was sent.
+		// Throttles the request to one every 0.5 s. The chosen id is stored only with the request,
+		// so the callback applies the one that was sent.
 		if (TimeHelper.realtimeSinceStartup - m_fChooseDelayTime > 0.5f)
 		{
+			m_iChooseEquipID = equipID;
 			CSApi.Instance.ChooseEquip(equipID, ChooseEquipCallback);						
 			// The check above reads TimeHelper.realtimeSinceStartup but this stores
 			// Time.realtimeSinceStartup; both must run on the same clock for the 0.5 s gap to
@@ -236,8 +235,7 @@ public class ContentsSelectEquipment : MonoBehaviourObject
             return;
         }
 
-		// Applies m_iChooseEquipID, the latest tap, to the current game. This is not necessarily
-		// the id the server confirmed.
+		// Applies m_iChooseEquipID, the id that was sent, to the current game.
 		if (m_iChooseEquipID != -1)
 		{
 			EquipmentManager.Instance.ChangeCurrentEquipment(GameData.Instance.CurrentGame, m_iChooseEquipID);

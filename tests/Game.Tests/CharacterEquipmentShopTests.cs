@@ -401,6 +401,27 @@ public class CharacterEquipmentShopTests : GameTestBase
     }
 
     [Theory]
+    [InlineData("character")]
+    [InlineData("equipment")]
+    public void Choosing_ASecondPickWithinHalfASecondIsNeitherSentNorApplied(string what)
+    {
+        LogIn();
+        GameData.Instance.CurrentGame = CommonDefine.Game.Bowling;
+        var equips = ((List<object>)LoginReply["EquipInfo"]).Select(e => Convert.ToInt32(((Dictionary<string, object>)e)["EquipUID"])).ToArray();
+        GameCharacterManager.Instance.ChangeCurrentCharacter(CommonDefine.Game.Bowling, -1);
+        EquipmentManager.Instance.ChangeCurrentEquipment(CommonDefine.Game.Bowling, -1);
+        int sent = what == "character" ? 1001 : equips[0], skipped = what == "character" ? 1002 : equips[1];
+        Action<int> choose = what == "character" ? Build<ContentsSelectCharacter>().ChooseChar : Build<ContentsSelectEquipment>().ChooseEquip;
+        Func<int> current = what == "character" ? () => GameCharacterManager.Instance.GetCurrentCharacterID(CommonDefine.Game.Bowling)
+            : () => EquipmentManager.Instance.GetCurrentEquipmentID(CommonDefine.Game.Bowling);
+
+        choose(sent);
+        choose(skipped);
+        Until(() => current() != -1, 2000);
+        Assert.Equal(sent, current());
+    }
+
+    [Theory]
     [InlineData("equipment upgrade")]
     [InlineData("character list")]
     [InlineData("coin shop tab")]
