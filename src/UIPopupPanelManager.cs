@@ -59,12 +59,14 @@ public class UIPopupPanelManager : MonoBehaviour
         if (m_isAwake == false)
         {
             MakePopupParents();
-            m_isAwake = true;
+            m_isAwake = m_dictParentList.Count > 0;
         }
     }
     void LateUpdate()
     {
-        UpdateCurrentLevel();
+        Awake();
+        if (m_isAwake)
+            UpdateCurrentLevel();
     }
     /// <summary>
     /// Runs every frame. A current panel that began a first-out or went inactive is released; then
@@ -97,8 +99,8 @@ public class UIPopupPanelManager : MonoBehaviour
     }
     /// <summary>
     /// Uses the first orthographic UICamera on the GUI layer. If there is none, it returns and
-    /// nothing is built. Only the first anchor found for each side is used, and it is pushed back
-    /// by anchorZ.
+    /// nothing is built; LateUpdate tries again each frame until one is there. Only the first
+    /// anchor found for each side is used, and it is pushed back by anchorZ.
     /// </summary>
     void MakePopupParents()
     {

@@ -623,6 +623,20 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	}
 
 	[Fact]
+	public void PopupManager_WokenBeforeTheGUICameraBuildsItsLevelsOnceTheCameraIsThere()
+	{
+		typeof(UIPopupPanelManager).GetField("m_instance", Any).SetValue(null, null);
+		Assert.Equal(0, UIPopupPanelManager.CurrentLevel);
+		Engine.Tick();
+		UiRoot();
+		var panel = Panel<UIPopupPanel>();
+		Engine.Tick();
+		UIPopupPanelManager.PlayPopup(panel);
+		Until(() => panel.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void WebView_TheNewsPageShowsWithNoBrowserHere()
 	{
 		UiRoot();
