@@ -131,7 +131,8 @@ public class OptionManager
 	{
 		string filePath = GetOptionFilePath();
 		
-		if(File.Exists (filePath)){
+		// An empty file (a write cut short) starts from the defaults as a missing one does.
+		if(File.Exists (filePath) && new FileInfo(filePath).Length > 0){
 			byte[] readData = File.ReadAllBytes(filePath);
 			string json = Utility.ToString(readData);
 			if( string.IsNullOrEmpty(json) == false ){

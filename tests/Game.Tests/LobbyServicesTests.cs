@@ -140,6 +140,15 @@ public class LobbyServicesTests : GameTestBase, IDisposable
 	}
 
 	[Fact]
+	public void Options_AnEmptySettingsFileStartsFromTheDefaults()
+	{
+		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "option"), new byte[0]);
+		typeof(OptionManager).GetField("m_instance", Any).SetValue(null, null);
+		Assert.True(OptionManager.Instance.IsBgm);
+		Assert.True(OptionManager.Instance.IsPlayTutorial(CommonDefine.Game.Bowling));
+	}
+
+	[Fact]
 	public void Options_TheLobbysNotificationSwitchShowsAndStoresPushAsTheOptionsDo()
 	{
 		SignIn();
