@@ -63,12 +63,8 @@ public class UIPopupPanelCharacterInfo3D : UIPopupPanel
 
     override protected void OnIn(bool isFirstCall)
     {
-        // The character is filled only on the first showing, so a later change of character is not
-        // reflected when the popup is reopened.
-        if (isFirstCall)
-        {
-            GameCharacter nowCharacter = GameCharacterManager.Instance.GetCurrentGameCharacter();
-            ChangeCharacter(nowCharacter);
-        }
+        // Filled on every showing, so a character changed since the last one shows.
+        GameCharacter nowCharacter = GameCharacterManager.Instance.GetCurrentGameCharacter();
+        ChangeCharacter(nowCharacter);
     }
 }
