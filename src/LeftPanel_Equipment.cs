@@ -501,6 +501,8 @@ public class LeftPanel_Equipment : GamePanel
 			SellCount = 0;
 			SellTotalPrice = 0;
 			SellList.Clear();
+			SelectCount_Label.text = GalleTec.Localization.GetString("CharRoom", "equip_sell_select", SellCount);
+			SellPrice_Label.text = SellTotalPrice.ToString("N0");
 			SetBtnStatus(mStatus);
 			foreach (int x in EquipList.Keys)
 			{

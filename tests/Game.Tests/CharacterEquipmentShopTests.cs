@@ -358,6 +358,7 @@ public class CharacterEquipmentShopTests : GameTestBase
         Click(Slot(panel, item.uid));
         Click(panel.CancelSell_btn);
         Click(panel.Sell_btn);
+        Assert.Equal("0", panel.SellPrice_Label.text);
         Click(Slot(panel, item.uid));
         Assert.Equal(new[] { item.uid }, panel.SellList);
         int shown = panel.SellTotalPrice;
