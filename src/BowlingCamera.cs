@@ -60,11 +60,10 @@ public class BowlingCamera : MonoBehaviourObject
         PlayAnimation(followBallanimation);
 		if (bowlingBall != null)
 		{
-			// Without a ball the offset is not recomputed, and following reads bowlingBall in
-			// Update.
+			// Without a ball the offset is not recomputed, and the camera does not follow.
 			m_cameraVector = _position - BowlingBallPosition;
 		}
-		m_isFollowBall = true;
+		m_isFollowBall = bowlingBall != null;
     }
 
 	public void StopFollowBall()
