@@ -1052,7 +1052,7 @@ public abstract class GameSystemBase : MonoBehaviour
         // The int Range excludes its upper bound, so the roll is 1 to 9999.
         int cri2 = UnityEngine.Random.Range(1, 10000);
         if (cri2 < cri)
-            return score * (2 + hCri / 100 + hCri2 / 100);
+            return score * (2 + hCri / 100f + hCri2 / 100f);
         else
             return score;
     }

@@ -106,6 +106,14 @@ public class InGameTests : GameTestBase
         Assert.Equal((int)((0 / CommonDefine.score_gamemoney + CommonDefine.score_default_gamemoney) * (1 + bonus)), sys.ScoreGameMoney);
     }
 
+    [Fact]
+    public void CharacterSkill_ACertainCriticalHitAddsTheCritDamagePercentToTheDouble()
+    {
+        Prepare(CommonDefine.Game.Dart, new CSApi.CharacterSkill(6, "critical", "", 100, 1), new CSApi.CharacterSkill(7, "critical damage", "", 50, 1));
+        var (main, sys) = BuildSportScene<TempMainGame, TempGameSystem>("Temp");
+        Assert.Equal(25f, (float)sys.CheckCri(10f, CommonDefine.Game.Dart));
+    }
+
     [Theory]
     [InlineData(GameData.GameMode.Normal, GameBase.GameState.Pause)]
     [InlineData(GameData.GameMode.Guest, GameBase.GameState.Play)]
