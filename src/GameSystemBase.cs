@@ -704,7 +704,7 @@ public abstract class GameSystemBase : MonoBehaviour
 
     void PlayScoreActiveSkill(float skillEffectVaule)
     {
-        // Stored but not read by any bonus property shown here.
+        // TotalScoreBonus adds the value until the end time.
         m_fScoreBonusSkillEndTime = CurrentTime + CommonDefine.activeskill_score_time;
         m_fScoreBonusSkillValue = skillEffectVaule;
     }
@@ -955,7 +955,7 @@ public abstract class GameSystemBase : MonoBehaviour
 
     public virtual float TotalScoreBonus
     {
-        get { return FeverScoreBonus + ItemScoreBonus; }
+        get { return FeverScoreBonus + ItemScoreBonus + (m_fScoreBonusSkillEndTime > CurrentTime ? (float)m_fScoreBonusSkillValue : 0.0f); }
     }
 
     public bool IsSportItemMode
